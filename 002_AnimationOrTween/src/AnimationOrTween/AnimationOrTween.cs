@@ -1,0 +1,26 @@
+using UnityEngine;
+
+#if !UNITY_FLASH
+namespace AnimationOrTween
+{
+	public enum Direction
+	{
+		Reverse = -1,
+		Toggle = 0,
+		Forward = 1,
+	}
+
+	public enum EnableCondition
+	{
+		DoNothing = 0,
+		EnableThenPlay = 1,
+	}
+
+	public enum DisableCondition
+	{
+		DisableAfterReverse = -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1,
+	}
+}
+#endif

@@ -1,0 +1,412 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Loads the arena list, then thumbnails, then content bundles. Static accessors read the instance
+/// set in Start, so they fail before Start has run.
+/// </summary>
+public class ArenaManager : MonoBehaviour
+{
+	public static bool thumbnailsDownloaded;
+	public static bool initialized = false;
+	private static ArenaManager instance;
+	public List<ArenaModel> arenaModels = new List<ArenaModel>();
+	private int pendingThumbnails;
+
+	private void Start()
+	{
+		instance = this;
+	}
+
+	public IEnumerator Initialize()
+	{
+		yield return StartCoroutine(CheckForArenas());
+		initialized = true;
+	}
+
+	public IEnumerator Download()
+	{
+		yield return StartCoroutine(DownloadThumbnails());
+		// Bundle downloads wait for every thumbnail to finish and for CreateRooms to be idle.
+		while (!thumbnailsDownloaded || CreateRooms.isBusy)
+		{
+			yield return new WaitForSeconds(0.1f);
+		}
+		yield return StartCoroutine(DownloadArenas());
+	}
+
+	public static List<ArenaModel> GetArenas()
+	{
+		return instance.arenaModels;
+	}
+
+	public static ArenaModel GetArenaByName(string internalName)
+	{
+		foreach (ArenaModel arenaModel in instance.arenaModels)
+		{
+			if (arenaModel.internalName == internalName)
+			{
+				return arenaModel;
+			}
+		}
+		return null;
+	}
+
+	public static bool CanStreamedLevelBeLoaded(ArenaModel arena)
+	{
+		return arena != null && arena.isLoaded;
+	}
+
+	/// <summary>
+	/// Weights arena download at 75% and shared levels at 25%. Shared levels weigh Players 0.5,
+	/// Weapons 0.35, InitializeArena 0.15, capped at 1. Example: arena 0.4 and shared 1 gives 0.3 +
+	/// 0.25 = 0.55.
+	/// </summary>
+	public static float GetStreamProgressForArena(ArenaModel a)
+	{
+		if (a == null)
+		{
+			return 0f;
+		}
+		float num = 0f;
+		float streamProgressForLevel = AssetCache.GetStreamProgressForLevel("Players");
+		float streamProgressForLevel2 = AssetCache.GetStreamProgressForLevel("Weapons");
+		float streamProgressForLevel3 = AssetCache.GetStreamProgressForLevel("InitializeArena");
+		float num2 = Mathf.Min(1f, streamProgressForLevel * 0.5f + streamProgressForLevel2 * 0.35f + streamProgressForLevel3 * 0.15f);
+		if (a != null)
+		{
+			if (a.isLoaded)
+			{
+				num = 1f;
+			}
+			else if (a.download != null)
+			{
+				num = a.download.progress;
+			}
+		}
+		return num * 0.75f + num2 * 0.25f;
+	}
+
+	private IEnumerator CheckForArenas()
+	{
+		string url = GetArenaConfigLocation();
+		WWW www = new WWW(url);
+		yield return www;
+		// A failed config fetch stops here only on NPlay. Other domains carry on with an empty
+		// list, so no arena is added.
+		if (www.error != null)
+		{
+			Debug.LogError(url);
+			Debug.LogError(www.error);
+			BrandManager.PlayerDomain playerDomain = BrandManager.GetPlayerDomain();
+			if (playerDomain == BrandManager.PlayerDomain.NPlay)
+			{
+				yield break;
+			}
+		}
+		BrandSettings brandSettings = BrandManager.GetBrandSettings();
+		string domain = DomainHelper.GetDomain(Application.absoluteURL);
+		// Editor and localhost filter domains as if hosted on portal.example.
+		if (Application.isEditor || domain == "localhost")
+		{
+			domain = "portal.example";
+		}
+		JSONObject arenasJson;
+		if (www.error != null)
+		{
+			arenasJson = new JSONObject(JSONObject.Type.ARRAY);
+		}
+		else
+		{
+			arenasJson = new JSONObject(www.text);
+		}
+		// An arena is dropped when "domains" names neither "all" nor the current domain, when
+		// "brands" lacks the current brand id, or when in the editor "hideFromEditor" is true. A
+		// null field means no filter. The brand filter needs brand settings already loaded.
+		foreach (JSONObject arenaJson in arenasJson)
+		{
+			ArenaModel arena = new ArenaModel(arenaJson);
+			if (arenaJson.HasField("domains"))
+			{
+				JSONObject field = arenaJson.GetField("domains");
+				if (field.type != JSONObject.Type.NULL)
+				{
+					if (!field.list.Contains(new JSONObject("all")))
+					{
+						if (!field.list.Contains(new JSONObject(domain)))
+						{
+							continue;
+						}
+					}
+				}
+			}
+			if (arenaJson.HasField("brands"))
+			{
+				JSONObject field2 = arenaJson.GetField("brands");
+				if (field2.type != JSONObject.Type.NULL)
+				{
+					if (!field2.list.Contains(new JSONObject(brandSettings.brandId)))
+					{
+						continue;
+					}
+				}
+			}
+			if (arenaJson.HasField("hideFromEditor"))
+			{
+				JSONObject field3 = arenaJson.GetField("hideFromEditor");
+				if (field3.type != JSONObject.Type.NULL)
+				{
+					if (Application.isEditor)
+					{
+						if (field3.b)
+						{
+							continue;
+						}
+					}
+				}
+			}
+			arenaJson.GetField(out arena.assetName, "assetName", arena.assetName);
+			arenaJson.GetField(out arena.levelName, "levelName", arena.levelName);
+			arenaJson.GetField(out arena.internalName, "internalName", arena.internalName);
+			arenaJson.GetField(out arena.changelist, "changelist", arena.changelist);
+			if (arenaJson.HasField("thumb"))
+			{
+				JSONObject field4 = arenaJson.GetField("thumb");
+				if (field4.type != JSONObject.Type.NULL)
+				{
+					// Always two slots, so a thumb list longer than two entries throws.
+					arena.thumb = new int[2];
+					for (int i = 0; i < field4.list.Count; i++)
+					{
+						JSONObject jSONObject = field4.list[i];
+						arena.thumb[i] = (int)jSONObject.n;
+					}
+				}
+			}
+			arenaJson.GetField(out arena.description, "description");
+			arenaJson.GetField(out arena.supportsBots, "supports_bots", arena.supportsBots);
+			if (arenaJson.HasField("host_conditions"))
+			{
+				JSONObject field5 = arenaJson.GetField("host_conditions");
+				if (field5.type != JSONObject.Type.NULL)
+				{
+					if (field5.HasField("min_level"))
+					{
+						field5.GetField(out arena.minLevel, "min_level", arena.minLevel);
+					}
+					if (field5.HasField("max_level"))
+					{
+						field5.GetField(out arena.maxLevel, "max_level", arena.maxLevel);
+					}
+					if (field5.HasField("platforms"))
+					{
+						JSONObject platformsJson = field5.GetField("platforms");
+						// Listing platforms resets all flags first, so only the platforms named
+						// are true. Unknown names are ignored, and matching ignores case.
+						arena.platforms = default(ArenaModel.PlatformCondition);
+
+						foreach (JSONObject platformJson in platformsJson.list)
+						{
+							string text = platformJson.str;
+							if (text != null)
+							{
+								switch (text.ToLower())
+								{
+								case "osx":
+									arena.platforms.osx = true;
+									break;
+								case "windows":
+									arena.platforms.windows = true;
+									break;
+								case "linux":
+									arena.platforms.linux = true;
+									break;
+								case "android":
+									arena.platforms.android = true;
+									break;
+								case "ios":
+									arena.platforms.ios = true;
+									break;
+								}
+							}
+						}
+					}
+				}
+			}
+			if (arenaJson.HasField("custom_cycles"))
+			{
+				JSONObject field6 = arenaJson.GetField("custom_cycles");
+				if (field6.type != JSONObject.Type.NULL)
+				{
+					arena.customCycles = new List<ArenaModel.Cycle>(field6.list.Count);
+
+					foreach (JSONObject cycleJson in field6.list)
+					{
+						ArenaModel.Cycle cycle = new ArenaModel.Cycle();
+						cycleJson.GetField(out cycle.name, "name", cycle.name);
+						if (cycleJson.HasField("items"))
+						{
+							JSONObject field7 = cycleJson.GetField("items");
+							foreach (JSONObject itemJson in field7.list)
+							{
+								ArenaModel.Cycle.Item item = default(ArenaModel.Cycle.Item);
+								itemJson.GetField(out item.id, "id");
+								itemJson.GetField(out item.schedule, "schedule");
+
+								if (itemJson.HasField("host_conditions"))
+								{
+									JSONObject field8 = itemJson.GetField("host_conditions");
+									if (field8.type != JSONObject.Type.NULL)
+									{
+										if (field8.HasField("min_level"))
+										{
+											field8.GetField(out item.minLevel, "min_level", item.minLevel);
+										}
+										if (field8.HasField("max_level"))
+										{
+											field8.GetField(out item.maxLevel, "max_level", item.maxLevel);
+										}
+										if (field8.HasField("platforms"))
+										{
+											JSONObject itemPlatformsJson = field8.GetField("platforms");
+											item.platforms = default(ArenaModel.PlatformCondition);
+											foreach (JSONObject platformJson in itemPlatformsJson.list)
+											{
+												string text2 = platformJson.str;
+												if (text2 != null)
+												{
+													switch (text2.ToLower())
+													{
+													case "osx":
+														item.platforms.osx = true;
+														break;
+													case "windows":
+														item.platforms.windows = true;
+														break;
+													case "linux":
+														item.platforms.linux = true;
+														break;
+													case "android":
+														item.platforms.android = true;
+														break;
+													case "ios":
+														item.platforms.ios = true;
+														break;
+													}
+												}
+											}
+										}
+									}
+								}
+
+								cycle.items.Add(item);
+							}
+						}
+						arena.customCycles.Add(cycle);
+					}
+					// An empty custom_cycles list is stored as null, so callers test for null, not
+					// for zero count.
+					if (arena.customCycles.Count <= 0)
+					{
+						arena.customCycles = null;
+					}
+				}
+			}
+			arenaModels.Add(arena);
+		}
+	}
+
+	/// <summary>
+	/// The counter is raised before each thumbnail coroutine starts and lowered whether or not it
+	/// fails, so the wait ends once all have returned.
+	/// </summary>
+	private IEnumerator DownloadThumbnails()
+	{
+		foreach (ArenaModel arenaModel in arenaModels)
+		{
+			pendingThumbnails++;
+			StartCoroutine(DownloadThumbnail(arenaModel));
+		}
+
+		while (pendingThumbnails != 0)
+		{
+			yield return new WaitForSeconds(0.1f);
+		}
+		thumbnailsDownloaded = true;
+	}
+
+	private IEnumerator DownloadThumbnail(ArenaModel arena)
+	{
+		string text = GetArenaDownloadLocation() + arena.assetName + ".jpg";
+		WWW www = new WWW(text);
+		yield return www;
+		if (www.error == null)
+		{
+			arena.thumbnail = www.texture;
+		}
+		else
+		{
+			Debug.LogError("Thumbnail Error: " + www.error);
+		}
+		www.Dispose();
+		pendingThumbnails--;
+	}
+
+	private IEnumerator DownloadArenas()
+	{
+		foreach (ArenaModel arena in arenaModels)
+		{
+			yield return StartCoroutine(DownloadArena(arena));
+		}
+	}
+
+	private IEnumerator DownloadArena(ArenaModel arena)
+	{
+		string url = GetArenaDownloadLocation() + arena.assetName + ".asset";
+		// The changelist is added as a query string only outside editor and localhost, giving each
+		// changelist its own URL. The cache also keys on it as the version.
+		if (!Application.isEditor && DomainHelper.GetDomain(Application.absoluteURL) != "localhost")
+		{
+			url = string.Concat(url, "?v=", arena.changelist);
+		}
+		arena.download = WWW.LoadFromCacheOrDownload(url, arena.changelist);
+		yield return arena.download;
+		if (arena.download.error == null)
+		{
+			arena.assetBundle = arena.download.assetBundle;
+			arena.isLoaded = true;
+			arena.download.Dispose();
+			arena.download = null;
+		}
+		else
+		{
+			Debug.LogError("AssetCache Error: " + arena.download.error);
+			arena.download.Dispose();
+		}
+	}
+
+	private string GetArenaConfigLocation()
+	{
+		string text = string.Empty;
+		if (Application.isEditor)
+		{
+			text = "file://" + Application.dataPath + "/../Dist/staging/Properties/";
+		}
+		else
+		{
+			text = Application.dataPath + "/Properties/";
+		}
+		return text + "Arenas.json";
+	}
+
+	private string GetArenaDownloadLocation()
+	{
+		if (Application.isEditor)
+		{
+			return "file://" + Application.dataPath + "/../Dist/staging/Arenas/";
+		}
+		return Application.dataPath + "/Arenas/";
+	}
+}

@@ -1,0 +1,134 @@
+using UnityEngine;
+
+/// <summary>
+/// Drives the round cycle. Only the master player decides; other clients follow the events it
+/// sends.
+/// </summary>
+public abstract class BaseRoundMaster : BaseMaster
+{
+	private readonly int scoreToWin;
+	
+	public BaseRoundMaster(int scoreToWin)
+		: base()
+	{
+		this.scoreToWin = scoreToWin;
+	}
+	
+	protected override void OnEventPlayerJoinedLate(EventPlayerJoined eventPlayerJoined )
+	{
+		if (!PhotonHelper.IsMasterPlayer()) return;
+		
+		SendRoundStatus();
+	}
+	
+	protected override void OnEventJoinTeamLate(EventJoinTeam eventJoinTeam)
+	{
+		if (!PhotonHelper.IsMasterPlayer()) return;
+		
+		CheckForRoundStart();
+	}
+	
+	protected override void OnEventDeathLate(EventDeath eventDeath)
+	{
+		if (!PhotonHelper.IsMasterPlayer()) return;
+		
+		CheckForRoundOver();
+	}
+	
+	/// <summary>
+	/// Order matters: a start is tried first, then a finished round, and finally waiting if a team
+	/// is left empty.
+	/// </summary>
+	protected override void OnEventPlayerLeftLate(EventPlayerLeft eventPlayerLeft)
+	{
+		if (!PhotonHelper.IsMasterPlayer()) return;
+		
+		CheckForRoundStart();
+		CheckForRoundOver();
+		CheckForRoundWaiting();
+	}
+	
+	public override void Update()
+	{
+		if (!PhotonHelper.IsMasterPlayer()) return;
+		
+		// Acts only once the current phase's timer has run out.
+		if (BaseRoundMode.GetTimer() <= 0)
+		{
+			if (BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress)
+			{
+				CheckForRoundOver();
+			}
+			else if (BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.RoundOver)
+			{
+				// Team 0 is checked first, so if both teams reach scoreToWin, team 0 wins the
+				// match.
+				if (scoreboard.GetTeamWins(0) >= scoreToWin)
+				{
+					new EventMatchOver(PhotonHelper.masterPlayerId, 0);
+				}
+				else if (scoreboard.GetTeamWins(1) >= scoreToWin)
+				{
+					new EventMatchOver(PhotonHelper.masterPlayerId, 1);
+				}
+				else
+				{
+					StartRound();
+				}
+			}
+			else if (BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.MatchOver)
+			{
+				StartRound();
+			}
+			else if (BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.RoundStart && BaseRoundMode.GetTimer() <= 0)
+			{
+				// The countdown is over, so the round goes live with the full round length.
+				new EventRoundStatus(PhotonHelper.masterPlayerId, BaseRoundMode.RoundState.InProgress, BaseRoundMode.GetRound_Time(), scoreboard.GetTeamWins(0), scoreboard.GetTeamWins(1));
+			}
+		}
+	}
+	
+	protected abstract void CheckForRoundOver();
+	
+	private void CheckForRoundStart()
+	{
+		if (BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.Waiting)
+		{
+			// Needs at least one player on each team.
+			if (scoreboard.GetTeamPlayerCount(0) > 0 && scoreboard.GetTeamPlayerCount(1) > 0)
+			{
+				// enough players to start a match
+				StartRound();
+			}
+		}
+	}
+	
+	private void CheckForRoundWaiting()
+	{
+		if (BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.Waiting)
+		{
+			if (scoreboard.GetTeamPlayerCount(0) <= 0 || scoreboard.GetTeamPlayerCount(1) <= 0)
+			{
+				// not enough players in game to restart round after a time interval has elapsed
+				new EventRoundWaiting(PhotonHelper.masterPlayerId);
+			}
+		}
+	}
+	
+	private void StartRound()
+	{
+		new EventRoundStart(PhotonHelper.masterPlayerId, GameSettingsManager.roundStartTime);
+	}
+	
+	/// <summary>
+	/// Sent on each join so late joiners get the current state, timer and team wins.
+	/// </summary>
+	private void SendRoundStatus()
+	{
+		new EventRoundStatus(PhotonHelper.masterPlayerId, BaseRoundMode.GetRoundState(), BaseRoundMode.GetTimer(), scoreboard.GetTeamWins(0), scoreboard.GetTeamWins(1));
+		
+		SendAdditionalRoundInfo();
+	}
+	
+	protected abstract void SendAdditionalRoundInfo();
+}

@@ -1,0 +1,27 @@
+using System.Collections;
+using UnityEngine;
+
+public class EventRoundWaiting : NetworkEvent
+{
+	public EventRoundWaiting(int playerId, Hashtable info) : base(playerId, info) { }
+
+	public EventRoundWaiting (int playerId) : base(playerId)
+	{
+		DispatchThisEvent(this);
+	}
+
+	public override void Dispatch()
+	{
+		DispatchThisEvent(this);
+	}
+
+	public override Hashtable GetInfo()
+	{
+		Hashtable s = new Hashtable();
+		return s;
+	}
+
+	public override void SetInfo(Hashtable newInfo)
+	{
+	}
+}

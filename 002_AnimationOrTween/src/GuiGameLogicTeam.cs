@@ -1,0 +1,245 @@
+using UnityEngine;
+
+/// <summary>
+/// Left-side pause panel: team buttons, vote-kick and menu buttons, and current server details.
+/// </summary>
+public class GuiGameLogicTeam : MonoBehaviour {
+    private Rect startRect;
+    public GUISkin guiSkin;
+
+    public GuiPauseWindow guiPauseWindow;
+    public GuiScoreboardTab guiScoreboard;
+
+    private string errorString = string.Empty;
+    private float errorStringExireTime = 0;
+
+    void Awake()
+    {
+        startRect = new Rect(40, 130, 200, 27);
+    }
+
+    public void ChooseTeamWindow()
+    {
+        string buttonString = GuiPauseWindow.IsKicking() ? "Cancel " : "Vote Kick";
+
+        Rect kickButtonScreenPosition = startRect;
+        // Kick and menu buttons are placed relative to startRect, and the server info block sits
+        // 120 px above the kick button.
+        kickButtonScreenPosition.y = kickButtonScreenPosition.y + 250;
+
+        if (UnityGUIHelper.ShadowButton(kickButtonScreenPosition, buttonString))
+        {
+            guiPauseWindow.ToggleKickMode();
+        }
+
+       
+        Rect menuButtonScreenPosition = kickButtonScreenPosition;
+        menuButtonScreenPosition.y += 40;
+
+        if (UnityGUIHelper.ShadowButton(menuButtonScreenPosition, "Back to Main Menu"))
+        {
+            Application.LoadLevel("MainMenu_NGUI");
+        }
+
+
+        Rect screenInfoRect = kickButtonScreenPosition;
+        screenInfoRect.y -= 120;
+
+        screenInfoRect.width = 300;
+        screenInfoRect.height = 100;
+
+        GUILayout.BeginArea(screenInfoRect);
+        GUILayout.BeginVertical();
+
+
+
+        GUILayout.BeginHorizontal();
+        GUI.color = ColorHelper.hilight;
+        GUILayout.BeginHorizontal("hilight", GUILayout.Width(130));
+        GUI.color = Color.white;
+        UnityGUIHelper.ShadowLabel(" Current Server:");
+        GUILayout.EndHorizontal();
+        // Every server detail row needs a current session; without one only the captions draw.
+        if (Globals.currentSession != null)
+        {
+            UnityGUIHelper.ShadowLabel(" " + Globals.currentSession.session.name);
+        }
+        GUILayout.EndHorizontal();
+
+        GUILayout.BeginHorizontal();
+        GUI.color = ColorHelper.hilight;
+        GUILayout.BeginHorizontal("hilight", GUILayout.Width(130));
+        GUI.color = Color.white;
+        UnityGUIHelper.ShadowLabel(" Current Map:");
+        GUILayout.EndHorizontal();
+        if (Globals.currentSession != null)
+        {
+            UnityGUIHelper.ShadowLabel(" " + Globals.currentSession.GetArena().name);
+        }
+        GUILayout.EndHorizontal();
+        
+        
+        
+        GUILayout.BeginHorizontal();
+        GUI.color = ColorHelper.hilight;
+        GUILayout.BeginHorizontal("hilight", GUILayout.Width(130));
+        GUI.color = Color.white;
+        UnityGUIHelper.ShadowLabel(" Player Limit:");
+        GUILayout.EndHorizontal();
+        if (Globals.currentSession != null)
+        {
+            string message = " " + PhotonHelper.GetPlayers().Count + " / " + Globals.currentSession.session.max_players;
+            UnityGUIHelper.ShadowLabel(message);
+        }
+        GUILayout.EndHorizontal();
+
+        GUILayout.BeginHorizontal();
+        GUI.color = ColorHelper.hilight;
+        GUILayout.BeginHorizontal("hilight", GUILayout.Width(130));
+        GUI.color = Color.white;
+        UnityGUIHelper.ShadowLabel(" Game mode:");
+        GUILayout.EndHorizontal();
+        if (Globals.currentSession != null)
+        {
+            UnityGUIHelper.ShadowLabel(" " + Globals.currentSession.GetGameMode().ToString());
+        }
+        GUILayout.EndHorizontal();
+        
+        GUILayout.BeginHorizontal();
+        GUI.color = ColorHelper.hilight;
+        GUILayout.BeginHorizontal("hilight", GUILayout.Width(130));
+        GUI.color = Color.white;
+        UnityGUIHelper.ShadowLabel(" Ping Limit:");
+        GUILayout.EndHorizontal();
+        if (Globals.currentSession != null)
+        {
+            UnityGUIHelper.ShadowLabel(" " + Globals.currentSession.session.ping_limit);
+        }
+        GUILayout.EndHorizontal();
+        
+        GUILayout.BeginHorizontal();
+        GUI.color = ColorHelper.hilight;
+        GUILayout.BeginHorizontal("hilight", GUILayout.Width(130));
+        GUI.color = Color.white;
+        UnityGUIHelper.ShadowLabel(" Server Location:");
+        GUILayout.EndHorizontal();
+        if (Globals.currentSession != null)
+        {
+            UnityGUIHelper.ShadowLabel(" " + Globals.currentSession.GetServerLocation());
+        }
+        GUILayout.EndHorizontal();
+                
+        GUILayout.EndVertical();
+        GUILayout.EndArea();
+        
+        kickButtonScreenPosition = startRect;
+
+        // Team buttons need the local player; the server info and kick buttons above still draw
+        // without it.
+        if (PhotonHelper.myPlayer == null)
+        {
+            return;
+        }
+
+        UnityGUIHelper.ShadowLabel(kickButtonScreenPosition, "Choose a Team" );
+        kickButtonScreenPosition.y += 50;
+
+        int playerCount = guiScoreboard.GetTeamPlayerCount(0);
+        
+        if (UnityGUIHelper.ShadowButton(kickButtonScreenPosition, "SWAT - Blue [" + playerCount + "]"))
+        {
+            ChooseTeam(0 );
+        }
+        kickButtonScreenPosition.y += 40;
+
+        playerCount = guiScoreboard.GetTeamPlayerCount(1);
+
+        if (UnityGUIHelper.ShadowButton(kickButtonScreenPosition, "Militia - Green [" + playerCount + "]"))
+        {
+            ChooseTeam(1 );
+        }
+        kickButtonScreenPosition.y += 40;
+
+        kickButtonScreenPosition.width += 100;
+
+        if (errorString != string.Empty)
+        {
+            UnityGUIHelper.ShadowLabel(kickButtonScreenPosition, errorString);
+            // The error stays visible at least 10 seconds and clears only on a repaint after that
+            // time.
+            if (Time.time > errorStringExireTime)
+            {
+                errorString = string.Empty;
+            }
+        }
+
+      
+    }
+
+    private void ChooseTeam(int teamId)
+    {
+        errorString = string.Empty;
+
+        errorStringExireTime = Time.time + 10;
+
+        // Teamless player: the target team may not have more players than the other team, nor
+        // reach the per-team maximum. Equal counts of 3 and 3 allow joining.
+        if (PhotonHelper.myPlayer.teamId == -1)
+        {
+            // no prev team.  see if they can pick it.
+
+            int playerCount = guiScoreboard.GetTeamPlayerCount(teamId);
+
+            int difference = guiScoreboard.GetTeamPlayerCount(teamId == 0 ? 1 : 0);
+
+            if (playerCount > difference || playerCount >= GuiScoreboardTab.MAX_PLAYERS_PER_TEAM)
+            {
+                errorString = "Too many players on that team";
+            }
+        }
+        else if (PhotonHelper.myPlayer.teamId != teamId)
+        {
+            // previous team, and different so check
+
+            int playerCount = guiScoreboard.GetTeamPlayerCount(teamId);
+            // A switching player will leave the other team, so that team is counted one smaller:
+            // moving from a 4-player team to a 3-player team is refused, since 3 > 4 - 1.
+            int difference = guiScoreboard.GetTeamPlayerCount(teamId == 0 ? 1 : 0) - 1;
+
+            if (playerCount > difference || playerCount >= GuiScoreboardTab.MAX_PLAYERS_PER_TEAM )
+            {
+                errorString = "Too many players on that team";
+            }
+            
+        }
+        else
+        {
+            // back to orginal team, so let them switch whenever they want
+            guiPauseWindow.ToggleVisible();
+            // Picking one's current team just closes the window and skips the balance check.
+            return;
+        }
+
+        if (errorString != string.Empty)
+        {
+            return;
+        }
+
+        if (PhotonHelper.myPlayer.alive)
+        {
+            // you JUST died, so remove it from the score
+            var localEvent = new EventDeath(
+                PhotonHelper.myPlayer.photonPlayer,
+                PhotonHelper.myPlayer.photonPlayer,
+                EventPlayerDamage.DamageTypes.MisclickAway,
+                WeaponModel.WeaponType.Error
+                );
+        }
+
+        // The local team is set before the join event is sent, so the next repaint counts this
+        // player on the new team.
+        PhotonHelper.myPlayer.teamId = teamId;
+        new EventJoinTeam(PhotonHelper.myPlayer.photonPlayer, (byte)teamId);
+        guiPauseWindow.ToggleVisible();
+    }
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+using System.Collections;
+
+public class GuiPing : MonoBehaviour
+{
+	public bool forceOn;
+
+	void Start(
+	)
+	{
+		EventManagerFactory.GetEventManager().AddListener<EventGameplayOption>(OnEventGameplayOption);
+
+		if (forceOn || GuiGameplayOptionsTab.showPing)
+		{
+			gameObject.active = true;
+			StartCoroutine("UpdatePing");
+		}
+		else
+			gameObject.active = false;
+		;
+	}
+
+	void OnEventGameplayOption(
+		EventGameplayOption e
+	)
+	{
+		if (e.key != "ShowPing")
+			return;
+
+		// Stops the old loop first so toggling on twice leaves only one loop running.
+		StopAllCoroutines();
+
+		if (e.value == true.ToString())
+		{
+			gameObject.active = true;
+			StartCoroutine("UpdatePing");
+		}
+		else
+			gameObject.active = false;
+		;
+	}
+
+	IEnumerator UpdatePing(
+	)
+	{
+		while (true)
+		{
+			// Outside a room the last text stays shown.
+			if (PhotonHelper.room != null)
+			{
+				float ping = PhotonHelper.room.averagePing;
+
+				// Half the average ping is displayed, e.g. 80 gives "40 ms".
+				guiText.text = (ping / 2.0f).ToString("0") + " ms";
+			}
+
+			yield return new WaitForSeconds(0.5f);
+		}
+	}
+}

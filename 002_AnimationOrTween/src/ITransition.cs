@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Screens implement both directions so callers can animate entering and leaving.
+/// </summary>
+public interface ITransition {
+    void TransitionIn();
+    void TransitionOut();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NetworkPlayerContainer : MonoBehaviour
+{
+    public NetworkPlayer networkPlayer;
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+using System.Collections.Generic;
+/// <summary>
+/// Flags every player with 15 or more jumps and 400 or more damage dealt.
+/// </summary>
+public class RoundStatBunny : BaseRoundStat
+{
+    RoundStatDamageManager damageManager;
+    RoundStatJumper jumperStats;
+
+    public RoundStatBunny(RoundStatManager roundStatManager) : base(roundStatManager)
+    {
+        damageManager = roundStatManager.damageManager;
+        // Reads the Jumper stat through the manager at construction, so the result depends on
+        // registration order.
+        jumperStats = roundStatManager.GetRoundStat<RoundStatJumper>();
+
+        EventManagerFactory.GetEventManager().AddListener<EventRoundOver>(OnEventRoundOver);
+    }
+
+    void OnEventRoundOver(EventRoundOver e)
+    {
+        Dictionary<int, int> jumperDict = jumperStats.jumperList;
+        Dictionary<int, int> damageDict = damageManager.PlayerDamage;
+        int maxDamage;
+        int bestId = RoundStatUtil.GetBestPlayer(damageManager.PlayerDamage, out maxDamage);
+
+        foreach(int playerId in jumperDict.Keys)
+        {
+            if(!damageDict.ContainsKey(playerId))
+            {
+                continue;
+            }
+            
+            if(jumperDict[playerId] >= 15 && damageDict[playerId] >= 400)
+            {
+                // The value stored is the round's highest damage overall, not this player's own
+                // damage.
+                roundStatManager.Add(playerId, RoundStatEnum.Bunny, maxDamage);
+            }
+        }
+        
+    }
+
+
+    public override string GetString(object stat)
+    {
+        return "Bunny";
+    }
+
+}
