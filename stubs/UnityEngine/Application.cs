@@ -1,0 +1,55 @@
+// Stand-in for Unity's Application (web player): paths from UNITY_DATA_PATH/UNITY_ABSOLUTE_URL, level loading through Engine.Levels.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isWebPlayer { get { return true; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsWebPlayer; } }
+		public static bool runInBackground { get; set; }
+
+		public static string dataPath
+		{
+			get
+			{
+				string v = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
+				return string.IsNullOrEmpty(v) ? new Uri(Directory.GetCurrentDirectory()).AbsoluteUri : v;
+			}
+		}
+
+		public static string absoluteURL
+		{
+			get
+			{
+				string v = Environment.GetEnvironmentVariable("UNITY_ABSOLUTE_URL");
+				return string.IsNullOrEmpty(v) ? dataPath + "/WebPlayer.unity3d" : v;
+			}
+		}
+
+		public static bool isLoadingLevel { get { return Engine.loads.Count > 0; } }
+
+		public static void LoadLevel(string name) { Engine.loads.Add(new System.Collections.Generic.KeyValuePair<string, bool>(name, false)); }
+		public static void LoadLevel(int index) { LoadLevel(Engine.LevelName(index)); }
+		public static void LoadLevelAdditive(string name) { Engine.loads.Add(new System.Collections.Generic.KeyValuePair<string, bool>(name, true)); }
+		public static void LoadLevelAdditive(int index) { LoadLevelAdditive(Engine.LevelName(index)); }
+
+		// The page around the player is not rebuilt: browser calls are only logged.
+		public static void ExternalEval(string script) { Console.WriteLine("ExternalEval: " + script); }
+		public static void ExternalCall(string functionName, params object[] args)
+		{
+			Console.WriteLine("ExternalCall: " + functionName + "(" + string.Join(", ", args) + ")");
+		}
+
+		public static void CaptureScreenshot(string filename) { Console.WriteLine("CaptureScreenshot: " + filename); }
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor,
+		IPhonePlayer, Android, LinuxPlayer, FlashPlayer, NaCl
+	}
+}

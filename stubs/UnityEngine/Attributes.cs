@@ -1,0 +1,50 @@
+// Stand-in for Unity's script attributes (RequireComponent, AddComponentMenu, SerializeField, ...) and small enums of the object model.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+	}
+
+	public sealed class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string menuName) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute
+	{
+	}
+
+	public sealed class ExecuteInEditMode : Attribute
+	{
+	}
+
+	public enum SendMessageOptions
+	{
+		RequireReceiver,
+		DontRequireReceiver
+	}
+
+	[Flags]
+	public enum HideFlags
+	{
+		None = 0,
+		HideInHierarchy = 1,
+		HideInInspector = 2,
+		DontSave = 4,
+		NotEditable = 8,
+		HideAndDontSave = 13
+	}
+}

@@ -1,0 +1,72 @@
+// Stand-in for Unity's Component: the part of a GameObject, with the look-up, message and shortcut members.
+using System;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		[ThreadStatic] internal static GameObject pending;
+		internal bool awakened;
+		GameObject go;
+
+		public Component() { go = pending; pending = null; }
+
+		public GameObject gameObject { get { return go; } internal set { go = value; } }
+		public Transform transform { get { return go != null ? go.transform : null; } }
+		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public bool CompareTag(string tag) { return go.tag == tag; }
+
+		public Component GetComponent(Type type) { return go.GetComponent(type); }
+		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
+		public Component GetComponent(string type) { return go.GetComponent(type); }
+		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
+		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
+		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
+		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
+		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return go.GetComponentsInChildren(type, includeInactive); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
+
+		public void SendMessage(string methodName) { go.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
+		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
+		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
+		public void BroadcastMessage(string methodName, object parameter) { go.BroadcastMessage(methodName, parameter); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { go.BroadcastMessage(methodName, parameter, options); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
+		public void SendMessageUpwards(string methodName) { go.SendMessageUpwards(methodName); }
+		public void SendMessageUpwards(string methodName, object value) { go.SendMessageUpwards(methodName, value); }
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { go.SendMessageUpwards(methodName, value, options); }
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) { go.SendMessageUpwards(methodName, options); }
+
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Light light { get { return GetComponent<Light>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public GUIText guiText { get { return GetComponent<GUIText>(); } }
+		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool enabledState = true;
+
+		public bool enabled
+		{
+			get { return enabledState; }
+			set
+			{
+				if (value == enabledState) return;
+				enabledState = value;
+				if (awakened && !destroyed && gameObject != null && gameObject.activeInHierarchy)
+					Engine.Send(this, value ? "OnEnable" : "OnDisable");
+			}
+		}
+	}
+}

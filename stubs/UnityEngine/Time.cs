@@ -1,0 +1,40 @@
+// Stand-in for Unity's Time: simulated frame clock advanced by Engine.Step.
+namespace UnityEngine
+{
+	public static class Time
+	{
+		internal static float frameTime, frameDelta, fixedTime, nextFixed, realtime, smoothDelta;
+		internal static bool inFixed;
+		static int frames;
+		static float scale = 1f, fixedDelta = 0.02f;
+
+		public static float time { get { return inFixed ? fixedTime : frameTime; } }
+		public static float deltaTime { get { return inFixed ? fixedDelta : frameDelta; } }
+		public static float smoothDeltaTime { get { return smoothDelta; } }
+		public static float fixedDeltaTime { get { return fixedDelta; } set { fixedDelta = value; } }
+		public static int frameCount { get { return frames; } }
+		public static float realtimeSinceStartup { get { return realtime; } }
+		public static float timeScale { get { return scale; } set { scale = value; } }
+
+		internal static void BeginFrame(float dt)
+		{
+			frames++;
+			realtime += dt;
+			frameDelta = dt * scale;
+			frameTime += frameDelta;
+			smoothDelta = smoothDelta == 0f ? frameDelta : smoothDelta + (frameDelta - smoothDelta) * 0.2f;
+		}
+
+		internal static void BeginFixed() { fixedTime = nextFixed; inFixed = true; }
+		internal static void EndFixed() { nextFixed += fixedDelta; inFixed = false; }
+
+		internal static void Reset()
+		{
+			frameTime = frameDelta = fixedTime = nextFixed = realtime = smoothDelta = 0f;
+			frames = 0;
+			scale = 1f;
+			fixedDelta = 0.02f;
+			inFixed = false;
+		}
+	}
+}
