@@ -7,12 +7,17 @@ namespace UnityEngine
 	{
 		[ThreadStatic] internal static GameObject pending;
 		internal bool awakened;
-		GameObject go;
+		internal GameObject go;
 
 		public Component() { go = pending; pending = null; }
 
-		public GameObject gameObject { get { return go; } internal set { go = value; } }
-		public Transform transform { get { return go != null ? go.transform : null; } }
+		public GameObject gameObject { get { Check(); return go; } }
+		public Transform transform { get { Check(); return go != null ? go.transform : null; } }
+
+		void Check()
+		{
+			if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+		}
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag(string tag) { return go.tag == tag; }
 

@@ -103,7 +103,7 @@ namespace UnityEngine
 			return list;
 		}
 
-		static bool Alive(MonoBehaviour m) { return !m.destroyed && m.enabledState && m.awakened && m.gameObject.activeInHierarchy; }
+		static bool Alive(MonoBehaviour m) { return !m.destroyed && m.enabledState && m.awakened && m.go.activeInHierarchy; }
 
 		static void EnsureStarted(MonoBehaviour m)
 		{
@@ -199,7 +199,7 @@ namespace UnityEngine
 		{
 			var targets = new List<GameObject>();
 			if (direction > 0) targets = GameObject.Subtree(go);
-			else if (direction < 0) for (Transform t = go.transform; t != null; t = t.parentTransform) targets.Add(t.gameObject);
+			else if (direction < 0) for (Transform t = go.transform; t != null; t = t.parentTransform) targets.Add(t.go);
 			else targets.Add(go);
 			bool received = false;
 			foreach (GameObject g in targets)
@@ -222,14 +222,14 @@ namespace UnityEngine
 		{
 			if (!c.awakened) { c.awakened = true; Send(c, "Awake"); }
 			Behaviour b = c as Behaviour;
-			if (b != null && b.enabledState && !c.destroyed && c.gameObject.activeInHierarchy) Send(c, "OnEnable");
+			if (b != null && b.enabledState && !c.destroyed && c.go.activeInHierarchy) Send(c, "OnEnable");
 		}
 
 		// ---- coroutines ----
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
 		{
 			if (routine == null) { Debug.LogError("Coroutine couldn't be started: routine is null"); return null; }
-			if (owner.destroyed || !owner.gameObject.activeInHierarchy)
+			if (owner.destroyed || !owner.go.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
@@ -314,9 +314,9 @@ namespace UnityEngine
 			{
 				if (comp is Transform) { Debug.LogError("Can't destroy Transform component of '" + comp.name + "'."); return; }
 				Behaviour b = comp as Behaviour;
-				if (b != null && b.enabledState && b.awakened && comp.gameObject.activeInHierarchy) Send(b, "OnDisable");
+				if (b != null && b.enabledState && b.awakened && comp.go.activeInHierarchy) Send(b, "OnDisable");
 				if (comp.awakened) Send(comp, "OnDestroy");
-				comp.gameObject.components.Remove(comp);
+				comp.go.components.Remove(comp);
 				Forget(comp);
 			}
 			else o.destroyed = true;

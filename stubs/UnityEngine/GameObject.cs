@@ -34,7 +34,7 @@ namespace UnityEngine
 			get
 			{
 				for (Transform t = trans; t != null; t = t.parentTransform)
-					if (!t.gameObject.activeFlag) return false;
+					if (!t.go.activeFlag) return false;
 				return !destroyed;
 			}
 		}
@@ -59,7 +59,7 @@ namespace UnityEngine
 			while (stack.Count > 0)
 			{
 				Transform t = stack.Pop();
-				list.Add(t.gameObject);
+				list.Add(t.go);
 				for (int i = t.children.Count - 1; i >= 0; i--) stack.Push(t.children[i]);
 			}
 			return list;
@@ -102,7 +102,7 @@ namespace UnityEngine
 			try { c = (Component)Activator.CreateInstance(type, true); }
 			catch (System.Reflection.TargetInvocationException e) { throw e.InnerException; }
 			finally { Component.pending = prev; }
-			c.gameObject = this;
+			c.go = this;
 			components.Add(c);
 			return c;
 		}
@@ -185,7 +185,7 @@ namespace UnityEngine
 				if (slash < 0) { if (g.activeInHierarchy) return g; continue; }
 				if (g.trans.parentTransform != null) continue;
 				Transform t = g.trans.Find(path.Substring(slash + 1));
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				if (t != null && t.go.activeInHierarchy) return t.go;
 			}
 			return null;
 		}

@@ -13,7 +13,13 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static Dictionary<string, KeyCode> names;
 
+		static string typed = "", typedNow = "";
+
 		public static Vector3 mousePosition { get; set; }
+
+		// Characters typed since the last frame (Engine.Type feeds them), as Unity's inputString.
+		public static string inputString { get { return typedNow; } }
+		internal static void Typed(string text) { typed += text.Replace("\r\n", "\n"); }
 
 		public static void SetKey(KeyCode key, bool isDown)
 		{
@@ -25,6 +31,8 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
+			typedNow = typed;
+			typed = "";
 			down = new HashSet<KeyCode>(pressed);
 			up = new HashSet<KeyCode>(released);
 			pressed.Clear();
@@ -34,6 +42,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			held.Clear(); pressed.Clear(); released.Clear(); down.Clear(); up.Clear(); axes.Clear();
+			typed = typedNow = "";
 			mousePosition = Vector3.zero;
 		}
 

@@ -17,8 +17,8 @@ namespace UnityEngine
 
 		public string name
 		{
-			get { Component c = this as Component; return c != null && (object)c.gameObject != null ? c.gameObject.name : objName; }
-			set { Component c = this as Component; if (c != null && (object)c.gameObject != null) c.gameObject.name = value; else objName = value; }
+			get { Component c = this as Component; return c != null && (object)c.go != null ? c.go.name : objName; }
+			set { Component c = this as Component; if (c != null && (object)c.go != null) c.go.name = value; else objName = value; }
 		}
 
 		public int GetInstanceID() { return id; }
