@@ -136,20 +136,26 @@ namespace UnityEngine
 				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (mi.Name != name || mi.IsGenericMethodDefinition) continue;
-					int n = mi.GetParameters().Length;
-					if (n > 1 || list.Exists(o => o.GetParameters().Length == n)) continue;
+					ParameterInfo[] ps = mi.GetParameters();
+					if (ps.Length > 1) continue;
+					// an override or a hidden method of a base class is reached through the derived one
+					if (list.Exists(o => o.GetParameters().Length == ps.Length && (ps.Length == 0 || o.GetParameters()[0].ParameterType == ps[0].ParameterType))) continue;
 					list.Add(mi);
 				}
 			return byName[name] = list.ToArray();
 		}
 
-		static MethodInfo Pick(Type type, string name, object arg)
+		// The method a message with this argument reaches: a one-parameter method taking the argument, else one without parameters, else one whose parameter it converts to.
+		static MethodInfo Pick(Type type, string name, object arg, bool withArg)
 		{
 			MethodInfo none = null, one = null;
 			foreach (MethodInfo mi in Methods(type, name))
-				if (mi.GetParameters().Length == 0) none = mi; else one = mi;
-			if (one != null && arg != null && one.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) return one;
-			return none ?? one;
+			{
+				if (mi.GetParameters().Length == 0) { if (none == null) none = mi; continue; }
+				if (arg != null && mi.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) return mi;
+				if (one == null) one = mi;
+			}
+			return none ?? (withArg ? one : null);
 		}
 
 		static object Invoke(Component target, MethodInfo mi, object arg, bool runCoroutine)
@@ -177,19 +183,19 @@ namespace UnityEngine
 
 		internal static void Send(Component target, string message)
 		{
-			MethodInfo mi = Pick(target.GetType(), message, null);
+			MethodInfo mi = Pick(target.GetType(), message, null, false);
 			if (mi != null) Invoke(target, mi, null, true);
 		}
 
 		internal static void Send(Component target, string message, object arg)
 		{
-			MethodInfo mi = Pick(target.GetType(), message, arg);
+			MethodInfo mi = Pick(target.GetType(), message, arg, true);
 			if (mi != null) Invoke(target, mi, arg, true);
 		}
 
 		internal static object CallNamed(MonoBehaviour target, string method, object arg)
 		{
-			MethodInfo mi = Pick(target.GetType(), method, arg);
+			MethodInfo mi = Pick(target.GetType(), method, arg, true);
 			if (mi == null) { Debug.LogError("Trying to Invoke method: " + target.GetType().Name + "." + method + " couldn't be called."); return null; }
 			return Invoke(target, mi, arg, false);
 		}
@@ -208,7 +214,7 @@ namespace UnityEngine
 				foreach (Component c in g.components.ToArray())
 				{
 					if (c.destroyed) continue;
-					MethodInfo mi = Pick(c.GetType(), message, arg);
+					MethodInfo mi = Pick(c.GetType(), message, arg, true);
 					if (mi == null) continue;
 					received = true;
 					Invoke(c, mi, arg, true);

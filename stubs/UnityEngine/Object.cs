@@ -72,8 +72,7 @@ namespace UnityEngine
 				return copy;
 			}
 			var map = new Dictionary<Object, Object>();
-			var made = new List<GameObject>();
-			GameObject root = CloneTree(srcGo, null, map, made);
+			GameObject root = CloneTree(srcGo, null, map);
 			foreach (var pair in map)
 			{
 				Component src = pair.Key as Component;
@@ -88,10 +87,9 @@ namespace UnityEngine
 			return map[original];
 		}
 
-		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<GameObject> made)
+		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject go = new GameObject(src.name);
-			made.Add(go);
 			go.tag = src.tag;
 			go.layer = src.layer;
 			go.activeFlag = parent == null ? false : src.activeFlag;
@@ -107,7 +105,7 @@ namespace UnityEngine
 				map[c] = go.Attach(c.GetType());
 			}
 			foreach (Transform child in src.transform.children.ToArray())
-				CloneTree(child.gameObject, go.transform, map, made);
+				CloneTree(child.go, go.transform, map);
 			return go;
 		}
 
@@ -118,7 +116,7 @@ namespace UnityEngine
 			FieldInfo[] result;
 			if (copiedFields.TryGetValue(t, out result)) return result;
 			var list = new List<FieldInfo>();
-			for (Type k = t; k != typeof(Component) && k != null; k = k.BaseType)
+			for (Type k = t; k != typeof(MonoBehaviour) && k != typeof(Behaviour) && k != typeof(Component); k = k.BaseType)
 			{
 				bool engine = k.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

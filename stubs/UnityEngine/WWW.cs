@@ -105,7 +105,7 @@ namespace UnityEngine
 		// Reads the width and height from a PNG or JPEG header; leaves them as they are for anything else.
 		static void ImageSize(byte[] b, ref int w, ref int h)
 		{
-			if (b.Length > 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G')
+			if (b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G')
 			{
 				w = (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19];
 				h = (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23];
