@@ -7,8 +7,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isWebPlayer { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsWebPlayer; } }
 		public static bool runInBackground { get; set; }
 
@@ -30,12 +28,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool isLoadingLevel { get { return Engine.loads.Count > 0; } }
 
 		public static void LoadLevel(string name) { Engine.loads.Add(new System.Collections.Generic.KeyValuePair<string, bool>(name, false)); }
-		public static void LoadLevel(int index) { LoadLevel(Engine.LevelName(index)); }
 		public static void LoadLevelAdditive(string name) { Engine.loads.Add(new System.Collections.Generic.KeyValuePair<string, bool>(name, true)); }
-		public static void LoadLevelAdditive(int index) { LoadLevelAdditive(Engine.LevelName(index)); }
 
 		// The page around the player is not rebuilt: browser calls are only logged.
 		public static void ExternalEval(string script) { Console.WriteLine("ExternalEval: " + script); }

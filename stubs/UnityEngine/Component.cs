@@ -19,17 +19,12 @@ namespace UnityEngine
 			if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
 		}
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string tag) { return go.tag == tag; }
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
 		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
 		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return go.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
 
@@ -41,10 +36,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, object parameter) { go.BroadcastMessage(methodName, parameter); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { go.BroadcastMessage(methodName, parameter, options); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
-		public void SendMessageUpwards(string methodName) { go.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value) { go.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { go.SendMessageUpwards(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { go.SendMessageUpwards(methodName, options); }
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }

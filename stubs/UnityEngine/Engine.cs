@@ -403,10 +403,5 @@ namespace UnityEngine
 			}
 		}
 
-		internal static string LevelName(int index)
-		{
-			List<string> names = levels.Keys.ToList();
-			return index >= 0 && index < names.Count ? names[index] : "#" + index;
-		}
 	}
 }

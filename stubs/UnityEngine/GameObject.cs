@@ -110,8 +110,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
+				if (!req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			Component c = Attach(componentType);
 			if (activeInHierarchy) Engine.Wake(c);
 			return c;
@@ -126,14 +125,7 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 
-		public Component[] GetComponents(Type type) { return (Component[])Collect(type, false, false); }
 		public T[] GetComponents<T>() where T : Component { return (T[])Collect(typeof(T), false, false); }
 
 		public Component GetComponentInChildren(Type type)
@@ -142,8 +134,6 @@ namespace UnityEngine
 			return a.Length > 0 ? (Component)a.GetValue(0) : null;
 		}
 		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
-		public Component[] GetComponentsInChildren(Type type) { return (Component[])Collect(type, true, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return (Component[])Collect(type, true, includeInactive); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return (T[])Collect(typeof(T), true, false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return (T[])Collect(typeof(T), true, includeInactive); }
 
@@ -159,7 +149,6 @@ namespace UnityEngine
 			return Engine.TypedArray(type, found);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public void SendMessage(string methodName) { Engine.Message(this, methodName, null, SendMessageOptions.RequireReceiver, 0); }
 		public void SendMessage(string methodName, object value) { Engine.Message(this, methodName, value, SendMessageOptions.RequireReceiver, 0); }
@@ -169,10 +158,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, object parameter) { Engine.Message(this, methodName, parameter, SendMessageOptions.RequireReceiver, 1); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Engine.Message(this, methodName, parameter, options, 1); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { Engine.Message(this, methodName, null, options, 1); }
-		public void SendMessageUpwards(string methodName) { Engine.Message(this, methodName, null, SendMessageOptions.RequireReceiver, -1); }
-		public void SendMessageUpwards(string methodName, object value) { Engine.Message(this, methodName, value, SendMessageOptions.RequireReceiver, -1); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Engine.Message(this, methodName, value, options, -1); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Engine.Message(this, methodName, null, options, -1); }
 
 		public static GameObject Find(string name)
 		{
@@ -188,20 +173,6 @@ namespace UnityEngine
 				if (t != null && t.go.activeInHierarchy) return t.go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var list = new List<GameObject>();
-			foreach (GameObject g in Engine.objects)
-				if (!g.destroyed && g.tag == tag && g.activeInHierarchy) list.Add(g);
-			return list.ToArray();
 		}
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }

@@ -49,16 +49,12 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(Key(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(Key(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(Key(name)); }
 
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
 		public static bool anyKey { get { return held.Count > 0 || down.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 
 		public static float GetAxis(string axisName)
 		{
@@ -68,7 +64,6 @@ namespace UnityEngine
 			if (axisName == "Vertical") return Pair(KeyCode.W, KeyCode.UpArrow, KeyCode.S, KeyCode.DownArrow);
 			return 0f;
 		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
 		static float Pair(KeyCode pos, KeyCode pos2, KeyCode neg, KeyCode neg2)
 		{

@@ -7,9 +7,7 @@ namespace UnityEngine
 	{
 		internal bool started;
 
-		public bool useGUILayout { get; set; }
 
-		public MonoBehaviour() { useGUILayout = true; }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -20,15 +18,10 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation(this, methodName, time, -1f)); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation(this, methodName, time, repeatRate)); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == (object)this); }
-		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-		public bool IsInvoking() { return Engine.invokes.Exists(i => i.owner == (object)this); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == (object)this && i.method == methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

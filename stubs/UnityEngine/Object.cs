@@ -21,7 +21,6 @@ namespace UnityEngine
 			set { Component c = this as Component; if (c != null && (object)c.go != null) c.go.name = value; else objName = value; }
 		}
 
-		public int GetInstanceID() { return id; }
 		public override int GetHashCode() { return id; }
 		public override bool Equals(object other) { Object o = other as Object; return o == this; }
 		public override string ToString() { return (destroyed ? "null" : name) + " (" + GetType().FullName + ")"; }
@@ -43,8 +42,6 @@ namespace UnityEngine
 			Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
-		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -4,13 +4,11 @@ namespace UnityEngine
 	public static class Screen
 	{
 		static int w = 1024, h = 768;
-		static bool cursor = true;
 
 		public static int width { get { return w; } }
 		public static int height { get { return h; } }
 		public static bool fullScreen { get; set; }
 		public static bool lockCursor { get; set; }
-		public static bool showCursor { get { return cursor; } set { cursor = value; } }
 
 		public static Resolution currentResolution
 		{
@@ -25,7 +23,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			w = 1024; h = 768; fullScreen = false; lockCursor = false; cursor = true;
+			w = 1024; h = 768; fullScreen = false; lockCursor = false;
 		}
 	}
 }

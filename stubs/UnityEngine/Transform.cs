@@ -42,7 +42,7 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform value, bool worldPositionStays)
+		void SetParent(Transform value, bool worldPositionStays)
 		{
 			if (value == parentTransform) return;
 			for (Transform t = value; t != null; t = t.parentTransform)
@@ -87,24 +87,11 @@ namespace UnityEngine
 		}
 		public Transform FindChild(string name) { return Find(name); }
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == parent) return true;
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray()) c.parent = null;
-		}
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 v = localRot * Vector3.Scale(localScl, p) + localPos;
 			return parentTransform != null ? parentTransform.TransformPoint(v) : v;
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
@@ -112,51 +99,14 @@ namespace UnityEngine
 			v = Quaternion.Inverse(localRot) * (v - localPos);
 			return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 translation, Transform relativeTo)
-		{
-			position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
-		}
+		public void Translate(float x, float y, float z) { position += TransformDirection(new Vector3(x, y, z)); }
 
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRot = localRot * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) localRot = localRot * q;
-			else rotation = q * rotation;
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
+		public void Rotate(Vector3 axis, float angle) { localRot = localRot * Quaternion.AngleAxis(angle, axis); }
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{

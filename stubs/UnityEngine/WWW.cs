@@ -66,11 +66,10 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
-		public string url { get { return address; } }
 		public bool isDone { get { return task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? task.Result.error : null; } }
-		public byte[] bytes { get { return isDone ? task.Result.bytes : new byte[0]; } }
+		internal byte[] bytes { get { return isDone ? task.Result.bytes : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		public Texture2D texture
@@ -127,7 +126,5 @@ namespace UnityEngine
 			}
 		}
 
-		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
-		public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
 	}
 }

@@ -23,13 +23,11 @@ namespace UnityEngine
 		{
 			parts.Add(new Part { field = fieldName, data = Encoding.UTF8.GetBytes(value ?? "") });
 		}
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+		public void AddBinaryData(string fieldName, byte[] contents)
 		{
 			multipart = true;
-			parts.Add(new Part { field = fieldName, data = contents ?? new byte[0], fileName = fileName ?? fieldName + ".dat", mimeType = mimeType ?? "application/octet-stream" });
+			parts.Add(new Part { field = fieldName, data = contents ?? new byte[0], fileName = fieldName + ".dat", mimeType = "application/octet-stream" });
 		}
 
 		internal string ContentType
