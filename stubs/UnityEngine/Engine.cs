@@ -14,7 +14,6 @@ namespace UnityEngine
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-		internal static readonly List<Object> keptAssets = new List<Object>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<KeyValuePair<string, bool>> loads = new List<KeyValuePair<string, bool>>();
@@ -82,7 +81,6 @@ namespace UnityEngine
 			invokes.Clear();
 			destroyQueue.Clear();
 			loads.Clear();
-			keptAssets.Clear();
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Reset();
@@ -213,7 +211,7 @@ namespace UnityEngine
 				if (!g.activeInHierarchy) continue;
 				foreach (Component c in g.components.ToArray())
 				{
-					if (c.destroyed) continue;
+					if (c.destroyed || !(c is MonoBehaviour)) continue;
 					MethodInfo mi = Pick(c.GetType(), message, arg, true);
 					if (mi == null) continue;
 					received = true;

@@ -49,8 +49,7 @@ namespace UnityEngine
 			GameObject go = target as GameObject;
 			Component c = target as Component;
 			if (c != null) go = c.gameObject;
-			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
-			else Engine.keptAssets.Add(target);
+			if (go != null) go.transform.root.go.keepOnLoad = true;
 		}
 
 		public static Object Instantiate(Object original) { return Clone(original, false, default(Vector3), default(Quaternion)); }
