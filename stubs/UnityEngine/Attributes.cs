@@ -1,4 +1,4 @@
-// Stand-in for Unity's script attributes (RequireComponent, AddComponentMenu, SerializeField, ...) and small enums of the object model.
+// Stand-in for Unity's script attributes (RequireComponent, AddComponentMenu, SerializeField) and small enums of the object model.
 using System;
 
 namespace UnityEngine
@@ -17,15 +17,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute
-	{
-	}
-
-	public sealed class ExecuteInEditMode : Attribute
 	{
 	}
 

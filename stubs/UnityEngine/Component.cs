@@ -18,6 +18,7 @@ namespace UnityEngine
 		{
 			if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
 		}
+
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }

@@ -7,8 +7,6 @@ namespace UnityEngine
 	{
 		internal bool started;
 
-
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)

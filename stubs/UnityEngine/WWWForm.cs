@@ -35,7 +35,7 @@ namespace UnityEngine
 			get { return multipart ? "multipart/form-data; boundary=" + boundary : "application/x-www-form-urlencoded"; }
 		}
 
-		public byte[] data
+		internal byte[] data
 		{
 			get
 			{
