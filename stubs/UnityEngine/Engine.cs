@@ -110,14 +110,11 @@ namespace UnityEngine
 			Send(m, "Start");
 		}
 
+		// Scripts added during a frame start at the beginning of the next one (so one destroyed in its first frame never starts).
 		static void Call(string message)
 		{
 			foreach (MonoBehaviour m in Live())
-			{
-				if (!Alive(m)) continue;
-				EnsureStarted(m);
-				if (Alive(m)) Send(m, message);
-			}
+				if (m.started && Alive(m)) Send(m, message);
 		}
 
 		// ---- messages ----
