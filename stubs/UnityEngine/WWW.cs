@@ -70,7 +70,15 @@ namespace UnityEngine
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? task.Result.error : null; } }
 		internal byte[] bytes { get { return isDone ? task.Result.bytes : new byte[0]; } }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+		public string text
+		{
+			get
+			{
+				byte[] b = bytes;
+				int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+				return System.Text.Encoding.UTF8.GetString(b, skip, b.Length - skip);
+			}
+		}
 
 		public Texture2D texture
 		{
