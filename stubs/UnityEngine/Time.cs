@@ -11,10 +11,10 @@ namespace UnityEngine
 		public static float time { get { return inFixed ? fixedTime : frameTime; } }
 		public static float deltaTime { get { return inFixed ? fixedDelta : frameDelta; } }
 		public static float smoothDeltaTime { get { return smoothDelta; } }
-		public static float fixedDeltaTime { get { return fixedDelta; } set { fixedDelta = value; } }
+		public static float fixedDeltaTime { get { return fixedDelta; } }
 		public static int frameCount { get { return frames; } }
 		public static float realtimeSinceStartup { get { return realtime; } }
-		public static float timeScale { get { return scale; } set { scale = value; } }
+		public static float timeScale { get { return scale; } }
 
 		internal static void BeginFrame(float dt)
 		{
