@@ -1,0 +1,77 @@
+// Stand-in for Unity's CharacterController: an upright capsule moved by Move that lands on colliders below.
+namespace UnityEngine
+{
+	public class CharacterController : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public float height = 2f;
+		public float radius = 0.5f;
+		public float slopeLimit = 45f;
+		public float stepOffset = 0.3f;
+
+		Vector3 _velocity;
+		bool _grounded;
+		CollisionFlags _flags;
+		float _fall;
+
+		public Vector3 velocity { get { return _velocity; } }
+		public bool isGrounded { get { return _grounded; } }
+		public CollisionFlags collisionFlags { get { return _flags; } }
+
+		internal override Bounds WorldBounds()
+		{
+			return UprightBox(center, new Vector3(radius, Mathf.Max(height * 0.5f, radius), radius));
+		}
+
+		// Moves by motion; the downward part stops on top of a solid collider beneath.
+		public CollisionFlags Move(Vector3 motion)
+		{
+			Vector3 start = transform.position;
+			Bounds b = bounds;
+			b.center += new Vector3(motion.x, 0f, motion.z);
+			_flags = CollisionFlags.None;
+			Collider ground = null;
+			if (motion.y <= 0f && Physics.Land(transform, b, ref motion.y, out ground)) _flags = CollisionFlags.Below;
+			transform.position = start + motion;
+			_grounded = _flags == CollisionFlags.Below;
+			float dt = Time.deltaTime;
+			_velocity = dt > 0f ? (transform.position - start) / dt : Vector3.zero;
+			if (ground != null)
+				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit(this, ground, new Vector3(b.center.x, b.min.y + motion.y, b.center.z), Vector3.up, motion), SendMessageOptions.DontRequireReceiver);
+			return _flags;
+		}
+
+		// Moves at speed along the ground, with gravity pulling down while in the air.
+		public bool SimpleMove(Vector3 speed)
+		{
+			float dt = Time.deltaTime;
+			_fall = (_grounded ? 0f : _fall) + Physics.gravity.y * dt;
+			Move(new Vector3(speed.x * dt, _fall * dt, speed.z * dt));
+			return _grounded;
+		}
+	}
+
+	public class ControllerColliderHit
+	{
+		CharacterController _controller;
+		Collider _collider;
+		Vector3 _point, _normal, _moveDirection;
+		float _moveLength;
+
+		internal ControllerColliderHit(CharacterController controller, Collider collider, Vector3 point, Vector3 normal, Vector3 motion)
+		{
+			_controller = controller; _collider = collider; _point = point; _normal = normal;
+			_moveDirection = motion.normalized; _moveLength = motion.magnitude;
+		}
+
+		public CharacterController controller { get { return _controller; } }
+		public Collider collider { get { return _collider; } }
+		public GameObject gameObject { get { return _collider.gameObject; } }
+		public Transform transform { get { return _collider.transform; } }
+		public Rigidbody rigidbody { get { return _collider.attachedRigidbody; } }
+		public Vector3 point { get { return _point; } }
+		public Vector3 normal { get { return _normal; } }
+		public Vector3 moveDirection { get { return _moveDirection; } }
+		public float moveLength { get { return _moveLength; } }
+	}
+}

@@ -1,0 +1,46 @@
+// Stand-in for Unity's Random (seedable pseudo-random numbers).
+using System;
+
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static int _seed = Environment.TickCount;
+		static System.Random _rng = new System.Random(_seed);
+
+		public static int seed
+		{
+			get { return _seed; }
+			set { _seed = value; _rng = new System.Random(value); }
+		}
+
+		// Both ends included.
+		public static float value { get { return (float)(_rng.Next(0, 16777217) / 16777216.0); } }
+
+		public static float Range(float min, float max) { return min + (max - min) * value; }
+		// max excluded; returns min when max <= min.
+		public static int Range(int min, int max) { return max <= min ? min : _rng.Next(min, max); }
+
+		public static Vector3 onUnitSphere
+		{
+			get
+			{
+				float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z);
+				return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z);
+			}
+		}
+		public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
+				return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a));
+			}
+		}
+		public static Quaternion rotation
+		{
+			get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
+		}
+	}
+}

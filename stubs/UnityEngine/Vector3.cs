@@ -1,0 +1,128 @@
+// Stand-in for Unity's Vector3 (3D vector maths).
+using System;
+
+namespace UnityEngine
+{
+	public struct Vector3
+	{
+		public const float kEpsilon = 1e-5f;
+		public float x, y, z;
+
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
+
+		public float this[int i]
+		{
+			get { switch (i) { case 0: return x; case 1: return y; case 2: return z; } throw new IndexOutOfRangeException("Invalid Vector3 index!"); }
+			set { switch (i) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
+		}
+
+		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
+		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
+		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
+		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
+		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
+
+		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+		public Vector3 normalized { get { return Normalize(this); } }
+
+		public void Normalize() { this = Normalize(this); }
+		public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
+		public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
+
+		public static Vector3 Normalize(Vector3 v)
+		{
+			float m = v.magnitude;
+			return m > kEpsilon ? v / m : zero;
+		}
+		public static float Magnitude(Vector3 v) { return v.magnitude; }
+		public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
+		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+		public static Vector3 Cross(Vector3 a, Vector3 b)
+		{
+			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+		}
+		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
+		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+		}
+		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+		{
+			Vector3 d = target - current;
+			float m = d.magnitude;
+			if (m <= maxDistanceDelta || m == 0f) return target;
+			return current + d / m * maxDistanceDelta;
+		}
+		// Spherical interpolation: direction turns along the arc, length is interpolated linearly.
+		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float ma = a.magnitude, mb = b.magnitude;
+			if (ma < kEpsilon || mb < kEpsilon) return Lerp(a, b, t);
+			Vector3 na = a / ma, nb = b / mb;
+			float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
+			float angle = (float)Math.Acos(dot) * t;
+			Vector3 dir;
+			if (dot > 0.9999f) dir = Normalize(Lerp(na, nb, t));
+			else
+			{
+				Vector3 axis = Cross(na, nb);
+				if (axis.sqrMagnitude < 1e-12f)
+				{
+					axis = Cross(na, Math.Abs(na.x) < 0.9f ? right : up);
+				}
+				dir = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * na;
+			}
+			return dir * (ma + (mb - ma) * t);
+		}
+		public static float Angle(Vector3 from, Vector3 to)
+		{
+			float d = Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f);
+			return (float)Math.Acos(d) * Mathf.Rad2Deg;
+		}
+		public static Vector3 Project(Vector3 v, Vector3 onNormal)
+		{
+			float s = Dot(onNormal, onNormal);
+			return s < float.Epsilon ? zero : onNormal * (Dot(v, onNormal) / s);
+		}
+		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
+		{
+			return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
+		}
+		public static Vector3 ClampMagnitude(Vector3 v, float maxLength)
+		{
+			return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
+		}
+
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
+		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Vector3)) return false;
+			Vector3 v = (Vector3)other;
+			return x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
+		}
+		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+		public override string ToString() { return string.Format(Mathf.Inv, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
+		public string ToString(string format)
+		{
+			return "(" + x.ToString(format, Mathf.Inv) + ", " + y.ToString(format, Mathf.Inv) + ", " + z.ToString(format, Mathf.Inv) + ")";
+		}
+	}
+}
