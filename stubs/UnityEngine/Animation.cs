@@ -1,0 +1,176 @@
+// Stand-in for Unity's legacy Animation (Animation, AnimationState, AnimationClip): records which clips play, their weights and times; nothing moves.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum AnimationBlendMode { Blend, Additive }
+
+	public sealed class AnimationClip : Object
+	{
+		internal float m_Length;
+		public float frameRate = 30;
+		public WrapMode wrapMode;
+
+		public float length { get { return m_Length; } }
+	}
+
+	public sealed class AnimationState
+	{
+		public string name;
+		public AnimationClip clip;
+		public int layer;
+		public float weight;
+		public WrapMode wrapMode;
+		public AnimationBlendMode blendMode;
+		internal readonly List<Transform> mixing = new List<Transform>();
+		bool m_Enabled;
+		float m_Speed = 1, m_Time, m_At;
+
+		internal AnimationState(string name, AnimationClip clip, WrapMode wrapMode) { this.name = name; this.clip = clip; this.wrapMode = wrapMode; }
+
+		public static implicit operator bool(AnimationState s) { return (object)s != null; }
+
+		public float length { get { return clip != null ? clip.length : 0; } }
+
+		// Time runs while enabled; a state that does not loop stops at its end.
+		void Sync()
+		{
+			float now = Time.time;
+			if (m_Enabled)
+			{
+				m_Time += (now - m_At) * m_Speed;
+				if ((wrapMode == WrapMode.Once || wrapMode == WrapMode.Default) && m_Time >= length) { m_Enabled = false; m_Time = 0; }
+			}
+			m_At = now;
+		}
+
+		public bool enabled { get { Sync(); return m_Enabled; } set { Sync(); m_Enabled = value; } }
+		public float speed { get { return m_Speed; } set { Sync(); m_Speed = value; } }
+		public float time { get { Sync(); return m_Time; } set { Sync(); m_Time = value; } }
+		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
+		public float normalizedSpeed { get { return length > 0 ? m_Speed * length : m_Speed; } set { speed = length > 0 ? value / length : value; } }
+
+		public void AddMixingTransform(Transform mix) { AddMixingTransform(mix, true); }
+		public void AddMixingTransform(Transform mix, bool recursive) { if (!mixing.Contains(mix)) mixing.Add(mix); }
+		public void RemoveMixingTransform(Transform mix) { mixing.Remove(mix); }
+	}
+
+	public sealed class Animation : Behaviour, IEnumerable
+	{
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public bool animatePhysics;
+		WrapMode m_WrapMode;
+		List<AnimationState> m_States = new List<AnimationState>();
+
+		List<AnimationState> States()
+		{
+			if (clip != null && Find(clip.name) == null) AddClip(clip, clip.name);
+			return m_States;
+		}
+
+		AnimationState Find(string name)
+		{
+			foreach (AnimationState s in m_States)
+				if (s.name == name) return s;
+			return null;
+		}
+
+		public AnimationState this[string name] { get { States(); return Find(name); } }
+
+		public WrapMode wrapMode
+		{
+			get { return m_WrapMode; }
+			set { m_WrapMode = value; foreach (AnimationState s in States()) s.wrapMode = value; }
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				foreach (AnimationState s in States())
+					if (s.enabled) return true;
+				return false;
+			}
+		}
+
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			if (clip == null) return;
+			AnimationState old = Find(newName);
+			List<AnimationState> states = new List<AnimationState>(m_States);
+			if (old != null) states.Remove(old);
+			states.Add(new AnimationState(newName, clip, clip.wrapMode != WrapMode.Default ? clip.wrapMode : m_WrapMode));
+			m_States = states;
+		}
+
+		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
+
+		public void RemoveClip(string clipName)
+		{
+			List<AnimationState> states = new List<AnimationState>(m_States);
+			states.Remove(Find(clipName));
+			m_States = states;
+		}
+
+		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
+		public int GetClipCount() { return States().Count; }
+
+		void StopOthers(AnimationState keep, PlayMode mode)
+		{
+			foreach (AnimationState s in States())
+				if (s != keep && s.enabled && (mode == PlayMode.StopAll || s.layer == keep.layer)) { s.enabled = false; s.time = 0; s.weight = 0; }
+		}
+
+		public bool Play() { return clip != null && Play(clip.name); }
+		public bool Play(PlayMode mode) { return clip != null && Play(clip.name, mode); }
+		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+		public bool Play(string animation, PlayMode mode)
+		{
+			AnimationState s = this[animation];
+			if (s == null) return false;
+			StopOthers(s, mode);
+			if (!s.enabled) s.time = 0;
+			s.enabled = true;
+			s.weight = 1;
+			return true;
+		}
+
+		public void CrossFade(string animation) { CrossFade(animation, 0.3f, PlayMode.StopSameLayer); }
+		public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
+		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
+
+		public void Blend(string animation) { Blend(animation, 1, 0.3f); }
+		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
+		public void Blend(string animation, float targetWeight, float fadeLength)
+		{
+			AnimationState s = this[animation];
+			if (s == null) return;
+			s.enabled = true;
+			s.weight = targetWeight;
+		}
+
+		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
+		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
+		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) { Play(animation, mode); return this[animation]; }
+
+		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(animation, queue, mode); }
+
+		public void Stop() { foreach (AnimationState s in States()) { s.enabled = false; s.time = 0; } }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
+		public void Rewind() { foreach (AnimationState s in States()) s.time = 0; }
+		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
+		public void Sample() { }
+
+		public IEnumerator GetEnumerator() { return States().ToArray().GetEnumerator(); }
+	}
+}

@@ -1,0 +1,361 @@
+// Stand-in engine part for the IMGUI pass: what was drawn each frame, and the host's clicks and typing.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static partial class Engine
+	{
+		// Texts drawn in the last frame: IMGUI controls, then enabled GUITexts and NGUI labels on active objects.
+		public static List<string> Drawn { get; private set; } = new List<string>();
+
+		// The next frame's Button/Toggle showing this text (or a blank button under it) returns true;
+		// an NGUI label with this text gets its button clicked if no IMGUI control took the click.
+		public static void Click(string text) { GuiFrame.pendingClicks.Add(text); }
+
+		// Text goes, in order, into the first (or focused) text field drawn in the coming frames;
+		// each newline is a KeyDown Return event in the frame after the text before it went in.
+		public static void Type(string text)
+		{
+			if (string.IsNullOrEmpty(text)) return;
+			string run = string.Empty;
+			foreach (char ch in text)
+			{
+				if (ch == '\n')
+				{
+					if (run.Length > 0) GuiFrame.typeQueue.Enqueue(run);
+					GuiFrame.typeQueue.Enqueue("\n");
+					run = string.Empty;
+				}
+				else if (ch != '\r') run += ch;
+			}
+			if (run.Length > 0) GuiFrame.typeQueue.Enqueue(run);
+		}
+
+		internal static void BeginGui() { GuiFrame.Begin(); }
+		internal static void EndGui() { Drawn = GuiFrame.End(); }
+
+		internal static void ResetGui()
+		{
+			GuiFrame.ResetAll();
+			Drawn = new List<string>();
+			QualitySettings.ResetState();
+			RenderSettings.ResetState();
+			AudioListener.volume = 1;
+			AudioListener.pause = false;
+			Shader.globalMaximumLOD = int.MaxValue;
+		}
+	}
+
+	internal static class GuiFrame
+	{
+		class Pending { public string text; public bool hasPoint; public Vector2 point; public bool used; }
+		struct Group { public Vector2 offset; public int layoutDepth; }
+		class LGroup { public Rect rect; public bool horiz; public float cx, cy, usedW, usedH; }
+
+		internal static readonly List<string> pendingClicks = new List<string>();
+		internal static readonly Queue<string> typeQueue = new Queue<string>();
+		internal static string focusName;
+		internal static Rect lastRect;
+
+		static List<string> texts = new List<string>(), lastTexts = new List<string>();
+		static List<Rect> rects = new List<Rect>(), lastRects = new List<Rect>();
+		static readonly List<Pending> clicks = new List<Pending>();
+		static readonly HashSet<string> fieldNames = new HashSet<string>();
+		static readonly List<Group> groups = new List<Group>();
+		static readonly List<LGroup> layout = new List<LGroup>();
+		static string typingNow;
+		static bool typed;
+		static KeyCode[] s_Keys;
+		static readonly Dictionary<Type, MemberInfo> labelText = new Dictionary<Type, MemberInfo>();
+
+		internal static void ResetAll()
+		{
+			pendingClicks.Clear();
+			typeQueue.Clear();
+			clicks.Clear();
+			focusName = null;
+			texts = new List<string>(); lastTexts = new List<string>();
+			rects = new List<Rect>(); lastRects = new List<Rect>();
+			fieldNames.Clear();
+			typingNow = null;
+			typed = false;
+			GUI.ResetState();
+			GUIUtility.hotControl = GUIUtility.keyboardControl = 0;
+			Event.current = new Event();
+			ResetGroups();
+		}
+
+		static void ResetGroups()
+		{
+			groups.Clear();
+			layout.Clear();
+			groups.Add(new Group { offset = Vector2.zero, layoutDepth = 0 });
+			Rect screen = new Rect(0, 0, Screen.width, Screen.height);
+			layout.Add(new LGroup { rect = screen, cx = 0, cy = 0 });
+			lastRect = new Rect(0, 0, 1, 1);
+		}
+
+		internal static void Begin()
+		{
+			lastTexts = texts; lastRects = rects;
+			texts = new List<string>(); rects = new List<Rect>();
+			clicks.Clear();
+			foreach (string t in pendingClicks)
+			{
+				Pending p = new Pending { text = t };
+				int i = lastTexts.IndexOf(t);
+				if (i >= 0) { p.hasPoint = true; p.point = new Vector2(lastRects[i].x + 1, lastRects[i].y + 1); }
+				clicks.Add(p);
+			}
+			pendingClicks.Clear();
+			GUI.s_Tooltip = string.Empty;
+			GUI.s_NextName = null;
+			GUI.matrix = Matrix4x4.identity;
+			GUIUtility.s_NextId = 0;
+			ResetGroups();
+			typed = false;
+			typingNow = null;
+			bool enter = false;
+			if (typeQueue.Count > 0)
+			{
+				if (typeQueue.Peek() == "\n") { typeQueue.Dequeue(); enter = true; }
+				else typingNow = typeQueue.Peek();
+			}
+			Event.current = MakeEvent(enter);
+		}
+
+		static Event MakeEvent(bool enter)
+		{
+			Event e = new Event();
+			Vector3 mp = Input.mousePosition;
+			e.mousePosition = new Vector2(mp.x, Screen.height - mp.y);
+			e.shift = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
+			e.control = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
+			e.alt = Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt);
+			if (enter) { e.type = EventType.KeyDown; e.keyCode = KeyCode.Return; e.character = '\n'; return e; }
+			if (s_Keys == null)
+			{
+				List<KeyCode> keys = new List<KeyCode>();
+				foreach (KeyCode k in Enum.GetValues(typeof(KeyCode)))
+					if (k != KeyCode.None && (k < KeyCode.Mouse0 || k > KeyCode.Mouse6) && !keys.Contains(k)) keys.Add(k);
+				s_Keys = keys.ToArray();
+			}
+			foreach (KeyCode k in s_Keys)
+			{
+				if (!Input.GetKeyDown(k)) continue;
+				e.type = EventType.KeyDown;
+				e.keyCode = k;
+				int c = (int)k;
+				if (k == KeyCode.Return || k == KeyCode.KeypadEnter) e.character = '\n';
+				else if (c == 8 || c == 9 || (c >= 32 && c < 127)) e.character = (char)c;
+				return e;
+			}
+			for (int b = 0; b < 3; b++)
+				if (Input.GetMouseButtonDown(b)) { e.type = EventType.MouseDown; e.button = b; return e; }
+			e.type = EventType.Repaint;
+			return e;
+		}
+
+		internal static List<string> End()
+		{
+			if (typed && typeQueue.Count > 0) typeQueue.Dequeue();
+			if (focusName != null && !fieldNames.Contains(focusName)) focusName = null;
+			fieldNames.Clear();
+			List<string> drawn = new List<string>(texts);
+			List<Component> labels = new List<Component>();
+			foreach (Object o in Object.FindObjectsOfType(typeof(Component)))
+			{
+				Component c = o as Component;
+				if (c == null || !c.gameObject.activeInHierarchy) continue;
+				Behaviour b = c as Behaviour;
+				if (b != null && !b.enabled) continue;
+				GUIText gt = c as GUIText;
+				string s = gt != null ? gt.text : LabelText(c);
+				if (string.IsNullOrEmpty(s)) continue;
+				drawn.Add(s);
+				if (gt == null) labels.Add(c);
+			}
+			foreach (Pending p in clicks)
+				if (!p.used) ClickLabel(labels, p.text);
+			clicks.Clear();
+			ResetGroups();
+			return drawn;
+		}
+
+		// Text of an NGUI label (the game assembly's UILabel): its public string member "text".
+		static string LabelText(Component c)
+		{
+			Type t = c.GetType();
+			MemberInfo m;
+			if (!labelText.TryGetValue(t, out m))
+			{
+				for (Type b = t; b != null && m == null; b = b.BaseType)
+					if (b.Name == "UILabel")
+						m = (MemberInfo)t.GetProperty("text", typeof(string)) ?? t.GetField("text");
+				labelText[t] = m;
+			}
+			PropertyInfo pi = m as PropertyInfo;
+			if (pi != null) return pi.GetValue(c, null) as string;
+			FieldInfo fi = m as FieldInfo;
+			return fi != null ? fi.GetValue(c) as string : null;
+		}
+
+		// A click on an NGUI label reaches the nearest object with a collider at or above it, as the UI camera's click does.
+		static void ClickLabel(List<Component> labels, string text)
+		{
+			foreach (Component c in labels)
+			{
+				if (LabelText(c) != text) continue;
+				for (Transform t = c.transform; t != null; t = t.parent)
+				{
+					if (t.GetComponent(typeof(Collider)) == null) continue;
+					GameObject go = t.gameObject;
+					go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+					go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					return;
+				}
+			}
+		}
+
+		static Vector2 Offset { get { return groups[groups.Count - 1].offset; } }
+
+		internal static void Record(Rect r, GUIContent c)
+		{
+			lastRect = r;
+			if (c == null) return;
+			Rect abs = new Rect(r.x + Offset.x, r.y + Offset.y, r.width, r.height);
+			if (!string.IsNullOrEmpty(c.tooltip) && abs.Contains(Event.current.mousePosition)) GUI.s_Tooltip = c.tooltip;
+			if (string.IsNullOrEmpty(c.text) || c.text.Trim().Length == 0) return;
+			texts.Add(c.text);
+			rects.Add(abs);
+		}
+
+		internal static bool Clicked(Rect r, string text)
+		{
+			bool blank = text == null || text.Trim().Length == 0;
+			Rect abs = new Rect(r.x + Offset.x, r.y + Offset.y, r.width, r.height);
+			foreach (Pending p in clicks)
+			{
+				if (p.used) continue;
+				if ((!blank && p.text == text) || (blank && p.hasPoint && abs.Contains(p.point)))
+				{
+					p.used = true;
+					GUI.changed = true;
+					return true;
+				}
+			}
+			return false;
+		}
+
+		internal static string Field(Rect r, string text, string name)
+		{
+			string t = text ?? string.Empty;
+			fieldNames.Add(name ?? string.Empty);
+			if (typingNow != null && !typed && GUI.enabled && (focusName == null || focusName == name))
+			{
+				t += typingNow;
+				typed = true;
+				GUI.changed = true;
+			}
+			Record(r, new GUIContent(t));
+			return t;
+		}
+
+		internal static void PushGroup(Rect r, bool withLayout) { PushGroup(r, withLayout, Vector2.zero); }
+
+		static void PushGroup(Rect r, bool withLayout, Vector2 scroll)
+		{
+			groups.Add(new Group { offset = Offset + new Vector2(r.x, r.y) - scroll, layoutDepth = layout.Count });
+			if (withLayout) layout.Add(new LGroup { rect = new Rect(0, 0, r.width, r.height) });
+		}
+
+		internal static void PopGroup()
+		{
+			if (groups.Count <= 1) return;
+			int depth = groups[groups.Count - 1].layoutDepth;
+			groups.RemoveAt(groups.Count - 1);
+			if (layout.Count > depth) layout.RemoveRange(depth, layout.Count - depth);
+		}
+
+		static LGroup Top { get { return layout[layout.Count - 1]; } }
+
+		static void Apply(GUILayoutOption[] options, ref float w, ref float h, ref bool fixedW)
+		{
+			if (options == null) return;
+			foreach (GUILayoutOption o in options)
+			{
+				if (o == null) continue;
+				switch (o.kind)
+				{
+					case GUILayoutOption.Kind.Width: w = o.value; fixedW = true; break;
+					case GUILayoutOption.Kind.Height: h = o.value; break;
+					case GUILayoutOption.Kind.MinWidth: w = Mathf.Max(w, o.value); break;
+					case GUILayoutOption.Kind.MinHeight: h = Mathf.Max(h, o.value); break;
+					case GUILayoutOption.Kind.MaxWidth: w = Mathf.Min(w, o.value); fixedW = true; break;
+					case GUILayoutOption.Kind.MaxHeight: h = Mathf.Min(h, o.value); break;
+					case GUILayoutOption.Kind.ExpandWidth: if (o.value == 0) fixedW = true; break;
+				}
+			}
+		}
+
+		static Rect Advance(LGroup g, float w, float h)
+		{
+			Rect r;
+			if (g.horiz) { r = new Rect(g.cx, g.rect.y, w, h); g.cx += w; g.usedH = Mathf.Max(g.usedH, h); }
+			else { r = new Rect(g.rect.x, g.cy, w, h); g.cy += h; g.usedW = Mathf.Max(g.usedW, w); }
+			return r;
+		}
+
+		// Places a layout control: stacked down a vertical group (taking its width), across a horizontal one.
+		internal static Rect LayoutRect(Vector2 size, GUIStyle style, GUILayoutOption[] options)
+		{
+			LGroup g = Top;
+			float w = size.x, h = size.y;
+			bool fixedW = style != null && (style.fixedWidth > 0 || !style.stretchWidth);
+			Apply(options, ref w, ref h, ref fixedW);
+			if (!g.horiz && !fixedW) w = Mathf.Max(w, g.rect.width);
+			lastRect = Advance(g, w, h);
+			return lastRect;
+		}
+
+		internal static void Space(float pixels)
+		{
+			LGroup g = Top;
+			if (g.horiz) g.cx += pixels; else g.cy += pixels;
+		}
+
+		internal static void BeginLayout(bool horiz, GUILayoutOption[] options)
+		{
+			LGroup p = Top;
+			float x = p.horiz ? p.cx : p.rect.x, y = p.horiz ? p.rect.y : p.cy;
+			float w = p.horiz ? Mathf.Max(0, p.rect.xMax - x) : p.rect.width, h = Mathf.Max(0, p.rect.yMax - y);
+			bool fixedW = false;
+			Apply(options, ref w, ref h, ref fixedW);
+			layout.Add(new LGroup { rect = new Rect(x, y, w, h), horiz = horiz, cx = x, cy = y });
+		}
+
+		internal static void EndLayout()
+		{
+			if (layout.Count <= groups[groups.Count - 1].layoutDepth + 1 || layout.Count <= 1) return;
+			LGroup g = Top;
+			layout.RemoveAt(layout.Count - 1);
+			float w = g.horiz ? g.cx - g.rect.x : Mathf.Max(g.usedW, Top.horiz ? 0 : g.rect.width);
+			float h = g.horiz ? g.usedH : g.cy - g.rect.y;
+			lastRect = Advance(Top, w, h);
+		}
+
+		internal static void BeginScroll(Vector2 scroll, GUILayoutOption[] options)
+		{
+			LGroup p = Top;
+			float w = p.horiz ? Mathf.Max(0, p.rect.xMax - p.cx) : p.rect.width, h = Mathf.Max(0, p.rect.yMax - (p.horiz ? p.rect.y : p.cy));
+			Rect r = LayoutRect(new Vector2(w, h), null, options);
+			PushGroup(r, true, scroll);
+			Top.rect = new Rect(0, 0, r.width, float.MaxValue / 4);
+		}
+
+		internal static void EndScroll() { PopGroup(); }
+	}
+}
