@@ -66,7 +66,6 @@ public class TweenAlpha : UITweener
 		TweenAlpha comp = UITweener.Begin<TweenAlpha>(go, duration);
 		comp.from = from;
 		comp.to = to;
-		comp.Sample(0f, false);
 		if (duration <= 0f)
 		{
 			comp.Sample(1f, true);

@@ -23,7 +23,7 @@ public abstract class UITweener : MonoBehaviour
 	float mAmountPerDelta = 1f;
 	float mFactor = 0f;
 
-	public float amountPerDelta
+	float amountPerDelta
 	{
 		get
 		{
@@ -35,8 +35,6 @@ public abstract class UITweener : MonoBehaviour
 			return mAmountPerDelta;
 		}
 	}
-
-	public float factor { get { return mFactor; } }
 
 	void Update()
 	{
@@ -98,20 +96,6 @@ public abstract class UITweener : MonoBehaviour
 		mAmountPerDelta = Mathf.Abs(amountPerDelta);
 		if (!forward) mAmountPerDelta = -mAmountPerDelta;
 		enabled = true;
-	}
-
-	public void Toggle()
-	{
-		if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-		else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		enabled = true;
-	}
-
-	public void Reset()
-	{
-		mStarted = false;
-		mFactor = (mAmountPerDelta < 0f) ? 1f : 0f;
-		Sample(mFactor, false);
 	}
 
 	protected abstract void OnUpdate(float factor);
