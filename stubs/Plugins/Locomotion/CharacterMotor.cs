@@ -10,15 +10,12 @@ public abstract class CharacterMotor : MonoBehaviour
 	public float gravity = 20f;
 	public float jumpHeight = 2f;
 	public bool canJump = true;
-	[HideInInspector]
 	public bool grounded;
 
 	// World direction the movement input is relative to (the camera's yaw); zero means the
 	// character's own forward.
-	[HideInInspector]
 	public Vector3 movementDirection = Vector3.zero;
 	// Movement input in that frame: x right, z forward, length 1 for full speed.
-	[HideInInspector]
 	public Vector3 desiredMovementDirection = Vector3.zero;
 	// Turns the wanted facing before the motor turns towards it.
 	protected Quaternion facingRotation = Quaternion.identity;
