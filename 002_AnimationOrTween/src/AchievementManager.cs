@@ -206,10 +206,10 @@ public class AchievementManager : MonoBehaviour
 	{
 		NetworkPlayer mePlayer = PhotonHelper.GetPlayer(playerId);
 		if (mePlayer == null) return false;
-		if (!mePlayer.isAlive) return false;
+		if (!mePlayer.IsAlive) return false;
 		if (eventDeath.victimId == playerId) return false;	// Can't be last man standing if you were killed
 		NetworkPlayer deceasedPlayer = PhotonHelper.GetPlayer(eventDeath.victimId);
-		if (deceasedPlayer.teamIndex != mePlayer.teamIndex) return false;	// Not on the same team
+		if (deceasedPlayer.teamId != mePlayer.teamId) return false;	// Not on the same team
 		
 		int teammatesRemaining = 0;
 		
@@ -217,8 +217,8 @@ public class AchievementManager : MonoBehaviour
 		{
 			NetworkPlayer player = p.Value;
 			
-			if (player.teamIndex != mePlayer.teamIndex) continue;
-			if (!player.isAlive) continue;
+			if (player.teamId != mePlayer.teamId) continue;
+			if (!player.IsAlive) continue;
 			++teammatesRemaining;
 		}
 		
@@ -235,7 +235,7 @@ public class AchievementManager : MonoBehaviour
 		if (eventDeath.victimId == playerId) return false;
 		NetworkPlayer meAsPlayer = PhotonHelper.GetPlayer(playerId);
 		NetworkPlayer deceasedPlayer = PhotonHelper.GetPlayer(eventDeath.victimId);
-		if (meAsPlayer.teamIndex == deceasedPlayer.teamIndex) return false;	// Same team
+		if (meAsPlayer.teamId == deceasedPlayer.teamId) return false;	// Same team
 		
 		int enemiesRemaining = 0;
 		
@@ -243,8 +243,8 @@ public class AchievementManager : MonoBehaviour
 		{
 			NetworkPlayer player = p.Value;
 			
-			if (player.teamIndex != deceasedPlayer.teamIndex) continue;
-			if (!player.isAlive) continue;
+			if (player.teamId != deceasedPlayer.teamId) continue;
+			if (!player.IsAlive) continue;
 			if (player.playerId == deceasedPlayer.playerId) continue;	// Not counting the deceased player
 			++enemiesRemaining;
 		}
@@ -256,9 +256,9 @@ public class AchievementManager : MonoBehaviour
 	{
 		NetworkPlayer player = PhotonHelper.GetPlayer(playerId);
 		if (player == null) return;
-		if (player.teamIndex == -1) return; // The player never joined a team
+		if (player.teamId == -1) return; // The player never joined a team
 		
-		if (eventRoundOver.winningTeam == player.teamIndex)
+		if (eventRoundOver.winningTeam == player.teamId)
 		{
 			new LocalEventAchievement(playerId, Achievement.TeamWin, achievementProperties.teamWin, "Team Win", 1);
 			teamLosses = 0;
@@ -274,7 +274,7 @@ public class AchievementManager : MonoBehaviour
 			}
 		}
 		
-		if (player.teamIndex != -1)
+		if (player.teamId != -1)
 		{
 			loyaltyRounds++;
 			// Pays loyaltyBonus (1000) every loyaltyBonusThreshold (5) rounds spent on a team,
@@ -286,7 +286,7 @@ public class AchievementManager : MonoBehaviour
 			}
 		}
 		
-		if (player.isAlive)
+		if (player.IsAlive)
 		{
 			new LocalEventAchievement(playerId, Achievement.StillAlive, achievementProperties.stillAlive, "Still Alive", 1);
 		}

@@ -34,7 +34,7 @@ public class AfkTimer : MonoBehaviour
 	{
 		// Having no local player, or being dead while on a team, counts as activity, so nobody is
 		// kicked while waiting or spectating.
-		if (PhotonHelper.myPlayer == null || Input.anyKey || previousMousePosition != Input.mousePosition || (!PhotonHelper.myPlayer.isAlive && PhotonHelper.myPlayer.teamIndex != -1))
+		if (PhotonHelper.LocalPlayer == null || Input.anyKey || previousMousePosition != Input.mousePosition || (!PhotonHelper.LocalPlayer.IsAlive && PhotonHelper.LocalPlayer.teamId != -1))
 		{
 			lastActivityTime = Time.time;
 		}

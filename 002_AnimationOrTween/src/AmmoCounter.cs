@@ -38,12 +38,12 @@ public class AmmoCounter : MonoBehaviour
 
     void OnEnable()
     {
-        if (PhotonHelper.ShooterPlayer == null)
+        if (PhotonHelper.LocalPlayer == null)
             return;
 
         // The weapon is read only on enable, so a weapon switch while enabled is not picked up
         // here.
-        WeaponManager weaponManager = PhotonHelper.ShooterPlayer.GetWeaponManager();
+        WeaponManager weaponManager = PhotonHelper.LocalPlayer.GetWeaponManager();
         if (weaponManager != null)
         {
             _currentWeaponModel = weaponManager.GetCurrentWeapon();

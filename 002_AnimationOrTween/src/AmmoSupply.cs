@@ -34,7 +34,7 @@ public class AmmoSupply : MonoBehaviour
 
 	private void OnEventDeath( EventDeath e )
 	{
-		if ( e.victimId == PhotonHelper.LocalPlayerID )
+		if ( e.victimId == PhotonHelper.LocalPlayerId )
 		{
 			enabled = false;
 		}
@@ -65,7 +65,7 @@ public class AmmoSupply : MonoBehaviour
 
 	private void OnTriggerEnter( Collider coll )
 	{
-		if ( coll.transform == PhotonHelper.LocalPlayer.ethanTransform )
+		if ( coll.transform == PhotonHelper.LocalPlayer.physicalPlayer )
 		{
 			enabled = true;
 			standingInPlace = true;
@@ -74,7 +74,7 @@ public class AmmoSupply : MonoBehaviour
 
 	private void OnTriggerExit( Collider coll )
 	{
-		if ( coll.transform == PhotonHelper.LocalPlayer.ethanTransform )
+		if ( coll.transform == PhotonHelper.LocalPlayer.physicalPlayer )
 		{
 			enabled = false;
 		}
@@ -92,7 +92,7 @@ public class AmmoSupply : MonoBehaviour
 				// 2s.
 				nextAmmoUpdate = Time.time + cauldron2Pickup;
 
-				new EventPlayerAction( PhotonHelper.LocalPlayer.id, EventPlayerAction.ActionTypes.RestockAmmo, true );
+				new EventPlayerAction( PhotonHelper.LocalPlayer.playerId, EventPlayerAction.ActionTypes.RestockAmmo, true );
 			}
 		}
 	}

@@ -68,12 +68,12 @@ public class AssetCache : MonoBehaviour
 
 		// Only the first three characters are compared. For example, "1.2.7" to "1.2.9" keeps the
 		// cache but "1.3.0" clears it. A missing or shorter value always clears.
-		if (lastVersion.Length < 3 || Globals.version.Length < 3 || lastVersion.Substring(0, 3) != Globals.version.Substring(0, 3))
+		if (lastVersion.Length < 3 || Globals.gameStartedAt.Length < 3 || lastVersion.Substring(0, 3) != Globals.gameStartedAt.Substring(0, 3))
 		{
 			Caching.CleanCache();
 		}
 
-		PlayerPrefs.SetString("LastVersion", Globals.version);
+		PlayerPrefs.SetString("LastVersion", Globals.gameStartedAt);
 	}
 
     void OnDestroy()

@@ -101,7 +101,7 @@ public abstract class BaseCamera : MonoBehaviour
 		switch( e.actionId )
 		{
 			case EventPlayerAction.ActionTypes.Accuracy:		
-				WeaponModel wm = PhotonHelper.localPlayer.GetWeaponManager().GetCurrentWeapon();
+				WeaponModel wm = PhotonHelper.LocalPlayer.GetWeaponManager().GetCurrentWeapon();
 				// Scales look speed by zoom FOV over 70, e.g. a 35 FOV zoom gives 0.5 sensitivity.
 				float zoomSensitivity = wm.GetZoomFov()/70f;
 				_isAccuracy = e.isKeyDown;
@@ -172,7 +172,7 @@ public abstract class BaseCamera : MonoBehaviour
 		if( !(gameObject.activeSelf) )
 			return;
 		
-        if (eventData.victimId != PhotonHelper.localPlayer.photonViewId)
+        if (eventData.victimId != PhotonHelper.LocalPlayer.playerId)
         {
             return;
         }
@@ -216,9 +216,9 @@ public abstract class BaseCamera : MonoBehaviour
     {
 		// Resets yaw to the player's body when it exists so the view faces where the character
 		// faces.
-		if( PhotonHelper.localPlayer != null && PhotonHelper.localPlayer.graphics != null )
+		if( PhotonHelper.LocalPlayer != null && PhotonHelper.LocalPlayer.physicalPlayer != null )
 		{
-			mouseLookX.ResetCameraRotation(PhotonHelper.localPlayer.graphics);
+			mouseLookX.ResetCameraRotation(PhotonHelper.LocalPlayer.physicalPlayer);
 		}
 		else
 		{
@@ -245,7 +245,7 @@ public abstract class BaseCamera : MonoBehaviour
 
     protected virtual void LateUpdate()
     {
-        if (PhotonHelper.localPlayer == null)
+        if (PhotonHelper.LocalPlayer == null)
         {
             return;
         }
@@ -259,7 +259,7 @@ public abstract class BaseCamera : MonoBehaviour
         // when either one changes.
         if (directionY != oldX || directionX != oldY)
         {
-            new EventCameraMoved(PhotonHelper.localPlayer.photonViewId, directionY, directionX);
+            new EventCameraMoved(PhotonHelper.LocalPlayer.playerId, directionY, directionX);
             oldX = directionY;
             oldY = directionX;
         }

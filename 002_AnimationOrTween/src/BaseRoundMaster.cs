@@ -65,11 +65,11 @@ public abstract class BaseRoundMaster : BaseMaster
 				// match.
 				if (scoreboard.GetTeamWins(0) >= scoreToWin)
 				{
-					new EventMatchOver(PhotonHelper.masterPlayerId, 0);
+					new EventMatchOver(PhotonHelper.MasterPlayer.playerId, 0);
 				}
 				else if (scoreboard.GetTeamWins(1) >= scoreToWin)
 				{
-					new EventMatchOver(PhotonHelper.masterPlayerId, 1);
+					new EventMatchOver(PhotonHelper.MasterPlayer.playerId, 1);
 				}
 				else
 				{
@@ -83,7 +83,7 @@ public abstract class BaseRoundMaster : BaseMaster
 			else if (BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.RoundStart && BaseRoundMode.GetTimer() <= 0)
 			{
 				// The countdown is over, so the round goes live with the full round length.
-				new EventRoundStatus(PhotonHelper.masterPlayerId, BaseRoundMode.RoundState.InProgress, BaseRoundMode.GetRound_Time(), scoreboard.GetTeamWins(0), scoreboard.GetTeamWins(1));
+				new EventRoundStatus(PhotonHelper.MasterPlayer.playerId, BaseRoundMode.RoundState.InProgress, BaseRoundMode.GetRound_Time(), scoreboard.GetTeamWins(0), scoreboard.GetTeamWins(1));
 			}
 		}
 	}
@@ -110,14 +110,14 @@ public abstract class BaseRoundMaster : BaseMaster
 			if (scoreboard.GetTeamPlayerCount(0) <= 0 || scoreboard.GetTeamPlayerCount(1) <= 0)
 			{
 				// not enough players in game to restart round after a time interval has elapsed
-				new EventRoundWaiting(PhotonHelper.masterPlayerId);
+				new EventRoundWaiting(PhotonHelper.MasterPlayer.playerId);
 			}
 		}
 	}
 	
 	private void StartRound()
 	{
-		new EventRoundStart(PhotonHelper.masterPlayerId, GameSettingsManager.roundStartTime);
+		new EventRoundStart(PhotonHelper.MasterPlayer.playerId, GameSettingsManager.roundStartTime);
 	}
 	
 	/// <summary>
@@ -125,7 +125,7 @@ public abstract class BaseRoundMaster : BaseMaster
 	/// </summary>
 	private void SendRoundStatus()
 	{
-		new EventRoundStatus(PhotonHelper.masterPlayerId, BaseRoundMode.GetRoundState(), BaseRoundMode.GetTimer(), scoreboard.GetTeamWins(0), scoreboard.GetTeamWins(1));
+		new EventRoundStatus(PhotonHelper.MasterPlayer.playerId, BaseRoundMode.GetRoundState(), BaseRoundMode.GetTimer(), scoreboard.GetTeamWins(0), scoreboard.GetTeamWins(1));
 		
 		SendAdditionalRoundInfo();
 	}

@@ -45,9 +45,9 @@ public class BaseWeapon : MonoBehaviour
     protected virtual void Start()
     {
         NetworkPlayer player = PhotonHelper.GetPlayer(playerId);
-        if (player != null && player.playerBody != null)
+        if (player != null && player.physicalPlayer != null)
         {
-            hitBoxesGroup = player.playerBody.Find("HitBoxes");
+            hitBoxesGroup = player.physicalPlayer.Find("HitBoxes");
         }
 
         EventManager em = EventManagerFactory.GetEventManager(playerId);
@@ -694,7 +694,7 @@ public class BaseWeapon : MonoBehaviour
         NetworkPlayer localPPlayer = PhotonHelper.LocalPlayer;
 
         // If all else was successful then send an event about bullet hit.
-        if ((hitPlayer != null) && (hitPlayer.client != localPPlayer.client))
+        if ((hitPlayer != null) && (hitPlayer.playerId != localPPlayer.playerId))
         {
             new EventPlayerDamage(damage, hitPlayerId, playerId, damageType, weaponType);
         }

@@ -61,7 +61,7 @@ public class BuyZone : MonoBehaviour
 			string timeText = UnityHelper.FormatCountdown( timeLeft );
 		
 			string message = "You Are In A Buy Zone\nYou Can Change Weapons";
-			if ( BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.Preround )
+			if ( BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.RoundStart )
 			{
 				message += " For " + timeText + " More Seconds";
 			}
@@ -72,7 +72,7 @@ public class BuyZone : MonoBehaviour
 		}
 		else
 		{
-			if ( PhotonHelper.LocalPlayer.alive )
+			if ( PhotonHelper.LocalPlayer.IsAlive )
 			{
 				if( showHintLeftSide )
 				{
@@ -81,7 +81,7 @@ public class BuyZone : MonoBehaviour
 
 					string message = "Press '" + CustomInput.GetKeyForAction( CustomInput.Action.Buy ) + "' to Buy Weapons";
 
-					if ( BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.Preround )
+					if ( BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.RoundStart )
 					{
 						message += " (" + timeText + ")";
 					}
@@ -107,7 +107,7 @@ public class BuyZone : MonoBehaviour
 			return;
 		}
 
-		if ( (int)PhotonHelper.LocalPlayer.team != (int)team )
+		if ( (int)PhotonHelper.LocalPlayer.teamId != (int)team )
 		{
 			return;
 		}
@@ -134,7 +134,7 @@ public class BuyZone : MonoBehaviour
 			return;
 		}
 
-		if ( (int)PhotonHelper.LocalPlayer.team != (int)team )
+		if ( (int)PhotonHelper.LocalPlayer.teamId != (int)team )
 		{
 			dCanUseBuyWindow = false;
 			return;
@@ -158,17 +158,17 @@ public class BuyZone : MonoBehaviour
 			return;
 		}
 
-		if ( PhotonHelper.LocalPlayer.alive )
+		if ( PhotonHelper.LocalPlayer.IsAlive )
 		{
 			// Outside preround the buffer expires, e.g. round start at 100s closes buying after
 			// 130s.
-			if ( ( dTStartPlanning + buyZoneBufferTime < Time.time ) && ( BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.Preround ) )
+			if ( ( dTStartPlanning + buyZoneBufferTime < Time.time ) && ( BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.RoundStart ) )
 			{
 				dCanUseBuyWindow = false;
 				return;
 			}
 
-			if ( PhotonHelper.LocalPlayer.localEthanTransform == null )
+			if ( PhotonHelper.LocalPlayer.physicalPlayer == null )
 			{
 				dCanUseBuyWindow = false;
 				return;
@@ -176,7 +176,7 @@ public class BuyZone : MonoBehaviour
 
 			// Position is tested against the collider bounds, an axis-aligned box, rather than the
 			// trigger shape.
-			if ( !collider.bounds.Contains( PhotonHelper.LocalPlayer.ethanTransform.position ) && ( BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.Preround ) )
+			if ( !collider.bounds.Contains( PhotonHelper.LocalPlayer.physicalPlayer.position ) && ( BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.RoundStart ) )
 			{
 				dCanUseBuyWindow = false;
 				return;

@@ -57,9 +57,9 @@ public class CameraBulletHit : MonoBehaviour
 		vignettingEffect.enabled = true;
 		
 		// Grey is applied only when the player is flagged dead and health is at or below 25.
-		if (PhotonHelper.LocalPlayer.isPlayerDead)
+		if (!PhotonHelper.LocalPlayer.IsAlive)
 		{
-			Health health = PhotonHelper.LocalPlayer.playerConnectionHandler.GetComponent<Health>();
+			Health health = PhotonHelper.LocalPlayer.physicalPlayer.GetComponent<Health>();
 			if (health.GetHealth() <= 25)
 			{
 				grayscaleEffect.enabled = true;

@@ -17,7 +17,7 @@ public class CameraWobble : MonoBehaviour
 
     void AfterEventPlayerSpawned(LocalEventPlayerSpawned e)
     {
-        Transform graphics = PhotonHelper.localPlayer.graphics;
+        Transform graphics = PhotonHelper.LocalPlayer.physicalPlayer;
         cAnimation = graphics.FindChild("Graphics").GetChild(0).GetComponent<CharacterAnimation>();
     }
 

@@ -17,9 +17,9 @@ public class ControlPointMaster : BaseRoundMaster
     /// </summary>
     private void OnEventControlPoint(EventControlPoint eventControlPoint)
     {
-        Debug.Log("Received bomb event (in ControlPointMaster.cs): " + eventControlPoint.eventType.ToString() + ((eventControlPoint.playerId == PhotonHelper.GetMasterPlayer().id) ? " from master player" : string.Empty));
+        Debug.Log("Received bomb event (in ControlPointMaster.cs): " + eventControlPoint.eventType.ToString() + ((eventControlPoint.playerId == PhotonHelper.GetMasterPlayer().playerId) ? " from master player" : string.Empty));
 
-        if (eventControlPoint.playerId == PhotonHelper.GetMasterPlayer().id || PhotonHelper.GetMasterPlayer().id != PhotonHelper.LocalPlayer.id) {
+        if (eventControlPoint.playerId == PhotonHelper.GetMasterPlayer().playerId || PhotonHelper.GetMasterPlayer().playerId != PhotonHelper.LocalPlayer.playerId) {
             return;
         }
 

@@ -31,7 +31,7 @@ public class ControlPointMode : BaseRoundMode
 	private void OnEventControlPoint(EventControlPoint eventControlProgress)
 	{
 		// Timer updates are taken only from events sent by the master player.
-		if (eventControlProgress.playerId != PhotonHelper.masterPlayer.playerId) return;
+		if (eventControlProgress.playerId != PhotonHelper.MasterPlayer.playerId) return;
 		
 		// Start and stop capture events carry no timer value worth applying.
 		if (eventControlProgress.eventType == ControlPointEventType.StartCapture || eventControlProgress.eventType == ControlPointEventType.StopCapture)

@@ -61,7 +61,7 @@ public class Crosshair : MonoBehaviour
 
     void OnEventPlayerSpawned(LocalEventPlayerSpawned eventData)
     {
-        weaponManager = PhotonHelper.Instance.GetWeaponManager();
+        weaponManager = PhotonHelper.LocalPlayer.GetWeaponManager();
         // Zoom is reset on spawn so a held aim key from before death does not hide the crosshair.
         zoom = false;
         redDotGO.SetActiveRecursively(false);

@@ -25,7 +25,7 @@ public class DamageIndicator : MonoBehaviour
 	void OnEventPlayerDamage(EventPlayerDamage e)
 	{
 		// check if we're the one getting hurt
-		if (e.victimId != PhotonHelper.userPlayerId)
+		if (e.victimId != PhotonHelper.LocalPlayerId)
 		{
 			return;
 		}
@@ -53,7 +53,7 @@ public class DamageIndicator : MonoBehaviour
 		
 		NetworkPlayer attacker = PhotonHelper.GetPlayer(e.attackerId);
 		// Target stays null when the attacker is unknown, so the arrow keeps its last direction.
-		target = attacker != null ? attacker.transform : null;
+		target = attacker != null ? attacker.physicalPlayer : null;
 	}
 	
 	void OnGUI()
@@ -82,7 +82,7 @@ public class DamageIndicator : MonoBehaviour
 		}
 		
 		// no target
-		if (PhotonHelper.localPlayer == null || PhotonHelper.localPlayer.transform == null)
+		if (PhotonHelper.LocalPlayer == null || PhotonHelper.LocalPlayer.physicalPlayer == null)
 		{
 			return;
 		}
@@ -93,7 +93,7 @@ public class DamageIndicator : MonoBehaviour
 			return;
 		}
 
-		Vector3 dir1 = target.position - PhotonHelper.localPlayer.transform.position;
+		Vector3 dir1 = target.position - PhotonHelper.LocalPlayer.physicalPlayer.position;
 		// Height is flattened so only the horizontal bearing matters.
 		dir1.y = 0;
 		dir1.Normalize();

@@ -33,16 +33,16 @@ public class DeathCamera : MonoBehaviour
 			NetworkPlayer attacker = PhotonHelper.GetPlayer(eventData.attackerId);
 			if( attacker != null )
 			{
-				transform.position = attacker.graphics.position + Vector3.up*4 + attacker.graphics.right;
+				transform.position = attacker.physicalPlayer.position + Vector3.up*4 + attacker.physicalPlayer.right;
 			}
 		}
 		else
 		{
-			transform.position = PhotonHelper.localPlayer.graphics.position;
+			transform.position = PhotonHelper.LocalPlayer.physicalPlayer.position;
 			transform.Translate(4f, 3f, 0);
 		}
 
-		transform.LookAt(PhotonHelper.localPlayer.graphics.position);
+		transform.LookAt(PhotonHelper.LocalPlayer.physicalPlayer.position);
 		canMove = false;
 		totalSeconds = 1f;
 	}

@@ -73,6 +73,6 @@ public class DomainHelper : UnityEngine.MonoBehaviour
 
 		// Appending the version changes the URL each release, so copies cached under older
 		// versions are not reused.
-		return url + "?" + Globals.version;
+		return url + "?" + Globals.gameStartedAt;
 	}
 }

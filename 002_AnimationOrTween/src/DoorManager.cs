@@ -32,7 +32,7 @@ public class DoorManager : MonoBehaviour
             return;
         }
 
-        if (e.playerId != PhotonHelper.localPhotonID)
+        if (e.playerId != PhotonHelper.LocalPlayerId)
         {
             return;
         }
@@ -85,7 +85,7 @@ public class DoorManager : MonoBehaviour
             return;
         }
 
-        if (e.victimId != PhotonHelper.localPhotonID)
+        if (e.victimId != PhotonHelper.LocalPlayerId)
         {
             return;
         }
@@ -104,10 +104,10 @@ public class DoorManager : MonoBehaviour
 
     private IEnumerator DestroyDoor()
     {
-        // The alert is raised one second later, and only if the room is still open then.
+        // The alert is raised one second later, and only if the local player is still alive then.
         yield return new WaitForSeconds(1.0f);
 
-        if (PhotonHelper.currentRoom.isOpen)
+        if (PhotonHelper.LocalPlayer != null && PhotonHelper.LocalPlayer.IsAlive)
         {
             m_doorData.CloseDoor();
         }
@@ -167,8 +167,8 @@ public class DoorManager : MonoBehaviour
 
         public void CloseDoor()
         {
-            // Without a local network object, no alert event is created.
-            if (Globals.localNetwork != null)
+            // Without a local network player, no alert event is created.
+            if (PhotonHelper.LocalPlayer != null)
             {
                 new LocalEventDoorClosed();
             }

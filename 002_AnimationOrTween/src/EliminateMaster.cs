@@ -24,16 +24,16 @@ public class EliminateMaster : BaseRoundMaster
         // Militia is checked first, so if both teams are wiped out together, SWAT wins.
         if (PlayerHelper.GetAliveTeamPlayerCount((byte)GameLogicTeam.Team.Militia) == 0)
         {
-            new EventRoundOver(PhotonHelper.GetMasterPlayer().id, (byte)GameLogicTeam.Team.SWAT);
+            new EventRoundOver(PhotonHelper.GetMasterPlayer().playerId, (byte)GameLogicTeam.Team.SWAT);
         }
         else if (PlayerHelper.GetAliveTeamPlayerCount((byte)GameLogicTeam.Team.SWAT) == 0)
         {
-            new EventRoundOver(PhotonHelper.GetMasterPlayer().id, (byte)GameLogicTeam.Team.Militia);
+            new EventRoundOver(PhotonHelper.GetMasterPlayer().playerId, (byte)GameLogicTeam.Team.Militia);
         }
         else if (BaseRoundMode.GetTimer() <= 0.0f)
         {
             // Team.Count means no team won: the round is a draw.
-            new EventRoundOver(PhotonHelper.GetMasterPlayer().id, (byte)GameLogicTeam.Team.Count);
+            new EventRoundOver(PhotonHelper.GetMasterPlayer().playerId, (byte)GameLogicTeam.Team.Count);
         }
     }
 

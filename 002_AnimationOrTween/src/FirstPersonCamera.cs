@@ -24,16 +24,16 @@ public class FirstPersonCamera : BaseCamera
 	
 	void OnEventGameplayOption(EventGameplayOption e)
 	{
-		if( e.key == "CameraView" && PhotonHelper.localPlayer != null )
+		if( e.key == "CameraView" && PhotonHelper.LocalPlayer != null )
 		{
 			// Children that handle SetPlayerId get the id again after a view switch.
-			BroadcastMessage("SetPlayerId", PhotonHelper.localPlayer.photonViewId, SendMessageOptions.DontRequireReceiver);
+			BroadcastMessage("SetPlayerId", PhotonHelper.LocalPlayer.playerId, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
     protected void AfterEventPlayerSpawned(LocalEventPlayerSpawned e)
     {
-        followTransform = PhotonHelper.localPlayer.graphics.Find("CameraPositions/FirstPerson");
+        followTransform = PhotonHelper.LocalPlayer.physicalPlayer.Find("CameraPositions/FirstPerson");
 
         BroadcastMessage("SetPlayerId", e.playerId, SendMessageOptions.DontRequireReceiver);
     }

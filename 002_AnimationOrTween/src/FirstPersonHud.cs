@@ -179,7 +179,7 @@ public class FirstPersonHud : MonoBehaviour
 
     void AfterLocalEventPlayerSpawned(LocalEventPlayerSpawned eventData)
     {
-    	WeaponModel currentWeaponModel = PhotonHelper.Instance.GetWeaponManager().GetCurrentWeapon();
+    	WeaponModel currentWeaponModel = PhotonHelper.LocalPlayer.GetWeaponManager().GetCurrentWeapon();
         if (currentWeaponModel.weaponType == weaponType)
         {   	   
             ActivateWeapon(currentWeaponModel);
@@ -277,7 +277,7 @@ public class FirstPersonHud : MonoBehaviour
 
     void OnEventGameplayOption(EventGameplayOption eventData)
     {
-        NetworkPlayer localPlayer = PhotonHelper.Instance;
+        NetworkPlayer localPlayer = PhotonHelper.LocalPlayer;
         if (localPlayer == null)
         {
             return;

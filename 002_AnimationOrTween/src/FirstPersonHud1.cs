@@ -323,7 +323,7 @@ public class FirstPersonHud1 : MonoBehaviour
         this.isSprinting = false;
 		
 		        
-    	WeaponModel currentWeaponModel = PhotonHelper.Instance.GetWeaponManager().GetCurrentWeapon();
+    	WeaponModel currentWeaponModel = PhotonHelper.LocalPlayer.GetWeaponManager().GetCurrentWeapon();
         if (currentWeaponModel.weaponType == weaponType)
         {
             ActivateWeapon(currentWeaponModel);
@@ -332,7 +332,7 @@ public class FirstPersonHud1 : MonoBehaviour
         {
             Hide();
         }
-		Transform player = PhotonHelper.Instance.graphicsPlayer;
+		Transform player = PhotonHelper.LocalPlayer.physicalPlayer;
 		// The walk cycle is read from the first child under the local player's Graphics object; a
 		// different hierarchy makes this throw.
 		characterAnimation = player.FindChild ("Graphics").GetChild (0).GetComponent<CharacterAnimation>();	

@@ -54,9 +54,9 @@ public class GameLogicTeam : MonoBehaviour
 	private void OnEventPlayerJoined(EventPlayerJoined eventPlayerJoined)
 	{
 		// Only register local create player events
-		if (PhotonHelper.myPlayer == null || eventPlayerJoined.playerId != PhotonHelper.myPlayer.playerId) return;
+		if (PhotonHelper.LocalPlayer == null || eventPlayerJoined.playerId != PhotonHelper.LocalPlayer.playerId) return;
 		
-		EventManager eventManager = EventManagerFactory.GetEventManager(PhotonHelper.myPlayer.playerId);
+		EventManager eventManager = EventManagerFactory.GetEventManager(PhotonHelper.LocalPlayer.playerId);
 		eventManager.AddListener<LocalEventPlayerSpawned>(OnEventPlayerSpawned);
 	}
 	

@@ -16,16 +16,16 @@ public class GameModeManager : MonoBehaviour
 	
 	public static GameMode GetGameMode()
 	{
-		return Globals.gameMode;
+		return Globals.curGameMode;
 	}
 	
 	/// <summary>
-	/// Globals.gameMode must be Eliminate or Sabotage. Any other value leaves master null, and both
+	/// Globals.curGameMode must be Eliminate or Sabotage. Any other value leaves master null, and both
 	/// the assignment below and Update throw.
 	/// </summary>
 	private void Start()
 	{
-		switch (Globals.gameMode)
+		switch (Globals.curGameMode)
 		{
 		case GameMode.Eliminate:
 			master = new EliminateMaster();

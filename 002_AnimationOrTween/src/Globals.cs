@@ -19,8 +19,22 @@ public class Globals : MonoBehaviour
 	public static ClanInfo MyClan = null;
 	public static List<string> LoadedServerMessages = new List<string>();
 	public static GameModeManager.GameMode curGameMode = GameModeManager.GameMode.Sabotage;
+	// The server room being joined or played (set on join).
 	public static ServerRoom BestServer = null;
 	public static int admin;
+	public static int pingLimit = 0;
+	public static string roomNamePrefix = "r";
+	public static string cacheKey = string.Empty;
+
+	//Player profile
+	public static string nickname = string.Empty;
+	public static bool isRegistered = false;
+	public static string avatarUrl = string.Empty;
+	public static bool hasClans = false;
+	public static List<string> friendList = new List<string>();
+	public static bool ArePhotosActivated = false;
+	public static string KongregateUserName = string.Empty;
+	public static bool KongregateValid = false;
 	
 	void Awake()
 	{

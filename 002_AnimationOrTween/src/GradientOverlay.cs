@@ -18,12 +18,12 @@ public class GradientOverlay : MonoBehaviour
 	{
 		// Per-player listeners can only be registered once the local player exists, so this waits
 		// for its own join event.
-		if (PhotonHelper.localPlayer == null || e.playerId != PhotonHelper.localPlayer.photonPlayer.ID)
+		if (PhotonHelper.LocalPlayer == null || e.playerId != PhotonHelper.LocalPlayer.playerId)
 		{
 			return;
 		}
 		
-		EventManager eventManager = EventManagerFactory.GetEventManager(PhotonHelper.localPlayer.photonPlayer.ID);
+		EventManager eventManager = EventManagerFactory.GetEventManager(PhotonHelper.LocalPlayer.playerId);
 		eventManager.AddListener<LocalEventPlayerSpawned>(OnEventPlayerSpawned);
 		eventManager.AddListener<EventDeath>(OnEventDeath);
 		eventManager.AddListener<EventPlayerAction>(OnEventPlayerAction);
@@ -31,7 +31,7 @@ public class GradientOverlay : MonoBehaviour
 
 	void OnEventPlayerSpawned(LocalEventPlayerSpawned e)
 	{
-		if (PhotonHelper.localPlayer.photonPlayer.ID != e.playerId)
+		if (PhotonHelper.LocalPlayer.playerId != e.playerId)
 		{
 			return;
 		}
@@ -41,7 +41,7 @@ public class GradientOverlay : MonoBehaviour
 	
 	void OnEventDeath(EventDeath e)
 	{
-		if (PhotonHelper.localPlayer.photonPlayer.ID != e.playerId)
+		if (PhotonHelper.LocalPlayer.playerId != e.playerId)
 		{
 			return;
 		}
@@ -51,7 +51,7 @@ public class GradientOverlay : MonoBehaviour
 	
 	void OnEventPlayerAction(EventPlayerAction e)
 	{
-		if (PhotonHelper.localPlayer.photonPlayer.ID != e.playerId)
+		if (PhotonHelper.LocalPlayer.playerId != e.playerId)
 		{
 			return;
 		}

@@ -72,7 +72,7 @@ public class GroundedCheck : MonoBehaviour
 		if (collider.gameObject.layer == LayerMask.NameToLayer("Ignore Raycast")) return;
 		if (collider.gameObject.layer == LayerMask.NameToLayer("HitBoxes")) return;
 		collisionCount++;
-        if (IsGrounded() && playerId == PhotonHelper.localPlayerId)
+        if (IsGrounded() && playerId == PhotonHelper.LocalPlayerId)
         {
             localPlayerLastTimeGrounded = Time.time;
         }
@@ -83,7 +83,7 @@ public class GroundedCheck : MonoBehaviour
 		if (collider.gameObject.layer == LayerMask.NameToLayer("Ignore Raycast")) return;
 		if (collider.gameObject.layer == LayerMask.NameToLayer("HitBoxes")) return;
         // Checked before the decrement, so leaving the last ground contact still records the time.
-        if (IsGrounded() && playerId == PhotonHelper.localPlayerId)
+        if (IsGrounded() && playerId == PhotonHelper.LocalPlayerId)
         {
             localPlayerLastTimeGrounded = Time.time;
         }

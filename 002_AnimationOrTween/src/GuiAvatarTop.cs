@@ -62,7 +62,7 @@ public class GuiAvatarTop : MonoBehaviour
         // Initial dead/alive state is read once here; later changes arrive only through the spawn
         // and death events.
         NetworkPlayer player_ = PhotonHelper.GetPlayer(playerId);
-        if (player_.alive)
+        if (player_.IsAlive)
         {
             SetAlive();
         }
@@ -118,7 +118,7 @@ public class GuiAvatarTop : MonoBehaviour
         SetDead();
         // The kill mark shows only for kills by the local player, so a suicide (victim equals
         // attacker) never lights it.
-        if (e.attackerId == PhotonHelper.myPlayerId && e.victimId != e.attackerId)
+        if (e.attackerId == PhotonHelper.LocalPlayerId && e.victimId != e.attackerId)
         {
             confirmedKillTexture.enabled = true;
         }
@@ -142,7 +142,7 @@ public class GuiAvatarTop : MonoBehaviour
         // every attacker tints the icon but the damage number and hit flash are never updated.
         if (!showDamage)
         {
-            if (e.attackerId != PhotonHelper.myPlayerId)
+            if (e.attackerId != PhotonHelper.LocalPlayerId)
             {
                 return ;
             }
@@ -150,7 +150,7 @@ public class GuiAvatarTop : MonoBehaviour
 
         if (!showDamage)
         {
-            if (e.attackerId == PhotonHelper.myPlayerId)
+            if (e.attackerId == PhotonHelper.LocalPlayerId)
             {
                 SetDamageValue(e.damage, true);
                 targetHitTexture.color = new Color(0.5f, 0.5f, 0.5f, 1.0f);
@@ -228,15 +228,15 @@ public class GuiAvatarTop : MonoBehaviour
         {
             return;
         }
-        if (!(player_.alive))
+        if (!(player_.IsAlive))
         {
             return;
         }
-        if (player_.transform == null )
+        if (player_.physicalPlayer == null )
         {
             return;
         }
-        Transform me = player_.transform;
+        Transform me = player_.physicalPlayer;
         health = me.GetComponent<Health>();
 
     }

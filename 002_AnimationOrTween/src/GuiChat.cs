@@ -75,21 +75,21 @@ public class GuiChat : MonoBehaviour
 			if (e.isTeamChat)
 			{
 				NetworkPlayer networkPlayer = PhotonHelper.GetPlayer(e.playerId);
-				if (networkPlayer.teamId == PhotonHelper.MyPlayer.teamId)
+				if (networkPlayer.teamId == PhotonHelper.LocalPlayer.teamId)
 				{
 					showPlayerMessage = true;
 				}
 			}
 			
 			// The key check keeps repeated typing events from throwing on a duplicate key.
-			if (showPlayerMessage && !typingPlayersList.ContainsKey(player.gameId))
+			if (showPlayerMessage && !typingPlayersList.ContainsKey(player.playerId))
 			{
-				typingPlayersList.Add(player.gameId, player);
+				typingPlayersList.Add(player.playerId, player);
 			}
 		}
-		else if (!e.isTyping && typingPlayersList.ContainsKey(player.gameId))
+		else if (!e.isTyping && typingPlayersList.ContainsKey(player.playerId))
 		{
-			typingPlayersList.Remove(player.gameId);
+			typingPlayersList.Remove(player.playerId);
 		}
 	}
 	
@@ -103,7 +103,7 @@ public class GuiChat : MonoBehaviour
 	
 	void OnGUI()
 	{
-		if (!PhotonHelper.IsConnected)
+		if (!PhotonHelper.HasLocalPlayer)
 		{
 			return;
 		}
@@ -121,7 +121,7 @@ public class GuiChat : MonoBehaviour
 		
 		Rect r = new Rect(Screen.width - (Screen.width / 2), Screen.height - 25, Screen.width / 2 - 5, 20);
 		
-		if (!isTyping && showHelp && !PhotonHelper.MyPlayer.isSpectator)
+		if (!isTyping && showHelp && PhotonHelper.LocalPlayer.teamId != -1)
 		{
 			ShadowText(r, "Press ENTER to chat", TextAnchor.UpperRight);
 		}
@@ -193,7 +193,7 @@ public class GuiChat : MonoBehaviour
 					showHelp = false;
 					isTyping = true;
 					isTeamChat = false;
-					new EventChatTyping(PhotonHelper.MyPlayer.gameId, isTyping, isTeamChat);
+					new EventChatTyping(PhotonHelper.LocalPlayer.playerId, isTyping, isTeamChat);
 					ignoreInput = true;
 				}
 				else if (CustomInput.GetKeyDown(CustomInput.Action.TeamChat))
@@ -201,7 +201,7 @@ public class GuiChat : MonoBehaviour
 					showHelp = false;
 					isTyping = true;
 					isTeamChat = true;
-					new EventChatTyping(PhotonHelper.MyPlayer.gameId, isTyping, isTeamChat);
+					new EventChatTyping(PhotonHelper.LocalPlayer.playerId, isTyping, isTeamChat);
 					ignoreInput = true;
 				}
 			}
@@ -213,7 +213,7 @@ public class GuiChat : MonoBehaviour
 					if (curMessage.Trim() == string.Empty)
 					{
 						isTyping = false;
-						new EventChatTyping(PhotonHelper.MyPlayer.gameId, isTyping, isTeamChat);
+						new EventChatTyping(PhotonHelper.LocalPlayer.playerId, isTyping, isTeamChat);
 					}
 					else if (lastChatSentTime + SPAM_DELAY > Time.time)
 					{
@@ -223,12 +223,12 @@ public class GuiChat : MonoBehaviour
 					}
 					else
 					{
-    					new EventChatMessage(PhotonHelper.MyPlayer.gameId, curMessage, isTeamChat);
+    					new EventChatMessage(PhotonHelper.LocalPlayer.playerId, curMessage, isTeamChat);
 						curMessage = string.Empty;
 						lastChatSentTime = Time.time;
 						
 						isTyping = false;
-						new EventChatTyping(PhotonHelper.MyPlayer.gameId, isTyping, isTeamChat);
+						new EventChatTyping(PhotonHelper.LocalPlayer.playerId, isTyping, isTeamChat);
 					}
 					
 					ignoreInput = true;
@@ -265,14 +265,14 @@ public class GuiChat : MonoBehaviour
 	private Dictionary<int, NetworkPlayer> GetFilteredTypingPlayerList()
 	{
 		// For the spectator we only want to show the typing icon if someone else in the the same watch group is typing
-		if (PhotonHelper.MyPlayer.isSpectator) 
+		if (PhotonHelper.LocalPlayer.teamId == -1) 
 		{
 			// Spectators only see other spectators typing; a new dictionary is built so the shared
 			// list stays the same.
 			Dictionary<int, NetworkPlayer> spectatorTypingPlayersList = new Dictionary<int, NetworkPlayer>();
 			foreach (KeyValuePair<int, NetworkPlayer> typingPlayerPair in typingPlayersList)
 			{
-				if (typingPlayerPair.Value.isSpectator) 
+				if (typingPlayerPair.Value.teamId == -1) 
 				{
 					spectatorTypingPlayersList.Add(typingPlayerPair.Key, typingPlayerPair.Value);
 				}

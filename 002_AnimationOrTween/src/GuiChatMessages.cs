@@ -43,13 +43,13 @@ public class GuiChatMessages : MonoBehaviour
 		}
 		
 		// error check: dead cant talk to alive
-		if (PhotonHelper.localPlayer.isAlive && !player.isAlive)
+		if (PhotonHelper.LocalPlayer.IsAlive && !player.IsAlive)
 		{
 			return;
 		}
 		
 		// Team chat is shown only to members of the sender's team.
-		if (e.isTeamChat && player.teamId != PhotonHelper.localPlayer.teamId)
+		if (e.isTeamChat && player.teamId != PhotonHelper.LocalPlayer.teamId)
 		{
 			return;
 		}
@@ -70,7 +70,7 @@ public class GuiChatMessages : MonoBehaviour
 			chatMessage.playerName = localNetworkPlayer.GetPlayerModel().GetNicknameWithClanTag();
 			chatMessage.message = e.message;
 			chatMessage.teamId = localNetworkPlayer.teamId;
-			chatMessage.isFromDeadPlayer = !localNetworkPlayer.isAlive;
+			chatMessage.isFromDeadPlayer = !localNetworkPlayer.IsAlive;
 			chatMessage.isTeamChat = e.isTeamChat;
 			chatMessage.timeToLive = MAX_TIME_TO_LIVE;
 			
@@ -94,7 +94,7 @@ public class GuiChatMessages : MonoBehaviour
 	void OnEventPlayerJoined(EventPlayerJoined e)
 	{
 		// if we're not in a team, dont display the message
-		if (PhotonHelper.localPlayer == null || PhotonHelper.localPlayer.teamId == -1)
+		if (PhotonHelper.LocalPlayer == null || PhotonHelper.LocalPlayer.teamId == -1)
 		{
 			return;
 		}

@@ -46,8 +46,8 @@ public class GuiCustomize : MonoBehaviour
 
 	private void OnEnable()
 	{
-		weaponManager = PhotonHelper.MyPlayer.GetWeaponManager();
-		cashManager = PhotonHelper.MyPlayer.GetCashManager();
+		weaponManager = PhotonHelper.LocalPlayer.GetWeaponManager();
+		cashManager = PhotonHelper.LocalPlayer.GetCashManager();
 		
 		weaponModel = WeaponManager.GetDefaultWeapon(weaponType);
 		
@@ -334,8 +334,8 @@ public class GuiCustomize : MonoBehaviour
 			{
 				// The purchase event is followed by a toggle so a bought attachment is attached at
 				// once.
-				new EventPurchaseAttachment(PhotonHelper.MyPlayerId, weaponType, attachmentModel.attachmentType, attachmentModel.cost);
-				new EventToggleAttachment(PhotonHelper.MyPlayerId, weaponType, attachmentModel.attachmentType);
+				new EventPurchaseAttachment(PhotonHelper.LocalPlayerId, weaponType, attachmentModel.attachmentType, attachmentModel.cost);
+				new EventToggleAttachment(PhotonHelper.LocalPlayerId, weaponType, attachmentModel.attachmentType);
 				RefreshCustomData();
 			}
 			
@@ -346,7 +346,7 @@ public class GuiCustomize : MonoBehaviour
 			string toggleButtonText = attachmentAttached ? "Detach" : "Attach";
 			if (GUILayout.Button(toggleButtonText))
 			{
-				new EventToggleAttachment(PhotonHelper.MyPlayerId, weaponType, attachmentModel.attachmentType);
+				new EventToggleAttachment(PhotonHelper.LocalPlayerId, weaponType, attachmentModel.attachmentType);
 				RefreshCustomData();
 			}
 		}

@@ -136,7 +136,7 @@ public class GuiGameLogicTeam : MonoBehaviour {
 
         // Team buttons need the local player; the server info and kick buttons above still draw
         // without it.
-        if (PhotonHelper.myPlayer == null)
+        if (PhotonHelper.LocalPlayer == null)
         {
             return;
         }
@@ -184,7 +184,7 @@ public class GuiGameLogicTeam : MonoBehaviour {
 
         // Teamless player: the target team may not have more players than the other team, nor
         // reach the per-team maximum. Equal counts of 3 and 3 allow joining.
-        if (PhotonHelper.myPlayer.teamId == -1)
+        if (PhotonHelper.LocalPlayer.teamId == -1)
         {
             // no prev team.  see if they can pick it.
 
@@ -197,7 +197,7 @@ public class GuiGameLogicTeam : MonoBehaviour {
                 errorString = "Too many players on that team";
             }
         }
-        else if (PhotonHelper.myPlayer.teamId != teamId)
+        else if (PhotonHelper.LocalPlayer.teamId != teamId)
         {
             // previous team, and different so check
 
@@ -225,21 +225,21 @@ public class GuiGameLogicTeam : MonoBehaviour {
             return;
         }
 
-        if (PhotonHelper.myPlayer.alive)
+        if (PhotonHelper.LocalPlayer.IsAlive)
         {
             // you JUST died, so remove it from the score
             var localEvent = new EventDeath(
-                PhotonHelper.myPlayer.photonPlayer,
-                PhotonHelper.myPlayer.photonPlayer,
-                EventPlayerDamage.DamageTypes.MisclickAway,
-                WeaponModel.WeaponType.Error
+                PhotonHelper.LocalPlayer.playerId,
+                PhotonHelper.LocalPlayer.playerId,
+                EventPlayerDamage.DamageTypes.SwappedTeams,
+                WeaponModel.WeaponType.None
                 );
         }
 
         // The local team is set before the join event is sent, so the next repaint counts this
         // player on the new team.
-        PhotonHelper.myPlayer.teamId = teamId;
-        new EventJoinTeam(PhotonHelper.myPlayer.photonPlayer, (byte)teamId);
+        PhotonHelper.LocalPlayer.teamId = teamId;
+        new EventJoinTeam(PhotonHelper.LocalPlayer.playerId, (byte)teamId);
         guiPauseWindow.ToggleVisible();
     }
 }

@@ -46,9 +46,9 @@ public class GuiPing : MonoBehaviour
 		while (true)
 		{
 			// Outside a room the last text stays shown.
-			if (PhotonHelper.room != null)
+			if (PhotonHelper.HasLocalPlayer)
 			{
-				float ping = PhotonHelper.room.averagePing;
+				float ping = PhotonHelper.GetPing();
 
 				// Half the average ping is displayed, e.g. 80 gives "40 ms".
 				guiText.text = (ping / 2.0f).ToString("0") + " ms";

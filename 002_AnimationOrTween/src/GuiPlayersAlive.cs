@@ -92,7 +92,7 @@ public class GuiPlayersAlive : MonoBehaviour
                 continue;
             }
             
-            if (!netP.alive)
+            if (!netP.IsAlive)
             {
                 continue ;
             }

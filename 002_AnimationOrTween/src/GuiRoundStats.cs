@@ -16,7 +16,7 @@ public class GuiRoundStats : MonoBehaviour {
 	
 	private IEnumerator DummyMessage() {
 		while(true) {
-			new LocalEventRoundStatMessage(PhotonHelper.LocalId, "test:someone is fun " + "".ToString().PadRight(Random.Range(0, 50), 'A'), PhotonHelper.LocalId, 1);
+			new LocalEventRoundStatMessage(PhotonHelper.LocalPlayerId, "test:someone is fun " + "".ToString().PadRight(Random.Range(0, 50), 'A'), PhotonHelper.LocalPlayerId, 1);
 			yield return new WaitForSeconds(2);
 		}
 	}

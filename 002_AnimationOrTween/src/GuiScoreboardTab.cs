@@ -427,7 +427,7 @@ public class GuiScoreboardTab : BaseTabWindow
 
                     // A player shows as dead only while the match is running; after MatchOver all
                     // players are drawn as alive.
-                    playerDead = !photonPlayer.isAlive && BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.MatchOver;
+                    playerDead = !photonPlayer.IsAlive && BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.MatchOver;
                     playerRegistered = playerModel.GetIsRegistered();
 
                     // Friend lookup runs only for registered players and only when photos are
@@ -684,7 +684,7 @@ public class GuiScoreboardTab : BaseTabWindow
         // teamId is used as an index with no range check here, so only 0 or 1 may be passed.
         foreach (ScoreboardRecord record in teamList[teamId])
         {
-            if (record.GetPhotonPlayer().isAlive)
+            if (record.GetPhotonPlayer().IsAlive)
             {
                 count++;
             }
@@ -704,7 +704,7 @@ public class GuiScoreboardTab : BaseTabWindow
 
         foreach (ScoreboardRecord record in teamList[teamId])
         {
-            if (record.GetPhotonPlayer().isAlive)
+            if (record.GetPhotonPlayer().IsAlive)
             {
                 teamMembers.Add(record.playerId);
             }

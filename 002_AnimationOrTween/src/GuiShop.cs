@@ -37,8 +37,8 @@ public class GuiShop : MonoBehaviour
 
 	private void OnEnable()
 	{
-		weaponManager = PhotonHelper.MyPlayer.GetWeaponManager();
-		cashManager = PhotonHelper.MyPlayer.GetCashManager();
+		weaponManager = PhotonHelper.LocalPlayer.GetWeaponManager();
+		cashManager = PhotonHelper.LocalPlayer.GetCashManager();
 	}
 	
 	private void OnGUI()
@@ -137,7 +137,7 @@ public class GuiShop : MonoBehaviour
 			if (GUILayout.Button(textSelector, GUILayout.Height(28)))
 			{
 				// Switching to an owned weapon sends cost 0 so no cash is charged.
-				new EventPurchaseWeapon(PhotonHelper.MyPlayerId, slotIndex, weaponModel.weaponType, 0);
+				new EventPurchaseWeapon(PhotonHelper.LocalPlayerId, slotIndex, weaponModel.weaponType, 0);
 			}
 			
 			GUI.enabled = true;
@@ -160,7 +160,7 @@ public class GuiShop : MonoBehaviour
 				// Unlocks locally before sending the event so the next frame already shows the
 				// SELECT button.
 				weaponManager.UnlockWeaponType(weaponType);
-				new EventPurchaseWeapon(PhotonHelper.MyPlayerId, slotIndex, weaponModel.weaponType, weaponCost);
+				new EventPurchaseWeapon(PhotonHelper.LocalPlayerId, slotIndex, weaponModel.weaponType, weaponCost);
 			}
 			
 			GUI.color = Color.white;

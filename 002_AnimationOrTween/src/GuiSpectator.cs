@@ -23,11 +23,11 @@ public class GuiSpectator : MonoBehaviour {
 	}
     
 	private void OnGUI() {
-		if (!PhotonHelper.IsSpectator) {
+		if (PhotonHelper.LocalPlayer == null || PhotonHelper.LocalPlayer.teamId != -1) {
 			return;
 		}
 
-		if (PhotonHelper.LocalPlayer == null || PhotonHelper.LocalPlayer.isWaitingForRespawn) {
+		if (PhotonHelper.LocalPlayer == null || (PhotonHelper.LocalPlayer.teamId != -1 && !PhotonHelper.LocalPlayer.IsAlive)) {
 			return;
 		}
 		
@@ -36,7 +36,7 @@ public class GuiSpectator : MonoBehaviour {
 	}
 	
 	void Update() {
-		if (PhotonHelper.LocalPlayer == null || PhotonHelper.LocalPlayer.isWaitingForRespawn) {
+		if (PhotonHelper.LocalPlayer == null || (PhotonHelper.LocalPlayer.teamId != -1 && !PhotonHelper.LocalPlayer.IsAlive)) {
 			return;
 		}
 		

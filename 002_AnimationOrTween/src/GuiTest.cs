@@ -51,7 +51,7 @@ public class GuiTest : MonoBehaviour
     void OnEventPlayerDamage(EventPlayerDamage e)
     {
         // Only damage to the local player's view matters; other victims are ignored.
-        if(e.victimId != PhotonHelper.localViewId)
+        if(e.victimId != PhotonHelper.LocalPlayerId)
         {
             return;
         }
@@ -78,18 +78,18 @@ public class GuiTest : MonoBehaviour
     {
         if(this.health == null)
         {
-            if (PhotonHelper.localPlayerObject == null)
+            if (PhotonHelper.LocalPlayer == null)
             {
                 return;
             }
 
-            if(PhotonHelper.localPlayerObject.GUIObject == null)
+            if(PhotonHelper.LocalPlayer.physicalPlayer == null)
             {
                 return;
             }
 
             // Cached after the first hit, so later frames skip the lookup.
-            this.health = PhotonHelper.localPlayerObject.GUIObject.GetComponent<Health>();
+            this.health = PhotonHelper.LocalPlayer.physicalPlayer.GetComponent<Health>();
         }
     }
 }

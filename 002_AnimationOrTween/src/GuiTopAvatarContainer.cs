@@ -48,7 +48,7 @@ public class GuiTopAvatarContainer : MonoBehaviour {
 		for (int i=0; i<2; i++) {
 			foreach(var kvp in avatarList[i]) {
 				// The local player's own avatar is never marked as a killer.
-				if (kvp.Key == PhotonHelper.LocalId) {
+				if (kvp.Key == PhotonHelper.LocalPlayerId) {
 					continue;
 				}
 				// Only the attacker of this death gets the killer mark; every other avatar is
@@ -61,7 +61,7 @@ public class GuiTopAvatarContainer : MonoBehaviour {
 	private void OnLocalEventPlayerSpawned(LocalEventPlayerSpawned e) {
 		for (int i=0; i<2; i++) {
 			foreach(var kvp in avatarList[i]) {
-				if (kvp.Key == PhotonHelper.LocalId) {
+				if (kvp.Key == PhotonHelper.LocalPlayerId) {
 					continue;
 				}
 				kvp.Value.SetKiller(false);
@@ -110,10 +110,10 @@ public class GuiTopAvatarContainer : MonoBehaviour {
 
 		// While dead, waiting to respawn, every avatar's stats are shown; otherwise only the local
 		// team's.
-		if (PhotonHelper.LocalPlayer.isWaitingForRespawn) {
-			ShowAvatarStats(false);
-		} else {
+		if (PhotonHelper.LocalPlayer.teamId != -1 && !PhotonHelper.LocalPlayer.IsAlive) {
 			ShowAvatarStats(true);
+		} else {
+			ShowAvatarStats(false);
 		}
 	}
 
@@ -146,7 +146,7 @@ public class GuiTopAvatarContainer : MonoBehaviour {
 		var avatar = t.GetComponent<GuiAvatarTop>();
 		avatar.Initialize(playerId);
 
-		avatar.SetSelected(playerId == PhotonHelper.LocalId);
+		avatar.SetSelected(playerId == PhotonHelper.LocalPlayerId);
 		// Must be added before UpdateAvatar, which ignores players not already in the map.
 		avatarList[teamId].Add(playerId, avatar);
 		if (teamId == 1) {

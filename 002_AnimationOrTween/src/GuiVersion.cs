@@ -23,7 +23,7 @@ public class GuiVersion : MonoBehaviour
 	private void Start()
 	{						
 		versionContent = new GUIContent();
-		versionContent.text = "Version: " + Globals.CLIENT_VERSION;
+		versionContent.text = "Version: " + Globals.gameStartedAt;
 		versionContent.tooltip = "VERSION";
 		// Runs before the update check so an unknown domain never starts the download.
 		CheckIsPirated();
@@ -95,10 +95,10 @@ public class GuiVersion : MonoBehaviour
 		if (www.error == null)
 		{
 			latestVersion = www.text;
-			Debug.Log("Latest version: " + latestVersion + ", current version: " + Globals.CLIENT_VERSION);
+			Debug.Log("Latest version: " + latestVersion + ", current version: " + Globals.gameStartedAt);
 			// An empty response leaves the build counted as up to date; any other mismatch, older
 			// or newer, locks the menu.
-			if (latestVersion != string.Empty && latestVersion != Globals.CLIENT_VERSION)
+			if (latestVersion != string.Empty && latestVersion != Globals.gameStartedAt)
 			{
 				isUpToDate = false;
 				mainMenuParentGO.SetActiveRecursively(false);

@@ -32,13 +32,13 @@ public class HUD : MonoBehaviour
 	void Start()
 	{
         // Relies on SetPlayerId having run before Start.
-        if (playerId != PhotonHelper.localPlayerId)
+        if (playerId != PhotonHelper.LocalPlayerId)
         {
             Object.Destroy(gameObject);
             return;
         }
 
-		weaponManager = PhotonHelper.localPlayer.GetWeaponManager();
+		weaponManager = PhotonHelper.LocalPlayer.GetWeaponManager();
 		
 		GameObject go;
 		

@@ -139,7 +139,7 @@ public class Health : MonoBehaviour
 			}
 
 			// Only the owning client raises the death, so each death is reported once.
-			if (playerId == PhotonHelper.localPlayer.playerId)
+			if (playerId == PhotonHelper.LocalPlayer.playerId)
 			{
                 if (GetHealth() <= 0.0f)
                 {

@@ -10,12 +10,12 @@ public class HealthParticles : MonoBehaviour {
 
 	private void OnEventPlayerDamage(EventPlayerDamage e) {
 		var player = PhotonHelper.GetPlayer(e.victimId);
-		if (player == null || player.nPlayer == null) {
+		if (player == null || player.physicalPlayer == null) {
 			return;
 		}
 
 		// Numbers spawn at the spectator camera anchor of the victim's model.
-		Vector3 offset = player.nPlayer.Find("CameraPositions/Spectator").position;
+		Vector3 offset = player.physicalPlayer.Find("CameraPositions/Spectator").position;
 
 		SpawnNumber((int)e.damage, offset);
 		if (e.damageType == EventPlayerDamage.DamageTypes.Head) {

@@ -17,7 +17,7 @@ public class LabelProcessor : MonoBehaviour
 		string tempString = tempLabel.text;
 		
 		// Replaces placeholder tokens in the label text, for example "[Globals.Version]" becomes
-		// Globals.VERSION.
+		// Globals.gameStartedAt.
 		foreach(string key in _strings.Keys)
 		{
 			tempString = tempString.Replace(key, _strings[key]);
@@ -29,6 +29,6 @@ public class LabelProcessor : MonoBehaviour
 	private void InitiazeStringList()
 	{
 		_strings = new Dictionary<string, string>();
-		_strings.Add("[Globals.Version]", Globals.VERSION);
+		_strings.Add("[Globals.Version]", Globals.gameStartedAt);
 	}
 }

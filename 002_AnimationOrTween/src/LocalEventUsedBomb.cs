@@ -7,7 +7,7 @@ using UnityEngine;
 public class LocalEventUsedBomb : LocalEvent
 {
 	public bool isActivate;
-	public LocalEventUsedBomb( bool isActivate ) : base( PhotonHelper.LocalPlayerID )
+	public LocalEventUsedBomb( bool isActivate ) : base( PhotonHelper.LocalPlayerId )
 	{
 		this.isActivate = isActivate;
 

@@ -8,7 +8,7 @@ public class Melee : BaseWeapon {
 	{
 		// Only the owning client tests for hits; other clients just raise the fire event for
 		// effects.
-		if ( PhotonHelper.ClientPlayer.PlayerId == playerId ) 
+		if ( PhotonHelper.LocalPlayer.playerId == playerId ) 
 		{
 			Vector3 meleeTargetPos = meleeTarget.position;
 			// Hit boxes are on only around the overlap test and the owner's are left off, so the
@@ -23,16 +23,16 @@ public class Melee : BaseWeapon {
 					HitBox hb = hitColliders[i].gameObject.GetComponent<HitBox>();
 					if ( hb != null )
 					{
-						if ( hb.GetPlayerId() != PhotonHelper.ClientPlayer.PlayerId )
+						if ( hb.GetPlayerId() != PhotonHelper.LocalPlayer.playerId )
 						{
 							NetworkPlayer np = PhotonHelper.GetPlayer( hb.GetPlayerId() );
 							if ( np != null )
 							{
 								// Players with the same InfectionNum are on one side and take no
 								// melee damage.
-								if ( np.InfectionNum != PhotonHelper.ClientPlayer.InfectionNum )
+								if ( np.teamId != PhotonHelper.LocalPlayer.teamId )
 								{		
-									EventPlayerDamage damageEvent = new EventPlayerDamage( weaponModel.GetDamageHead() , hb.GetPlayerId() , PhotonHelper.ClientPlayer.PlayerId, EventPlayerDamage.DamageTypes.Melee , WeaponModel.WeaponType.Melee );
+									EventPlayerDamage damageEvent = new EventPlayerDamage( weaponModel.GetDamageHead() , hb.GetPlayerId() , PhotonHelper.LocalPlayer.playerId, EventPlayerDamage.DamageTypes.Melee , WeaponModel.WeaponType.Melee );
 									// Only the first valid target is damaged per swing.
 									break;
 								}
