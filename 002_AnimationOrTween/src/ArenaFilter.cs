@@ -24,7 +24,7 @@ public class ArenaFilter : MonoBehaviour {
 
 		this.ClearList ();
 
-		while (!ArenaManager.isReady) {
+		while (!ArenaManager.thumbnailsDownloaded) {
 			yield return 0;
 		}
 
@@ -55,12 +55,12 @@ public class ArenaFilter : MonoBehaviour {
 			// Each row gets its own material copy, so setting one texture does not change the
 			// shared material.
 			Material newUiTextureMaterial = new Material (uiTexture.material);
-			newUiTextureMaterial.mainTexture = arenaModel.nonActiveTexture;
+			newUiTextureMaterial.mainTexture = arenaModel.preview;
 			uiTexture.material = newUiTextureMaterial;
 
 			// Setting up Label (UILabel)
 			UILabel uiLabel = arenaFilterRow.GetComponentInChildren<UILabel> ();
-			uiLabel.text = arenaModel.arenaName;
+			uiLabel.text = arenaModel.name;
 
 			// Setting up Draggable Contents
 			UIDragPanelContents[] dragPanelContentsArray = arenaFilterRow.GetComponentsInChildren<UIDragPanelContents>();

@@ -81,9 +81,9 @@ public class ArenaManager : MonoBehaviour
 			{
 				num = 1f;
 			}
-			else if (a.download != null)
+			else if (a.ARENA != null)
 			{
-				num = a.download.progress;
+				num = a.ARENA.progress;
 			}
 		}
 		return num * 0.75f + num2 * 0.25f;
@@ -133,9 +133,9 @@ public class ArenaManager : MonoBehaviour
 				JSONObject field = arenaJson.GetField("domains");
 				if (field.type != JSONObject.Type.NULL)
 				{
-					if (!field.list.Contains(new JSONObject("all")))
+					if (!field.list.Exists(d => d.str == "all"))
 					{
-						if (!field.list.Contains(new JSONObject(domain)))
+						if (!field.list.Exists(d => d.str == domain))
 						{
 							continue;
 						}
@@ -147,7 +147,7 @@ public class ArenaManager : MonoBehaviour
 				JSONObject field2 = arenaJson.GetField("brands");
 				if (field2.type != JSONObject.Type.NULL)
 				{
-					if (!field2.list.Contains(new JSONObject(brandSettings.brandId)))
+					if (!field2.list.Exists(b => b.str == brandSettings.brandId))
 					{
 						continue;
 					}
@@ -344,7 +344,7 @@ public class ArenaManager : MonoBehaviour
 		yield return www;
 		if (www.error == null)
 		{
-			arena.thumbnail = www.texture;
+			arena.preview = www.texture;
 		}
 		else
 		{
@@ -371,19 +371,20 @@ public class ArenaManager : MonoBehaviour
 		{
 			url = string.Concat(url, "?v=", arena.changelist);
 		}
-		arena.download = WWW.LoadFromCacheOrDownload(url, arena.changelist);
-		yield return arena.download;
-		if (arena.download.error == null)
+		arena.ARENA = WWW.LoadFromCacheOrDownload(url, arena.changelist);
+		yield return arena.ARENA;
+		if (arena.ARENA.error == null)
 		{
-			arena.assetBundle = arena.download.assetBundle;
+			arena.arenaAsset = arena.ARENA.assetBundle;
 			arena.isLoaded = true;
-			arena.download.Dispose();
-			arena.download = null;
+			arena.ARENA.Dispose();
+			arena.ARENA = null;
 		}
 		else
 		{
-			Debug.LogError("AssetCache Error: " + arena.download.error);
-			arena.download.Dispose();
+			Debug.LogError("AssetCache Error: " + arena.ARENA.error);
+			arena.ARENA.Dispose();
+			arena.ARENA = null;
 		}
 	}
 

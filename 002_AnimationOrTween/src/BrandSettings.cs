@@ -17,6 +17,17 @@ public class BrandSettings
 		}
 	}
 	
+	// The brand's id from Settings.json; Arenas.json "brands" lists the ids an arena is shown to.
+	public string brandId
+	{
+		get
+		{
+			string id;
+			json.GetField(out id, "brandId", string.Empty);
+			return id;
+		}
+	}
+	
 	private List<string> _filter;
     /// <summary>
     /// Read once from the "MapFilter" array and cached; later changes to the JSON are not seen.

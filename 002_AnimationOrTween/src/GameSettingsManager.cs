@@ -2,12 +2,27 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Holds power-up tunables. Fields keep their defaults for any entry that is absent, filtered out,
+/// Holds round, bomb and power-up tunables. Fields keep their defaults for any entry that is absent, filtered out,
 /// or fails to load.
 /// </summary>
 public class GameSettingsManager : MonoBehaviour
 {
-	private static bool propertiesLoaded;
+	private static bool loadingProperties;
+	// Rounds a team must win for the match (scoreToWin) and round lengths in seconds, per mode.
+	public static int EliminateSettings = 10;
+	public static int SabotageSettings = 10;
+	public static int ControlPointSettings = 10;
+	public static float eliminateRoundTime = 120f;
+	public static float sabotageRoundTime = 120f;
+	public static float controlPointRoundTime = 180f;
+	// Pre-round countdown, pause after a round and pause after a match, in seconds.
+	public static float roundStartTime = 5f;
+	public static float mapEndTime = 5f;
+	public static float mapCycle = 15f;
+	// Bomb countdown once planted, and the time it takes to plant and to defuse.
+	public static float BombTimer = 45f;
+	public static float bombPlantTime = 3f;
+	public static float neutralizationTime = 5f;
 	public static float powerupSpawnIntervalMin = 5f;
 	public static float powerupSpawnIntervalMax = 10f;
 	public static float powerupLifetime = 5f;
@@ -23,21 +38,23 @@ public class GameSettingsManager : MonoBehaviour
 	public static float powerupShieldLifetime = 30f;
 
 	/// <summary>
-	/// Returns true once loading has finished, despite the name. It stays false if the fetch fails.
+	/// True while LoadProperties is running.
 	/// </summary>
 	public static bool LoadingProperties()
 	{
-		return propertiesLoaded;
+		return loadingProperties;
 	}
 
 	public static IEnumerator LoadProperties()
 	{
+		loadingProperties = true;
 		string url = GetGameConfigLocation();
 		WWW www = new WWW(url);
 		yield return www;
 		if (www.error != null)
 		{
 			Debug.LogError("Could not load GameSettings.");
+			loadingProperties = false;
 			yield break;
 		}
 		string text = www.text;
@@ -62,9 +79,9 @@ public class GameSettingsManager : MonoBehaviour
 				JSONObject field = setting.GetField("domainFilters");
 				if (field.type != JSONObject.Type.NULL)
 				{
-					if (!field.list.Contains(new JSONObject("all")))
+					if (!field.list.Exists(d => d.str == "all"))
 					{
-						if (!field.list.Contains(new JSONObject(DomainHelper.GetDomain(Application.absoluteURL))))
+						if (!field.list.Exists(d => d.str == DomainHelper.GetDomain(Application.absoluteURL)))
 						{
 							continue;
 						}
@@ -92,9 +109,45 @@ public class GameSettingsManager : MonoBehaviour
 			case "POWERUP_SHIELD_LIFETIME":
 				setting.GetField(out powerupShieldLifetime, "variableValue", powerupShieldLifetime);
 				break;
+			case "ELIMINATE_ROUNDS_TO_WIN":
+				setting.GetField(out EliminateSettings, "variableValue", EliminateSettings);
+				break;
+			case "SABOTAGE_ROUNDS_TO_WIN":
+				setting.GetField(out SabotageSettings, "variableValue", SabotageSettings);
+				break;
+			case "CONTROL_POINT_ROUNDS_TO_WIN":
+				setting.GetField(out ControlPointSettings, "variableValue", ControlPointSettings);
+				break;
+			case "ELIMINATE_ROUND_TIME":
+				setting.GetField(out eliminateRoundTime, "variableValue", eliminateRoundTime);
+				break;
+			case "SABOTAGE_ROUND_TIME":
+				setting.GetField(out sabotageRoundTime, "variableValue", sabotageRoundTime);
+				break;
+			case "CONTROL_POINT_ROUND_TIME":
+				setting.GetField(out controlPointRoundTime, "variableValue", controlPointRoundTime);
+				break;
+			case "ROUND_START_TIME":
+				setting.GetField(out roundStartTime, "variableValue", roundStartTime);
+				break;
+			case "MAP_END_TIME":
+				setting.GetField(out mapEndTime, "variableValue", mapEndTime);
+				break;
+			case "MAP_CYCLE":
+				setting.GetField(out mapCycle, "variableValue", mapCycle);
+				break;
+			case "BOMB_TIMER":
+				setting.GetField(out BombTimer, "variableValue", BombTimer);
+				break;
+			case "PLANT_BOMB_TIMER":
+				setting.GetField(out bombPlantTime, "variableValue", bombPlantTime);
+				break;
+			case "DEFUSE_BOMB_TIMER":
+				setting.GetField(out neutralizationTime, "variableValue", neutralizationTime);
+				break;
 			}
 		}
-		propertiesLoaded = true;
+		loadingProperties = false;
 	}
 
 	private static string GetGameConfigLocation()
