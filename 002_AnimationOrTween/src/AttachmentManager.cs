@@ -18,18 +18,18 @@ public class AttachmentManager : MonoBehaviour
     static AttachmentManager()
     {
         prefabNames = new Dictionary<AttachmentModel.AttachmentType, string>();
-        prefabNames.Add(AttachmentModel.AttachmentType.DisplayCounter, "DISPLAY_COUNTER");
-        prefabNames.Add(AttachmentModel.AttachmentType.OpticCmor, "OPTIC_CMOR");
-        prefabNames.Add(AttachmentModel.AttachmentType.OpticCco, "OPTIC_CCO");
+        prefabNames.Add(AttachmentModel.AttachmentType.AmmoCounter, "DISPLAY_COUNTER");
+        prefabNames.Add(AttachmentModel.AttachmentType.OpticCMOR, "OPTIC_CMOR");
+        prefabNames.Add(AttachmentModel.AttachmentType.OpticCCO, "OPTIC_CCO");
         prefabNames.Add(AttachmentModel.AttachmentType.OpticSniper, "OPTIC_SNIPER");
-        prefabNames.Add(AttachmentModel.AttachmentType.OpticTa01Body, "OPTIC_TA01_BODY");
-        prefabNames.Add(AttachmentModel.AttachmentType.OpticPscope, "OPTIC_PSCOPE");
+        prefabNames.Add(AttachmentModel.AttachmentType.OpticACOG, "OPTIC_TA01_BODY");
+        prefabNames.Add(AttachmentModel.AttachmentType.OpticPistol, "OPTIC_PSCOPE");
         prefabNames.Add(AttachmentModel.AttachmentType.Irons, "IRONS");
-        prefabNames.Add(AttachmentModel.AttachmentType.AccLam, "ACC_LAM");
-        prefabNames.Add(AttachmentModel.AttachmentType.AccTlr, "ACC_TLR");
-        prefabNames.Add(AttachmentModel.AttachmentType.SileAssault, "SILENCER_ASSAULT");
-        prefabNames.Add(AttachmentModel.AttachmentType.SilePdw, "SILENCER_PDW");
-        prefabNames.Add(AttachmentModel.AttachmentType.SilePistol, "SILENCER_PISTOL");
+        prefabNames.Add(AttachmentModel.AttachmentType.Laser, "ACC_LAM");
+        prefabNames.Add(AttachmentModel.AttachmentType.Flashlight, "ACC_TLR");
+        prefabNames.Add(AttachmentModel.AttachmentType.Silencer, "SILENCER_ASSAULT");
+        prefabNames.Add(AttachmentModel.AttachmentType.SilencerMP7, "SILENCER_PDW");
+        prefabNames.Add(AttachmentModel.AttachmentType.SilencerPistol, "SILENCER_PISTOL");
     }
 
     /// <summary>

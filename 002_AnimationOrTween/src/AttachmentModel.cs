@@ -93,7 +93,7 @@ public class AttachmentModel
 				// Unknown attribute names in the JSON are ignored rather than failing.
 				if(Enum.IsDefined(typeof(WeaponModel.AttributeType), at)){//make sure it's an attribute
 					WeaponModel.AttributeType attr = (WeaponModel.AttributeType)Enum.Parse(typeof(WeaponModel.AttributeType),at);
-					for(int i = 0; i < 10; ++i){//iterate through all weapon types
+					for(int i = 1; i < 10; ++i){//iterate through all weapon types but None, which has no default weapon
 						WeaponModel.WeaponType wt = (WeaponModel.WeaponType)i;
 						//only add this attribute if the weapon has this attribute!
 						if (WeaponManager.GetDefaultWeapon(wt).attributes.ContainsKey(attr))

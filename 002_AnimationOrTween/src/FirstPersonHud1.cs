@@ -393,23 +393,23 @@ public class FirstPersonHud1 : MonoBehaviour
         	this.isActive = true;
         	//activate defaul attachments
         	Debug.Log ("Sending Event");	
-			// Every weapon gets AZF2, plus one more by type: AZF5 for sniper, red dot for M4A1,
-			// machine gun and shotgun, and ARModerator for the rest.
-			new EventAddAttachment(PhotonHelper.LocalPlayer,weaponType,AttachmentModel.AttachmentType.AZF2);
+			// Every weapon gets irons, plus one more by type: the sniper optic for sniper, the CCO red dot for M4A1,
+			// machine gun and shotgun, and a silencer for the rest.
+			new EventAddAttachment(PhotonHelper.LocalPlayerId,weaponType,AttachmentModel.AttachmentType.Irons);
 			if(weaponType == WeaponModel.WeaponType.Sniper)
 			{
-				new EventAddAttachment(PhotonHelper.LocalPlayer,weaponType,AttachmentModel.AttachmentType.AZF5);
+				new EventAddAttachment(PhotonHelper.LocalPlayerId,weaponType,AttachmentModel.AttachmentType.OpticSniper);
 			}
 			else
 			if(weaponType == WeaponModel.WeaponType.M4A1
 			|| weaponType == WeaponModel.WeaponType.Machinegun
 			|| weaponType == WeaponModel.WeaponType.Shotgun)			
 			{
-				new EventAddAttachment(PhotonHelper.LocalPlayer,weaponType,AttachmentModel.AttachmentType.RedDot);
+				new EventAddAttachment(PhotonHelper.LocalPlayerId,weaponType,AttachmentModel.AttachmentType.OpticCCO);
 			}	
 			else
 			{
-				new EventAddAttachment(PhotonHelper.LocalPlayer,weaponType,AttachmentModel.AttachmentType.ARModerator);
+				new EventAddAttachment(PhotonHelper.LocalPlayerId,weaponType,AttachmentModel.AttachmentType.Silencer);
 			}		
         }
     }

@@ -7,6 +7,7 @@ public class GameLogicTeam : MonoBehaviour
 	{
 		SWAT,		// 0
 		Militia,	// 1
+		Count,		// 2: no team, a drawn round
 	}
 	
 	public GameObject cameraGameplayGO;

@@ -294,11 +294,11 @@ public class GuiAvatarTop : MonoBehaviour
         {
             if (isFlipped)
             {
-                backgroundGuiTexture.color = ColorHelper.militia / 2.0f;
+                backgroundGuiTexture.color = ColorHelper.green / 2.0f;
             }
             else
             {
-                backgroundGuiTexture.color = ColorHelper.swat / 2.0f;
+                backgroundGuiTexture.color = ColorHelper.blue / 2.0f;
             }
         }
 

@@ -18,12 +18,12 @@ public class GuiPlayersAlive : MonoBehaviour
 
     void Start()
     {
-        swatCounter.headerText.material.color = ColorHelper.swat;
-        swatCounter.numberText.material.color = ColorHelper.swat;
+        swatCounter.headerText.material.color = ColorHelper.blue;
+        swatCounter.numberText.material.color = ColorHelper.blue;
         swatCounter.numberTextShadow.material.color = Color.black;
 
-        militiaCounter.headerText.material.color = ColorHelper.militia;
-        militiaCounter.numberText.material.color = ColorHelper.militia;
+        militiaCounter.headerText.material.color = ColorHelper.green;
+        militiaCounter.numberText.material.color = ColorHelper.green;
         militiaCounter.numberTextShadow.material.color = Color.black;
 
 
