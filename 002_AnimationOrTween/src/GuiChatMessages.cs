@@ -17,12 +17,12 @@ public class GuiChatMessages : MonoBehaviour
 
 	void Start()
 	{
-		// Static and sized by TeamId; message components read it when drawing, so this Start must
+		// Static and sized by GameLogicTeam.Team; message components read it when drawing, so this Start must
 		// run before any message draws.
 		chatColors = new Color[2];
 		
-		chatColors[ (int)TeamId.Swat ] = new Color(109f/255f,167f/255f,203f/255f,1f);
-		chatColors[ (int)TeamId.Militia ] = new Color(167f/255f,203f/255f,109f/255f,1f);
+		chatColors[ (int)GameLogicTeam.Team.SWAT ] = new Color(109f/255f,167f/255f,203f/255f,1f);
+		chatColors[ (int)GameLogicTeam.Team.Militia ] = new Color(167f/255f,203f/255f,109f/255f,1f);
 		
 		EventManager eventManager = EventManagerFactory.GetEventManager();
 		eventManager.AddListener<EventChatMessage>(OnEventChatMessage);
@@ -113,7 +113,7 @@ public class GuiChatMessages : MonoBehaviour
 		
 		string teamName;
 		// Any team id other than SWAT is labelled Militia.
-		if (e.teamId == (int)TeamId.Swat)
+		if (e.teamId == (int)GameLogicTeam.Team.SWAT)
 		{
 			teamName = "SWAT";
 		}

@@ -126,7 +126,7 @@ public class GuiCustomize : MonoBehaviour
 		int groupCount = 0;
 		foreach (AttachmentModel attachmentModel in allowedAttachments)
 		{
-			if (attachmentModel.category != selectedAttachmentCategory) 
+			if (attachmentModel.Category != selectedAttachmentCategory) 
 			{
 				continue;
 			}
@@ -286,10 +286,10 @@ public class GuiCustomize : MonoBehaviour
 	private void DrawAttachment(AttachmentModel attachmentModel)
 	{
 		string attachmentName = attachmentModel.name;
-		int attachmentCost = attachmentModel.cost;
+		int attachmentCost = attachmentModel.Cost;
 		
-		bool attachmentUnlocked = weaponManager.IsAttachmentUnlocked(weaponModel.weaponType, attachmentModel.attachmentType);
-		bool attachmentAttached = weaponManager.IsAttachmentAttached(weaponModel.weaponType, attachmentModel.attachmentType);
+		bool attachmentUnlocked = weaponManager.IsAttachmentUnlocked(weaponModel.weaponType, attachmentModel.Type);
+		bool attachmentAttached = weaponManager.IsAttachmentAttached(weaponModel.weaponType, attachmentModel.Type);
 		bool hasEnoughMoney = attachmentCost <= cashManager.GetCash();
 		
 		GUILayout.BeginVertical("box", GUILayout.Width(150), GUILayout.Height(120));
@@ -310,7 +310,7 @@ public class GuiCustomize : MonoBehaviour
 		GUILayout.Label(attachmentName);
 		GUI.color = Color.white;
 		
-		foreach (KeyValuePair<WeaponModel.AttributeType, float> f in attachmentModel.attributeMods[weaponModel.weaponType])
+		foreach (KeyValuePair<WeaponModel.AttributeType, float> f in attachmentModel.attributeChanges[weaponModel.weaponType])
 		{
 			WeaponModel.AttributeType attributeType = f.Key;
 			float modValue = f.Value;
@@ -334,8 +334,8 @@ public class GuiCustomize : MonoBehaviour
 			{
 				// The purchase event is followed by a toggle so a bought attachment is attached at
 				// once.
-				new EventPurchaseAttachment(PhotonHelper.LocalPlayerId, weaponType, attachmentModel.attachmentType, attachmentModel.cost);
-				new EventToggleAttachment(PhotonHelper.LocalPlayerId, weaponType, attachmentModel.attachmentType);
+				new EventPurchaseAttachment(PhotonHelper.LocalPlayerId, weaponType, attachmentModel.Type, attachmentModel.Cost);
+				new EventToggleAttachment(PhotonHelper.LocalPlayerId, weaponType, attachmentModel.Type);
 				RefreshCustomData();
 			}
 			
@@ -346,7 +346,7 @@ public class GuiCustomize : MonoBehaviour
 			string toggleButtonText = attachmentAttached ? "Detach" : "Attach";
 			if (GUILayout.Button(toggleButtonText))
 			{
-				new EventToggleAttachment(PhotonHelper.LocalPlayerId, weaponType, attachmentModel.attachmentType);
+				new EventToggleAttachment(PhotonHelper.LocalPlayerId, weaponType, attachmentModel.Type);
 				RefreshCustomData();
 			}
 		}

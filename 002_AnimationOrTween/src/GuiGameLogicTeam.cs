@@ -60,9 +60,9 @@ public class GuiGameLogicTeam : MonoBehaviour {
         UnityGUIHelper.ShadowLabel(" Current Server:");
         GUILayout.EndHorizontal();
         // Every server detail row needs a current session; without one only the captions draw.
-        if (Globals.currentSession != null)
+        if (Globals.BestServer != null)
         {
-            UnityGUIHelper.ShadowLabel(" " + Globals.currentSession.session.name);
+            UnityGUIHelper.ShadowLabel(" " + Globals.BestServer.serverInfo.name);
         }
         GUILayout.EndHorizontal();
 
@@ -72,9 +72,9 @@ public class GuiGameLogicTeam : MonoBehaviour {
         GUI.color = Color.white;
         UnityGUIHelper.ShadowLabel(" Current Map:");
         GUILayout.EndHorizontal();
-        if (Globals.currentSession != null)
+        if (Globals.BestServer != null)
         {
-            UnityGUIHelper.ShadowLabel(" " + Globals.currentSession.GetArena().name);
+            UnityGUIHelper.ShadowLabel(" " + Globals.BestServer.GetArena().name);
         }
         GUILayout.EndHorizontal();
         
@@ -86,9 +86,9 @@ public class GuiGameLogicTeam : MonoBehaviour {
         GUI.color = Color.white;
         UnityGUIHelper.ShadowLabel(" Player Limit:");
         GUILayout.EndHorizontal();
-        if (Globals.currentSession != null)
+        if (Globals.BestServer != null)
         {
-            string message = " " + PhotonHelper.GetPlayers().Count + " / " + Globals.currentSession.session.max_players;
+            string message = " " + PhotonHelper.GetPlayers().Count + " / " + Globals.BestServer.serverInfo.max_players;
             UnityGUIHelper.ShadowLabel(message);
         }
         GUILayout.EndHorizontal();
@@ -99,9 +99,9 @@ public class GuiGameLogicTeam : MonoBehaviour {
         GUI.color = Color.white;
         UnityGUIHelper.ShadowLabel(" Game mode:");
         GUILayout.EndHorizontal();
-        if (Globals.currentSession != null)
+        if (Globals.BestServer != null)
         {
-            UnityGUIHelper.ShadowLabel(" " + Globals.currentSession.GetGameMode().ToString());
+            UnityGUIHelper.ShadowLabel(" " + Globals.BestServer.GetGameMode().ToString());
         }
         GUILayout.EndHorizontal();
         
@@ -111,9 +111,9 @@ public class GuiGameLogicTeam : MonoBehaviour {
         GUI.color = Color.white;
         UnityGUIHelper.ShadowLabel(" Ping Limit:");
         GUILayout.EndHorizontal();
-        if (Globals.currentSession != null)
+        if (Globals.BestServer != null)
         {
-            UnityGUIHelper.ShadowLabel(" " + Globals.currentSession.session.ping_limit);
+            UnityGUIHelper.ShadowLabel(" " + Globals.BestServer.serverInfo.ping_limit);
         }
         GUILayout.EndHorizontal();
         
@@ -123,9 +123,9 @@ public class GuiGameLogicTeam : MonoBehaviour {
         GUI.color = Color.white;
         UnityGUIHelper.ShadowLabel(" Server Location:");
         GUILayout.EndHorizontal();
-        if (Globals.currentSession != null)
+        if (Globals.BestServer != null)
         {
-            UnityGUIHelper.ShadowLabel(" " + Globals.currentSession.GetServerLocation());
+            UnityGUIHelper.ShadowLabel(" " + Globals.BestServer.GetServerLocation());
         }
         GUILayout.EndHorizontal();
                 

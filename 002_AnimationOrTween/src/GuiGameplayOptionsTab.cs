@@ -36,6 +36,13 @@ public class GuiGameplayOptionsTab : BaseTabWindow
 	public static bool crouchToggle = true;
 	public static bool accuracyToggle = true;
 
+	// EventGameplayOption keys.
+	public static class Keys
+	{
+		public const string ImageEffects = "ImageEffects";
+		public const string CameraView = "CameraView";
+	}
+
 	Vector2 scrollPosition = Vector2.zero;
 
 	/// <summary>

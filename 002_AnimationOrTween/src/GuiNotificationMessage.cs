@@ -35,7 +35,7 @@ public class GuiNotificationMessage : MonoBehaviour
 		Hashtable aniMateHashtable = new Hashtable();
 		aniMateHashtable.Add("textAlpha", 1.0f);
         aniMateHashtable.Add("easing", typeof(QuadraticEasing));
-        aniMateHashtable.Add("direction", EasingType.EaseOut);
+        aniMateHashtable.Add("direction", EasingType.Out);
 		Ani.Mate.To(this, 0.5f, aniMateHashtable);
 		
 		// The fade-out below takes 0.5 seconds, matching the wait before Destroy.
@@ -44,7 +44,7 @@ public class GuiNotificationMessage : MonoBehaviour
 		aniMateHashtable.Clear();
 		aniMateHashtable.Add("textAlpha", 0.0f);
         aniMateHashtable.Add("easing", typeof(QuadraticEasing));
-        aniMateHashtable.Add("direction", EasingType.EaseOut);
+        aniMateHashtable.Add("direction", EasingType.Out);
 		Ani.Mate.To(this, 0.5f, aniMateHashtable);
 		
 		
@@ -66,7 +66,7 @@ public class GuiNotificationMessage : MonoBehaviour
 		Hashtable aniMateHashtable = new Hashtable();
 		aniMateHashtable.Add("textOffset", this.nextTextOffset);
         aniMateHashtable.Add("easing", typeof(QuadraticEasing));
-        aniMateHashtable.Add("direction", EasingType.EaseOut);
+        aniMateHashtable.Add("direction", EasingType.Out);
 		Ani.Mate.To(this, 0.5f, aniMateHashtable);
 	}
 	

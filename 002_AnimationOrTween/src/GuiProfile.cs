@@ -64,7 +64,7 @@ public class GuiProfile : MonoBehaviour
 		// If the saved id matches no listed clan, the selection stays on "- None -".
 		int currentId = PlayerPrefs.GetInt("SelectedClanId", -1);
 
-		foreach(ClanInfo c in Globals.clanList)
+		foreach(ClanInfo c in Globals.loadedClanInfo)
 		{
 			clans.Add(new ComparableClan(c));
 			if (c.id == currentId)
@@ -72,7 +72,7 @@ public class GuiProfile : MonoBehaviour
 		}
 		
 		// Publishes the startup choice before any GUI runs.
-		Globals.selectedClan = ((ComparableClan)clan).c;
+		Globals.MyClan = ((ComparableClan)clan).c;
 	}
 
 	void OnEventPanels(EventPanels e)
@@ -108,7 +108,7 @@ public class GuiProfile : MonoBehaviour
 		}
 		
 		// The clan section only shows for this domain when clans are on.
-		if (BrandManager.GetPlayerDomain() == BrandManager.PlayerDomain.QuateRex &&
+		if (BrandManager.GetPlayerDomain() == BrandManager.PlayerDomain.NPlay &&
 			Globals.hasClans == true)
 		{
 			GUILayout.Space(20);
@@ -128,7 +128,7 @@ public class GuiProfile : MonoBehaviour
 				if (oldId != ((ComparableClan)clan).c.id)
 				{
 					PlayerPrefs.SetInt("SelectedClanId", ((ComparableClan)clan).c.id);
-					Globals.selectedClan = ((ComparableClan)clan).c;	
+					Globals.MyClan = ((ComparableClan)clan).c;	
 				}
 				GUILayout.EndHorizontal();
 			}
