@@ -30,7 +30,7 @@ public class ArenaManager : MonoBehaviour
 	{
 		yield return StartCoroutine(DownloadThumbnails());
 		// Bundle downloads wait for every thumbnail to finish and for CreateRooms to be idle.
-		while (!thumbnailsDownloaded || CreateRooms.isBusy)
+		while (!thumbnailsDownloaded || CreateRooms.isRefreshing)
 		{
 			yield return new WaitForSeconds(0.1f);
 		}

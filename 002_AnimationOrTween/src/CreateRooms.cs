@@ -67,7 +67,7 @@ IEnumerator RefreshCoroutine()
 		
 		// Lobby handlers cannot connect before ArenaManager exists, so poll every 0.1 seconds
 		// until it does.
-		while(!ArenaManager.isCreated)
+		while(!ArenaManager.initialized)
 			yield return new WaitForSeconds(.1f);
 		
 		// The server list is fetched only once; later refreshes reuse the rows and only re-poll
@@ -111,8 +111,7 @@ void OnLocalEventStopRefreshing(LocalEventStopRefreshing evnt)
 	
 	IEnumerator LoadServerList()
 	{
-		// The list is never filled in the code here, so refreshes connect to no lobby until
-		// something else adds addresses.
+		// Refilled from the server list: one address per distinct server, each polled for counts.
 		_favoritedIPs = new List<string>();
 		ClearAllRows();
 
@@ -154,7 +153,7 @@ IEnumerator WaitForLobbyHandlers()
 
 			foreach(LobbyHandler temp in _lobbyHandlers)
 			{
-				if(temp.isLoading || temp.isWaitingResponse)
+				if(temp.isAttemptingToConnect || temp.isConnected)
 				{
 					canContinue = false;
 					break;
@@ -208,8 +207,10 @@ void CreateRoomRow(ServerInfo serverInfo)
 		GameObject tempGameObject1 = roomRowManager.GetRow();
 		ServerRoomRow tempServerRoomRow = tempGameObject1.GetComponent<ServerRoomRow>();
 		tempServerRoomRow.serverRoom.serverInfo = serverInfo;
-		tempServerRoomRow.serverRoom.isLoaded = false;
-		tempServerRoomRow.serverRoom.players = 0;
+		if(!_favoritedIPs.Contains(serverInfo.ip))
+			_favoritedIPs.Add(serverInfo.ip);
+		tempServerRoomRow.serverRoom.hasPlayerCount = false;
+		tempServerRoomRow.serverRoom.playerCount = 0;
 		tempServerRoomRow.Initialize();
 		// Add throws on a duplicate key, so two rooms with the same address and network name
 		// cannot both be listed.
@@ -253,8 +254,8 @@ void ConnectToLobby(string ip)
 			if(_rows.ContainsKey(key))
 			{
 				ServerRoomRow temp = _rows[key];
-				temp.serverRoom.players= players;
-				temp.serverRoom.isLoaded = true;
+				temp.serverRoom.playerCount= players;
+				temp.serverRoom.hasPlayerCount = true;
 				temp.NameLabels();
 			}
 		}
@@ -264,10 +265,10 @@ void ConnectToLobby(string ip)
 		{
 			foreach(ServerRoomRow value in _rows.Values)
 			{
-				if(!value.serverRoom.isLoaded && value.serverRoom.serverInfo.ip == evnt.serverIP)
+				if(!value.serverRoom.hasPlayerCount && value.serverRoom.serverInfo.ip == evnt.serverIP)
 				{
-					value.serverRoom.players = 0;
-					value.serverRoom.isLoaded = true;
+					value.serverRoom.playerCount = 0;
+					value.serverRoom.hasPlayerCount = true;
 					value.NameLabels();
 				}
 			}

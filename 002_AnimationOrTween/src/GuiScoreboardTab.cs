@@ -178,7 +178,7 @@ public class GuiScoreboardTab : BaseTabWindow
         if (!scoreboardPlayerList.ContainsKey(e.playerId))
         {
             scoreboardRecord = new ScoreboardRecord();
-            scoreboardRecord.playerId = e.playerId;
+            scoreboardRecord.photonPlayerID = e.playerId;
             scoreboardPlayerList.Add(e.playerId, scoreboardRecord);
             spectatorList.Add(scoreboardRecord);
         }
@@ -224,8 +224,7 @@ public class GuiScoreboardTab : BaseTabWindow
             }
         }
 
-        // Removal from the spectator list happens only when a team is joined; moving back to
-        // spectator does not add the record back to spectatorList.
+        // Joining a team takes the record off the spectator list; leaving the teams puts it back.
         if (teamId == 0 || teamId == 1)
         {
             if (spectatorList.Contains(scoreboardRecord))
@@ -234,6 +233,10 @@ public class GuiScoreboardTab : BaseTabWindow
             }
 
             teamList[teamId].Add(scoreboardRecord);
+        }
+        else if (!spectatorList.Contains(scoreboardRecord))
+        {
+            spectatorList.Add(scoreboardRecord);
         }
 
         // Both lists are re-sorted with the ScoreboardRecord comparison so rank and draw order
@@ -413,7 +416,7 @@ public class GuiScoreboardTab : BaseTabWindow
                 {
                     NetworkPlayer photonPlayer = teamList[i][j].GetPhotonPlayer();
 
-                    playerId = photonPlayer.ID;
+                    playerId = photonPlayer.playerId;
                     PlayerModel playerModel = photonPlayer.GetPlayerModel();
 
                     playerNickname = playerModel.GetNicknameWithClanTag();
@@ -448,7 +451,7 @@ public class GuiScoreboardTab : BaseTabWindow
                         clanAvatar = playerModel.GetClanPhotoTexture();
                     }
 
-                    isMine = photonPlayer.ID == PhotonHelper.LocalPlayerId;
+                    isMine = photonPlayer.playerId == PhotonHelper.LocalPlayerId;
                 }
 
                 // CalcSize with empty content returns the style's fixed size (245x49), and
@@ -706,7 +709,7 @@ public class GuiScoreboardTab : BaseTabWindow
         {
             if (record.GetPhotonPlayer().IsAlive)
             {
-                teamMembers.Add(record.playerId);
+                teamMembers.Add(record.photonPlayerID);
             }
         }
 
@@ -735,7 +738,7 @@ public class GuiScoreboardTab : BaseTabWindow
 
         foreach (ScoreboardRecord record in teamList[teamId])
         {
-            teamMembers.Add(record.playerId);
+            teamMembers.Add(record.photonPlayerID);
         }
 
         return teamMembers;
@@ -755,7 +758,7 @@ public class GuiScoreboardTab : BaseTabWindow
 
         foreach (ScoreboardRecord record in teamList[teamId])
         {
-            if (record.playerId == playerId)
+            if (record.photonPlayerID == playerId)
             {
                 break;
             }
@@ -782,7 +785,7 @@ public class GuiScoreboardTab : BaseTabWindow
         {
             foreach (ScoreboardRecord record in teamList[teamId])
             {
-                if (record.GetPhotonPlayer().ID < playerId)
+                if (record.GetPhotonPlayer().playerId < playerId)
                 {
                     playerIndex++;
                 }
