@@ -170,7 +170,7 @@ public class AchievementManager : MonoBehaviour
 			
 			// The mirror case of the check above: this kill takes revenge on the player who last
 			// killed this player.
-			if (myVictims.Contains(myKiller))
+			if (eventDeath.victimId == myKiller)
 			{
 				new LocalEventAchievement(playerId, Achievement.CrossKill, achievementProperties.crossKill, "Cross Kill", 1);
 			}

@@ -366,7 +366,7 @@ public class BaseWeapon : MonoBehaviour
             weaponModel.isReloading = true;
             new LocalEventWeaponReload(playerId, weaponModel);
 
-            StartCoroutine(Reload_Coroutine());
+            StartCoroutine("Reload_Coroutine"); // by name, so StopReloadCoroutineEarly can stop it
         }
     }
 

@@ -20,6 +20,9 @@ public class BulletImpactsAmmoEffects : MonoBehaviour
 	
 	void OnLocalEventWeaponFire(LocalEventWeaponFire eventData)
 	{		
+	    // A miss has no hit point, so there is nothing to show.
+	    if (eventData.hit.collider == null)
+	        return;
 	    // Attachment slots 16 and 15 are read as flags here; an index beyond the array length
 	    // throws.
 	    bool incendiaryFirepoint = eventData.weaponModel.hasAttachment[16];   

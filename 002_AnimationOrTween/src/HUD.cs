@@ -97,9 +97,9 @@ public class HUD : MonoBehaviour
 			return;
 		}
 		
-		staminaProgressBar.SetMessage(playerController.stamina.ToString("0"));
+		staminaProgressBar.SetMessage(playerController.playerCurrentStamina.ToString("0"));
 		// Stamina and health are read on a 0 to 100 scale.
-		staminaProgressBar.SetNormalizedProgress(playerController.stamina / 100F);
+		staminaProgressBar.SetNormalizedProgress(playerController.playerCurrentStamina / 100F);
 		
 		WeaponModel weapon = weaponManager.GetCurrentWeapon();
 		
