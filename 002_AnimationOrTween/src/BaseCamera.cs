@@ -274,8 +274,10 @@ public abstract class BaseCamera : MonoBehaviour
 		{
 			mouseLookX.rotationX = e.directionY;
 			mouseLookX.transform.localEulerAngles = new Vector3(0, mouseLookX.rotationX, 0);
-			mouseLookY.rotationY = e.directionX;
-			mouseLookY.transform.localEulerAngles = new Vector3(mouseLookY.rotationY, 0, 0);
+			// MouseLook pitches by -rotationY, so the sent Euler x (0..360) is turned back into -180..180
+			// and negated.
+			mouseLookY.rotationY = -(e.directionX > 180f ? e.directionX - 360f : e.directionX);
+			mouseLookY.transform.localEulerAngles = new Vector3(-mouseLookY.rotationY, 0, 0);
 		}
 	}
 }

@@ -11,7 +11,7 @@ public class GuiToolTip : MonoBehaviour
 	public GUISkin guiSkin;
 
 	public Texture2D toolTipIcon;
-	private string _toolTip;
+	private string _toolTip = string.Empty;
 	private string _rawToolTip;
 	private float yOffset = 0;
 	private float fadeAlpha = 0;

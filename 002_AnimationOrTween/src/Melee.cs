@@ -28,7 +28,7 @@ public class Melee : BaseWeapon {
 							NetworkPlayer np = PhotonHelper.GetPlayer( hb.GetPlayerId() );
 							if ( np != null )
 							{
-								// Players with the same InfectionNum are on one side and take no
+								// Players on the same team take no
 								// melee damage.
 								if ( np.teamId != PhotonHelper.LocalPlayer.teamId )
 								{		
