@@ -242,6 +242,11 @@ public class FirstPersonHud : MonoBehaviour
 
     void OnLocalEventWeaponReload(LocalEventWeaponReload eventData)
     {
+        // Only the reloading weapon's model plays the reload.
+        if (eventData.weaponModel.weaponType != weaponType)
+        {
+            return;
+        }
         animation.CrossFade("reload");
         animation.CrossFadeQueued("idle", 0.1f);
     }
