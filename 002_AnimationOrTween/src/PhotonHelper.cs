@@ -68,7 +68,7 @@ public class PhotonHelper
 
     public static bool IsMasterPlayer()
     {
-        return LocalPlayer != null && LocalPlayer.isReady && MasterPlayer == LocalPlayer;
+        return LocalPlayer != null && LocalPlayer.hasSentInfo && MasterPlayer == LocalPlayer;
     }
 
     public static void CalculateMasterPlayer()
@@ -77,13 +77,15 @@ public class PhotonHelper
 
         foreach (var networkPlayer in players.Values)
         {
+            if (networkPlayer.IsInactive)
+                continue;
             if (MasterPlayer == null)
             {
                 MasterPlayer = networkPlayer;
                 continue;
             }
 
-            if (networkPlayer.id < MasterPlayer.id && !networkPlayer.isLeaving)
+            if (networkPlayer.playerId < MasterPlayer.playerId)
             {
                 MasterPlayer = networkPlayer;
             }
@@ -97,9 +99,9 @@ public class PhotonHelper
 
     public static void AddPlayer(NetworkPlayer player)
     {
-        players.Add(player.id, player);
+        players.Add(player.playerId, player);
 
-        if (player.id == LocalPlayerId)
+        if (player.playerId == LocalPlayerId)
         {
             LocalPlayer = player;
         }
@@ -109,7 +111,7 @@ public class PhotonHelper
 
     public static void RemovePlayer(NetworkPlayer player)
     {
-        players.Remove(player.id);
+        players.Remove(player.playerId);
         CalculateMasterPlayer();
     }
 

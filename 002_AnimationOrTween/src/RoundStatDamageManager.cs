@@ -4,6 +4,7 @@ using System.Linq;
 
 /// <summary>
 /// Keeps the damage of each attacker on each victim, capped per victim, for the round stats.
+/// This class manages the total damage and recieved damage of all players in a match.
 /// </summary>
 public class RoundStatDamageManager
 {
@@ -13,10 +14,20 @@ public class RoundStatDamageManager
     private Dictionary<int, Dictionary<int, int>> playerDamage;
 
     private Dictionary<int, int> playerDamageList;
+    // Damage received per victim, uncapped; reset at round start.
+    private Dictionary<int, int> playerDamageR;
 
     public Dictionary<int, Dictionary<int, int>> PlayerDamage
     {
         get { return playerDamage; }
+    }
+
+    public Dictionary<int, int> PlayerDamageR
+    {
+        get
+        {
+            return playerDamageR;
+        }
     }
 
     public RoundStatDamageManager()
@@ -24,8 +35,10 @@ public class RoundStatDamageManager
         playerDamage = new Dictionary<int, Dictionary<int, int>>();
 
         playerDamageList = new Dictionary<int, int>();
+        playerDamageR = new Dictionary<int, int>();
 
         EventManagerFactory.GetEventManager().AddListener<EventPlayerDamage>(OnEventPlayerDamageLate, true);
+        EventManagerFactory.GetEventManager().AddListener<EventPlayerDamage>(OnEventPlayerDamage);
         EventManagerFactory.GetEventManager().AddListener<EventPlayerLeft>(OnEventPlayerLeft);
         EventManagerFactory.GetEventManager().AddListener<EventRoundStart>(OnEventRoundStart);
     }
@@ -60,6 +73,7 @@ public class RoundStatDamageManager
         {
             playerDamage[playerId].Clear();
         }
+        playerDamageR.Clear();
 
         isUpdated = false;
     }
@@ -95,4 +109,29 @@ public class RoundStatDamageManager
 
         isUpdated = false;
     }
+
+    void OnEventPlayerDamage(EventPlayerDamage e)
+    {
+        if (!playerDamageR.ContainsKey(e.victimId))
+        {
+            playerDamageR.Add(e.victimId, 0);
+        }
+
+        // Self-damage counts both as dealt and as received for the same player.
+        playerDamageR[e.victimId] += e.damage;
+    }
+
+    #region Getters
+    public int GetDamage(int playerId)
+    {
+        // Throws for a player with no entry this round; callers check ContainsKey first.
+        return GetPlayerDamageList()[playerId];
+    }
+
+    public int GetDamageReceived(int playerId)
+    {
+        return playerDamageR[playerId];
+    }
+
+    #endregion
 }

@@ -2,6 +2,9 @@ using UnityEngine;
 
 //@info - Stats file that contains all the enums for stats. Additiona stats can be added here later
 
+/// <summary>
+/// Values are sent as the enum value, so reordering them changes what other clients decode.
+/// </summary>
 public enum RoundStatEnum {
 	/// <summary>
 	/// Members take implicit values from declaration order, so add new stats at the end to keep
@@ -29,5 +32,7 @@ public enum RoundStatEnum {
 	SharpShooter,
 	Sprinter,
 	Survivor,
-	TieBreaker
+	TieBreaker,
+	Precision,
+	Kamikaze
 }

@@ -8,19 +8,48 @@ using UnityEngine;
 /// - Kill count > other team
 /// - Time > Previous Roundmode
 /// 
-public class RoundStatTieBreaker : BaseRoundStat
+public class RoundStatTieBreaker : BaseRoundStat 
 {
-    /// <summary>
-    /// Registers no listeners, so it never produces an entry.
-    /// </summary>
-    public RoundStatTieBreaker(RoundStatManager roundStatManager)
-        : base(roundStatManager)
-    {
-        
-    }
-
-    public override string GetString(object stat)
-    {
-        return "TieBreaker";
-    }
+	
+	private float timeRoundStart;
+	private float timeLastKill;
+	private int playerIdLastKill;
+	
+	public RoundStatTieBreaker(RoundStatManager roundStatManager) : base(roundStatManager)
+	{
+		// Starting far in the past keeps a round with no kills from qualifying.
+		timeLastKill = Time.time - 1000; //just set it to something away in the past!
+		timeRoundStart = Time.time;
+		
+		EventManagerFactory.GetEventManager().AddListener<EventRoundOver>(this.OnEventRoundOver);
+		EventManagerFactory.GetEventManager().AddListener<EventRoundStart>(this.OnEventRoundStart);
+		EventManagerFactory.GetEventManager().AddListener<EventDeath>(this.OnEventDeath);
+	}
+	
+	private void OnEventRoundOver(EventRoundOver e)
+	{
+		// Team 2 is not a winning team here. The last kill must fall in the final 10 seconds of
+		// the round time; with a round time of 300, a kill at 290 s or later counts.
+		if( e.winningTeam != 2 && (timeLastKill - timeRoundStart) >= BaseRoundMode.GetRound_Time() - 10 ) 
+		{
+			this.roundStatManager.Add(this.playerIdLastKill, RoundStatEnum.TieBreaker, 0);
+		}
+		
+	}
+	
+	private void OnEventRoundStart(EventRoundStart e)
+	{
+		timeRoundStart = Time.time;
+	}
+	
+	private void OnEventDeath(EventDeath e)
+	{
+		timeLastKill = Time.time;
+		playerIdLastKill = e.attackerId;
+	}
+	
+	public override string GetString(object stat)
+	{
+		return "TieBreaker";
+	}
 }

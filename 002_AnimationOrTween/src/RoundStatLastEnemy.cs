@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Assassin : Kill the last enemy remaining
 /// </summary>
-public class RoundStatAssassin : BaseRoundStat
+public class RoundStatLastEnemy : BaseRoundStat
 {   
     /// <summary>
     /// Stores the local player's team and the round's player count at round start; no entry is ever
@@ -15,7 +15,7 @@ public class RoundStatAssassin : BaseRoundStat
     int totalPlayerCount;
     int teamSpec;
     
-    public RoundStatAssassin(RoundStatManager roundStatManager) : base(roundStatManager)
+    public RoundStatLastEnemy(RoundStatManager roundStatManager) : base(roundStatManager)
     {
         damageManager = roundStatManager.damageManager;
         EventManagerFactory.GetEventManager().AddListener<EventRoundOver>(OnEventRoundOver);

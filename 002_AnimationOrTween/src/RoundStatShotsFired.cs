@@ -5,12 +5,12 @@ using System.Collections.Generic;
 /// Net shot counter per sender: +1 for each fired event and -1 for each received fired event. The
 /// best net count at 80 or more is announced.
 /// </summary>
-public class RoundStatAccuracy : BaseRoundStat
+public class RoundStatShotsFired : BaseRoundStat
 {
     RoundStatDamageManager damageManager;
     public Dictionary<int, int> accuracyList;
 	// Use this for initialization
-	public RoundStatAccuracy(RoundStatManager roundStatManager) 
+	public RoundStatShotsFired(RoundStatManager roundStatManager) 
         : base(roundStatManager)
 	{
         accuracyList = new Dictionary<int, int>();

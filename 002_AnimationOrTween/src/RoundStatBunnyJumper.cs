@@ -3,12 +3,12 @@ using System.Collections.Generic;
 /// <summary>
 /// Flags every player with 15 or more jumps and 400 or more damage dealt.
 /// </summary>
-public class RoundStatBunny : BaseRoundStat
+public class RoundStatBunnyJumper : BaseRoundStat
 {
     RoundStatDamageManager damageManager;
     RoundStatJumper jumperStats;
 
-    public RoundStatBunny(RoundStatManager roundStatManager) : base(roundStatManager)
+    public RoundStatBunnyJumper(RoundStatManager roundStatManager) : base(roundStatManager)
     {
         damageManager = roundStatManager.damageManager;
         // Reads the Jumper stat through the manager at construction, so the result depends on
@@ -21,9 +21,9 @@ public class RoundStatBunny : BaseRoundStat
     void OnEventRoundOver(EventRoundOver e)
     {
         Dictionary<int, int> jumperDict = jumperStats.jumperList;
-        Dictionary<int, int> damageDict = damageManager.PlayerDamage;
+        Dictionary<int, int> damageDict = damageManager.GetPlayerDamageList();
         int maxDamage;
-        int bestId = RoundStatUtil.GetBestPlayer(damageManager.PlayerDamage, out maxDamage);
+        int bestId = RoundStatUtil.GetBestPlayer(damageManager.GetPlayerDamageList(), out maxDamage);
 
         foreach(int playerId in jumperDict.Keys)
         {
