@@ -179,18 +179,18 @@ public class NPlayWeb : MonoBehaviour
     
 	void OnEventRoundOver(EventRoundOver eventData)
 	{
-		NetworkPlayer localPlayer = PhotonHelper.LocalNetworkPlayer;
+		NetworkPlayer localPlayer = PhotonHelper.LocalPlayer;
 		if (localPlayer == null)
 			return;
         // A teamColor of -1 means no team, so the round result is not recorded.
-        if (localPlayer.teamColor == -1)
+        if (localPlayer.teamId == -1)
             return;
 		// Team value 2 stands for a draw here, checked before comparing with the player's team.
 		if (eventData.winningTeam == 2)
 		{
 			NPlay_Services.Stats.AddStat("rounds.draw");
 		}
-		else if (eventData.winningTeam == localPlayer.teamColor)
+		else if (eventData.winningTeam == localPlayer.teamId)
 		{
 			NPlay_Services.Stats.AddStat("rounds.won");
 		}
@@ -202,15 +202,15 @@ public class NPlayWeb : MonoBehaviour
     
 	void OnEventMatchOver(EventMatchOver eventData)
 	{
-		NetworkPlayer localPlayer = PhotonHelper.LocalNetworkPlayer;
+		NetworkPlayer localPlayer = PhotonHelper.LocalPlayer;
 		if (localPlayer == null)
 			return;
 
-        if (localPlayer.teamColor == -1)
+        if (localPlayer.teamId == -1)
             return;
 
 		// Matches have no draw branch; any other winning team counts as a loss.
-		if (eventData.winningTeam == localPlayer.teamColor)
+		if (eventData.winningTeam == localPlayer.teamId)
 		{
 			NPlay_Services.Stats.AddStat("matches.won");
 		}

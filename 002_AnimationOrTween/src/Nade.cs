@@ -47,7 +47,7 @@ public class Nade : BaseWeapon {
 	{
 		LocalEventWeaponFire e = new LocalEventWeaponFire( playerId, weaponModel, nadeTarget.position , transform.forward , new RaycastHit() );
 
-		if ( playerId == PhotonHelper.ClientPlayerId ) 
+		if ( playerId == PhotonHelper.LocalPlayerId ) 
 		{
 			// Only the owning client runs the throw delay and spawns the grenade.
 			StartCoroutine( SpawnPhysicsNadeCoroutine() );
@@ -72,7 +72,7 @@ public class Nade : BaseWeapon {
 			// or its state is unknown.
 			if ( BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress || BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.Unknown )
 			{
-				EventPlayerAction slotEvent = new EventPlayerAction( PhotonHelper.ClientPlayer.PlayerId , EventPlayerAction.ActionTypes.Slot_3 , true );
+				EventPlayerAction slotEvent = new EventPlayerAction( PhotonHelper.LocalPlayer.playerId , EventPlayerAction.ActionTypes.Slot_3 , true );
 			}
 		}
 	}
@@ -90,7 +90,7 @@ public class Nade : BaseWeapon {
 		
 		// Damage and radius are set only on the owner's copy; other copies keep the prefab
 		// defaults.
-		if ( pNade.playerId == PhotonHelper.ClientPlayerId )
+		if ( pNade.playerId == PhotonHelper.LocalPlayerId )
 		{
 			if ( weaponModel ==  null )
 			{

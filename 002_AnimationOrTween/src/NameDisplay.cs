@@ -30,7 +30,7 @@ public class NameDisplay : MonoBehaviour
 	void Start()
 	{
 		// Destroy takes effect at the end of the frame, so the rest of Start still runs.
-		if(playerId == PhotonHelper.localPlayer.playerId)
+		if(playerId == PhotonHelper.LocalPlayer.playerId)
 		{
 			Object.Destroy(gameObject);
 		}
@@ -43,7 +43,7 @@ public class NameDisplay : MonoBehaviour
 	{
 		// Tags show when the option is enabled or the local player is dead. Living players see
 		// only teammates.
-		if (GuiGameplayOptionsTab.showPlayerNames != "Enabled" && PhotonHelper.localPlayer.isAlive) return;
+		if (GuiGameplayOptionsTab.showPlayerNames != "Enabled" && PhotonHelper.LocalPlayer.IsAlive) return;
 
 		GUI.skin = guiSkin;
 		
@@ -59,7 +59,7 @@ public class NameDisplay : MonoBehaviour
 			return;
 		}
 		
-		if (PhotonHelper.localPlayer.team != player.team && PhotonHelper.localPlayer.isAlive)
+		if (PhotonHelper.LocalPlayer.teamId != player.teamId && PhotonHelper.LocalPlayer.IsAlive)
 		{
 			return;
 		}
@@ -77,7 +77,7 @@ public class NameDisplay : MonoBehaviour
 		clanColors [1] = new Color (167f / 255f, 203f / 255f, 109f / 255f);
 
 		// Team is used as an index, so only 0 and 1 are valid.
-		GUI.color = clanColors[player.team];
+		GUI.color = clanColors[player.teamId];
 		// GUI y runs downward from the top. The 200x30 box is centred on the point.
 		Rect rect = new Rect(coord.x - 100, Screen.height - coord.y - 15, 200, 30);
 		UnityGUIHelper.ShadowLabel(rect, player.GetPlayerModel().GetNicknameWithClanTag(), textStyle);

@@ -72,7 +72,7 @@ public class PhotonCache
      */
     static private bool playerDeathValid(NetworkPlayer player, EventDeath death)
     {
-        if (death.victimId == PhotonHelper.localPlayerId && death.playerId != PhotonHelper.localPlayerId)
+        if (death.victimId == PhotonHelper.LocalPlayerId && death.playerId != PhotonHelper.LocalPlayerId)
             return false;
         return true;
     }
@@ -93,7 +93,7 @@ public class PhotonCache
     */
     static private bool roundValid(NetworkPlayer player)
     {
-        if (player.playerId != PhotonHelper.masterPlayer.playerId)
+        if (player.playerId != PhotonHelper.MasterPlayer.playerId)
             return false;
         return true;
     }

@@ -292,7 +292,7 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener {
 
                     NetworkPlayer player = NetworkPlayerBuilder.GetNetworkPlayer(id);
 
-                    if (id == PhotonHelper.LocalPlayerId && Globals.currentServer != null && ids.Length > 24)
+                    if (id == PhotonHelper.LocalPlayerId && Globals.BestServer != null && ids.Length > 24)
                     {
                         GuiError.errorMessage = "Sorry, the server is full.\n\nPlease try a different server.";
                         Application.LoadLevel("MainMenu_NGUI");
@@ -313,7 +313,7 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener {
                     PhotonHelper.RemovePlayer(thisPlayer);
 
                     int id = playerId;
-                    string name = (thisPlayer.GetPlayerModel() == null) ? thisPlayer.nickname : thisPlayer.GetPlayerModel().GetNicknameWithClanTag();
+                    string name = (thisPlayer.GetPlayerModel() == null) ? thisPlayer.playerName : thisPlayer.GetPlayerModel().GetNicknameWithClanTag();
 
                   new EventPlayerLeft(id, name);
                 }
@@ -600,7 +600,7 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener {
             return;
         }
 
-        if (photonEvent.playerId != PhotonHelper.LocalPlayer.id)
+        if (photonEvent.playerId != PhotonHelper.LocalPlayer.playerId)
         {
             return;
         }

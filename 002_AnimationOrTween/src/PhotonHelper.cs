@@ -11,8 +11,10 @@ public class PhotonHelper
     public static NetworkPlayer LocalPlayer = null;
     public static NetworkPlayer MasterPlayer = null;
     public static int LocalPlayerId = -1;
+    // Placeholder for a player no longer in the list (ScoreboardRecord).
+    public static NetworkPlayer emptyPlayer = new NetworkPlayer();
     private static Dictionary<int, NetworkPlayer> players = new Dictionary<int, NetworkPlayer>();
-    private static LitePeer peer = null;
+    public static LitePeer peer = null;
     private static long lastServerTimestamp = 0; // Fake while connecting to server, real value obtained when connecting!
  
     // Properties

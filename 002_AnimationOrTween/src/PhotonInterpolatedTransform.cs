@@ -33,7 +33,7 @@ public class PhotonInterpolatedTransform : MonoBehaviour
 	void Start()
 	{
 		// destroy comp on own gameobject
-        if (playerId == PhotonHelper.ownerId)
+        if (playerId == PhotonHelper.LocalPlayerId)
         {
             Destroy(this);
             return;
@@ -54,7 +54,7 @@ public class PhotonInterpolatedTransform : MonoBehaviour
 	void OnEventPlayerMovedExperimental(EventPlayerMoved eventPlayerMoved)
 	{
         // stop if we have no character controller or network player
-        if (character_controller == null || network_player == null || !network_player.isConnected)
+        if (character_controller == null || network_player == null || network_player.IsInactive)
             return;
 
 		// Half the controller's horizontal velocity is scaled by ping in seconds. For example, 4
@@ -129,7 +129,7 @@ public class PhotonInterpolatedTransform : MonoBehaviour
 	void OnEventPlayerMoved(EventPlayerMoved eventPlayerMoved)
 	{
         // stop if we have no character controller or network player
-        if (character_controller == null || network_player == null || !network_player.isConnected)
+        if (character_controller == null || network_player == null || network_player.IsInactive)
             return;
 		
         // get new client position (simplify new vectors somewhere)   pos + velocity * magicpingvalue.

@@ -29,13 +29,13 @@ public class PhysicalPlayerBuilder : MonoBehaviour
 
 		networkPlayer.physicalPlayer = physicalPlayer;
 
-		physicalPlayer.gameObject.name = "[" + networkPlayer.nickname + "]";
+		physicalPlayer.gameObject.name = "[" + networkPlayer.playerName + "]";
 
 		return physicalPlayer;
 	}
 	
 	private bool IsRemotePlayer(NetworkPlayer networkPlayer)
 	{
-		return !(networkPlayer == PhotonHelper.localPlayer);
+		return !(networkPlayer == PhotonHelper.LocalPlayer);
 	}
 }

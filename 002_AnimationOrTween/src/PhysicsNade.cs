@@ -99,7 +99,7 @@ public class PhysicsNade : MonoBehaviour {
 				continue;
 			}
 
-			EventPlayerDamage damageEvent = new EventPlayerDamage( totalDamage , np.PlayerId, playerId, EventPlayerDamage.DamageTypes.GrenadeExplosion , WeaponModel.WeaponType.GrenadeLauncher );
+			EventPlayerDamage damageEvent = new EventPlayerDamage( totalDamage , np.playerId, playerId, EventPlayerDamage.DamageTypes.GrenadeExplosion , WeaponModel.WeaponType.GrenadeLauncher );
 
 		}
 		if ( playersInRange.Count > 0 )
@@ -118,13 +118,13 @@ public class PhysicsNade : MonoBehaviour {
 			NetworkPlayer np = kvp.Value;
 			
 			// Dead players and players without a player object are skipped.
-			if (  !np.Alive || !np.PlayerObject )
+			if (  !np.IsAlive || !np.physicalPlayer )
 			{
 				continue;
 			}
 			
 			
-			float dist = Vector3.Distance ( transform.position , np.PlayerT.position );
+			float dist = Vector3.Distance ( transform.position , np.physicalPlayer.position );
 			if ( dist > explosionRadius )
 			{
 				continue;
@@ -139,7 +139,7 @@ public class PhysicsNade : MonoBehaviour {
 	int CalculatePlayerDamage ( NetworkPlayer np )
 	{
 		// Same InfectionNum as the local client means the same side and no damage.
-		if ( np.InfectionNum == PhotonHelper.ClientPlayer.InfectionNum )
+		if ( np.teamId == PhotonHelper.LocalPlayer.teamId )
 		{
 			return 0;
 		}
@@ -151,7 +151,7 @@ public class PhysicsNade : MonoBehaviour {
 			return 0;
 		}
 			
-		float dist = Vector3.Distance ( transform.position , np.PlayerT.position );
+		float dist = Vector3.Distance ( transform.position , np.physicalPlayer.position );
 		// Linear falloff, e.g. damage 50, radius 50, distance 20 gives 50 * 30 / 50 = 30, clamped
 		// to 0 through 50.
 		int totalDamage = Mathf.Clamp((int)(explosionDamage * ((explosionRadius - dist)/explosionRadius)),0,(int)explosionDamage);
@@ -163,7 +163,7 @@ public class PhysicsNade : MonoBehaviour {
 		bool Hit = false;
 		
 		Vector3 origin = transform.position + playerOffset; 
-		Vector3 dest = (np.PlayerT.position + playerOffset) - origin;
+		Vector3 dest = (np.physicalPlayer.position + playerOffset) - origin;
 		Vector3 direction = dest.normalized;
 		
 		RaycastHit hit;
@@ -175,7 +175,7 @@ public class PhysicsNade : MonoBehaviour {
 			if ( hit.collider.tag == "Player" )
 			{
 				HitBox hb = hit.collider.gameObject.GetComponent<HitBox>();
-				if ( hb.GetPlayerId() == np.PlayerId )
+				if ( hb.GetPlayerId() == np.playerId )
 				{
 					Hit = true;
 				}

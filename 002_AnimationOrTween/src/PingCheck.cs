@@ -16,7 +16,7 @@ public class PingCheck : MonoBehaviour
     void Start()
     {
         // A server ping of 0 turns the check off.
-        if (Globals.serverPing == 0)
+        if (Globals.pingLimit == 0)
         {
             Destroy(gameObject);
             return;
@@ -31,9 +31,9 @@ public class PingCheck : MonoBehaviour
     {
         while (true)
         {
-            if (PhotonHelper.CustomPeer != null)
+            if (PhotonHelper.peer != null)
             {
-                ping.Enqueue(PhotonHelper.CustomPeer.RoundTripTime);
+                ping.Enqueue(PhotonHelper.peer.RoundTripTime);
                 // The average is only computed once 30 samples have been taken, one per second, so
                 // there are 30 seconds of warm-up.
                 if (ping.Count > pingQueueLimit)
@@ -47,7 +47,7 @@ public class PingCheck : MonoBehaviour
                     // The dequeue leaves exactly 30 samples. Example: with serverPing 50, an
                     // average above 100 sends the player to the menu.
                     avg = avg / pingQueueLimit;
-                    if (avg > Globals.serverPing * 2)
+                    if (avg > Globals.pingLimit * 2)
                     {
                         Debug.Log("Ping Limit");
                         GuiError.errorMessage = "Your ping is too high for this server";

@@ -55,7 +55,7 @@ public class PlayerInput : MonoBehaviour
 	void Start()
 	{
 		//destroy if not control by us
-		if(m_playerId != PhotonHelper.OurPlayerID) 
+		if(m_playerId != PhotonHelper.LocalPlayerId) 
 		{
 			Destroy(this);
 			return;
@@ -96,7 +96,7 @@ public class PlayerInput : MonoBehaviour
 		m_isSabotageBeingUsed = e.isActivate;
 		
 		//stop firing when the sabotage starts being used
-		if(e.isActivate) new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Shooting, false);
+		if(e.isActivate) new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Shooting, false);
 	}
 
 	void OnLocalEventWeaponSwitch(LocalEventWeaponSwitch e)
@@ -135,22 +135,22 @@ public class PlayerInput : MonoBehaviour
 		// while input is blocked and held actions aren't left stuck on.
 		if(PlayerGetKeyDown(CustomInput.Action.Fire1) && !m_isSabotageBeingUsed)
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Shooting, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Shooting, true);
 		}
 
 		if(CustomInput.GetKeyUp(CustomInput.Action.Fire1))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Shooting, false);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Shooting, false);
 		}
 
 		if(PlayerGetKeyDown(CustomInput.Action.Reload))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Reloading, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Reloading, true);
 		}
 		else if(PlayerGetKeyDown(CustomInput.Action.Fire2) 
-			&& !PhotonHelper.OurPlayer.GetWeaponManager().GetCurrentWeapon().isReloading 
+			&& !PhotonHelper.LocalPlayer.GetWeaponManager().GetCurrentWeapon().isReloading 
 			&& !m_isWeaponSwitching 
-			&& PhotonHelper.OurPlayer.GetWeaponManager().GetCurrentWeapon().weaponType != WeaponModel.WeaponType.Melee)
+			&& PhotonHelper.LocalPlayer.GetWeaponManager().GetCurrentWeapon().weaponType != WeaponModel.WeaponType.Melee)
 		{
 			ChangeState(PlayerState.Accuracy);
 		}
@@ -174,12 +174,12 @@ public class PlayerInput : MonoBehaviour
 	{
 		if(PlayerGetKeyDown(CustomInput.Action.Fire1) && !m_isSabotageBeingUsed)
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Shooting, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Shooting, true);
 		}
 
 		if(CustomInput.GetKeyUp(CustomInput.Action.Fire1))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Shooting, false);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Shooting, false);
 		}
 
 		// check for accuracy toggle if needed
@@ -201,7 +201,7 @@ public class PlayerInput : MonoBehaviour
 		}
 		else if(PlayerGetKeyDown(CustomInput.Action.Reload))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Reloading, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Reloading, true);
 		}
 		else if(PlayerGetKeyDown(CustomInput.Action.Binoculars) && !PlayerGetKey(CustomInput.Action.Fire1))
 		{
@@ -229,7 +229,7 @@ public class PlayerInput : MonoBehaviour
 		//check for our player motions
 		if(PlayerGetKeyDown(CustomInput.Action.Jump) && normalCharacterMotor.CanJump())
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Jump, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Jump, true);
 		}
 
 		// Clicking Fire1 locks the cursor again once the game is taking input.
@@ -251,52 +251,52 @@ public class PlayerInput : MonoBehaviour
 			{
 				m_isCrouching = true;
 			}
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Crouching, m_isCrouching);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Crouching, m_isCrouching);
 		}
 		if (CustomInput.GetKeyUp(CustomInput.Action.Crouch) && !GuiGameplayOptionsTab.crouchToggle)
 		{
 			m_isCrouching = false;
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Crouching, m_isCrouching);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Crouching, m_isCrouching);
 		}
 
 		if(PlayerGetKeyDown(CustomInput.Action.MoveForward))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.MoveForward, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.MoveForward, true);
 		}
 		
 		if(CustomInput.GetKeyUp(CustomInput.Action.MoveForward))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.MoveForward, false);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.MoveForward, false);
 		}
 		
 		if(PlayerGetKeyDown(CustomInput.Action.MoveBackward))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.MoveBackward, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.MoveBackward, true);
 		}
 		
 		if(CustomInput.GetKeyUp(CustomInput.Action.MoveBackward))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.MoveBackward, false);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.MoveBackward, false);
 		}
 
 		if(PlayerGetKeyDown(CustomInput.Action.MoveLeft))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.MoveLeft, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.MoveLeft, true);
 		}
 		
 		if(CustomInput.GetKeyUp(CustomInput.Action.MoveLeft))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.MoveLeft, false);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.MoveLeft, false);
 		}
 		
 		if(PlayerGetKeyDown(CustomInput.Action.MoveRight))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.MoveRight, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.MoveRight, true);
 		}
 		
 		if(CustomInput.GetKeyUp(CustomInput.Action.MoveRight))
 		{
-			new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.MoveRight, false);
+			new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.MoveRight, false);
 		}
 		
 		// Weapon slot keys only work in these round states. ShouldProcessInput also blocks
@@ -307,27 +307,27 @@ public class PlayerInput : MonoBehaviour
 		{
 			if(PlayerGetKeyDown(CustomInput.Action.Slot_1))
 			{
-				new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Slot_1, true);
+				new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Slot_1, true);
 			}
 			
 			if(PlayerGetKeyDown(CustomInput.Action.Slot_2))
 			{
-				new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Slot_2, true);
+				new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Slot_2, true);
 			}
 			
 			if(PlayerGetKeyDown(CustomInput.Action.Slot_3))
 			{
-				new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Slot_3, true);
+				new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Slot_3, true);
 			}
 
 			if(PlayerGetKeyDown(CustomInput.Action.Slot_4))
 			{
-				new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Slot_4, true);
+				new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Slot_4, true);
 			}
 
 			if(PlayerGetKeyDown(CustomInput.Action.Slot_5))
 			{
-				new EventPlayerAction(PhotonHelper.OurPlayerID, EventPlayerAction.ActionTypes.Slot_5, true);
+				new EventPlayerAction(PhotonHelper.LocalPlayerId, EventPlayerAction.ActionTypes.Slot_5, true);
 			}
 		}
 	}
@@ -366,11 +366,11 @@ public class PlayerInput : MonoBehaviour
 	/// </summary>
 	void ChangeState(PlayerState state)
 	{
-		new EventPlayerAction(PhotonHelper.OurPlayerID, stateToActionDict[currentState], false);
+		new EventPlayerAction(PhotonHelper.LocalPlayerId, stateToActionDict[currentState], false);
 		
 		currentState = state;
 		
-		new EventPlayerAction(PhotonHelper.OurPlayerID, stateToActionDict[currentState], true);
+		new EventPlayerAction(PhotonHelper.LocalPlayerId, stateToActionDict[currentState], true);
 	}
 
 	/// <summary>

@@ -66,7 +66,7 @@ public class PlayerModel : MonoBehaviour {
         player.playerDomain = BrandManager.GetPlayerDomain();
         player.avatarUrl = Globals.avatarUrl;
         player.isRegistered = Globals.isRegistered;
-        player.playerId = PhotonHelper.context_PlayerId;
+        player.playerId = PhotonHelper.LocalPlayerId;
 
         if (Globals.clan != null)
         {

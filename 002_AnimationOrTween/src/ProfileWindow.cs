@@ -27,7 +27,7 @@ public class ProfileWindow : MonoBehaviour {
 	private void OnLocalEventAvatarLoaded(LocalEventAvatarLoaded evnt)
 	{
 		// Ignores avatars loaded for other players.
-		if(evnt.playerId != PhotonHelper.photonViewID)
+		if(evnt.playerId != PhotonHelper.LocalPlayerId)
 			return;
 		avatarTexture.material.mainTexture = _player.GetAvatarTexture();
 	}

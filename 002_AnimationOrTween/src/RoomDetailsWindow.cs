@@ -79,17 +79,17 @@ public class RoomDetailsWindow : MonoBehaviour
 		
 		selectedServerRoomRow = roomObject.GetComponent<ServerRoomRow>();
 		
-		roomName.text = selectedServerRoomRow.serverRoom.info.name;
+		roomName.text = selectedServerRoomRow.serverRoom.serverInfo.name;
 		
-		SetValue("Map:", selectedServerRoomRow.serverRoom.GetArena().display_name);
+		SetValue("Map:", selectedServerRoomRow.serverRoom.GetArena().name);
 		// Player count is clamped to the maximum, so a stale count over the limit still reads as,
 		// for example, "8/8".
 		SetValue("Players:", Mathf.Min(selectedServerRoomRow.serverRoom.playerCount,
-				selectedServerRoomRow.serverRoom.info.max_players) + "/" + selectedServerRoomRow.serverRoom.info.max_players);
+				selectedServerRoomRow.serverRoom.serverInfo.max_players) + "/" + selectedServerRoomRow.serverRoom.serverInfo.max_players);
 
 		SetValue("Game Mode:", GameModeManager.GetGameModeDisplayString(selectedServerRoomRow.serverRoom.GetGameMode()));
 		
-		string pingLimitString = selectedServerRoomRow.serverRoom.info.ping_limit+"";
+		string pingLimitString = selectedServerRoomRow.serverRoom.serverInfo.ping_limit+"";
 		// A ping limit of 0 means no limit.
 		if (pingLimitString == "0")
 		{
@@ -101,7 +101,7 @@ public class RoomDetailsWindow : MonoBehaviour
 		
 		// A fresh material per selection keeps the preview texture change off the shared material.
 		Material newMaterial = new Material(arenaPreviewImage.material);
-		newMaterial.mainTexture = selectedServerRoomRow.serverRoom.GetArena().arenaPreviewImage;
+		newMaterial.mainTexture = selectedServerRoomRow.serverRoom.GetArena().preview;
 		arenaPreviewImage.material = newMaterial;
 		
 		kicked = false;
@@ -116,24 +116,24 @@ public class RoomDetailsWindow : MonoBehaviour
 			return;
 		}
 		
-		if (!selectedServerRoomRow.serverRoom.serverCurrentlyAlive)
+		if (!selectedServerRoomRow.serverRoom.hasPlayerCount)
 		{
 			return;
 		}
 		
 		// is room full
-		if(selectedServerRoomRow.serverRoom.playerCount >= selectedServerRoomRow.serverRoom.info.max_players)
+		if(selectedServerRoomRow.serverRoom.playerCount >= selectedServerRoomRow.serverRoom.serverInfo.max_players)
 		{
 			return;
 		}
 		
-		if (!selectedServerRoomRow.serverRoom.GetArena().isCompatibleArena)
+		if (!ArenaManager.CanStreamedLevelBeLoaded(selectedServerRoomRow.serverRoom.GetArena()))
 		{
 			return;
 		}
 		
 		// A banned room still starts the coroutine, which ends at once because kicked is set.
-		if(CheckIfBanned(selectedServerRoomRow.serverRoom.info))
+		if(CheckIfBanned(selectedServerRoomRow.serverRoom.serverInfo))
 		{
 			kicked = true;
 		}
@@ -186,17 +186,17 @@ public class RoomDetailsWindow : MonoBehaviour
 		}
 		
 		// Send refresh event
-		new LocalEventRefreshServer(selectedServerRoomRow.serverRoom.info.ip);
+		new LocalEventRefreshServer(selectedServerRoomRow.serverRoom.serverInfo.ip);
 		// Waits in 0.1 s steps for the refresh to finish, so the full check below uses fresh
 		// counts.
-		while(CreateRooms.refreshingServer)
+		while(CreateRooms.isRefreshing)
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
 		
 		
 		// check if room full
-		if(selectedServerRoomRow.serverRoom.playerCount >= selectedServerRoomRow.serverRoom.info.max_players)
+		if(selectedServerRoomRow.serverRoom.playerCount >= selectedServerRoomRow.serverRoom.serverInfo.max_players)
 		{
 			connecting = false;
 			yield break;
@@ -280,11 +280,11 @@ public class RoomDetailsWindow : MonoBehaviour
 		{
 			joinButtonLabel.text = "Connecting...";
 		}
-		else if(!selectedServerRoomRow.serverRoom.serverCurrentlyAlive)
+		else if(!selectedServerRoomRow.serverRoom.hasPlayerCount)
 		{
 			joinButtonLabel.text = "Refreshing...";
 		}
-		else if(selectedServerRoomRow.serverRoom.playerCount >= selectedServerRoomRow.serverRoom.info.max_players)
+		else if(selectedServerRoomRow.serverRoom.playerCount >= selectedServerRoomRow.serverRoom.serverInfo.max_players)
 		{
 			joinButtonLabel.text = "Full";
 		}
@@ -301,11 +301,11 @@ public class RoomDetailsWindow : MonoBehaviour
 		
 		// Connection targets and game settings go into statics so they outlast the scene load
 		// below.
-		PhotonClient.ROOM_TO_JOIN = selectedServerRoomRow.serverRoom.GetRoomNameNetwork();
-		PhotonClient.ipAddress = selectedServerRoomRow.serverRoom.info.ip;
-		Globals.gameMode = selectedServerRoomRow.serverRoom.GetGameMode();
-		Globals.pingLimit = selectedServerRoomRow.serverRoom.info.ping_limit;
-		Globals.currentServerRoom = selectedServerRoomRow.serverRoom;
+		PhotonClient.roomName = selectedServerRoomRow.serverRoom.GetRoomNameNetwork();
+		PhotonClient.serverAddress = selectedServerRoomRow.serverRoom.serverInfo.ip;
+		Globals.curGameMode = selectedServerRoomRow.serverRoom.GetGameMode();
+		Globals.pingLimit = selectedServerRoomRow.serverRoom.serverInfo.ping_limit;
+		Globals.BestServer = selectedServerRoomRow.serverRoom;
 				
 		StartCoroutine(FadeOutCoroutine());
 	}
@@ -314,6 +314,6 @@ public class RoomDetailsWindow : MonoBehaviour
 	{
 		// One second gives the fade-out time to finish before the arena scene replaces this one.
 		yield return new WaitForSeconds(1);
-		Application.LoadLevel(Globals.currentServerRoom.GetArena().sceneName);
+		Application.LoadLevel(Globals.BestServer.GetArena().levelName);
 	}
 }

@@ -23,7 +23,7 @@ public class RoundStatBunny : BaseRoundStat
         }
         NetworkPlayer nwPlayer = PhotonHelper.GetPlayer(e.victimId);
         // Check if the player is the special registered player
-        if (nwPlayer.name.ToLower() == "sampleplayer" && nwPlayer.GetPlayerModel().GetIsRegistered())
+        if (nwPlayer.playerName.ToLower() == "sampleplayer" && nwPlayer.GetPlayerModel().GetIsRegistered())
         {
             roundStatManager.Add(e.attackerId, RoundStatEnum.Bunny, 0);
         }

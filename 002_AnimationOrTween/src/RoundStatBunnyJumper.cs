@@ -34,9 +34,7 @@ public class RoundStatBunnyJumper : BaseRoundStat
             
             if(jumperDict[playerId] >= 15 && damageDict[playerId] >= 400)
             {
-                // The value stored is the round's highest damage overall, not this player's own
-                // damage.
-                roundStatManager.Add(playerId, RoundStatEnum.Bunny, maxDamage);
+                roundStatManager.Add(playerId, RoundStatEnum.Bunny, damageDict[playerId]);
             }
         }
         

@@ -21,18 +21,18 @@ public class RoundStatCamper : BaseRoundStat
         foreach (NetworkPlayer nwPlayer in PhotonHelper.GetPlayers().Values)
         {
             //if player is not in a team, skip
-            if(!nwPlayer.isPlaying){
+            if(nwPlayer.teamId == -1){
                 continue;
             }
             // If player is dead, skip
-            if (healthManager.PlayerHealth.ContainsKey(nwPlayer.id))
+            if (healthManager.PlayerHealth.ContainsKey(nwPlayer.playerId))
             {
                 continue;
             }
             // If player didn't do any damage, add him to the camper list
-            if (!damageManager.GetPlayerDamageList().ContainsKey(nwPlayer.id) || damageManager.GetPlayerDamageList()[nwPlayer.id] == 0)
+            if (!damageManager.GetPlayerDamageList().ContainsKey(nwPlayer.playerId) || damageManager.GetPlayerDamageList()[nwPlayer.playerId] == 0)
             {
-                roundStatManager.Add(nwPlayer.id, RoundStatEnum.Camper, 0);
+                roundStatManager.Add(nwPlayer.playerId, RoundStatEnum.Camper, 0);
             }
         }
     }

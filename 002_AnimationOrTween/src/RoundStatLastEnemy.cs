@@ -11,7 +11,7 @@ public class RoundStatLastEnemy : BaseRoundStat
     /// added.
     /// </summary>
     RoundStatDamageManager damageManager;
-    string playerTeam;
+    int playerTeam;
     int totalPlayerCount;
     int teamSpec;
     
@@ -35,9 +35,9 @@ public class RoundStatLastEnemy : BaseRoundStat
 
     void OnEventRoundStart(EventRoundStart e)
     {
-        NetworkPlayer player = PhotonHelper.GetPlayer(PhotonHelper.selfId);
-        playerTeam = player.team;
-        totalPlayerCount = BaseRoundMode.GetCurrRoundPlayerLength();
+        NetworkPlayer player = PhotonHelper.GetPlayer(PhotonHelper.LocalPlayerId);
+        playerTeam = player.teamId;
+        totalPlayerCount = PhotonHelper.GetPlayers().Count;
     }
 
     void OnEventDeath(EventDeath e)

@@ -24,7 +24,7 @@ public class RoundStatLucky : BaseRoundStat
             NetworkPlayer networkPlayer = PhotonHelper.GetPlayer(playerId);
 
             // Health 0 is excluded. A player never damaged has no entry, so they cannot qualify.
-            if (healthManager.PlayerHealth[playerId] <= 5 && networkPlayer.isAlive && healthManager.PlayerHealth[playerId] != 0)
+            if (healthManager.PlayerHealth[playerId] <= 5 && networkPlayer.IsAlive && healthManager.PlayerHealth[playerId] != 0)
             {
                 roundStatManager.Add(playerId, RoundStatEnum.Lucky, healthManager.PlayerHealth[playerId]);                
             }

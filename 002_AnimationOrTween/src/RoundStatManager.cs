@@ -97,7 +97,7 @@ public class RoundStatManager : MonoBehaviour {
             // distinct ones go out and 3 are dropped.
             int index = UnityEngine.Random.Range(0, currentStats.Count);
             RoundStatStruct roundStat = currentStats[index];
-            new EventRoundStat(PhotonHelper.selfId, roundStat.playerA, roundStat.roundStatEnum, roundStat.stat);
+            new EventRoundStat(PhotonHelper.LocalPlayerId, roundStat.playerA, roundStat.roundStatEnum, roundStat.stat);
             currentStats.RemoveAt(index);
         }
     }
@@ -128,7 +128,7 @@ public class RoundStatManager : MonoBehaviour {
         // An empty resolved string means nothing is shown for this entry.
         if (roundStatString == string.Empty)
             return;
-        LocalEventRoundStatMessage statMsg = new LocalEventRoundStatMessage(PhotonHelper.selfId, roundStatString, e.playerA, e.stat);
+        LocalEventRoundStatMessage statMsg = new LocalEventRoundStatMessage(PhotonHelper.LocalPlayerId, roundStatString, e.playerA, e.stat);
     }
 
     /// <summary>

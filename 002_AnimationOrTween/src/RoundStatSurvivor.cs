@@ -30,14 +30,14 @@ public class RoundStatSurvivor : BaseRoundStat
 		
 		if (!PhotonHelper.GetPlayers().ContainsKey(e.victimId)) return;
 		
-		int victimTeam = PhotonHelper.GetPlayer(e.victimId).team;
+		int victimTeam = PhotonHelper.GetPlayer(e.victimId).teamId;
 		
 		if (this.scoreBoard.GetAliveTeamPlayerCount(victimTeam) == 1)
 		{
 			this.lastPlayer = this.scoreBoard.GetAliveTeamPlayerIds(victimTeam)[0];
 			
 			// Teams are 0 and 1, so (team + 1) % 2 is the opposing team; team 1 gives 0.
-			this.playersLeft = this.scoreBoard.GetAliveTeamPlayerCount((PhotonHelper.GetPlayer(e.victimId).team + 1) % 2);
+			this.playersLeft = this.scoreBoard.GetAliveTeamPlayerCount((PhotonHelper.GetPlayer(e.victimId).teamId + 1) % 2);
 			
 			this.timeStart = Time.time;	
 		}
@@ -55,7 +55,7 @@ public class RoundStatSurvivor : BaseRoundStat
 		// recorded. Against two, surviving 30 seconds is enough and the seconds are recorded.
 		if(this.playersLeft >= 3)
 		{
-			if(this.scoreBoard.GetAliveTeamPlayerCount((PhotonHelper.GetPlayer(this.lastPlayer).team + 1) % 2) == 0)
+			if(this.scoreBoard.GetAliveTeamPlayerCount((PhotonHelper.GetPlayer(this.lastPlayer).teamId + 1) % 2) == 0)
 			{
 				this.roundStatManager.Add(this.lastPlayer, RoundStatEnum.Survivor, this.playersLeft);
 			}

@@ -50,7 +50,7 @@ public class SabotageMode : BaseRoundMode
     {
         // Bomb events from anyone other than the master are requests that the master relays, not
         // state.
-        if (eventBomb.playerId != PhotonHelper.GetMasterPlayer().id)
+        if (eventBomb.playerId != PhotonHelper.GetMasterPlayer().playerId)
         {
             return;
             //return is not master player id

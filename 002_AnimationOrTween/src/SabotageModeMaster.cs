@@ -22,11 +22,11 @@ public class SabotageModeMaster : BaseRoundMaster
     }
 
     protected void OnEventBombLate(EventBomb eventBomb){
-        Debug.Log("Received bomb event (in SabotageMaster.cs): " + eventBomb.eventType.ToString() + (eventBomb.playerId == PhotonHelper.GetMasterPlayer().id ? " from master player" : string.Empty));
+        Debug.Log("Received bomb event (in SabotageMaster.cs): " + eventBomb.eventType.ToString() + (eventBomb.playerId == PhotonHelper.GetMasterPlayer().playerId ? " from master player" : string.Empty));
 
         // Only the master client relays requests, and it skips events it sent itself, so its own
         // broadcasts are not relayed again.
-        if (eventBomb.playerId == PhotonHelper.GetMasterPlayer().id || PhotonHelper.GetMasterPlayer().id != PhotonHelper.LocalPlayer.id)
+        if (eventBomb.playerId == PhotonHelper.GetMasterPlayer().playerId || PhotonHelper.GetMasterPlayer().playerId != PhotonHelper.LocalPlayer.playerId)
         {
             return;
         }
@@ -43,7 +43,7 @@ public class SabotageModeMaster : BaseRoundMaster
             {
                 // Planting restarts the round timer at the bomb countdown and records the spot
                 // that was used.
-                new EventBomb(PhotonHelper.GetMasterPlayer().id, SabotageMode.BombEventType.Activate, true, eventBomb.sabotageSpotID, GameSettingsManager.BombTimer);
+                new EventBomb(PhotonHelper.GetMasterPlayer().playerId, SabotageMode.BombEventType.Activate, true, eventBomb.sabotageSpotID, GameSettingsManager.BombTimer);
             }
         }
 
@@ -53,8 +53,8 @@ public class SabotageModeMaster : BaseRoundMaster
             {
                 // A defuse clears the planted flag and keeps the current timer, then the round
                 // goes straight to Militia.
-                new EventBomb(PhotonHelper.GetMasterPlayer().id, SabotageMode.BombEventType.Deactivate, false, 0, BaseRoundMode.GetTimer());
-                new EventRoundOver(PhotonHelper.GetMasterPlayer().id, (byte)GameLogicTeam.Team.Militia);
+                new EventBomb(PhotonHelper.GetMasterPlayer().playerId, SabotageMode.BombEventType.Deactivate, false, 0, BaseRoundMode.GetTimer());
+                new EventRoundOver(PhotonHelper.GetMasterPlayer().playerId, (byte)GameLogicTeam.Team.Militia);
             }
         }
         Debug.Log("Passing on bomb event (in SabotageMaster.cs): " + eventBomb.eventType.ToString());
@@ -73,12 +73,12 @@ public class SabotageModeMaster : BaseRoundMaster
         {
             if (SabotageMode.GetIsBombPlanted())
             {
-                new EventBomb(PhotonHelper.GetMasterPlayer().id, SabotageMode.BombEventType.Explode, false, SabotageMode.GetSabotageSpotID(), BaseRoundMode.GetTimer());
-                new EventRoundOver(PhotonHelper.GetMasterPlayer().id, attackersID);
+                new EventBomb(PhotonHelper.GetMasterPlayer().playerId, SabotageMode.BombEventType.Explode, false, SabotageMode.GetSabotageSpotID(), BaseRoundMode.GetTimer());
+                new EventRoundOver(PhotonHelper.GetMasterPlayer().playerId, attackersID);
             }
             else
             {
-                new EventRoundOver(PhotonHelper.GetMasterPlayer().id, defendersID);
+                new EventRoundOver(PhotonHelper.GetMasterPlayer().playerId, defendersID);
             }
         }
         else if (PlayerHelper.GetAliveTeamPlayerCount(defendersID) == 0)
@@ -87,19 +87,19 @@ public class SabotageModeMaster : BaseRoundMaster
             // timer, before the attackers get the win.
             if (SabotageMode.GetIsBombPlanted())
             {
-                new EventBomb(PhotonHelper.GetMasterPlayer().id, SabotageMode.BombEventType.Explode, false, SabotageMode.GetSabotageSpotID(), 5.0f);
+                new EventBomb(PhotonHelper.GetMasterPlayer().playerId, SabotageMode.BombEventType.Explode, false, SabotageMode.GetSabotageSpotID(), 5.0f);
             }
-            new EventRoundOver(PhotonHelper.GetMasterPlayer().id, attackersID);
+            new EventRoundOver(PhotonHelper.GetMasterPlayer().playerId, attackersID);
         }
         else if (PlayerHelper.GetAliveTeamPlayerCount(attackersID) == 0 && !SabotageMode.GetIsBombPlanted())
         {
-            new EventRoundOver(PhotonHelper.GetMasterPlayer().id, defendersID);
+            new EventRoundOver(PhotonHelper.GetMasterPlayer().playerId, defendersID);
         }
     }
 
     protected override void SendAdditionalRoundInfo()
     {
         // Sends the full bomb state so clients stay in sync.
-        new EventBomb(PhotonHelper.GetMasterPlayer().id, SabotageMode.BombEventType.Sync, SabotageMode.GetIsBombPlanted(), SabotageMode.GetSabotageSpotID(), BaseRoundMode.GetTimer());
+        new EventBomb(PhotonHelper.GetMasterPlayer().playerId, SabotageMode.BombEventType.Sync, SabotageMode.GetIsBombPlanted(), SabotageMode.GetSabotageSpotID(), BaseRoundMode.GetTimer());
     }
 }

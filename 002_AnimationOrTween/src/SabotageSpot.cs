@@ -82,7 +82,7 @@ public class SabotageSpot : MonoBehaviour
 		eventManager.AddListener<EventRoundOver>( OnEventRoundOver );
 		eventManager.AddListener<LocalEventSabotageUsage>( OnLocalEventSabotageUsage );
 
-		EventManager playerEventManager = EventManagerFactory.GetEventManager( PhotonHelper.LocalPlayerID );
+		EventManager playerEventManager = EventManagerFactory.GetEventManager( PhotonHelper.LocalPlayerId );
 		playerEventManager.AddListener<EventDeath>( OnEventDeath );
 		playerEventManager.AddListener<EventPlayerLeft>( OnEventPlayerLeft );
 
@@ -100,7 +100,7 @@ public class SabotageSpot : MonoBehaviour
 		}
 
 		// Team -1 has no prompt; 0 defuses and 1 plants throughout this class.
-		if ( PhotonHelper.LocalPlayer.team == -1 )
+		if ( PhotonHelper.LocalPlayer.teamId == -1 )
 		{
 			return;
 		}
@@ -129,7 +129,7 @@ public class SabotageSpot : MonoBehaviour
 		{
 			GUI.color = new Color( 1f, 0f, 0f, 0.5f );
 
-			if ( PhotonHelper.LocalPlayer.team == 0 )
+			if ( PhotonHelper.LocalPlayer.teamId == 0 )
 			{
 				if ( this.CanUseBomb() )
 				{
@@ -151,7 +151,7 @@ public class SabotageSpot : MonoBehaviour
 		{
 			GUI.color = new Color( 1f, 1f, 1f, 0.5f );
 
-			if ( PhotonHelper.LocalPlayer.team == 0 )
+			if ( PhotonHelper.LocalPlayer.teamId == 0 )
 			{
 				text = FormatText( this.DEFEND_BOMB_UNACTIVATED );
 			}
@@ -186,7 +186,7 @@ public class SabotageSpot : MonoBehaviour
 
 	private void OnTriggerEnter( Collider coll )
 	{
-		if ( coll.transform != PhotonHelper.LocalPlayer.ethanTransform )
+		if ( coll.transform != PhotonHelper.LocalPlayer.physicalPlayer )
 		{
 			return;
 		}
@@ -196,7 +196,7 @@ public class SabotageSpot : MonoBehaviour
 
 	private void OnTriggerExit( Collider coll )
 	{
-		if ( coll.transform != PhotonHelper.LocalPlayer.ethanTransform )
+		if ( coll.transform != PhotonHelper.LocalPlayer.physicalPlayer )
 		{
 			return;
 		}
@@ -251,8 +251,8 @@ public class SabotageSpot : MonoBehaviour
 	{
 		// Team 1 may plant while no bomb is planted anywhere; team 0 may defuse only at the site
 		// holding the bomb; both only while the round is in progress.
-		bool state = PhotonHelper.LocalPlayer.team == 1 && this.dInRangeOfSabotageSpot && !SabotageMode.GetIsBombPlanted();
-		state = state || ( PhotonHelper.LocalPlayer.team == 0 && this.dInRangeOfSabotageSpot && this.isBombPlanted && SabotageMode.GetSabotageSpotID() == this.uniqueSabotageSpotID );
+		bool state = PhotonHelper.LocalPlayer.teamId == 1 && this.dInRangeOfSabotageSpot && !SabotageMode.GetIsBombPlanted();
+		state = state || ( PhotonHelper.LocalPlayer.teamId == 0 && this.dInRangeOfSabotageSpot && this.isBombPlanted && SabotageMode.GetSabotageSpotID() == this.uniqueSabotageSpotID );
 		state = state && BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress;
 
 		return state;
@@ -277,7 +277,7 @@ public class SabotageSpot : MonoBehaviour
 		}
 
 		//Keep events of the master client only
-		if ( e.playerId != PhotonHelper.GetMasterPlayer().id )
+		if ( e.playerId != PhotonHelper.GetMasterPlayer().playerId )
 		{
 			return;
 		}
@@ -338,12 +338,12 @@ public class SabotageSpot : MonoBehaviour
 
 	private void StartUsage()
 	{
-		new EventBomb( PhotonHelper.LocalPlayerID, SabotageMode.BombEventType.StartUsage, SabotageMode.GetIsBombPlanted(), this.uniqueSabotageSpotID, BaseRoundMode.GetTimer() );
+		new EventBomb( PhotonHelper.LocalPlayerId, SabotageMode.BombEventType.StartUsage, SabotageMode.GetIsBombPlanted(), this.uniqueSabotageSpotID, BaseRoundMode.GetTimer() );
 	}
 
 	private void StopUsage()
 	{
-		new EventBomb( PhotonHelper.LocalPlayerID, SabotageMode.BombEventType.StopUsage, SabotageMode.GetIsBombPlanted(), this.uniqueSabotageSpotID, BaseRoundMode.GetTimer() );
+		new EventBomb( PhotonHelper.LocalPlayerId, SabotageMode.BombEventType.StopUsage, SabotageMode.GetIsBombPlanted(), this.uniqueSabotageSpotID, BaseRoundMode.GetTimer() );
 	}
 
 	private IEnumerator PlayBombPlantedCoroutine()

@@ -22,7 +22,7 @@ public class SabotageSpotUsage : MonoBehaviour
 		eventManager.AddListener<EventRoundOver>( OnEventRoundOver );
 
 		// Tell the player manager
-		if ( playerId == PhotonHelper.LocalPlayerID )
+		if ( playerId == PhotonHelper.LocalPlayerId )
 		{
 			new LocalEventSabotageUsage( true );
 		}
@@ -46,19 +46,19 @@ public class SabotageSpotUsage : MonoBehaviour
 		yield return new WaitForSeconds( waitSeconds );
 
 		// Disarm/arm Bomb
-		Debug.Log("Bomb is being planted by " + playerId + ", the ID of the local player is: " + PhotonHelper.LocalPlayerID);
+		Debug.Log("Bomb is being planted by " + playerId + ", the ID of the local player is: " + PhotonHelper.LocalPlayerId);
 
 		// Only the using player's client sends the outcome, so one result event goes out per
 		// completed usage.
-		if( playerId == PhotonHelper.LocalPlayerID  )
+		if( playerId == PhotonHelper.LocalPlayerId  )
 		{
 			new LocalEventUsedBomb( this.planningBombEventType == SabotageMode.BombEventType.Activate );
-			new EventBomb( PhotonHelper.LocalPlayerID, this.planningBombEventType, this.planningBombEventType == SabotageMode.BombEventType.Activate, this.sabotageSpotID, GameSettingsManager.BOMB_TIMER );
+			new EventBomb( PhotonHelper.LocalPlayerId, this.planningBombEventType, this.planningBombEventType == SabotageMode.BombEventType.Activate, this.sabotageSpotID, GameSettingsManager.BOMB_TIMER );
 
 			// End game
-			if ( PhotonHelper.GetMasterPlayer().id == playerId && this.planningBombEventType == SabotageMode.BombEventType.Deactivate )
+			if ( PhotonHelper.GetMasterPlayer().playerId == playerId && this.planningBombEventType == SabotageMode.BombEventType.Deactivate )
 			{
-				new EventRoundOver( PhotonHelper.LocalPlayerID, (byte)PhotonGameState.WinTeamValues.Military );
+				new EventRoundOver( PhotonHelper.LocalPlayerId, (byte)PhotonGameState.WinTeamValues.Military );
 
 			}
 			Debug.Log("Send the EventBomb event");
@@ -80,7 +80,7 @@ public class SabotageSpotUsage : MonoBehaviour
 		}
 
 		// Remove other usages
-		if ( e.playerId == PhotonHelper.GetMasterPlayer().id && ( e.eventType == SabotageMode.BombEventType.Activate || e.eventType == SabotageMode.BombEventType.Deactivate ) )
+		if ( e.playerId == PhotonHelper.GetMasterPlayer().playerId && ( e.eventType == SabotageMode.BombEventType.Activate || e.eventType == SabotageMode.BombEventType.Deactivate ) )
 		{
 			this.RemoveUsage();
 		}
@@ -93,7 +93,7 @@ public class SabotageSpotUsage : MonoBehaviour
 
 	private void RemoveUsage()
 	{
-		if ( this.playerId == PhotonHelper.LocalPlayerID )
+		if ( this.playerId == PhotonHelper.LocalPlayerId )
 		{
 			new LocalEventSabotageUsage( false );
 		}

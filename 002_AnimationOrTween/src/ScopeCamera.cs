@@ -6,12 +6,12 @@ public class ScopeCamera : MonoBehaviour {
 	{
 		// FOV is set only while a local player exists and is alive, and is read once on each
 		// enable.
-		if ( PhotonHelper.ClientPlayer == null || !PhotonHelper.ClientPlayer.Alive )
+		if ( PhotonHelper.LocalPlayer == null || !PhotonHelper.LocalPlayer.IsAlive )
 		{
 			return;
 		}
 		
-		WeaponModel wm = PhotonHelper.ClientPlayer.GetWeaponManager().GetCurrentWeapon();
+		WeaponModel wm = PhotonHelper.LocalPlayer.GetWeaponManager().GetCurrentWeapon();
 		camera.fov = wm.GetScopeFov();
 	}
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Scoreboard order: higher prestige first, then by level, then by player id.
+/// Scoreboard order: more kills first, then fewer deaths, then by player id.
 /// </summary>
 internal class ScoreboardRecord : System.IComparable<ScoreboardRecord>
 {
@@ -24,17 +24,16 @@ internal class ScoreboardRecord : System.IComparable<ScoreboardRecord>
 
 	public int CompareTo(ScoreboardRecord other)
 	{
-		int ret = other.GetPhotonPlayer().prestige
-			.CompareTo(GetPhotonPlayer().prestige);
+		int ret = other.GetPhotonPlayer().kills
+			.CompareTo(GetPhotonPlayer().kills);
 		if(ret == 0)
 		{
-			// The result is negated, so ties on prestige order by this record's level against the
-			// other's.
-			ret = -other.GetPhotonPlayer().level
-				.CompareTo(GetPhotonPlayer().level);
+			// The result is negated, so ties on kills put fewer deaths first.
+			ret = -other.GetPhotonPlayer().deaths
+				.CompareTo(GetPhotonPlayer().deaths);
 			if(ret == 0)
 			{
-				ret = other.photonPlayerID.CompareTo(GetPhotonPlayer().ID);
+				ret = other.photonPlayerID.CompareTo(photonPlayerID);
 			}
 		}
 		return ret;

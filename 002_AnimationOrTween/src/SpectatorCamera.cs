@@ -62,7 +62,7 @@ public class SpectatorCamera : MonoBehaviour
 	{
 		gameObject.SetActiveRecursively(false);
 		currentPlayerId = -1;
-		new LocalEventSpectateChanged(PhotonHelper.localPlayerId, currentPlayerId);
+		new LocalEventSpectateChanged(PhotonHelper.LocalPlayerId, currentPlayerId);
 	}
 
 	void OnEventMatchOver(EventMatchOver eventData)
@@ -134,7 +134,7 @@ public class SpectatorCamera : MonoBehaviour
             return;
         }
 
-		currentTarget = p.graphics;
+		currentTarget = p.physicalPlayer;
 		if(currentTarget)
 		{
 			transform.rotation = Quaternion.identity;
@@ -142,7 +142,7 @@ public class SpectatorCamera : MonoBehaviour
 			cameraGO.camera.enabled = true;
 			cameraGO.GetComponent<AudioListener>().enabled = true;
 
-			new LocalEventSpectateChanged(PhotonHelper.localPlayerId, currentPlayerId);
+			new LocalEventSpectateChanged(PhotonHelper.LocalPlayerId, currentPlayerId);
 		}
 	}
 
@@ -172,7 +172,7 @@ public class SpectatorCamera : MonoBehaviour
 			else
 			{
 				NetworkPlayer p = PhotonHelper.GetPlayer(players[i]);
-                if (p != null && p.isLiving)
+                if (p != null && p.IsAlive)
 				{
 					result = players[i];
 					break;
@@ -195,7 +195,7 @@ public class SpectatorCamera : MonoBehaviour
 		for (int i = 0; i < players.Count; i++)
         {
 			NetworkPlayer p = PhotonHelper.GetPlayer(players[i]);
-            if (p != null && p.isLiving)
+            if (p != null && p.IsAlive)
 			{
 				result = players[i];
 				break;

@@ -41,10 +41,10 @@ public class SpeedCheck : MonoBehaviour {
 		double diff = (now - this.lastTime).TotalSeconds ;
 		
 		// if time modification > something sec
-		if ( (diff + 1) < SECONDS && PhotonHelper.IsMasterClient)
+		if ( (diff + 1) < SECONDS && PhotonHelper.IsMasterPlayer())
 		{
 			// suicide
-			EventDeath e = new EventDeath(PhotonHelper.MyId, PhotonHelper.MyId, EventPlayerDamage.DamageTypes.kExplosion, WeaponModel.WeaponType.Generic);
+			EventDeath e = new EventDeath(PhotonHelper.LocalPlayerId, PhotonHelper.LocalPlayerId, EventPlayerDamage.DamageTypes.Suicide, WeaponModel.WeaponType.None);
 		}
 		
 		this.lastTime = now;

@@ -18,12 +18,12 @@ public class ThirdPersonCamera : BaseCamera
 	/// </summary>
 	void OnEventPlayerJoined(EventPlayerJoined eventData)
 	{
-		if ( PhotonHelper.localPlayer == null  || eventData.playerId != PhotonHelper.localPlayer.photonViewId )
+		if ( PhotonHelper.LocalPlayer == null  || eventData.playerId != PhotonHelper.LocalPlayer.playerId )
 		{
 			return;
 		}
 
-		EventManager localEvent = EventManagerFactory.GetEventManager(PhotonHelper.localPlayer.photonViewId);
+		EventManager localEvent = EventManagerFactory.GetEventManager(PhotonHelper.LocalPlayer.playerId);
 		localEvent.AddListener<LocalEventPlayerSpawned>(AfterEventPlayerSpawned, true);
 	}
 	
@@ -36,6 +36,6 @@ public class ThirdPersonCamera : BaseCamera
     {
         // The target sits under the camera pivot, so it follows the pivot's current camera
         // position.
-        followTransform = PhotonHelper.localPlayer.graphics.Find("CameraPivot/CurrentCameraPosition/CameraTarget");
+        followTransform = PhotonHelper.LocalPlayer.physicalPlayer.Find("CameraPivot/CurrentCameraPosition/CameraTarget");
     }
 }

@@ -119,7 +119,7 @@ public class ThirdPersonCameraFOV : MonoBehaviour
 		fov = tempFOV;
 		
 		// Update does nothing until this spawn handler has set player and fetched both components.
-		player = PhotonHelper.LocalPlayer.playerTransform;
+		player = PhotonHelper.LocalPlayer.physicalPlayer;
 		characterController = player.GetComponent<CharacterController>();
 		normalCharacterMotor = player.GetComponent<NormalCharacterMotor>();
 	}

@@ -30,8 +30,8 @@ public class ThirdPersonGraphics : MonoBehaviour
 	
 	void Start()
 	{
-		// skinIndex must be a valid index into playerSkins.
-		skinIndex = PhotonHelper.GetPlayer(playerId).skinId;
+		// One skin per team: skinIndex must be a valid index into playerSkins.
+		skinIndex = PhotonHelper.GetPlayer(playerId).teamId;
 		
 		EventManager eventManager = EventManagerFactory.GetEventManager(playerId);
 		
@@ -58,7 +58,7 @@ public class ThirdPersonGraphics : MonoBehaviour
 	{
 		// Only the local player's model changes material with the camera view. Other players
 		// always keep the third-person material.
-		if(playerId != PhotonHelper.OurPlayerID)
+		if(playerId != PhotonHelper.LocalPlayerId)
 			return;
 		
 		//unity is throwing occasional errors here

@@ -56,27 +56,27 @@ public class VoteKickManager : MonoBehaviour
 	{
 		// A vote from this player for someone else withdraws their earlier vote against this
 		// client.
-		if(this.kickList.Contains(e.playerId) && e.voteKickId != PhotonHelper.MyId)
+		if(this.kickList.Contains(e.playerId) && e.voteKickId != PhotonHelper.LocalPlayerId)
 			this.kickList.Remove(e.playerId);
 		
 		
 		// Each client counts only the votes against itself, and kicks itself when the count
 		// reaches the threshold.
-		if(e.voteKickId == PhotonHelper.MyId)
+		if(e.voteKickId == PhotonHelper.LocalPlayerId)
 		{
 			if(!this.kickList.Contains(e.playerId))
 			{
 				this.kickList.Add(e.playerId);
 				
-				if(this.kickList.Count >= this.GetKickTreshold(PhotonHelper.MyId))
+				if(this.kickList.Count >= this.GetKickTreshold(PhotonHelper.LocalPlayerId))
 				{
-					new EventVoteKickUpdate(PhotonHelper.MyId, VoteKickStatus.New, e.playerId, this.kickList.Count);
-					new EventVoteKickUpdate(PhotonHelper.MyId, VoteKickStatus.Kicked, 0, 0);
+					new EventVoteKickUpdate(PhotonHelper.LocalPlayerId, VoteKickStatus.Update, e.playerId, this.kickList.Count);
+					new EventVoteKickUpdate(PhotonHelper.LocalPlayerId, VoteKickStatus.Kicked, 0, 0);
 					this.StartCoroutine(this.StartKick());
 				}
 				else
 				{
-					new EventVoteKickUpdate(PhotonHelper.MyId, VoteKickStatus.New, e.playerId, this.kickList.Count);
+					new EventVoteKickUpdate(PhotonHelper.LocalPlayerId, VoteKickStatus.Update, e.playerId, this.kickList.Count);
 				}
 			}
 		}
@@ -106,9 +106,9 @@ public class VoteKickManager : MonoBehaviour
 			this.lastVote = Time.time;
 			this.voteId = e.voteKickId;
 			
-			new EventVoteKick(PhotonHelper.MyId, e.voteKickId);
+			new EventVoteKick(PhotonHelper.LocalPlayerId, e.voteKickId);
 			
-			new LocalEventServerMessage("You have voted to kick " + PhotonHelper.GetPlayer(e.voteKickId).name);
+			new LocalEventServerMessage("You have voted to kick " + PhotonHelper.GetPlayer(e.voteKickId).playerName);
 		}
 		else
 		{
@@ -131,7 +131,7 @@ public class VoteKickManager : MonoBehaviour
 		
 		// Stores a local ban for this room that ends ten minutes from now in UTC. The three-second
 		// wait below lets the kick message show before the menu loads.
-		PlayerPrefs.SetString(ServerInfoExtenstions.GetBanPlayerPrefString(Globals.BestServer.RoomName), System.DateTime.UtcNow.AddMinutes(10).ToString());
+		PlayerPrefs.SetString(ServerInfoExtenstions.GetBanPlayerPrefString(Globals.BestServer.serverInfo), System.DateTime.UtcNow.AddMinutes(10).ToString());
 		
 		GuiError.errorMessage = "You got kicked from the room";
 		yield return new WaitForSeconds(3f);
@@ -142,11 +142,11 @@ public class VoteKickManager : MonoBehaviour
 	{
 		if (e.kickStatus == VoteKickStatus.Kicked)
 		{
-			new LocalEventServerMessage(PhotonHelper.GetPlayer(e.playerId).name + " got kicked from the game");
+			new LocalEventServerMessage(PhotonHelper.GetPlayer(e.playerId).playerName + " got kicked from the game");
 		}
-		else if(e.kickStatus == VoteKickStatus.New)
+		else if(e.kickStatus == VoteKickStatus.Update)
 		{
-			new LocalEventServerMessage(PhotonHelper.GetPlayer(e.kickData).name + " voted to kick " + PhotonHelper.GetPlayer(e.playerId).name + " [" + e.kickCount + "/" + this.GetKickTreshold(e.playerId) + "]");
+			new LocalEventServerMessage(PhotonHelper.GetPlayer(e.kickData).playerName + " voted to kick " + PhotonHelper.GetPlayer(e.playerId).playerName + " [" + e.kickCount + "/" + this.GetKickTreshold(e.playerId) + "]");
 		}
 	}
 	

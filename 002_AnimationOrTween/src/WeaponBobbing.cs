@@ -44,7 +44,7 @@ public class WeaponBobbing : MonoBehaviour {
 	
 	void AfterLocalEventPlayerSpawned ( LocalEventPlayerSpawned eventObject )
 	{
-		Transform playerT = PhotonHelper.ClientPlayer.PlayerT;
+		Transform playerT = PhotonHelper.LocalPlayer.physicalPlayer;
 		
 		// Assumes the player has a "Graphics" child whose first child holds CharacterAnimation.
 		m_characterAnim = playerT.FindChild( "Graphics" ).GetChild ( 0 ).GetComponent<CharacterAnimation>();

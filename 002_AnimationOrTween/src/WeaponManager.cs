@@ -148,7 +148,7 @@ public class WeaponManager : MonoBehaviour {
 			didSwitch = false;
 			
 		//The local player does not switch to the projectile slot while it has no ammo left in its magazine.
-		} else if (e.playerId == PhotonHelper.myPlayer.actorID && slotIndex == (int)PlayerConstants.eWeaponSlot.PROJECTILE && GetWeaponFromSlot(slotIndex).GetMagazineAmmoRemaining() == 0) {
+		} else if (e.playerId == PhotonHelper.LocalPlayer.playerId && slotIndex == (int)PlayerConstants.eWeaponSlot.PROJECTILE && GetWeaponFromSlot(slotIndex).GetMagazineAmmoRemaining() == 0) {
 			didSwitch = false;
 		}
 
@@ -162,25 +162,25 @@ public class WeaponManager : MonoBehaviour {
 	private void OnEventPlayerJoined(EventPlayerJoined e) {
 		// Only the manager that belongs to the local player answers, so every joining player gets
 		// one reply per client.
-		if(playerId != PhotonHelper.myPlayer.actorID) {
+		if(playerId != PhotonHelper.LocalPlayer.playerId) {
 			return;
 		}
 		
-		if(e.playerId == PhotonHelper.myPlayer.actorID) {
+		if(e.playerId == PhotonHelper.LocalPlayer.playerId) {
 			return;
 		}
 		
 		// Only the pistol and rifle slots are sent to the newcomer.
-		new EventSlotWeaponInfo(PhotonHelper.myPlayer.actorID, 2, this.GetSlot(2) );
-		new EventSlotWeaponInfo(PhotonHelper.myPlayer.actorID, 3, this.GetSlot(3) );
+		new EventSlotWeaponInfo(PhotonHelper.LocalPlayer.playerId, 2, this.GetSlot(2) );
+		new EventSlotWeaponInfo(PhotonHelper.LocalPlayer.playerId, 3, this.GetSlot(3) );
 		
 		//Have the player switch to the appropriate weapon model
 		if(this.currentSlot == 1) {
-			new EventPlayerAction(PhotonHelper.myPlayer.actorID, EventPlayerAction.ActionTypes.Slot_1, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayer.playerId, EventPlayerAction.ActionTypes.Slot_1, true);
 		} else if(this.currentSlot == 2) {
-			new EventPlayerAction(PhotonHelper.myPlayer.actorID, EventPlayerAction.ActionTypes.Slot_2, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayer.playerId, EventPlayerAction.ActionTypes.Slot_2, true);
 		} else if(this.currentSlot == 3) {
-			new EventPlayerAction(PhotonHelper.myPlayer.actorID, EventPlayerAction.ActionTypes.Slot_3, true);
+			new EventPlayerAction(PhotonHelper.LocalPlayer.playerId, EventPlayerAction.ActionTypes.Slot_3, true);
 		}
 	}
 
@@ -339,7 +339,7 @@ public class WeaponManager : MonoBehaviour {
 	
 		//Deactivate old weapon
 		//Only the local player waits for the deactivation, and not when leaving the NOTHING slot
-		if (this.currentSlot != (int)PlayerConstants.eWeaponSlot.NOTHING && player.isLocalPlayer) {
+		if (this.currentSlot != (int)PlayerConstants.eWeaponSlot.NOTHING && player == PhotonHelper.LocalPlayer) {
 			new LocalEventWeaponSwitch(this.playerId, this.GetCurrentWeapon(), false);
 			yield return new WaitForSeconds(this.GetCurrentWeapon().GetDeactivateTime());
 			yield return 0;
@@ -350,7 +350,7 @@ public class WeaponManager : MonoBehaviour {
 
 		//Activate new weapon
 		//Only the local player waits for the activation, and not when the NOTHING slot is chosen
-		if (this.currentSlot != (int)PlayerConstants.eWeaponSlot.NOTHING && player.isLocalPlayer) {
+		if (this.currentSlot != (int)PlayerConstants.eWeaponSlot.NOTHING && player == PhotonHelper.LocalPlayer) {
 			new LocalEventWeaponSwitch(this.playerId, this.GetCurrentWeapon(), true);
 			yield return new WaitForSeconds(this.GetCurrentWeapon().GetActivateTime());
 		}

@@ -56,7 +56,7 @@ MonoBehaviour
 		
 		if(weaponModel.weaponType == this.weaponType)
 		{
-			bool thirdPerson = (playerId != PhotonHelper.myPlayer.actorID);
+			bool thirdPerson = (playerId != PhotonHelper.LocalPlayer.playerId);
 			
 			bool firstPerson = 
 				(GuiGameplayOptionsTab.cameraView == ThirdPersonCamera.VIEW_FIRST_PERSON);
