@@ -72,8 +72,8 @@ public class NPlayWeb : MonoBehaviour
 
 		if (authResponse.success)
 		{
-			Globals.username = authResponse.username;
-			Globals.isAuthenticated = true;
+			Globals.nickname = authResponse.username;
+			Globals.isRegistered = true;
 
 			NPlay_UserInfoResponse userInfo = new NPlay_UserInfoResponse();
 			yield return StartCoroutine(NPlay_Services.UserInfo.Execute(userID, userInfo));

@@ -70,7 +70,7 @@ public class Nade : BaseWeapon {
 		{
 			// With no grenades left, a slot 3 action is raised only while the round is in progress
 			// or its state is unknown.
-			if ( BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress || BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.Unknown )
+			if ( BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress || BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.Waiting )
 			{
 				EventPlayerAction slotEvent = new EventPlayerAction( PhotonHelper.LocalPlayer.playerId , EventPlayerAction.ActionTypes.Slot_3 , true );
 			}

@@ -182,7 +182,7 @@ public class NetworkPlayer
         teamId = joinTeam.teamId;
         if (!PhotonHelper.IsMasterPlayer())
             return;
-        if (BaseRoundMode.GetRoundState() != RoundState.WAITING)
+        if (BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.Waiting)
             return;
         Transform spawn = GameLogicTeam.GetSpawnForTeam(playerId, teamId);
         if (IsAlive)
@@ -210,14 +210,14 @@ public class NetworkPlayer
         string vipTitle = string.Empty;
         string photoUrl = string.Empty;
 
-        if(Globals.vipProfile!=null)
+        if(Globals.clan!=null)
         {
-            vipId = Globals.vipProfile.id;
-            vipTitle = Globals.vipProfile.title;
-            photoUrl = Globals.vipProfile.photoUrl;
+            vipId = Globals.clan.id;
+            vipTitle = Globals.clan.title;
+            photoUrl = Globals.clan.photoUrl;
             
         }
-        new EventPlayerInfo(playerId, Globals.playerName, teamId, kills, deaths, IsAlive, position, GetCashManager().GetCash(), BrandManager.GetPlayerDomain(), Globals.accountId, Globals.accountType, vipId, vipTitle, photoUrl);
+        new EventPlayerInfo(playerId, Globals.nickname, teamId, kills, deaths, IsAlive, position, GetCashManager().GetCash(), BrandManager.GetPlayerDomain(), Globals.avatarUrl, Globals.isRegistered, vipId, vipTitle, photoUrl);
         SendPlayerPing();
         hasSentInfo = true;
     }

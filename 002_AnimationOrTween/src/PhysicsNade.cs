@@ -99,7 +99,7 @@ public class PhysicsNade : MonoBehaviour {
 				continue;
 			}
 
-			EventPlayerDamage damageEvent = new EventPlayerDamage( totalDamage , np.playerId, playerId, EventPlayerDamage.DamageTypes.GrenadeExplosion , WeaponModel.WeaponType.GrenadeLauncher );
+			EventPlayerDamage damageEvent = new EventPlayerDamage( totalDamage , np.playerId, playerId, EventPlayerDamage.DamageTypes.Nade , WeaponModel.WeaponType.Nade );
 
 		}
 		if ( playersInRange.Count > 0 )

@@ -28,7 +28,8 @@ public class PlayerModel : MonoBehaviour {
     private string clanTag = null;
     private string clanNameWithoutTag = null;
 
-    private static readonly string baseUrl = "http://www.playerservice.example";
+    // Host of the avatar and clan pictures; a setting the host and tests may point elsewhere.
+    public static string baseUrl = "http://www.playerservice.example";
 
     public static bool HasLocalSavedProfile() {
         return PlayerPrefs.HasKey("PlayerModel.nickname");
@@ -79,8 +80,7 @@ public class PlayerModel : MonoBehaviour {
     }
 
     /// <summary>
-    /// Network players start with no clan, no avatar URL and unregistered, whatever the event
-    /// carries beyond name, domain and id.
+    /// Network players take name, domain, id, avatar URL, registration and clan from the event.
     /// </summary>
     public static PlayerModel CreateNetworkPlayer(Transform parent, EventPlayerInfo info) {
         GameObject playerObject = new GameObject("PlayerModel-Net-" + info.name);
@@ -93,17 +93,19 @@ public class PlayerModel : MonoBehaviour {
 
         player.nickname = info.name;
         player.playerDomain = info.playerDomain;
-        player.avatarUrl = string.Empty;
-        player.isRegistered = false;
+        player.avatarUrl = info.avatarUrl;
+        player.isRegistered = info.isRegistered;
         player.playerId = info.playerId;
-        player.clanId = -1;
-        player.clanTitle = string.Empty;
-        player.clanPhotoUrl = string.Empty;
+        player.clanId = info.clanId;
+        player.clanTitle = info.clanTitle;
+        player.clanPhotoUrl = info.clanPhotoUrl;
 
         return player;
     }
     
     void Start() {
+        StartCoroutine(DownloadAvatar());
+        StartCoroutine(DownloadClanPhoto());
     }
 
     public Texture2D GetAvatarTexture() {

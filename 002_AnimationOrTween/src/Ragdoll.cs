@@ -18,7 +18,7 @@ public class Ragdoll : MonoBehaviour {
 		myRenderer.material = customMaterial;
 		
 		// Only during WaitForPlayers is the ragdoll removed after 10 seconds.
-		if (BaseRoundMode.GetRoundState () == BaseRoundMode.RoundState.WaitForPlayers)
+		if (BaseRoundMode.GetRoundState () == BaseRoundMode.RoundState.Waiting)
 		{
 			yield return new WaitForSeconds (10.0f);
 			Destroy (gameObject);

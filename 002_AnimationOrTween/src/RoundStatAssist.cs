@@ -64,7 +64,7 @@ public class RoundStatAssist : BaseRoundStat
         // Needs a damage entry for the victim; a death with no recorded damage has none.
         foreach (int attackerId in assistDamageList[e.victimId].Keys)
         {
-            if (assistDamageList[e.victimId][attackerId] > (Time.time - AchievementManager.achievementProperties.assistForgetTime))
+            if (assistDamageList[e.victimId][attackerId] > (Time.time - AchievementManager.achievementProperties.assistTimeThreshold))
             {
                 // The killer does not get an assist for their own kill.
                 if (e.attackerId == attackerId)

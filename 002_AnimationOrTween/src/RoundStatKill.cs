@@ -51,8 +51,8 @@ public class RoundStatKill : BaseRoundStat
 
         //This is not a good check, but it should work for now
         //The problem is that the scoreboard only gets this information in the beginning of the round
-        players[0] = scoreBoard.GetTeamPlayerCount((int)Team.Alpha);
-        players[1] = scoreBoard.GetTeamPlayerCount((int)Team.Delta);
+        players[0] = scoreBoard.GetTeamPlayerCount((int)GameLogicTeam.Team.SWAT);
+        players[1] = scoreBoard.GetTeamPlayerCount((int)GameLogicTeam.Team.Militia);
         
     }
 

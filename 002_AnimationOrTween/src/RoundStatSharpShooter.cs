@@ -38,12 +38,12 @@ public class RoundStatSharpShooter : BaseRoundStat
     void OnEventDeath(EventDeath e)
     {
         // A kill counts only if the killing damage was to the head and came from a real weapon.
-        // Melee and the Count and Default weapon types are excluded.
+        // Melee and the Count and None weapon types are excluded.
         if (e.damageType != EventPlayerDamage.DamageTypes.Head ||
             e.weaponType == WeaponModel.WeaponType.Melee ||
             e.damageType == EventPlayerDamage.DamageTypes.Nade ||
             e.weaponType == WeaponModel.WeaponType.Count ||
-            e.weaponType == WeaponModel.WeaponType.Default)
+            e.weaponType == WeaponModel.WeaponType.None)
             return;
 
         // First kill for this attacker in the round starts their count at 0.

@@ -26,7 +26,7 @@ public class SabotageMode : BaseRoundMode
     private byte sabotageSpotID;
 
     public SabotageMode()
-        : base(GameSettingsManager.SabotageSettings)
+        : base(GameSettingsManager.sabotageRoundTime)
     {
         instance = this;
 
@@ -64,7 +64,7 @@ public class SabotageMode : BaseRoundMode
 
         // The master's event overwrites the whole state, including the round timer.
         isBombPlanted = eventBomb.isBombPlanted;
-        roundTimer = eventBomb.timer;
+        Timer = eventBomb.timer;
         if (eventBomb.eventType != SabotageMode.BombEventType.Explode)
         {
             sabotageSpotID = eventBomb.sabotageSpotID;

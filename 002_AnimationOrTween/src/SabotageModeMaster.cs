@@ -52,9 +52,9 @@ public class SabotageModeMaster : BaseRoundMaster
             if (SabotageMode.GetIsBombPlanted())
             {
                 // A defuse clears the planted flag and keeps the current timer, then the round
-                // goes straight to Militia.
+                // goes straight to the defenders.
                 new EventBomb(PhotonHelper.GetMasterPlayer().playerId, SabotageMode.BombEventType.Deactivate, false, 0, BaseRoundMode.GetTimer());
-                new EventRoundOver(PhotonHelper.GetMasterPlayer().playerId, (byte)GameLogicTeam.Team.Militia);
+                new EventRoundOver(PhotonHelper.GetMasterPlayer().playerId, defendersID);
             }
         }
         Debug.Log("Passing on bomb event (in SabotageMaster.cs): " + eventBomb.eventType.ToString());

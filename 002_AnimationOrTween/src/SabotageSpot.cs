@@ -315,7 +315,7 @@ public class SabotageSpot : MonoBehaviour
 			return;
 		}
 
-		if ( !PhotonHelper.LocalPlayer.alive )
+		if ( !PhotonHelper.LocalPlayer.IsAlive )
 		{
 			this.dInRangeOfSabotageSpot = false;
 			return;

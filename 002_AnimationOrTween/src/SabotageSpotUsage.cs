@@ -42,7 +42,7 @@ public class SabotageSpotUsage : MonoBehaviour
 		this.audio.Play();
 
 		// Wait before you can do anything
-		float waitSeconds = ( ( SabotageMode.GetIsBombPlanted() ) ? GameSettingsManager.DEFUSE_BOMB_TIMER : GameSettingsManager.PLANT_BOMB_TIMER );
+		float waitSeconds = ( ( SabotageMode.GetIsBombPlanted() ) ? GameSettingsManager.neutralizationTime : GameSettingsManager.bombPlantTime );
 		yield return new WaitForSeconds( waitSeconds );
 
 		// Disarm/arm Bomb
@@ -53,12 +53,12 @@ public class SabotageSpotUsage : MonoBehaviour
 		if( playerId == PhotonHelper.LocalPlayerId  )
 		{
 			new LocalEventUsedBomb( this.planningBombEventType == SabotageMode.BombEventType.Activate );
-			new EventBomb( PhotonHelper.LocalPlayerId, this.planningBombEventType, this.planningBombEventType == SabotageMode.BombEventType.Activate, this.sabotageSpotID, GameSettingsManager.BOMB_TIMER );
+			new EventBomb( PhotonHelper.LocalPlayerId, this.planningBombEventType, this.planningBombEventType == SabotageMode.BombEventType.Activate, this.sabotageSpotID, GameSettingsManager.BombTimer );
 
 			// End game
 			if ( PhotonHelper.GetMasterPlayer().playerId == playerId && this.planningBombEventType == SabotageMode.BombEventType.Deactivate )
 			{
-				new EventRoundOver( PhotonHelper.LocalPlayerId, (byte)PhotonGameState.WinTeamValues.Military );
+				new EventRoundOver( PhotonHelper.LocalPlayerId, (byte)GameLogicTeam.Team.SWAT );
 
 			}
 			Debug.Log("Send the EventBomb event");

@@ -49,8 +49,8 @@ public class ServerRoomManager : MonoBehaviour
     {
         // The static sort key on ServerRoomRow is set before sorting, so it applies to every row's
         // comparison.
-        ServerRoomRow.whatToFilterBy = UITableHeader.current.getColumnName;
-        ServerRoomRow.whatToFilterByInverted = UITableHeader.current.isInverted;
+        ServerRoomRow.sortMethod = UITableHeader.current.getColumnName;
+        ServerRoomRow.sortDescending = UITableHeader.current.isInverted;
         Sort();
     }
 
@@ -150,11 +150,11 @@ public class ServerRoomManager : MonoBehaviour
         }
         else if (newLocation.Contains("Atlanta"))
         {
-            serverLocationFilter = "gs.atlanta.example:5050";
+            serverLocationFilter = "gs.atlanta.gameservers.example:5050";
         }
         else if (newLocation.Contains("Chicago"))
         {
-            serverLocationFilter = "gs.chicago.example:5050";
+            serverLocationFilter = "gs.chicago.gameservers.example:5050";
         }
         else if (newLocation.Contains("Seattle"))
         {
@@ -214,21 +214,21 @@ public class ServerRoomManager : MonoBehaviour
     /// </summary>
     public bool IsFiltered(ServerRoom sr)
     {
-        if (!sr.isValidRoomRow) {
+        if (sr.serverInfo == null) {
             return true;
-        } else if (emptyFilter && sr.numConnected == 0) {
+        } else if (emptyFilter && sr.playerCount == 0) {
             return true;
-        } else if (fullFilter && sr.numConnected == sr.room.max_players) {
+        } else if (fullFilter && sr.playerCount == sr.serverInfo.max_players) {
             return true;
-        } else if (sr.GetArena() != ArenaFilter.currentArena) {
+        } else if (sr.GetArena() != ArenaFilter.currentArenaModel) {
             return true;
         } else if (gameModeFilter != GameModeManager.GameMode.None && sr.GetGameMode() != gameModeFilter) {
             return true;
-        } else if (pingFilter != -1 && sr.room.ping_limit != pingFilter) {
+        } else if (pingFilter != -1 && sr.serverInfo.ping_limit != pingFilter) {
             return true;
-        } else if (serverNameFilter != string.Empty && !sr.room.name.ToUpper().Contains(serverNameFilter.ToUpper())) {
+        } else if (serverNameFilter != string.Empty && !sr.serverInfo.name.ToUpper().Contains(serverNameFilter.ToUpper())) {
             return true;
-        } else if (serverLocationFilter != string.Empty && sr.room.ip != serverLocationFilter) {
+        } else if (serverLocationFilter != string.Empty && sr.serverInfo.ip != serverLocationFilter) {
             return true;
         }
         return false;

@@ -69,7 +69,7 @@ public class ServerRoomRow : MonoBehaviour, IComparable {
             c = serverRoom.playerCount.CompareTo(b.serverRoom.playerCount);
         }
         else if (sortMethod == ServerRoomRow.SortMethod.MapName.ToString()) {
-            c = serverRoom.GetArena().displayName.CompareTo(b.serverRoom.GetArena().displayName);
+            c = serverRoom.GetArena().name.CompareTo(b.serverRoom.GetArena().name);
         }
         else if (sortMethod == ServerRoomRow.SortMethod.GameMode.ToString()) {
             c = serverRoom.GetGameMode().ToString().CompareTo(b.serverRoom.GetGameMode().ToString());
@@ -104,7 +104,7 @@ public class ServerRoomRow : MonoBehaviour, IComparable {
                 }
             }
             else if (name == "3_MapName") {
-                label.text = serverRoom.GetArena().displayName;
+                label.text = serverRoom.GetArena().name;
             }
             else if (name == "4_GameMode") {
                 label.text = GameModeManager.GetGameModeDisplayString(serverRoom.GetGameMode());

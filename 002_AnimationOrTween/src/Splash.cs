@@ -170,8 +170,8 @@ public class Splash : MonoBehaviour
 	bool DoneLoadingUserAccount()
 	{
         // Known domains are always done; for Unknown the result depends on
-        // NPlayWeb.congratulationsYou.
-        return BrandManager.GetPlayerDomain() == BrandManager.PlayerDomain.Unknown ? NPlayWeb.congratulationsYou : true;
+        // NPlayWeb.authed.
+        return BrandManager.GetPlayerDomain() == BrandManager.PlayerDomain.Unknown ? NPlayWeb.authed : true;
 	}
 
     void LoadNextScene()

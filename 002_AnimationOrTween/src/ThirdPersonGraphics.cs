@@ -50,7 +50,7 @@ public class ThirdPersonGraphics : MonoBehaviour
 	
 	void OnEventGameplayOption(EventGameplayOption e)
 	{
-		if(e.key == GuiGameplayOptionsTab.Keys.CameraView)
+		if(e.key == "CameraView")
 			UpdateThirdPersonVisibility();
 	}
 	
@@ -79,7 +79,7 @@ public class ThirdPersonGraphics : MonoBehaviour
 		playerRenderer.sharedMesh = playerSkins[skinIndex].mesh;
 		
 		// Any view other than ThirdPerson uses the first-person material.
-		if(GuiGameplayOptionsTab.cameraView != ThirdPersonCamera.CameraView.ThirdPerson)
+		if(GuiGameplayOptionsTab.cameraView != ThirdPersonCamera.PreferenceName)
 		{
 			playerRenderer.material = playerSkins[skinIndex].firstPersonMaterial;
 		}

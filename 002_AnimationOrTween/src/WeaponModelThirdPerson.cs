@@ -59,7 +59,7 @@ MonoBehaviour
 			bool thirdPerson = (playerId != PhotonHelper.LocalPlayer.playerId);
 			
 			bool firstPerson = 
-				(GuiGameplayOptionsTab.cameraView == ThirdPersonCamera.VIEW_FIRST_PERSON);
+				(GuiGameplayOptionsTab.cameraView == FirstPersonCamera.PreferenceName);
 				
 			enabled = (thirdPerson || firstPerson);
 		}
