@@ -599,33 +599,34 @@ public class WeaponModel : INetworkSerializable {
 		});
 
 		if (weaponType == WeaponType.Sniper) {
-			allowedTypes.Add(AttachmentModel.AttachmentType.Bipod);
-			// Suppressor goes to the front of the list, which likely puts it first wherever the
+			allowedTypes.Add(AttachmentModel.AttachmentType.OpticSniper);
+			// The silencer goes to the front of the list, which likely puts it first wherever the
 			// list is shown in order.
-			allowedTypes.Insert (0, AttachmentModel.AttachmentType.Suppressor);
+			allowedTypes.Remove (AttachmentModel.AttachmentType.Silencer);
+			allowedTypes.Insert (0, AttachmentModel.AttachmentType.Silencer);
 		}
 
 		if (weaponType == WeaponType.M4A1) {
-			allowedTypes.Insert (0, AttachmentModel.AttachmentType.Suppressor);
+			allowedTypes.Remove (AttachmentModel.AttachmentType.Silencer);
+			allowedTypes.Insert (0, AttachmentModel.AttachmentType.Silencer);
 		}
 
 		if (weaponType == WeaponType.M9A1) {
 			allowedTypes.Remove(AttachmentModel.AttachmentType.ExtendedClip);
-			// OpticCMOR is already in the base list, so the M9A1 list holds it twice.
-			allowedTypes.Add (AttachmentModel.AttachmentType.OpticCMOR);
-			allowedTypes.Add (AttachmentModel.AttachmentType.FMJAmmo);
+			allowedTypes.Add (AttachmentModel.AttachmentType.OpticPistol);
+			allowedTypes.Add (AttachmentModel.AttachmentType.StandardAmmo);
 			allowedTypes.Remove (AttachmentModel.AttachmentType.IncendiaryAmmo);
 		}
 
 		if (weaponType == WeaponType.MP7) {
-			allowedTypes.Add (AttachmentModel.AttachmentType.ExtendedStock);
+			allowedTypes.Add (AttachmentModel.AttachmentType.SilencerMP7);
 			allowedTypes.Remove (AttachmentModel.AttachmentType.IncendiaryAmmo);
 		}
 
 		if (weaponType == WeaponType.Nade) {
 			// Grenades drop every firearm attachment and keep only their own.
 			allowedTypes.Clear();
-			allowedTypes.Add (AttachmentModel.AttachmentType.FragGrenade);
+			allowedTypes.Add (AttachmentModel.AttachmentType.HighExplosive);
 		}
 
 		return allowedTypes;
@@ -635,12 +636,12 @@ public class WeaponModel : INetworkSerializable {
 		List<AttachmentModel.AttachmentCategory> allowedCategories = new List<AttachmentModel.AttachmentCategory>();
 
 		if (weaponType == WeaponType.Nade) {
-			allowedCategories.Add(AttachmentModel.AttachmentCategory.Special);
+			allowedCategories.Add(AttachmentModel.AttachmentCategory.Ammo);
 		}
 		else {
-			allowedCategories.Add(AttachmentModel.AttachmentCategory.Optic);
-			allowedCategories.Add(AttachmentModel.AttachmentCategory.Barrel);
-			allowedCategories.Add(AttachmentModel.AttachmentCategory.Special);
+			allowedCategories.Add(AttachmentModel.AttachmentCategory.Optics);
+			allowedCategories.Add(AttachmentModel.AttachmentCategory.Mods);
+			allowedCategories.Add(AttachmentModel.AttachmentCategory.Ammo);
 			allowedCategories.Add(AttachmentModel.AttachmentCategory.Tactical);
 		}
 
