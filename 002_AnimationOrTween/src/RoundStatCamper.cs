@@ -25,7 +25,7 @@ public class RoundStatCamper : BaseRoundStat
                 continue;
             }
             // If player is dead, skip
-            if (healthManager.PlayerHealth.ContainsKey(nwPlayer.playerId))
+            if (healthManager.GetHealth(nwPlayer.playerId) == 0)
             {
                 continue;
             }

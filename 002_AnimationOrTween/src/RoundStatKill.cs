@@ -58,6 +58,9 @@ public class RoundStatKill : BaseRoundStat
 
     void OnEventDeath(EventDeath e)
     {
+        // Suicides and team swaps are not kills.
+        if (e.attackerId == e.victimId)
+            return;
 
         if (!killList.ContainsKey(e.attackerId))
         {

@@ -39,7 +39,8 @@ public class RoundStatTieBreaker : BaseRoundStat
 	
 	private void OnEventRoundStart(EventRoundStart e)
 	{
-		timeRoundStart = Time.time;
+		// The round proper begins after the pre-round countdown carried in the event.
+		timeRoundStart = Time.time + e.timer;
 	}
 	
 	private void OnEventDeath(EventDeath e)
