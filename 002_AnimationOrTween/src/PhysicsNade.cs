@@ -21,13 +21,19 @@ public class PhysicsNade : MonoBehaviour {
 	IEnumerator Start ()
 	{
 		// Explodes after fuseTime; the explosion is parented to the grenade, which Update uses to
-		// start beeping.
+		// stop beeping.
+		startTime = Time.time;
 		yield return new WaitForSeconds ( fuseTime );
 		
 		Color color = new Color(0.5f,0.5f,0.5f,0);
 		Transform explosionGO = (Transform)Object.Instantiate ( explosionPrefab , transform.position , transform.rotation );
 		explosionGO.parent = transform;
 		audio.Play();
+		// Only the thrower's copy carries the weapon's damage and radius, so it alone sends the damage.
+		if ( playerId == PhotonHelper.LocalPlayerId )
+		{
+			ApplyDamage();
+		}
 		
 		yield return new WaitForSeconds ( 0.05f );
 	} 
@@ -56,14 +62,13 @@ public class PhysicsNade : MonoBehaviour {
 	
 	void Update()
 	{
-		// Beeping only runs once the explosion child exists.
-		if ( transform.childCount == 0 )
+		// Beeping only runs until the explosion child exists.
+		if ( transform.childCount != 0 )
 		{
 			return;
 		}
 		
-		// startTime is never assigned here, so it counts from zero and time is Time.time since
-		// scene load.
+		// Time since the grenade started its fuse.
 		float time = (Time.time - startTime);
 		float r = fuseTime - time;
 		float interval = r * 1f;
@@ -138,7 +143,7 @@ public class PhysicsNade : MonoBehaviour {
 	
 	int CalculatePlayerDamage ( NetworkPlayer np )
 	{
-		// Same InfectionNum as the local client means the same side and no damage.
+		// Only the thrower's client applies damage, so the local team is the thrower's: same team, no damage.
 		if ( np.teamId == PhotonHelper.LocalPlayer.teamId )
 		{
 			return 0;
