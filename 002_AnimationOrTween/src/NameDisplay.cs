@@ -49,7 +49,8 @@ public class NameDisplay : MonoBehaviour
 		
 		NetworkPlayer player = PhotonHelper.GetPlayer(playerId);
 		
-		if(player == null)
+		// Players without a team have no colour below.
+		if(player == null || player.teamId == -1)
 		{
 			return;
 		}

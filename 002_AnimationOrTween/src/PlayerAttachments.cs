@@ -34,7 +34,7 @@ public class PlayerAttachments {
 			{
 				AttachmentModel attachmentModel = AttachmentModel.GetAttachment ( attachmentType );
 				
-				foreach ( KeyValuePair<WeaponModel.AttributeType, float> kvp in attachmentModel.attributes[weaponModel.weaponType] )
+				foreach ( KeyValuePair<WeaponModel.AttributeType, float> kvp in attachmentModel.attributeChanges[weaponModel.weaponType] )
 				{
 					// Attachment bonuses add to the weapon's attributes, so calling this twice on
 					// one model counts them twice.
