@@ -47,4 +47,16 @@ public partial class SubstanceLoader : MonoBehaviour
 		if(processedMaterialList.Count > 0)
 			StartCoroutine(ProcessSubstances());
 	}
+	
+	// Generates the queued substances one after another, a frame apart while each is processing;
+	// the indirect ones at the head of the list are not needed yet and stay as they are.
+	System.Collections.IEnumerator ProcessSubstances()
+	{
+		for(int i=indirectSubstances.Length; i<processedMaterialList.Count; i++)
+		{
+			processedMaterialList[i].RebuildTextures();
+			while(processedMaterialList[i].isProcessing)
+				yield return 0;
+		}
+	}
 }
