@@ -81,7 +81,7 @@ public class NPlayWeb : MonoBehaviour
 			if (userInfo.success)
 			{
 				Globals.avatarUrl = userInfo.avatarUrl;
-				Globals.clans = userInfo.clans;
+				Globals.loadedClanInfo = userInfo.clans;
 				Globals.friends = userInfo.friends;
                 // authed is set only once both the login and the profile fetch succeed.
                 authed = true;

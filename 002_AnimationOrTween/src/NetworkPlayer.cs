@@ -210,11 +210,11 @@ public class NetworkPlayer
         string vipTitle = string.Empty;
         string photoUrl = string.Empty;
 
-        if(Globals.clan!=null)
+        if(Globals.MyClan!=null)
         {
-            vipId = Globals.clan.id;
-            vipTitle = Globals.clan.title;
-            photoUrl = Globals.clan.photoUrl;
+            vipId = Globals.MyClan.id;
+            vipTitle = Globals.MyClan.title;
+            photoUrl = Globals.MyClan.photoUrl;
             
         }
         new EventPlayerInfo(playerId, Globals.nickname, teamId, kills, deaths, IsAlive, position, GetCashManager().GetCash(), BrandManager.GetPlayerDomain(), Globals.avatarUrl, Globals.isRegistered, vipId, vipTitle, photoUrl);

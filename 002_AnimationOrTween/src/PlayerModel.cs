@@ -69,11 +69,11 @@ public class PlayerModel : MonoBehaviour {
         player.isRegistered = Globals.isRegistered;
         player.playerId = PhotonHelper.LocalPlayerId;
 
-        if (Globals.clan != null)
+        if (Globals.MyClan != null)
         {
-            player.clanId = Globals.clan.id;
-            player.clanTitle = Globals.clan.title;
-            player.clanPhotoUrl = Globals.clan.photoUrl;
+            player.clanId = Globals.MyClan.id;
+            player.clanTitle = Globals.MyClan.title;
+            player.clanPhotoUrl = Globals.MyClan.photoUrl;
         }
 
         return player;

@@ -35,7 +35,7 @@ public class PlaytomicClient : MonoBehaviour
 		if (eventPanels.panel == GuiPanels.Panel.JoiningGame)
 		{
 			Playtomic.Log.Play();
-			Playtomic.Log.LevelCounterMetric("Joins", Globals.Instance.GetArena().map);
+			Playtomic.Log.LevelCounterMetric("Joins", Globals.BestServer.GetArena().name);
 			Playtomic.Log.CustomMetric(GuiGraphicsTab.GetQualityLevel().ToString(), "Graphic Quality", true);
 			Playtomic.Log.CustomMetric(GuiGraphicsTab.GetImageEffects().ToString(), "Image Effects", true);
 			Playtomic.Log.CustomMetric("Style " + GuiGameplayOptionsTab.crosshairStyle.ToString(), "Crosshair Style", true);

@@ -37,9 +37,9 @@ public class ProfileWindow : MonoBehaviour {
 		avatarTexture.material.mainTexture = _player.GetAvatarTexture();
 		activeClan.options.Clear();
 		// Slot zero is the empty choice, so clan options start at index 1, one past their place in
-		// Globals.playerClans.
+		// Globals.loadedClanInfo.
 		activeClan.options.Add("- Empty -");
-		foreach(ClanInfo clanInfo in Globals.playerClans)
+		foreach(ClanInfo clanInfo in Globals.loadedClanInfo)
 		{
 			activeClan.options.Add(clanInfo.title);
 		}

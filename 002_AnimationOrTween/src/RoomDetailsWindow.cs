@@ -296,16 +296,15 @@ public class RoomDetailsWindow : MonoBehaviour
 	
 	private void LoadGameLevel()
 	{
-		GuiPanels.SetActivePanel(GuiPanels.Panel.JoiningGame);
-		GuiFader.StaticFadeOut();
-		
 		// Connection targets and game settings go into statics so they outlast the scene load
-		// below.
+		// below; they are set before the panel change, whose listeners read them.
 		PhotonClient.roomName = selectedServerRoomRow.serverRoom.GetRoomNameNetwork();
 		PhotonClient.serverAddress = selectedServerRoomRow.serverRoom.serverInfo.ip;
 		Globals.curGameMode = selectedServerRoomRow.serverRoom.GetGameMode();
 		Globals.pingLimit = selectedServerRoomRow.serverRoom.serverInfo.ping_limit;
 		Globals.BestServer = selectedServerRoomRow.serverRoom;
+		GuiPanels.SetActivePanel(GuiPanels.Panel.JoiningGame);
+		GuiFader.StaticFadeOut();
 				
 		StartCoroutine(FadeOutCoroutine());
 	}
