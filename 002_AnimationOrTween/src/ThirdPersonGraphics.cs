@@ -30,8 +30,8 @@ public class ThirdPersonGraphics : MonoBehaviour
 	
 	void Start()
 	{
-		// skinIndex must be a valid index into playerSkins.
-		skinIndex = PhotonHelper.GetPlayer(playerId).skinId;
+		// One skin per team: skinIndex must be a valid index into playerSkins.
+		skinIndex = PhotonHelper.GetPlayer(playerId).teamId;
 		
 		EventManager eventManager = EventManagerFactory.GetEventManager(playerId);
 		
@@ -50,7 +50,7 @@ public class ThirdPersonGraphics : MonoBehaviour
 	
 	void OnEventGameplayOption(EventGameplayOption e)
 	{
-		if(e.key == GuiGameplayOptionsTab.Keys.CameraView)
+		if(e.key == "CameraView")
 			UpdateThirdPersonVisibility();
 	}
 	
@@ -58,7 +58,7 @@ public class ThirdPersonGraphics : MonoBehaviour
 	{
 		// Only the local player's model changes material with the camera view. Other players
 		// always keep the third-person material.
-		if(playerId != PhotonHelper.OurPlayerID)
+		if(playerId != PhotonHelper.LocalPlayerId)
 			return;
 		
 		//unity is throwing occasional errors here
@@ -79,7 +79,7 @@ public class ThirdPersonGraphics : MonoBehaviour
 		playerRenderer.sharedMesh = playerSkins[skinIndex].mesh;
 		
 		// Any view other than ThirdPerson uses the first-person material.
-		if(GuiGameplayOptionsTab.cameraView != ThirdPersonCamera.CameraView.ThirdPerson)
+		if(GuiGameplayOptionsTab.cameraView != ThirdPersonCamera.PreferenceName)
 		{
 			playerRenderer.material = playerSkins[skinIndex].firstPersonMaterial;
 		}

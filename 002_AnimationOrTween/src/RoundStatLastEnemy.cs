@@ -4,18 +4,18 @@ using UnityEngine;
 /// <summary>
 /// Assassin : Kill the last enemy remaining
 /// </summary>
-public class RoundStatAssassin : BaseRoundStat
+public class RoundStatLastEnemy : BaseRoundStat
 {   
     /// <summary>
     /// Stores the local player's team and the round's player count at round start; no entry is ever
     /// added.
     /// </summary>
     RoundStatDamageManager damageManager;
-    string playerTeam;
+    int playerTeam;
     int totalPlayerCount;
     int teamSpec;
     
-    public RoundStatAssassin(RoundStatManager roundStatManager) : base(roundStatManager)
+    public RoundStatLastEnemy(RoundStatManager roundStatManager) : base(roundStatManager)
     {
         damageManager = roundStatManager.damageManager;
         EventManagerFactory.GetEventManager().AddListener<EventRoundOver>(OnEventRoundOver);
@@ -35,9 +35,9 @@ public class RoundStatAssassin : BaseRoundStat
 
     void OnEventRoundStart(EventRoundStart e)
     {
-        NetworkPlayer player = PhotonHelper.GetPlayer(PhotonHelper.selfId);
-        playerTeam = player.team;
-        totalPlayerCount = BaseRoundMode.GetCurrRoundPlayerLength();
+        NetworkPlayer player = PhotonHelper.GetPlayer(PhotonHelper.LocalPlayerId);
+        playerTeam = player.teamId;
+        totalPlayerCount = PhotonHelper.GetPlayers().Count;
     }
 
     void OnEventDeath(EventDeath e)
