@@ -87,8 +87,10 @@ namespace UnityEngine
 		}
 	}
 
+	// Its mesh is held, not used: bounds stay the transformed unit box.
 	public class MeshCollider : Collider
 	{
+		public Mesh sharedMesh;
 	}
 
 	public class TerrainCollider : Collider
