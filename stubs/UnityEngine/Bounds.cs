@@ -22,8 +22,6 @@ namespace UnityEngine
 		}
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
 		public void Encapsulate(Bounds bounds) { Encapsulate(bounds.min); Encapsulate(bounds.max); }
-		public void Expand(float amount) { _extents += new Vector3(amount, amount, amount) * 0.5f; }
-		public void Expand(Vector3 amount) { _extents += amount * 0.5f; }
 
 		public bool Contains(Vector3 p)
 		{

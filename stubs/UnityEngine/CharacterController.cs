@@ -30,14 +30,11 @@ namespace UnityEngine
 			Bounds b = bounds;
 			b.center += new Vector3(motion.x, 0f, motion.z);
 			_flags = CollisionFlags.None;
-			Collider ground = null;
-			if (motion.y <= 0f && Physics.Land(transform, b, ref motion.y, out ground)) _flags = CollisionFlags.Below;
+			if (motion.y <= 0f && Physics.Land(transform, b, ref motion.y)) _flags = CollisionFlags.Below;
 			transform.position = start + motion;
 			_grounded = _flags == CollisionFlags.Below;
 			float dt = Time.deltaTime;
 			_velocity = dt > 0f ? (transform.position - start) / dt : Vector3.zero;
-			if (ground != null)
-				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit(this, ground, new Vector3(b.center.x, b.min.y + motion.y, b.center.z), Vector3.up, motion), SendMessageOptions.DontRequireReceiver);
 			return _flags;
 		}
 
@@ -51,27 +48,4 @@ namespace UnityEngine
 		}
 	}
 
-	public class ControllerColliderHit
-	{
-		CharacterController _controller;
-		Collider _collider;
-		Vector3 _point, _normal, _moveDirection;
-		float _moveLength;
-
-		internal ControllerColliderHit(CharacterController controller, Collider collider, Vector3 point, Vector3 normal, Vector3 motion)
-		{
-			_controller = controller; _collider = collider; _point = point; _normal = normal;
-			_moveDirection = motion.normalized; _moveLength = motion.magnitude;
-		}
-
-		public CharacterController controller { get { return _controller; } }
-		public Collider collider { get { return _collider; } }
-		public GameObject gameObject { get { return _collider.gameObject; } }
-		public Transform transform { get { return _collider.transform; } }
-		public Rigidbody rigidbody { get { return _collider.attachedRigidbody; } }
-		public Vector3 point { get { return _point; } }
-		public Vector3 normal { get { return _normal; } }
-		public Vector3 moveDirection { get { return _moveDirection; } }
-		public float moveLength { get { return _moveLength; } }
-	}
 }

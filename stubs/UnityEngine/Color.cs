@@ -1,4 +1,4 @@
-// Stand-in for Unity's Color and Color32 (RGBA colours as floats and bytes).
+// Stand-in for Unity's Color (RGBA colour as floats).
 using System;
 
 namespace UnityEngine
@@ -16,19 +16,11 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
-		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-		public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
-		public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
 
-		public float this[int i]
-		{
-			get { switch (i) { case 0: return r; case 1: return g; case 2: return b; case 3: return a; } throw new IndexOutOfRangeException("Invalid Color index!"); }
-			set { switch (i) { case 0: r = value; break; case 1: g = value; break; case 2: b = value; break; case 3: a = value; break; default: throw new IndexOutOfRangeException("Invalid Color index!"); } }
-		}
 
 		public static Color Lerp(Color a, Color b, float t)
 		{
@@ -45,7 +37,6 @@ namespace UnityEngine
 		public static bool operator ==(Color a, Color b) { return (Vector4)a == (Vector4)b; }
 		public static bool operator !=(Color a, Color b) { return !(a == b); }
 		public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
-		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
 
 		public override bool Equals(object other)
 		{
@@ -55,23 +46,5 @@ namespace UnityEngine
 		}
 		public override int GetHashCode() { return ((Vector4)this).GetHashCode(); }
 		public override string ToString() { return string.Format(Mathf.Inv, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
-	}
-
-	public struct Color32
-	{
-		public byte r, g, b, a;
-
-		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-		public static Color32 Lerp(Color32 a, Color32 b, float t) { return Color.Lerp(a, b, t); }
-
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-		}
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-		static byte ToByte(float f) { return (byte)(Mathf.Clamp01(f) * 255f); }
-
-		public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
 	}
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static readonly float Epsilon = float.Epsilon;
@@ -17,36 +16,15 @@ namespace UnityEngine
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
-		public static float Asin(float f) { return (float)Math.Asin(f); }
 		public static float Acos(float f) { return (float)Math.Acos(f); }
-		public static float Atan(float f) { return (float)Math.Atan(f); }
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static float Min(params float[] values)
-		{
-			if (values.Length == 0) return 0f;
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
-			return m;
-		}
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static float Max(params float[] values)
-		{
-			if (values.Length == 0) return 0f;
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-			return m;
-		}
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Exp(float power) { return (float)Math.Exp(power); }
-		public static float Log(float f) { return (float)Math.Log(f); }
-		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
-		public static float Log10(float f) { return (float)Math.Log10(f); }
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Round(float f) { return (float)Math.Round(f); }
@@ -60,10 +38,6 @@ namespace UnityEngine
 		public static float Clamp01(float value) { return value < 0f ? 0f : (value > 1f ? 1f : value); }
 
 		public static float Lerp(float from, float to, float t) { return from + (to - from) * Clamp01(t); }
-		public static float InverseLerp(float from, float to, float value)
-		{
-			return from == to ? 0f : Clamp01((value - from) / (to - from));
-		}
 		public static float LerpAngle(float a, float b, float t)
 		{
 			float d = Repeat(b - a, 360f);
@@ -75,23 +49,9 @@ namespace UnityEngine
 			if (Math.Abs(target - current) <= maxDelta) return target;
 			return current + Sign(target - current) * maxDelta;
 		}
-		public static float MoveTowardsAngle(float current, float target, float maxDelta)
-		{
-			return MoveTowards(current, current + DeltaAngle(current, target), maxDelta);
-		}
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
-		}
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
 		}
 		// Critically damped spring (the usual second-order approximation).
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)

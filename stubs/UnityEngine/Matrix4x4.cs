@@ -42,9 +42,7 @@ namespace UnityEngine
 		}
 
 		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
 		public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-		public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
 
 		public static Matrix4x4 Scale(Vector3 v)
 		{
@@ -62,7 +60,6 @@ namespace UnityEngine
 			m.SetColumn(3, new Vector4(pos.x, pos.y, pos.z, 1f));
 			return m;
 		}
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
 
 		public Vector3 MultiplyPoint(Vector3 v)
 		{
@@ -79,15 +76,6 @@ namespace UnityEngine
 			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
 		}
 
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 t = new Matrix4x4();
-				for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) t[r, c] = this[c, r];
-				return t;
-			}
-		}
 		// Gauss-Jordan elimination with partial pivoting; a singular matrix gives zero.
 		public Matrix4x4 inverse
 		{
@@ -123,10 +111,6 @@ namespace UnityEngine
 				for (int c = 0; c < 4; c++)
 					m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
 			return m;
-		}
-		public static Vector4 operator *(Matrix4x4 a, Vector4 v)
-		{
-			return new Vector4(Vector4.Dot(a.GetRow(0), v), Vector4.Dot(a.GetRow(1), v), Vector4.Dot(a.GetRow(2), v), Vector4.Dot(a.GetRow(3), v));
 		}
 		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
 		{

@@ -7,9 +7,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int kIgnoreRaycastLayer = 4;
-		public const int kDefaultRaycastLayers = -5;
-		public const int kAllLayers = -1;
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 
@@ -106,9 +103,9 @@ namespace UnityEngine
 
 		// Stops a fall (dy < 0) of box b, moved by the body `self`, on the highest top of a solid
 		// collider under it outside self's hierarchy. True when it lands.
-		internal static bool Land(Transform self, Bounds b, ref float dy, out Collider ground)
+		internal static bool Land(Transform self, Bounds b, ref float dy)
 		{
-			ground = null;
+			Collider ground = null;
 			Vector3 min = b.min, max = b.max;
 			float best = float.NegativeInfinity;
 			foreach (Collider c in Live())

@@ -38,9 +38,5 @@ namespace UnityEngine
 				return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a));
 			}
 		}
-		public static Quaternion rotation
-		{
-			get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
-		}
 	}
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
 		public Rect(float left, float top, float width, float height) { _x = left; _y = top; _w = width; _h = height; }
 		public Rect(Rect source) { _x = source._x; _y = source._y; _w = source._w; _h = source._h; }
 
-		public static Rect MinMaxRect(float left, float top, float right, float bottom) { return new Rect(left, top, right - left, bottom - top); }
 
 		public float x { get { return _x; } set { _x = value; } }
 		public float y { get { return _y; } set { _y = value; } }
@@ -26,10 +25,8 @@ namespace UnityEngine
 		public Vector2 position { get { return new Vector2(_x, _y); } set { _x = value.x; _y = value.y; } }
 		public Vector2 size { get { return new Vector2(_w, _h); } set { _w = value.x; _h = value.y; } }
 
-		public void Set(float left, float top, float width, float height) { _x = left; _y = top; _w = width; _h = height; }
 		public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
 		public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
-		public bool Overlaps(Rect other) { return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax; }
 
 		public static bool operator ==(Rect a, Rect b) { return a._x == b._x && a._y == b._y && a._w == b._w && a._h == b._h; }
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }

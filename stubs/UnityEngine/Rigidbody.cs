@@ -33,8 +33,7 @@ namespace UnityEngine
 			Collider own = GetComponent<Collider>();
 			Bounds b = own != null ? own.bounds : new Bounds(transform.position, Vector3.zero);
 			b.center += new Vector3(motion.x, 0f, motion.z);
-			Collider ground;
-			if (motion.y <= 0f && Physics.Land(transform, b, ref motion.y, out ground)) velocity = Vector3.zero;
+			if (motion.y <= 0f && Physics.Land(transform, b, ref motion.y)) velocity = Vector3.zero;
 			transform.position += motion;
 		}
 	}

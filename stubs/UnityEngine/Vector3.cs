@@ -20,27 +20,21 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public Vector3 normalized { get { return Normalize(this); } }
 
 		public void Normalize() { this = Normalize(this); }
-		public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
-		public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
 
 		public static Vector3 Normalize(Vector3 v)
 		{
 			float m = v.magnitude;
 			return m > kEpsilon ? v / m : zero;
 		}
-		public static float Magnitude(Vector3 v) { return v.magnitude; }
-		public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b)
 		{
@@ -54,13 +48,6 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp01(t);
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			if (m <= maxDistanceDelta || m == 0f) return target;
-			return current + d / m * maxDistanceDelta;
 		}
 		// Spherical interpolation: direction turns along the arc, length is interpolated linearly.
 		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
@@ -83,24 +70,6 @@ namespace UnityEngine
 				dir = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * na;
 			}
 			return dir * (ma + (mb - ma) * t);
-		}
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float d = Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f);
-			return (float)Math.Acos(d) * Mathf.Rad2Deg;
-		}
-		public static Vector3 Project(Vector3 v, Vector3 onNormal)
-		{
-			float s = Dot(onNormal, onNormal);
-			return s < float.Epsilon ? zero : onNormal * (Dot(v, onNormal) / s);
-		}
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-		{
-			return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
-		}
-		public static Vector3 ClampMagnitude(Vector3 v, float maxLength)
-		{
-			return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
