@@ -26,11 +26,21 @@ namespace UnityEngine
 		public float weight;
 		public WrapMode wrapMode;
 		public AnimationBlendMode blendMode;
-		internal readonly List<Transform> mixing = new List<Transform>();
+		internal List<Transform> mixing = new List<Transform>();
 		bool m_Enabled;
 		float m_Speed = 1, m_Time, m_At;
 
-		internal AnimationState(string name, AnimationClip clip, WrapMode wrapMode) { this.name = name; this.clip = clip; this.wrapMode = wrapMode; }
+		internal int owner;
+
+		internal AnimationState(string name, AnimationClip clip, WrapMode wrapMode, int owner) { this.name = name; this.clip = clip; this.wrapMode = wrapMode; this.owner = owner; }
+
+		internal AnimationState CopyFor(int newOwner)
+		{
+			AnimationState s = (AnimationState)MemberwiseClone();
+			s.owner = newOwner;
+			s.mixing = new List<Transform>(mixing);
+			return s;
+		}
 
 		public static implicit operator bool(AnimationState s) { return (object)s != null; }
 
@@ -67,8 +77,18 @@ namespace UnityEngine
 		WrapMode m_WrapMode;
 		List<AnimationState> m_States = new List<AnimationState>();
 
+		// A clone starts with copies of the states, not the original's.
+		void Own()
+		{
+			if (m_States.Count == 0 || m_States[0].owner == GetInstanceID()) return;
+			List<AnimationState> own = new List<AnimationState>();
+			foreach (AnimationState s in m_States) own.Add(s.CopyFor(GetInstanceID()));
+			m_States = own;
+		}
+
 		List<AnimationState> States()
 		{
+			Own();
 			if (clip != null && Find(clip.name) == null) AddClip(clip, clip.name);
 			return m_States;
 		}
@@ -103,10 +123,11 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			if (clip == null) return;
+			Own();
 			AnimationState old = Find(newName);
 			List<AnimationState> states = new List<AnimationState>(m_States);
 			if (old != null) states.Remove(old);
-			states.Add(new AnimationState(newName, clip, clip.wrapMode != WrapMode.Default ? clip.wrapMode : m_WrapMode));
+			states.Add(new AnimationState(newName, clip, clip.wrapMode != WrapMode.Default ? clip.wrapMode : m_WrapMode, GetInstanceID()));
 			m_States = states;
 		}
 
@@ -114,6 +135,7 @@ namespace UnityEngine
 
 		public void RemoveClip(string clipName)
 		{
+			Own();
 			List<AnimationState> states = new List<AnimationState>(m_States);
 			states.Remove(Find(clipName));
 			m_States = states;

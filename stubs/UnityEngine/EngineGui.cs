@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -16,9 +17,11 @@ namespace UnityEngine
 
 		// Text goes, in order, into the first (or focused) text field drawn in the coming frames;
 		// each newline is a KeyDown Return event in the frame after the text before it went in.
+		// The same text is Input.inputString in the next frame (NGUI inputs read it).
 		public static void Type(string text)
 		{
 			if (string.IsNullOrEmpty(text)) return;
+			Input.Typed(text);
 			string run = string.Empty;
 			foreach (char ch in text)
 			{
@@ -50,17 +53,20 @@ namespace UnityEngine
 
 	internal static class GuiFrame
 	{
-		class Pending { public string text; public bool hasPoint; public Vector2 point; public bool used; }
+		class Pending { public string text; public int target = -1; public Rect targetRect; public bool used; }
 		struct Group { public Vector2 offset; public int layoutDepth; }
 		class LGroup { public Rect rect; public bool horiz; public float cx, cy, usedW, usedH; }
 
 		internal static readonly List<string> pendingClicks = new List<string>();
 		internal static readonly Queue<string> typeQueue = new Queue<string>();
 		internal static string focusName;
+		static GameObject selected;
 		internal static Rect lastRect;
 
 		static List<string> texts = new List<string>(), lastTexts = new List<string>();
 		static List<Rect> rects = new List<Rect>(), lastRects = new List<Rect>();
+		static List<Rect> buttons = new List<Rect>(), lastButtons = new List<Rect>();
+		static List<bool> blanks = new List<bool>(), lastBlanks = new List<bool>();
 		static readonly List<Pending> clicks = new List<Pending>();
 		static readonly HashSet<string> fieldNames = new HashSet<string>();
 		static readonly List<Group> groups = new List<Group>();
@@ -76,8 +82,11 @@ namespace UnityEngine
 			typeQueue.Clear();
 			clicks.Clear();
 			focusName = null;
+			selected = null;
 			texts = new List<string>(); lastTexts = new List<string>();
 			rects = new List<Rect>(); lastRects = new List<Rect>();
+			buttons = new List<Rect>(); lastButtons = new List<Rect>();
+			blanks = new List<bool>(); lastBlanks = new List<bool>();
 			fieldNames.Clear();
 			typingNow = null;
 			typed = false;
@@ -99,20 +108,13 @@ namespace UnityEngine
 
 		internal static void Begin()
 		{
-			lastTexts = texts; lastRects = rects;
-			texts = new List<string>(); rects = new List<Rect>();
+			lastTexts = texts; lastRects = rects; lastButtons = buttons; lastBlanks = blanks;
+			texts = new List<string>(); rects = new List<Rect>(); buttons = new List<Rect>(); blanks = new List<bool>();
 			clicks.Clear();
 			foreach (string t in pendingClicks)
-			{
-				Pending p = new Pending { text = t };
-				int i = lastTexts.IndexOf(t);
-				if (i >= 0) { p.hasPoint = true; p.point = new Vector2(lastRects[i].x + 1, lastRects[i].y + 1); }
-				clicks.Add(p);
-			}
+				clicks.Add(Target(t));
 			pendingClicks.Clear();
-			GUI.s_Tooltip = string.Empty;
-			GUI.s_NextName = null;
-			GUI.matrix = Matrix4x4.identity;
+			GUI.ResetState();
 			GUIUtility.s_NextId = 0;
 			ResetGroups();
 			typed = false;
@@ -197,12 +199,14 @@ namespace UnityEngine
 				labelText[t] = m;
 			}
 			PropertyInfo pi = m as PropertyInfo;
-			if (pi != null) return pi.GetValue(c, null) as string;
 			FieldInfo fi = m as FieldInfo;
-			return fi != null ? fi.GetValue(c) as string : null;
+			string s = pi != null ? pi.GetValue(c, null) as string : fi != null ? fi.GetValue(c) as string : null;
+			// NGUI colour codes ([rrggbb] and [-]) are not drawn.
+			return s == null ? null : Regex.Replace(s, @"\[([0-9a-fA-F]{6}|-)\]", string.Empty);
 		}
 
-		// A click on an NGUI label reaches the nearest object with a collider at or above it, as the UI camera's click does.
+		// A click on an NGUI label reaches the nearest object with a collider at or above it, as the UI camera's
+		// click does: press, selection, release, click.
 		static void ClickLabel(List<Component> labels, string text)
 		{
 			foreach (Component c in labels)
@@ -212,9 +216,16 @@ namespace UnityEngine
 				{
 					if (t.GetComponent(typeof(Collider)) == null) continue;
 					GameObject go = t.gameObject;
-					go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-					go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-					go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					const SendMessageOptions opt = SendMessageOptions.DontRequireReceiver;
+					go.SendMessage("OnPress", true, opt);
+					if (selected != go)
+					{
+						if (selected != null) selected.SendMessage("OnSelect", false, opt);
+						selected = go;
+						go.SendMessage("OnSelect", true, opt);
+					}
+					go.SendMessage("OnPress", false, opt);
+					go.SendMessage("OnClick", opt);
 					return;
 				}
 			}
@@ -233,14 +244,41 @@ namespace UnityEngine
 			rects.Add(abs);
 		}
 
+		// A click on a text that no button shows goes to the blank button drawn under that text in the last
+		// frame, else to the nearest blank button on its row, as captions drawn over or beside blank buttons and toggles are.
+		static Pending Target(string text)
+		{
+			Pending p = new Pending { text = text };
+			int i = lastTexts.IndexOf(text);
+			if (i < 0) return p;
+			Rect l = lastRects[i];
+			float best = 20;
+			for (int b = 0; b < lastButtons.Count; b++)
+			{
+				if (!lastBlanks[b]) continue;
+				Rect r = lastButtons[b];
+				float d;
+				if (l.x >= r.x && l.x < r.xMax && l.y >= r.y && l.y < r.yMax) d = -1 / Mathf.Max(1, r.width * r.height);
+				else if (Mathf.Min(l.yMax, r.yMax) - Mathf.Max(l.y, r.y) <= 0) continue;
+				else d = Mathf.Max(Mathf.Max(r.x - l.xMax, l.x - r.xMax), 0);
+				if (d < best) { best = d; p.target = b; p.targetRect = r; }
+			}
+			return p;
+		}
+
+		static bool Same(Rect a, Rect b) { return Mathf.Abs(a.x - b.x) < 1 && Mathf.Abs(a.y - b.y) < 1 && Mathf.Abs(a.width - b.width) < 1 && Mathf.Abs(a.height - b.height) < 1; }
+
 		internal static bool Clicked(Rect r, string text)
 		{
 			bool blank = text == null || text.Trim().Length == 0;
 			Rect abs = new Rect(r.x + Offset.x, r.y + Offset.y, r.width, r.height);
+			int seq = buttons.Count;
+			buttons.Add(abs);
+			blanks.Add(blank);
 			foreach (Pending p in clicks)
 			{
 				if (p.used) continue;
-				if ((!blank && p.text == text) || (blank && p.hasPoint && abs.Contains(p.point)))
+				if ((!blank && p.text == text) || (blank && p.target >= 0 && Same(abs, p.targetRect) && (p.target == seq || !TargetAhead(p, seq))))
 				{
 					p.used = true;
 					GUI.changed = true;
@@ -249,6 +287,9 @@ namespace UnityEngine
 			}
 			return false;
 		}
+
+		// Whether the targeted blank button, by its place in the frame, is still to come.
+		static bool TargetAhead(Pending p, int seq) { return p.target > seq && p.target < lastButtons.Count; }
 
 		internal static string Field(Rect r, string text, string name)
 		{

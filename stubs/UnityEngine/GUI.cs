@@ -30,6 +30,7 @@ namespace UnityEngine
 			set { s_Tooltip = value ?? string.Empty; }
 		}
 
+		// Unity starts every OnGUI with these settings.
 		internal static void ResetState()
 		{
 			s_Skin = null;
@@ -56,7 +57,8 @@ namespace UnityEngine
 		{
 			TakeName();
 			GuiFrame.Record(r, c);
-			return clickable && enabled && GuiFrame.Clicked(r, Text(c));
+			// A click on a disabled control is taken and does nothing.
+			return clickable && GuiFrame.Clicked(r, Text(c)) && enabled;
 		}
 
 		public static void Label(Rect position, string text) { Draw(position, new GUIContent(text), false); }

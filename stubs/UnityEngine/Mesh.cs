@@ -62,7 +62,9 @@ namespace UnityEngine
 	public sealed class MeshFilter : Component
 	{
 		Mesh m_Mesh;
-		bool m_Own;
+		int m_Owner;
+
+		bool m_Own { get { return m_Owner == GetInstanceID(); } set { m_Owner = value ? GetInstanceID() : 0; } }
 
 		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; m_Own = false; } }
 

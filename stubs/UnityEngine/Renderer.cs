@@ -8,7 +8,10 @@ namespace UnityEngine
 		public bool receiveShadows = true;
 		public int lightmapIndex = -1;
 		Material[] m_Materials = new Material[0];
-		bool m_Own;
+		int m_Owner;
+
+		// Materials are this renderer's own copies only if it made them (a clone starts out sharing them).
+		bool m_Own { get { return m_Owner == GetInstanceID(); } set { m_Owner = value ? GetInstanceID() : 0; } }
 
 		// Reading material gives this renderer its own copy of the shared one, as Unity does.
 		public Material material
