@@ -72,7 +72,7 @@ public class GroundedCheck : MonoBehaviour
 		if (collider.gameObject.layer == LayerMask.NameToLayer("Ignore Raycast")) return;
 		if (collider.gameObject.layer == LayerMask.NameToLayer("HitBoxes")) return;
 		collisionCount++;
-        if (IsGrounded() && playerId == PhotonHelper.localPlayerId)
+        if (IsGrounded() && playerId == PhotonHelper.LocalPlayerId)
         {
             localPlayerLastTimeGrounded = Time.time;
         }
@@ -83,7 +83,7 @@ public class GroundedCheck : MonoBehaviour
 		if (collider.gameObject.layer == LayerMask.NameToLayer("Ignore Raycast")) return;
 		if (collider.gameObject.layer == LayerMask.NameToLayer("HitBoxes")) return;
         // Checked before the decrement, so leaving the last ground contact still records the time.
-        if (IsGrounded() && playerId == PhotonHelper.localPlayerId)
+        if (IsGrounded() && playerId == PhotonHelper.LocalPlayerId)
         {
             localPlayerLastTimeGrounded = Time.time;
         }
@@ -112,7 +112,7 @@ public class GroundedCheck : MonoBehaviour
 			// both attacker and victim.
 			if (maxFall > 23f)
 			{
-                new EventPlayerDamage(((int)maxFall) - 22, playerId, playerId, EventPlayerDamage.DamageTypes.Fall, WeaponModel.WeaponType.Knife);
+                new EventPlayerDamage(((int)maxFall) - 22, playerId, playerId, EventPlayerDamage.DamageTypes.Fall, WeaponModel.WeaponType.None);
 			}
 			
 			maxFall = 0f;

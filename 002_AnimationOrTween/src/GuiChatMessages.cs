@@ -17,12 +17,12 @@ public class GuiChatMessages : MonoBehaviour
 
 	void Start()
 	{
-		// Static and sized by TeamId; message components read it when drawing, so this Start must
+		// Static and sized by GameLogicTeam.Team; message components read it when drawing, so this Start must
 		// run before any message draws.
 		chatColors = new Color[2];
 		
-		chatColors[ (int)TeamId.Swat ] = new Color(109f/255f,167f/255f,203f/255f,1f);
-		chatColors[ (int)TeamId.Militia ] = new Color(167f/255f,203f/255f,109f/255f,1f);
+		chatColors[ (int)GameLogicTeam.Team.SWAT ] = new Color(109f/255f,167f/255f,203f/255f,1f);
+		chatColors[ (int)GameLogicTeam.Team.Militia ] = new Color(167f/255f,203f/255f,109f/255f,1f);
 		
 		EventManager eventManager = EventManagerFactory.GetEventManager();
 		eventManager.AddListener<EventChatMessage>(OnEventChatMessage);
@@ -43,13 +43,13 @@ public class GuiChatMessages : MonoBehaviour
 		}
 		
 		// error check: dead cant talk to alive
-		if (PhotonHelper.localPlayer.isAlive && !player.isAlive)
+		if (PhotonHelper.LocalPlayer.IsAlive && !player.IsAlive)
 		{
 			return;
 		}
 		
 		// Team chat is shown only to members of the sender's team.
-		if (e.isTeamChat && player.teamId != PhotonHelper.localPlayer.teamId)
+		if (e.isTeamChat && player.teamId != PhotonHelper.LocalPlayer.teamId)
 		{
 			return;
 		}
@@ -70,7 +70,7 @@ public class GuiChatMessages : MonoBehaviour
 			chatMessage.playerName = localNetworkPlayer.GetPlayerModel().GetNicknameWithClanTag();
 			chatMessage.message = e.message;
 			chatMessage.teamId = localNetworkPlayer.teamId;
-			chatMessage.isFromDeadPlayer = !localNetworkPlayer.isAlive;
+			chatMessage.isFromDeadPlayer = !localNetworkPlayer.IsAlive;
 			chatMessage.isTeamChat = e.isTeamChat;
 			chatMessage.timeToLive = MAX_TIME_TO_LIVE;
 			
@@ -94,7 +94,7 @@ public class GuiChatMessages : MonoBehaviour
 	void OnEventPlayerJoined(EventPlayerJoined e)
 	{
 		// if we're not in a team, dont display the message
-		if (PhotonHelper.localPlayer == null || PhotonHelper.localPlayer.teamId == -1)
+		if (PhotonHelper.LocalPlayer == null || PhotonHelper.LocalPlayer.teamId == -1)
 		{
 			return;
 		}
@@ -113,7 +113,7 @@ public class GuiChatMessages : MonoBehaviour
 		
 		string teamName;
 		// Any team id other than SWAT is labelled Militia.
-		if (e.teamId == (int)TeamId.Swat)
+		if (e.teamId == (int)GameLogicTeam.Team.SWAT)
 		{
 			teamName = "SWAT";
 		}

@@ -21,13 +21,19 @@ public class PhysicsNade : MonoBehaviour {
 	IEnumerator Start ()
 	{
 		// Explodes after fuseTime; the explosion is parented to the grenade, which Update uses to
-		// start beeping.
+		// stop beeping.
+		startTime = Time.time;
 		yield return new WaitForSeconds ( fuseTime );
 		
 		Color color = new Color(0.5f,0.5f,0.5f,0);
 		Transform explosionGO = (Transform)Object.Instantiate ( explosionPrefab , transform.position , transform.rotation );
 		explosionGO.parent = transform;
 		audio.Play();
+		// Only the thrower's copy carries the weapon's damage and radius, so it alone sends the damage.
+		if ( playerId == PhotonHelper.LocalPlayerId )
+		{
+			ApplyDamage();
+		}
 		
 		yield return new WaitForSeconds ( 0.05f );
 	} 
@@ -56,14 +62,13 @@ public class PhysicsNade : MonoBehaviour {
 	
 	void Update()
 	{
-		// Beeping only runs once the explosion child exists.
-		if ( transform.childCount == 0 )
+		// Beeping only runs until the explosion child exists.
+		if ( transform.childCount != 0 )
 		{
 			return;
 		}
 		
-		// startTime is never assigned here, so it counts from zero and time is Time.time since
-		// scene load.
+		// Time since the grenade started its fuse.
 		float time = (Time.time - startTime);
 		float r = fuseTime - time;
 		float interval = r * 1f;
@@ -99,7 +104,7 @@ public class PhysicsNade : MonoBehaviour {
 				continue;
 			}
 
-			EventPlayerDamage damageEvent = new EventPlayerDamage( totalDamage , np.PlayerId, playerId, EventPlayerDamage.DamageTypes.GrenadeExplosion , WeaponModel.WeaponType.GrenadeLauncher );
+			EventPlayerDamage damageEvent = new EventPlayerDamage( totalDamage , np.playerId, playerId, EventPlayerDamage.DamageTypes.Nade , WeaponModel.WeaponType.Nade );
 
 		}
 		if ( playersInRange.Count > 0 )
@@ -118,13 +123,13 @@ public class PhysicsNade : MonoBehaviour {
 			NetworkPlayer np = kvp.Value;
 			
 			// Dead players and players without a player object are skipped.
-			if (  !np.Alive || !np.PlayerObject )
+			if (  !np.IsAlive || !np.physicalPlayer )
 			{
 				continue;
 			}
 			
 			
-			float dist = Vector3.Distance ( transform.position , np.PlayerT.position );
+			float dist = Vector3.Distance ( transform.position , np.physicalPlayer.position );
 			if ( dist > explosionRadius )
 			{
 				continue;
@@ -138,8 +143,8 @@ public class PhysicsNade : MonoBehaviour {
 	
 	int CalculatePlayerDamage ( NetworkPlayer np )
 	{
-		// Same InfectionNum as the local client means the same side and no damage.
-		if ( np.InfectionNum == PhotonHelper.ClientPlayer.InfectionNum )
+		// Only the thrower's client applies damage, so the local team is the thrower's: same team, no damage.
+		if ( np.teamId == PhotonHelper.LocalPlayer.teamId )
 		{
 			return 0;
 		}
@@ -151,7 +156,7 @@ public class PhysicsNade : MonoBehaviour {
 			return 0;
 		}
 			
-		float dist = Vector3.Distance ( transform.position , np.PlayerT.position );
+		float dist = Vector3.Distance ( transform.position , np.physicalPlayer.position );
 		// Linear falloff, e.g. damage 50, radius 50, distance 20 gives 50 * 30 / 50 = 30, clamped
 		// to 0 through 50.
 		int totalDamage = Mathf.Clamp((int)(explosionDamage * ((explosionRadius - dist)/explosionRadius)),0,(int)explosionDamage);
@@ -163,7 +168,7 @@ public class PhysicsNade : MonoBehaviour {
 		bool Hit = false;
 		
 		Vector3 origin = transform.position + playerOffset; 
-		Vector3 dest = (np.PlayerT.position + playerOffset) - origin;
+		Vector3 dest = (np.physicalPlayer.position + playerOffset) - origin;
 		Vector3 direction = dest.normalized;
 		
 		RaycastHit hit;
@@ -175,7 +180,7 @@ public class PhysicsNade : MonoBehaviour {
 			if ( hit.collider.tag == "Player" )
 			{
 				HitBox hb = hit.collider.gameObject.GetComponent<HitBox>();
-				if ( hb.GetPlayerId() == np.PlayerId )
+				if ( hb.GetPlayerId() == np.playerId )
 				{
 					Hit = true;
 				}
