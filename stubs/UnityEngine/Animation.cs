@@ -80,9 +80,9 @@ namespace UnityEngine
 		// A clone starts with copies of the states, not the original's.
 		void Own()
 		{
-			if (m_States.Count == 0 || m_States[0].owner == GetInstanceID()) return;
+			if (m_States.Count == 0 || m_States[0].owner == GetHashCode()) return;
 			List<AnimationState> own = new List<AnimationState>();
-			foreach (AnimationState s in m_States) own.Add(s.CopyFor(GetInstanceID()));
+			foreach (AnimationState s in m_States) own.Add(s.CopyFor(GetHashCode()));
 			m_States = own;
 		}
 
@@ -127,7 +127,7 @@ namespace UnityEngine
 			AnimationState old = Find(newName);
 			List<AnimationState> states = new List<AnimationState>(m_States);
 			if (old != null) states.Remove(old);
-			states.Add(new AnimationState(newName, clip, clip.wrapMode != WrapMode.Default ? clip.wrapMode : m_WrapMode, GetInstanceID()));
+			states.Add(new AnimationState(newName, clip, clip.wrapMode != WrapMode.Default ? clip.wrapMode : m_WrapMode, GetHashCode()));
 			m_States = states;
 		}
 

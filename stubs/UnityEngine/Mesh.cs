@@ -64,7 +64,7 @@ namespace UnityEngine
 		Mesh m_Mesh;
 		int m_Owner;
 
-		bool m_Own { get { return m_Owner == GetInstanceID(); } set { m_Owner = value ? GetInstanceID() : 0; } }
+		bool m_Own { get { return m_Owner == GetHashCode(); } set { m_Owner = value ? GetHashCode() : 0; } }
 
 		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; m_Own = false; } }
 

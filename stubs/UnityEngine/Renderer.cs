@@ -11,7 +11,7 @@ namespace UnityEngine
 		int m_Owner;
 
 		// Materials are this renderer's own copies only if it made them (a clone starts out sharing them).
-		bool m_Own { get { return m_Owner == GetInstanceID(); } set { m_Owner = value ? GetInstanceID() : 0; } }
+		bool m_Own { get { return m_Owner == GetHashCode(); } set { m_Owner = value ? GetHashCode() : 0; } }
 
 		// Reading material gives this renderer its own copy of the shared one, as Unity does.
 		public Material material
