@@ -17,22 +17,22 @@ public static class NPlay_Services {
 		public static IEnumerator Execute(int userID, string token, NPlay_AuthenticateResponse r){
 			NPlay_Services.userID = userID;
 			NPlay_Services.token = token;
-			return Send("nplay_authenticate", Session(), r);
+			return Send("nplay_authenticate", new JSONObject(Session()), r);
 		}
 	}
 	
 	public static class UserInfo {
 		public static IEnumerator Execute(int userID, NPlay_UserInfoResponse r){
-			JSONObject contentJson = new JSONObject(JSONObject.Type.OBJECT);
-			contentJson.AddField("user_id", userID);
-			return Send("nplay_userinfo", contentJson, r);
+			Dictionary<string, string> content = new Dictionary<string, string>();
+			content.Add("user_id", userID.ToString());
+			return Send("nplay_userinfo", new JSONObject(content), r);
 		}
 	}
 	
 	public static class Servers {
 		public static IEnumerator GetServerList(NPlay_ServerListResponse r){
 			// An empty payload makes the request a GET.
-			return Send("nplay_getserverlist", new JSONObject(JSONObject.Type.OBJECT), r);
+			return Send("nplay_getserverlist", new JSONObject(new Dictionary<string, string>()), r);
 		}
 	}
 	
@@ -51,27 +51,26 @@ public static class NPlay_Services {
 			pending[stat] += amount;
 		}
 		
-		// Posts what was gathered; the request runs on its own and its reply is not read.
+		// Posts what was gathered, one field per stat beside the session fields; the request runs
+		// on its own and its reply is not read.
 		public static void ForceSendStats(){
 			if(pending.Count == 0){
 				return;
 			}
-			JSONObject stats = new JSONObject(JSONObject.Type.OBJECT);
+			Dictionary<string, string> content = Session();
 			foreach(KeyValuePair<string, int> stat in pending){
-				stats.AddField(stat.Key, stat.Value);
+				content.Add(stat.Key, stat.Value.ToString());
 			}
 			pending.Clear();
-			JSONObject contentJson = Session();
-			contentJson.AddField("stats", stats);
-			Request("nplay_addstats", contentJson);
+			Request("nplay_addstats", new JSONObject(content));
 		}
 	}
 	
-	private static JSONObject Session(){
-		JSONObject contentJson = new JSONObject(JSONObject.Type.OBJECT);
-		contentJson.AddField("user_id", userID);
-		contentJson.AddField("token", token);
-		return contentJson;
+	private static Dictionary<string, string> Session(){
+		Dictionary<string, string> content = new Dictionary<string, string>();
+		content.Add("user_id", userID.ToString());
+		content.Add("token", token);
+		return content;
 	}
 	
 	private static WWW Request(string service, JSONObject contentJson){

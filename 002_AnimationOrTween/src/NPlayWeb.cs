@@ -82,7 +82,8 @@ public class NPlayWeb : MonoBehaviour
 			{
 				Globals.avatarUrl = userInfo.avatarUrl;
 				Globals.loadedClanInfo = userInfo.clans;
-				Globals.friends = userInfo.friends;
+				Globals.hasClans = Globals.loadedClanInfo.Count > 0;
+				Globals.friendList = userInfo.friends;
                 // authed is set only once both the login and the profile fetch succeed.
                 authed = true;
 			}
