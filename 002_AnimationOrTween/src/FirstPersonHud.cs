@@ -179,7 +179,7 @@ public class FirstPersonHud : MonoBehaviour
 
     void AfterLocalEventPlayerSpawned(LocalEventPlayerSpawned eventData)
     {
-    	WeaponModel currentWeaponModel = PhotonHelper.Instance.GetWeaponManager().GetCurrentWeapon();
+    	WeaponModel currentWeaponModel = PhotonHelper.LocalPlayer.GetWeaponManager().GetCurrentWeapon();
         if (currentWeaponModel.weaponType == weaponType)
         {   	   
             ActivateWeapon(currentWeaponModel);
@@ -242,6 +242,11 @@ public class FirstPersonHud : MonoBehaviour
 
     void OnLocalEventWeaponReload(LocalEventWeaponReload eventData)
     {
+        // Only the reloading weapon's model plays the reload.
+        if (eventData.weaponModel.weaponType != weaponType)
+        {
+            return;
+        }
         animation.CrossFade("reload");
         animation.CrossFadeQueued("idle", 0.1f);
     }
@@ -277,7 +282,7 @@ public class FirstPersonHud : MonoBehaviour
 
     void OnEventGameplayOption(EventGameplayOption eventData)
     {
-        NetworkPlayer localPlayer = PhotonHelper.Instance;
+        NetworkPlayer localPlayer = PhotonHelper.LocalPlayer;
         if (localPlayer == null)
         {
             return;
