@@ -101,7 +101,7 @@ public abstract class BaseCamera : MonoBehaviour
 		switch( e.actionId )
 		{
 			case EventPlayerAction.ActionTypes.Accuracy:		
-				WeaponModel wm = PhotonHelper.localPlayer.GetWeaponManager().GetCurrentWeapon();
+				WeaponModel wm = PhotonHelper.LocalPlayer.GetWeaponManager().GetCurrentWeapon();
 				// Scales look speed by zoom FOV over 70, e.g. a 35 FOV zoom gives 0.5 sensitivity.
 				float zoomSensitivity = wm.GetZoomFov()/70f;
 				_isAccuracy = e.isKeyDown;
@@ -172,7 +172,7 @@ public abstract class BaseCamera : MonoBehaviour
 		if( !(gameObject.activeSelf) )
 			return;
 		
-        if (eventData.victimId != PhotonHelper.localPlayer.photonViewId)
+        if (eventData.victimId != PhotonHelper.LocalPlayer.playerId)
         {
             return;
         }
@@ -216,9 +216,9 @@ public abstract class BaseCamera : MonoBehaviour
     {
 		// Resets yaw to the player's body when it exists so the view faces where the character
 		// faces.
-		if( PhotonHelper.localPlayer != null && PhotonHelper.localPlayer.graphics != null )
+		if( PhotonHelper.LocalPlayer != null && PhotonHelper.LocalPlayer.physicalPlayer != null )
 		{
-			mouseLookX.ResetCameraRotation(PhotonHelper.localPlayer.graphics);
+			mouseLookX.ResetCameraRotation(PhotonHelper.LocalPlayer.physicalPlayer);
 		}
 		else
 		{
@@ -245,7 +245,7 @@ public abstract class BaseCamera : MonoBehaviour
 
     protected virtual void LateUpdate()
     {
-        if (PhotonHelper.localPlayer == null)
+        if (PhotonHelper.LocalPlayer == null)
         {
             return;
         }
@@ -259,7 +259,7 @@ public abstract class BaseCamera : MonoBehaviour
         // when either one changes.
         if (directionY != oldX || directionX != oldY)
         {
-            new EventCameraMoved(PhotonHelper.localPlayer.photonViewId, directionY, directionX);
+            new EventCameraMoved(PhotonHelper.LocalPlayer.playerId, directionY, directionX);
             oldX = directionY;
             oldY = directionX;
         }
@@ -274,8 +274,10 @@ public abstract class BaseCamera : MonoBehaviour
 		{
 			mouseLookX.rotationX = e.directionY;
 			mouseLookX.transform.localEulerAngles = new Vector3(0, mouseLookX.rotationX, 0);
-			mouseLookY.rotationY = e.directionX;
-			mouseLookY.transform.localEulerAngles = new Vector3(mouseLookY.rotationY, 0, 0);
+			// MouseLook pitches by -rotationY, so the sent Euler x (0..360) is turned back into -180..180
+			// and negated.
+			mouseLookY.rotationY = -(e.directionX > 180f ? e.directionX - 360f : e.directionX);
+			mouseLookY.transform.localEulerAngles = new Vector3(-mouseLookY.rotationY, 0, 0);
 		}
 	}
 }

@@ -45,9 +45,9 @@ public class BaseWeapon : MonoBehaviour
     protected virtual void Start()
     {
         NetworkPlayer player = PhotonHelper.GetPlayer(playerId);
-        if (player != null && player.playerBody != null)
+        if (player != null && player.physicalPlayer != null)
         {
-            hitBoxesGroup = player.playerBody.Find("HitBoxes");
+            hitBoxesGroup = player.physicalPlayer.Find("HitBoxes");
         }
 
         EventManager em = EventManagerFactory.GetEventManager(playerId);
@@ -366,7 +366,7 @@ public class BaseWeapon : MonoBehaviour
             weaponModel.isReloading = true;
             new LocalEventWeaponReload(playerId, weaponModel);
 
-            StartCoroutine(Reload_Coroutine());
+            StartCoroutine("Reload_Coroutine"); // by name, so StopReloadCoroutineEarly can stop it
         }
     }
 
@@ -694,7 +694,7 @@ public class BaseWeapon : MonoBehaviour
         NetworkPlayer localPPlayer = PhotonHelper.LocalPlayer;
 
         // If all else was successful then send an event about bullet hit.
-        if ((hitPlayer != null) && (hitPlayer.client != localPPlayer.client))
+        if ((hitPlayer != null) && (hitPlayer.playerId != localPPlayer.playerId))
         {
             new EventPlayerDamage(damage, hitPlayerId, playerId, damageType, weaponType);
         }

@@ -11,8 +11,10 @@ public class PhotonHelper
     public static NetworkPlayer LocalPlayer = null;
     public static NetworkPlayer MasterPlayer = null;
     public static int LocalPlayerId = -1;
+    // Placeholder for a player no longer in the list (ScoreboardRecord).
+    public static NetworkPlayer emptyPlayer = new NetworkPlayer();
     private static Dictionary<int, NetworkPlayer> players = new Dictionary<int, NetworkPlayer>();
-    private static LitePeer peer = null;
+    public static LitePeer peer = null;
     private static long lastServerTimestamp = 0; // Fake while connecting to server, real value obtained when connecting!
  
     // Properties
@@ -68,7 +70,7 @@ public class PhotonHelper
 
     public static bool IsMasterPlayer()
     {
-        return LocalPlayer != null && LocalPlayer.isReady && MasterPlayer == LocalPlayer;
+        return LocalPlayer != null && LocalPlayer.hasSentInfo && MasterPlayer == LocalPlayer;
     }
 
     public static void CalculateMasterPlayer()
@@ -77,13 +79,15 @@ public class PhotonHelper
 
         foreach (var networkPlayer in players.Values)
         {
+            if (networkPlayer.IsInactive)
+                continue;
             if (MasterPlayer == null)
             {
                 MasterPlayer = networkPlayer;
                 continue;
             }
 
-            if (networkPlayer.id < MasterPlayer.id && !networkPlayer.isLeaving)
+            if (networkPlayer.playerId < MasterPlayer.playerId)
             {
                 MasterPlayer = networkPlayer;
             }
@@ -97,9 +101,9 @@ public class PhotonHelper
 
     public static void AddPlayer(NetworkPlayer player)
     {
-        players.Add(player.id, player);
+        players.Add(player.playerId, player);
 
-        if (player.id == LocalPlayerId)
+        if (player.playerId == LocalPlayerId)
         {
             LocalPlayer = player;
         }
@@ -109,7 +113,7 @@ public class PhotonHelper
 
     public static void RemovePlayer(NetworkPlayer player)
     {
-        players.Remove(player.id);
+        players.Remove(player.playerId);
         CalculateMasterPlayer();
     }
 

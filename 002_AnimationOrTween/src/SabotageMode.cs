@@ -26,7 +26,7 @@ public class SabotageMode : BaseRoundMode
     private byte sabotageSpotID;
 
     public SabotageMode()
-        : base(GameSettingsManager.SabotageSettings)
+        : base(GameSettingsManager.sabotageRoundTime)
     {
         instance = this;
 
@@ -50,7 +50,7 @@ public class SabotageMode : BaseRoundMode
     {
         // Bomb events from anyone other than the master are requests that the master relays, not
         // state.
-        if (eventBomb.playerId != PhotonHelper.GetMasterPlayer().id)
+        if (eventBomb.playerId != PhotonHelper.GetMasterPlayer().playerId)
         {
             return;
             //return is not master player id
@@ -64,7 +64,7 @@ public class SabotageMode : BaseRoundMode
 
         // The master's event overwrites the whole state, including the round timer.
         isBombPlanted = eventBomb.isBombPlanted;
-        roundTimer = eventBomb.timer;
+        Timer = eventBomb.timer;
         if (eventBomb.eventType != SabotageMode.BombEventType.Explode)
         {
             sabotageSpotID = eventBomb.sabotageSpotID;
