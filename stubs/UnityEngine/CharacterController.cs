@@ -23,14 +23,15 @@ namespace UnityEngine
 			return UprightBox(center, new Vector3(radius, Mathf.Max(height * 0.5f, radius), radius));
 		}
 
-		// Moves by motion; the downward part stops on top of a solid collider beneath.
+		// Moves by motion; the downward part stops on top of a solid collider beneath (or steps up
+		// onto one up to stepOffset higher).
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Vector3 start = transform.position;
 			Bounds b = bounds;
 			b.center += new Vector3(motion.x, 0f, motion.z);
 			_flags = CollisionFlags.None;
-			if (motion.y <= 0f && Physics.Land(transform, b, ref motion.y)) _flags = CollisionFlags.Below;
+			if (motion.y < 0f && Physics.Land(transform, b, ref motion.y, Mathf.Max(stepOffset, 0.001f))) _flags = CollisionFlags.Below;
 			transform.position = start + motion;
 			_grounded = _flags == CollisionFlags.Below;
 			float dt = Time.deltaTime;

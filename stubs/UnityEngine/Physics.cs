@@ -102,8 +102,9 @@ namespace UnityEngine
 		}
 
 		// Stops a fall (dy < 0) of box b, moved by the body `self`, on the highest top of a solid
-		// collider under it outside self's hierarchy. True when it lands.
-		internal static bool Land(Transform self, Bounds b, ref float dy)
+		// collider under it outside self's hierarchy; a top up to `climb` above b's bottom is
+		// stepped onto. True when it lands.
+		internal static bool Land(Transform self, Bounds b, ref float dy, float climb)
 		{
 			Collider ground = null;
 			Vector3 min = b.min, max = b.max;
@@ -115,10 +116,10 @@ namespace UnityEngine
 				Vector3 cmin = cb.min, cmax = cb.max;
 				if (cmin.x >= max.x || cmax.x <= min.x || cmin.z >= max.z || cmax.z <= min.z) continue;
 				float top = cmax.y;
-				if (top <= min.y + 0.001f && top >= min.y + dy && top > best) { best = top; ground = c; }
+				if (top <= min.y + climb && top >= min.y + dy && top > best) { best = top; ground = c; }
 			}
 			if (ground == null) return false;
-			dy = Math.Min(0f, best - min.y);
+			dy = best - min.y;
 			return true;
 		}
 

@@ -33,7 +33,7 @@ namespace UnityEngine
 			Collider own = GetComponent<Collider>();
 			Bounds b = own != null ? own.bounds : new Bounds(transform.position, Vector3.zero);
 			b.center += new Vector3(motion.x, 0f, motion.z);
-			if (motion.y <= 0f && Physics.Land(transform, b, ref motion.y)) velocity = Vector3.zero;
+			if (motion.y < 0f && Physics.Land(transform, b, ref motion.y, 0.001f)) velocity = Vector3.zero;
 			transform.position += motion;
 		}
 	}
