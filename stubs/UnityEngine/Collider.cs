@@ -95,5 +95,6 @@ namespace UnityEngine
 
 	public class TerrainCollider : Collider
 	{
+		public TerrainData terrainData;
 	}
 }
