@@ -10,6 +10,7 @@ namespace ExitGames.Client.Photon.Lite
 	{
 		readonly IPhotonPeerListener listener;
 		readonly Queue<Action> incoming = new Queue<Action>();
+		int connection;
 		internal Relay.Server server;
 		internal Relay.Room room;
 		internal int actorNr;
@@ -48,9 +49,7 @@ namespace ExitGames.Client.Photon.Lite
 		public void Disconnect()
 		{
 			if (PeerState == PeerStateValue.Disconnected || PeerState == PeerStateValue.Disconnecting) return;
-			Relay.Leave(this);
-			server = null;
-			incoming.Clear();
+			Drop();
 			PeerState = PeerStateValue.Disconnecting;
 			Deliver(delegate
 			{
@@ -62,16 +61,25 @@ namespace ExitGames.Client.Photon.Lite
 		// There is no thread: stopping drops the connection and whatever is still queued.
 		public void StopThread()
 		{
-			Relay.Leave(this);
-			server = null;
-			incoming.Clear();
+			Drop();
 			PeerState = PeerStateValue.Disconnected;
 		}
 
-		// Calls back the listener for everything that has arrived, as Photon does.
+		void Drop()
+		{
+			Relay.Leave(this);
+			server = null;
+			incoming.Clear();
+			connection++;
+		}
+
+		// Calls back the listener for what had arrived when the call began, as Photon does; what
+		// the callbacks cause arrives at the next call, and a disconnect drops the rest.
 		public void Service()
 		{
-			while (incoming.Count > 0)
+			int n = incoming.Count;
+			int current = connection;
+			while (n-- > 0 && current == connection && incoming.Count > 0)
 			{
 				incoming.Dequeue()();
 			}
