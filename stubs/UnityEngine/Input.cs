@@ -49,6 +49,7 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+		public static bool GetKey(string name) { return GetKey(Key(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(Key(name)); }
 
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
