@@ -1,19 +1,14 @@
-// Stand-in for Unity's legacy Animation (Animation, AnimationState, AnimationClip): records which clips play, their weights and times; nothing moves.
+// Stand-in for Unity's legacy Animation (Animation, AnimationState, AnimationClip, WrapMode): records which clips play, their weights and times; nothing moves.
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationBlendMode { Blend, Additive }
 
 	public sealed class AnimationClip : Object
 	{
 		internal float m_Length;
-		public float frameRate = 30;
-		public WrapMode wrapMode;
 
 		public float length { get { return m_Length; } }
 	}
@@ -25,12 +20,10 @@ namespace UnityEngine
 		public int layer;
 		public float weight;
 		public WrapMode wrapMode;
-		public AnimationBlendMode blendMode;
 		internal List<Transform> mixing = new List<Transform>();
+		internal int owner;
 		bool m_Enabled;
 		float m_Speed = 1, m_Time, m_At;
-
-		internal int owner;
 
 		internal AnimationState(string name, AnimationClip clip, WrapMode wrapMode, int owner) { this.name = name; this.clip = clip; this.wrapMode = wrapMode; this.owner = owner; }
 
@@ -46,14 +39,14 @@ namespace UnityEngine
 
 		public float length { get { return clip != null ? clip.length : 0; } }
 
-		// Time runs while enabled; a state that does not loop stops at its end.
+		// Time runs while enabled; a state that does not loop stops at its end (or its start, played backwards).
 		void Sync()
 		{
 			float now = Time.time;
 			if (m_Enabled)
 			{
 				m_Time += (now - m_At) * m_Speed;
-				if ((wrapMode == WrapMode.Once || wrapMode == WrapMode.Default) && m_Time >= length) { m_Enabled = false; m_Time = 0; }
+				if ((wrapMode == WrapMode.Once || wrapMode == WrapMode.Default) && (m_Time >= length || m_Time < 0)) { m_Enabled = false; m_Time = 0; }
 			}
 			m_At = now;
 		}
@@ -64,16 +57,12 @@ namespace UnityEngine
 		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
 		public float normalizedSpeed { get { return length > 0 ? m_Speed * length : m_Speed; } set { speed = length > 0 ? value / length : value; } }
 
-		public void AddMixingTransform(Transform mix) { AddMixingTransform(mix, true); }
 		public void AddMixingTransform(Transform mix, bool recursive) { if (!mixing.Contains(mix)) mixing.Add(mix); }
-		public void RemoveMixingTransform(Transform mix) { mixing.Remove(mix); }
 	}
 
 	public sealed class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public bool animatePhysics;
 		WrapMode m_WrapMode;
 		List<AnimationState> m_States = new List<AnimationState>();
 
@@ -100,6 +89,7 @@ namespace UnityEngine
 			return null;
 		}
 
+		// A clip that was never added has no state (null), as in Unity.
 		public AnimationState this[string name] { get { States(); return Find(name); } }
 
 		public WrapMode wrapMode
@@ -124,49 +114,32 @@ namespace UnityEngine
 		{
 			if (clip == null) return;
 			Own();
-			AnimationState old = Find(newName);
 			List<AnimationState> states = new List<AnimationState>(m_States);
-			if (old != null) states.Remove(old);
-			states.Add(new AnimationState(newName, clip, clip.wrapMode != WrapMode.Default ? clip.wrapMode : m_WrapMode, GetHashCode()));
+			states.Remove(Find(newName));
+			states.Add(new AnimationState(newName, clip, m_WrapMode, GetHashCode()));
 			m_States = states;
-		}
-
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
-
-		public void RemoveClip(string clipName)
-		{
-			Own();
-			List<AnimationState> states = new List<AnimationState>(m_States);
-			states.Remove(Find(clipName));
-			m_States = states;
-		}
-
-		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
-		public int GetClipCount() { return States().Count; }
-
-		void StopOthers(AnimationState keep, PlayMode mode)
-		{
-			foreach (AnimationState s in States())
-				if (s != keep && s.enabled && (mode == PlayMode.StopAll || s.layer == keep.layer)) { s.enabled = false; s.time = 0; s.weight = 0; }
 		}
 
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return clip != null && Play(clip.name, mode); }
-		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-		public bool Play(string animation, PlayMode mode)
+
+		// Stops the other states of its layer; a state already playing is not rewound.
+		public bool Play(string animation)
 		{
 			AnimationState s = this[animation];
 			if (s == null) return false;
-			StopOthers(s, mode);
+			foreach (AnimationState o in m_States)
+				if (o != s && o.layer == s.layer && o.enabled) { o.enabled = false; o.time = 0; o.weight = 0; }
 			if (!s.enabled) s.time = 0;
 			s.enabled = true;
 			s.weight = 1;
 			return true;
 		}
 
-		public void CrossFade(string animation) { CrossFade(animation, 0.3f, PlayMode.StopSameLayer); }
-		public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
+		public void CrossFade(string animation) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength) { Play(animation); }
+
+		public AnimationState CrossFadeQueued(string animation) { Play(animation); return this[animation]; }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation); }
 
 		public void Blend(string animation) { Blend(animation, 1, 0.3f); }
 		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
@@ -178,20 +151,8 @@ namespace UnityEngine
 			s.weight = targetWeight;
 		}
 
-		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) { Play(animation, mode); return this[animation]; }
-
-		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(animation, queue, mode); }
-
 		public void Stop() { foreach (AnimationState s in States()) { s.enabled = false; s.time = 0; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
-		public void Rewind() { foreach (AnimationState s in States()) s.time = 0; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
-		public void Sample() { }
 
 		public IEnumerator GetEnumerator() { return States().ToArray().GetEnumerator(); }
 	}

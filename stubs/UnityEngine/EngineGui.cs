@@ -43,10 +43,9 @@ namespace UnityEngine
 		{
 			GuiFrame.ResetAll();
 			Drawn = new List<string>();
-			QualitySettings.ResetState();
-			RenderSettings.ResetState();
+			QualitySettings.currentLevel = QualityLevel.Good;
+			RenderSettings.fog = false;
 			AudioListener.volume = 1;
-			AudioListener.pause = false;
 			Shader.globalMaximumLOD = int.MaxValue;
 		}
 	}
@@ -91,7 +90,7 @@ namespace UnityEngine
 			typingNow = null;
 			typed = false;
 			GUI.ResetState();
-			GUIUtility.hotControl = GUIUtility.keyboardControl = 0;
+			GUIUtility.hotControl = 0;
 			Event.current = new Event();
 			ResetGroups();
 		}
@@ -133,9 +132,6 @@ namespace UnityEngine
 			Event e = new Event();
 			Vector3 mp = Input.mousePosition;
 			e.mousePosition = new Vector2(mp.x, Screen.height - mp.y);
-			e.shift = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-			e.control = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
-			e.alt = Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt);
 			if (enter) { e.type = EventType.KeyDown; e.keyCode = KeyCode.Return; e.character = '\n'; return e; }
 			if (s_Keys == null)
 			{
@@ -281,7 +277,6 @@ namespace UnityEngine
 				if ((!blank && p.text == text) || (blank && p.target >= 0 && Same(abs, p.targetRect) && (p.target == seq || !TargetAhead(p, seq))))
 				{
 					p.used = true;
-					GUI.changed = true;
 					return true;
 				}
 			}
@@ -299,7 +294,6 @@ namespace UnityEngine
 			{
 				t += typingNow;
 				typed = true;
-				GUI.changed = true;
 			}
 			Record(r, new GUIContent(t));
 			return t;
@@ -329,16 +323,8 @@ namespace UnityEngine
 			foreach (GUILayoutOption o in options)
 			{
 				if (o == null) continue;
-				switch (o.kind)
-				{
-					case GUILayoutOption.Kind.Width: w = o.value; fixedW = true; break;
-					case GUILayoutOption.Kind.Height: h = o.value; break;
-					case GUILayoutOption.Kind.MinWidth: w = Mathf.Max(w, o.value); break;
-					case GUILayoutOption.Kind.MinHeight: h = Mathf.Max(h, o.value); break;
-					case GUILayoutOption.Kind.MaxWidth: w = Mathf.Min(w, o.value); fixedW = true; break;
-					case GUILayoutOption.Kind.MaxHeight: h = Mathf.Min(h, o.value); break;
-					case GUILayoutOption.Kind.ExpandWidth: if (o.value == 0) fixedW = true; break;
-				}
+				if (o.height) h = o.value;
+				else { w = o.value; fixedW = true; }
 			}
 		}
 
@@ -351,11 +337,10 @@ namespace UnityEngine
 		}
 
 		// Places a layout control: stacked down a vertical group (taking its width), across a horizontal one.
-		internal static Rect LayoutRect(Vector2 size, GUIStyle style, GUILayoutOption[] options)
+		internal static Rect LayoutRect(Vector2 size, GUILayoutOption[] options, bool fixedW)
 		{
 			LGroup g = Top;
 			float w = size.x, h = size.y;
-			bool fixedW = style != null && (style.fixedWidth > 0 || !style.stretchWidth);
 			Apply(options, ref w, ref h, ref fixedW);
 			if (!g.horiz && !fixedW) w = Mathf.Max(w, g.rect.width);
 			lastRect = Advance(g, w, h);
@@ -392,7 +377,7 @@ namespace UnityEngine
 		{
 			LGroup p = Top;
 			float w = p.horiz ? Mathf.Max(0, p.rect.xMax - p.cx) : p.rect.width, h = Mathf.Max(0, p.rect.yMax - (p.horiz ? p.rect.y : p.cy));
-			Rect r = LayoutRect(new Vector2(w, h), null, options);
+			Rect r = LayoutRect(new Vector2(w, h), options, false);
 			PushGroup(r, true, scroll);
 			Top.rect = new Rect(0, 0, r.width, float.MaxValue / 4);
 		}

@@ -9,10 +9,7 @@ namespace UnityEngine
 
 		static GUISkin s_Skin;
 		public static Color color = Color.white;
-		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
 		public static bool enabled = true;
-		public static bool changed;
 		public static int depth;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		internal static string s_Tooltip = string.Empty;
@@ -34,9 +31,8 @@ namespace UnityEngine
 		internal static void ResetState()
 		{
 			s_Skin = null;
-			color = backgroundColor = contentColor = Color.white;
+			color = Color.white;
 			enabled = true;
-			changed = false;
 			depth = 0;
 			matrix = Matrix4x4.identity;
 			s_Tooltip = string.Empty;
@@ -64,7 +60,6 @@ namespace UnityEngine
 		public static void Label(Rect position, string text) { Draw(position, new GUIContent(text), false); }
 		public static void Label(Rect position, string text, GUIStyle style) { Draw(position, new GUIContent(text), false); }
 		public static void Label(Rect position, Texture image) { Draw(position, new GUIContent(image), false); }
-		public static void Label(Rect position, GUIContent content) { Draw(position, content, false); }
 		public static void Label(Rect position, GUIContent content, GUIStyle style) { Draw(position, content, false); }
 
 		public static void Box(Rect position, string text) { Draw(position, new GUIContent(text), false); }
@@ -73,29 +68,15 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, string text) { return Draw(position, new GUIContent(text), true); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Draw(position, new GUIContent(text), true); }
-		public static bool Button(Rect position, Texture image) { return Draw(position, new GUIContent(image), true); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Draw(position, new GUIContent(image), true); }
-		public static bool Button(Rect position, GUIContent content) { return Draw(position, content, true); }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Draw(position, content, true); }
 
-		public static bool Toggle(Rect position, bool value, string text) { return Draw(position, new GUIContent(text), true) ? !value : value; }
-		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return Toggle(position, value, text); }
-
 		public static string TextField(Rect position, string text) { return GuiFrame.Field(position, text, TakeName()); }
-		public static string TextField(Rect position, string text, int maxLength) { return Clip(TextField(position, text), maxLength); }
-		public static string TextField(Rect position, string text, GUIStyle style) { return TextField(position, text); }
-		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return Clip(TextField(position, text), maxLength); }
-
-		static string Clip(string s, int max) { return s != null && max > 0 && s.Length > max ? s.Substring(0, max) : s; }
 
 		public static void DrawTexture(Rect position, Texture image) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { }
 
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, new GUIContent(text)); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return Window(id, clientRect, func, new GUIContent(text)); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content)
+		static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content)
 		{
 			Draw(clientRect, content, false);
 			GuiFrame.PushGroup(clientRect, true);
@@ -104,12 +85,9 @@ namespace UnityEngine
 			return clientRect;
 		}
 
-		public static void DragWindow() { }
-		public static void DragWindow(Rect position) { }
-
-		public static void BeginGroup(Rect position) { BeginGroup(position, GUIContent.none); }
+		public static void BeginGroup(Rect position) { BeginGroup(position, new GUIContent()); }
 		public static void BeginGroup(Rect position, string text, GUIStyle style) { BeginGroup(position, new GUIContent(text)); }
-		public static void BeginGroup(Rect position, GUIContent content)
+		static void BeginGroup(Rect position, GUIContent content)
 		{
 			Draw(position, content, false);
 			GuiFrame.PushGroup(position, false);
@@ -118,6 +96,5 @@ namespace UnityEngine
 
 		public static void SetNextControlName(string name) { s_NextName = name; }
 		public static void FocusControl(string name) { GuiFrame.focusName = name; }
-		public static string GetNameOfFocusedControl() { return GuiFrame.focusName ?? string.Empty; }
 	}
 }

@@ -1,15 +1,12 @@
-// Stand-in for Unity's GUIUtility: control ids, hot/keyboard control and the GUI matrix helpers.
+// Stand-in for Unity's GUIUtility: control ids, the hot control and the GUI matrix helpers.
 namespace UnityEngine
 {
 	public static class GUIUtility
 	{
 		public static int hotControl;
-		public static int keyboardControl;
 		internal static int s_NextId;
 
-		public static int GetControlID(FocusType focus) { return ++s_NextId; }
 		public static int GetControlID(int hint, FocusType focus) { return ++s_NextId; }
-		public static int GetControlID(int hint, FocusType focus, Rect position) { return ++s_NextId; }
 
 		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
 		{

@@ -1,37 +1,28 @@
-// Stand-in for Unity's textures (Texture, Texture2D, RenderTexture): sizes and, where read, real pixels; nothing is drawn.
+// Stand-in for Unity's textures (Texture, Texture2D, RenderTexture): sizes and real pixels where the game reads them; nothing is drawn.
 using System;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, Default = 7 }
+	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture : Object
 	{
 		internal int m_Width, m_Height;
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode;
-		public int anisoLevel = 1;
 
-		public virtual int width { get { return m_Width; } set { m_Width = value; } }
-		public virtual int height { get { return m_Height; } set { m_Height = value; } }
+		public int width { get { return m_Width; } }
+		public int height { get { return m_Height; } }
 	}
 
 	public sealed class Texture2D : Texture
 	{
 		TextureFormat m_Format = TextureFormat.ARGB32;
-		bool m_Mipmap = true;
 		Color[] m_Pixels;
 
-		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { m_Width = width; m_Height = height; m_Format = format; m_Mipmap = mipmap; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { m_Width = width; m_Height = height; m_Format = format; }
 
 		public TextureFormat format { get { return m_Format; } }
-		public int mipmapCount { get { return m_Mipmap ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(m_Width, m_Height)), 2)) : 1; } }
 
-		// Pixels exist only once something touches them; a fresh texture reads as clear.
+		// Pixels exist once something touches them; a fresh texture reads as clear.
 		Color[] Pixels
 		{
 			get
@@ -41,20 +32,15 @@ namespace UnityEngine
 			}
 		}
 
-		int Index(int x, int y)
+		// Clamped at the edges.
+		Color GetPixel(int x, int y)
 		{
-			if (m_Width <= 0 || m_Height <= 0) return -1;
-			if (wrapMode == TextureWrapMode.Repeat) { x = ((x % m_Width) + m_Width) % m_Width; y = ((y % m_Height) + m_Height) % m_Height; }
-			else { x = Mathf.Clamp(x, 0, m_Width - 1); y = Mathf.Clamp(y, 0, m_Height - 1); }
-			return y * m_Width + x;
+			if (m_Width <= 0 || m_Height <= 0) return Color.clear;
+			return Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)];
 		}
-
-		public Color GetPixel(int x, int y) { int i = Index(x, y); return i < 0 ? Color.clear : Pixels[i]; }
-		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) Pixels[y * m_Width + x] = color; }
 
 		public Color GetPixelBilinear(float u, float v)
 		{
-			if (m_Width <= 0 || m_Height <= 0) return Color.clear;
 			float fx = u * m_Width - 0.5f, fy = v * m_Height - 0.5f;
 			int x0 = Mathf.FloorToInt(fx), y0 = Mathf.FloorToInt(fy);
 			float tx = fx - x0, ty = fy - y0;
@@ -65,33 +51,28 @@ namespace UnityEngine
 
 		public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
 		public Color[] GetPixels(int miplevel) { return GetPixels(); }
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] c = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-					c[j * blockWidth + i] = GetPixel(x + i, y + j);
-			return c;
-		}
 
-		public void SetPixels(Color[] colors) { SetPixels(0, 0, m_Width, m_Height, colors); }
-		public void SetPixels(Color[] colors, int miplevel) { if (miplevel == 0) SetPixels(colors); }
+		public void SetPixels(Color[] colors, int miplevel) { if (miplevel == 0) SetPixels(0, 0, m_Width, m_Height, colors); }
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
 		{
 			if (colors == null) return;
+			Color[] p = Pixels;
 			for (int j = 0; j < blockHeight; j++)
 				for (int i = 0; i < blockWidth; i++)
-					if (j * blockWidth + i < colors.Length) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+					if (j * blockWidth + i < colors.Length && x + i >= 0 && y + j >= 0 && x + i < m_Width && y + j < m_Height)
+						p[(y + j) * m_Width + x + i] = colors[j * blockWidth + i];
 		}
 
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
-		public bool Resize(int width, int height) { m_Width = width; m_Height = height; m_Pixels = null; return true; }
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { m_Format = format; m_Mipmap = hasMipMap; return Resize(width, height); }
+		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
+		{
+			m_Width = width; m_Height = height; m_Format = format; m_Pixels = null;
+			return true;
+		}
 
-		// Not a PNG: the raw RGBA bytes, which is all the callers pass on.
+		// Not a PNG: the raw RGBA bytes, which is all the one caller passes on.
 		public byte[] EncodeToPNG()
 		{
 			Color[] p = Pixels;
@@ -103,34 +84,7 @@ namespace UnityEngine
 			}
 			return b;
 		}
-
-		// Takes the size from a PNG header; the pixels stay clear.
-		public bool LoadImage(byte[] data)
-		{
-			if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
-			Resize((data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19], (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23]);
-			return true;
-		}
 	}
 
-	public sealed class RenderTexture : Texture
-	{
-		public int depth;
-		public RenderTextureFormat format;
-		public bool isPowerOfTwo;
-		bool m_Created;
-
-		public static RenderTexture active;
-
-		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
-
-		public bool Create() { m_Created = true; return true; }
-		public void Release() { m_Created = false; }
-		public bool IsCreated() { return m_Created; }
-
-		public static RenderTexture GetTemporary(int width, int height) { return GetTemporary(width, height, 0); }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
-	}
+	public sealed class RenderTexture : Texture { }
 }
