@@ -7,9 +7,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int kIgnoreRaycastLayer = 4;
-		public const int kDefaultRaycastLayers = -5;
-		public const int kAllLayers = -1;
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 
@@ -105,10 +102,11 @@ namespace UnityEngine
 		}
 
 		// Stops a fall (dy < 0) of box b, moved by the body `self`, on the highest top of a solid
-		// collider under it outside self's hierarchy. True when it lands.
-		internal static bool Land(Transform self, Bounds b, ref float dy, out Collider ground)
+		// collider under it outside self's hierarchy; a top up to `climb` above b's bottom is
+		// stepped onto. True when it lands.
+		internal static bool Land(Transform self, Bounds b, ref float dy, float climb)
 		{
-			ground = null;
+			Collider ground = null;
 			Vector3 min = b.min, max = b.max;
 			float best = float.NegativeInfinity;
 			foreach (Collider c in Live())
@@ -118,10 +116,10 @@ namespace UnityEngine
 				Vector3 cmin = cb.min, cmax = cb.max;
 				if (cmin.x >= max.x || cmax.x <= min.x || cmin.z >= max.z || cmax.z <= min.z) continue;
 				float top = cmax.y;
-				if (top <= min.y + 0.001f && top >= min.y + dy && top > best) { best = top; ground = c; }
+				if (top <= min.y + climb && top >= min.y + dy && top > best) { best = top; ground = c; }
 			}
 			if (ground == null) return false;
-			dy = Math.Min(0f, best - min.y);
+			dy = best - min.y;
 			return true;
 		}
 
