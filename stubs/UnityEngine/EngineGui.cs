@@ -53,7 +53,7 @@ namespace UnityEngine
 	internal static class GuiFrame
 	{
 		class Pending { public string text; public int target = -1; public Rect targetRect; public bool used; }
-		struct Group { public Vector2 offset; public int layoutDepth; }
+		struct Group { public Vector2 offset; public int layoutDepth, floor; }
 		class LGroup { public Rect rect; public bool horiz; public float cx, cy, usedW, usedH; }
 
 		internal static readonly List<string> pendingClicks = new List<string>();
@@ -99,7 +99,7 @@ namespace UnityEngine
 		{
 			groups.Clear();
 			layout.Clear();
-			groups.Add(new Group { offset = Vector2.zero, layoutDepth = 0 });
+			groups.Add(new Group { offset = Vector2.zero, layoutDepth = 0, floor = 1 });
 			Rect screen = new Rect(0, 0, Screen.width, Screen.height);
 			layout.Add(new LGroup { rect = screen, cx = 0, cy = 0 });
 			lastRect = new Rect(0, 0, 1, 1);
@@ -151,7 +151,10 @@ namespace UnityEngine
 				return e;
 			}
 			for (int b = 0; b < 3; b++)
+			{
 				if (Input.GetMouseButtonDown(b)) { e.type = EventType.MouseDown; e.button = b; return e; }
+				if (Input.GetKeyUp(KeyCode.Mouse0 + b)) { e.type = EventType.MouseUp; e.button = b; return e; }
+			}
 			e.type = EventType.Repaint;
 			return e;
 		}
@@ -303,7 +306,7 @@ namespace UnityEngine
 
 		static void PushGroup(Rect r, bool withLayout, Vector2 scroll)
 		{
-			groups.Add(new Group { offset = Offset + new Vector2(r.x, r.y) - scroll, layoutDepth = layout.Count });
+			groups.Add(new Group { offset = Offset + new Vector2(r.x, r.y) - scroll, layoutDepth = layout.Count, floor = layout.Count + (withLayout ? 1 : 0) });
 			if (withLayout) layout.Add(new LGroup { rect = new Rect(0, 0, r.width, r.height) });
 		}
 
@@ -365,7 +368,7 @@ namespace UnityEngine
 
 		internal static void EndLayout()
 		{
-			if (layout.Count <= groups[groups.Count - 1].layoutDepth + 1 || layout.Count <= 1) return;
+			if (layout.Count <= Math.Max(1, groups[groups.Count - 1].floor)) return;
 			LGroup g = Top;
 			layout.RemoveAt(layout.Count - 1);
 			float w = g.horiz ? g.cx - g.rect.x : Mathf.Max(g.usedW, Top.horiz ? 0 : g.rect.width);
