@@ -66,6 +66,7 @@ namespace UnityEngine
 		static List<Rect> rects = new List<Rect>(), lastRects = new List<Rect>();
 		static List<Rect> buttons = new List<Rect>(), lastButtons = new List<Rect>();
 		static List<bool> blanks = new List<bool>(), lastBlanks = new List<bool>();
+		static List<int> before = new List<int>(), lastBefore = new List<int>();
 		static readonly List<Pending> clicks = new List<Pending>();
 		static readonly HashSet<string> fieldNames = new HashSet<string>();
 		static readonly List<Group> groups = new List<Group>();
@@ -86,6 +87,7 @@ namespace UnityEngine
 			rects = new List<Rect>(); lastRects = new List<Rect>();
 			buttons = new List<Rect>(); lastButtons = new List<Rect>();
 			blanks = new List<bool>(); lastBlanks = new List<bool>();
+			before = new List<int>(); lastBefore = new List<int>();
 			fieldNames.Clear();
 			typingNow = null;
 			typed = false;
@@ -107,8 +109,8 @@ namespace UnityEngine
 
 		internal static void Begin()
 		{
-			lastTexts = texts; lastRects = rects; lastButtons = buttons; lastBlanks = blanks;
-			texts = new List<string>(); rects = new List<Rect>(); buttons = new List<Rect>(); blanks = new List<bool>();
+			lastTexts = texts; lastRects = rects; lastButtons = buttons; lastBlanks = blanks; lastBefore = before;
+			texts = new List<string>(); rects = new List<Rect>(); buttons = new List<Rect>(); blanks = new List<bool>(); before = new List<int>();
 			clicks.Clear();
 			foreach (string t in pendingClicks)
 				clicks.Add(Target(t));
@@ -239,30 +241,42 @@ namespace UnityEngine
 			Rect abs = new Rect(r.x + Offset.x, r.y + Offset.y, r.width, r.height);
 			if (!string.IsNullOrEmpty(c.tooltip) && abs.Contains(Event.current.mousePosition)) GUI.s_Tooltip = c.tooltip;
 			if (string.IsNullOrEmpty(c.text) || c.text.Trim().Length == 0) return;
+			// A shadow (the same text again a pixel or two away) is listed once.
+			int n = texts.Count - 1;
+			if (n >= 0 && texts[n] == c.text && Mathf.Abs(rects[n].x - abs.x) <= 2 && Mathf.Abs(rects[n].y - abs.y) <= 2) return;
 			texts.Add(c.text);
 			rects.Add(abs);
+			before.Add(buttons.Count);
 		}
 
-		// A click on a text that no button shows goes to the blank button drawn under that text in the last
-		// frame, else to the nearest blank button on its row, as captions drawn over or beside blank buttons and toggles are.
+		// A click on a text that no button shows goes to a blank button it was drawn over or beside in the last
+		// frame, as captions of blank buttons and toggles are: first the blank button drawn just before the text,
+		// else the one under the text, else the nearest one on its row.
 		static Pending Target(string text)
 		{
 			Pending p = new Pending { text = text };
 			int i = lastTexts.IndexOf(text);
 			if (i < 0) return p;
 			Rect l = lastRects[i];
+			int prev = lastBefore[i] - 1;
+			if (prev >= 0 && Near(l, prev) < 20) { p.target = prev; p.targetRect = lastButtons[prev]; return p; }
 			float best = 20;
 			for (int b = 0; b < lastButtons.Count; b++)
 			{
-				if (!lastBlanks[b]) continue;
-				Rect r = lastButtons[b];
-				float d;
-				if (l.x >= r.x && l.x < r.xMax && l.y >= r.y && l.y < r.yMax) d = -1 / Mathf.Max(1, r.width * r.height);
-				else if (Mathf.Min(l.yMax, r.yMax) - Mathf.Max(l.y, r.y) <= 0) continue;
-				else d = Mathf.Max(Mathf.Max(r.x - l.xMax, l.x - r.xMax), 0);
-				if (d < best) { best = d; p.target = b; p.targetRect = r; }
+				float d = Near(l, b);
+				if (d < best) { best = d; p.target = b; p.targetRect = lastButtons[b]; }
 			}
 			return p;
+		}
+
+		// How near a caption is to a blank button of the last frame: below zero under it, else the gap along its row.
+		static float Near(Rect l, int b)
+		{
+			Rect r = lastButtons[b];
+			if (!lastBlanks[b]) return float.MaxValue;
+			if (l.x >= r.x && l.x < r.xMax && l.y >= r.y && l.y < r.yMax) return -1 / Mathf.Max(1, r.width * r.height);
+			if (Mathf.Min(l.yMax, r.yMax) - Mathf.Max(l.y, r.y) <= 0) return float.MaxValue;
+			return Mathf.Max(Mathf.Max(r.x - l.xMax, l.x - r.xMax), 0);
 		}
 
 		static bool Same(Rect a, Rect b) { return Mathf.Abs(a.x - b.x) < 1 && Mathf.Abs(a.y - b.y) < 1 && Mathf.Abs(a.width - b.width) < 1 && Mathf.Abs(a.height - b.height) < 1; }
