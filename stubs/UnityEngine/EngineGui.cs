@@ -43,10 +43,9 @@ namespace UnityEngine
 		{
 			GuiFrame.ResetAll();
 			Drawn = new List<string>();
-			QualitySettings.ResetState();
-			RenderSettings.ResetState();
+			QualitySettings.currentLevel = QualityLevel.Good;
+			RenderSettings.fog = false;
 			AudioListener.volume = 1;
-			AudioListener.pause = false;
 			Shader.globalMaximumLOD = int.MaxValue;
 		}
 	}
@@ -54,7 +53,7 @@ namespace UnityEngine
 	internal static class GuiFrame
 	{
 		class Pending { public string text; public int target = -1; public Rect targetRect; public bool used; }
-		struct Group { public Vector2 offset; public int layoutDepth; }
+		struct Group { public Vector2 offset; public int layoutDepth, floor; }
 		class LGroup { public Rect rect; public bool horiz; public float cx, cy, usedW, usedH; }
 
 		internal static readonly List<string> pendingClicks = new List<string>();
@@ -67,6 +66,7 @@ namespace UnityEngine
 		static List<Rect> rects = new List<Rect>(), lastRects = new List<Rect>();
 		static List<Rect> buttons = new List<Rect>(), lastButtons = new List<Rect>();
 		static List<bool> blanks = new List<bool>(), lastBlanks = new List<bool>();
+		static List<int> before = new List<int>(), lastBefore = new List<int>();
 		static readonly List<Pending> clicks = new List<Pending>();
 		static readonly HashSet<string> fieldNames = new HashSet<string>();
 		static readonly List<Group> groups = new List<Group>();
@@ -87,11 +87,12 @@ namespace UnityEngine
 			rects = new List<Rect>(); lastRects = new List<Rect>();
 			buttons = new List<Rect>(); lastButtons = new List<Rect>();
 			blanks = new List<bool>(); lastBlanks = new List<bool>();
+			before = new List<int>(); lastBefore = new List<int>();
 			fieldNames.Clear();
 			typingNow = null;
 			typed = false;
 			GUI.ResetState();
-			GUIUtility.hotControl = GUIUtility.keyboardControl = 0;
+			GUIUtility.hotControl = 0;
 			Event.current = new Event();
 			ResetGroups();
 		}
@@ -100,7 +101,7 @@ namespace UnityEngine
 		{
 			groups.Clear();
 			layout.Clear();
-			groups.Add(new Group { offset = Vector2.zero, layoutDepth = 0 });
+			groups.Add(new Group { offset = Vector2.zero, layoutDepth = 0, floor = 1 });
 			Rect screen = new Rect(0, 0, Screen.width, Screen.height);
 			layout.Add(new LGroup { rect = screen, cx = 0, cy = 0 });
 			lastRect = new Rect(0, 0, 1, 1);
@@ -108,8 +109,8 @@ namespace UnityEngine
 
 		internal static void Begin()
 		{
-			lastTexts = texts; lastRects = rects; lastButtons = buttons; lastBlanks = blanks;
-			texts = new List<string>(); rects = new List<Rect>(); buttons = new List<Rect>(); blanks = new List<bool>();
+			lastTexts = texts; lastRects = rects; lastButtons = buttons; lastBlanks = blanks; lastBefore = before;
+			texts = new List<string>(); rects = new List<Rect>(); buttons = new List<Rect>(); blanks = new List<bool>(); before = new List<int>();
 			clicks.Clear();
 			foreach (string t in pendingClicks)
 				clicks.Add(Target(t));
@@ -133,9 +134,6 @@ namespace UnityEngine
 			Event e = new Event();
 			Vector3 mp = Input.mousePosition;
 			e.mousePosition = new Vector2(mp.x, Screen.height - mp.y);
-			e.shift = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-			e.control = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
-			e.alt = Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt);
 			if (enter) { e.type = EventType.KeyDown; e.keyCode = KeyCode.Return; e.character = '\n'; return e; }
 			if (s_Keys == null)
 			{
@@ -155,7 +153,10 @@ namespace UnityEngine
 				return e;
 			}
 			for (int b = 0; b < 3; b++)
+			{
 				if (Input.GetMouseButtonDown(b)) { e.type = EventType.MouseDown; e.button = b; return e; }
+				if (Input.GetKeyUp(KeyCode.Mouse0 + b)) { e.type = EventType.MouseUp; e.button = b; return e; }
+			}
 			e.type = EventType.Repaint;
 			return e;
 		}
@@ -240,30 +241,42 @@ namespace UnityEngine
 			Rect abs = new Rect(r.x + Offset.x, r.y + Offset.y, r.width, r.height);
 			if (!string.IsNullOrEmpty(c.tooltip) && abs.Contains(Event.current.mousePosition)) GUI.s_Tooltip = c.tooltip;
 			if (string.IsNullOrEmpty(c.text) || c.text.Trim().Length == 0) return;
+			// A shadow (the same text again a pixel or two away) is listed once.
+			int n = texts.Count - 1;
+			if (n >= 0 && texts[n] == c.text && Mathf.Abs(rects[n].x - abs.x) <= 2 && Mathf.Abs(rects[n].y - abs.y) <= 2) return;
 			texts.Add(c.text);
 			rects.Add(abs);
+			before.Add(buttons.Count);
 		}
 
-		// A click on a text that no button shows goes to the blank button drawn under that text in the last
-		// frame, else to the nearest blank button on its row, as captions drawn over or beside blank buttons and toggles are.
+		// A click on a text that no button shows goes to a blank button it was drawn over or beside in the last
+		// frame, as captions of blank buttons and toggles are: first the blank button drawn just before the text,
+		// else the one under the text, else the nearest one on its row.
 		static Pending Target(string text)
 		{
 			Pending p = new Pending { text = text };
 			int i = lastTexts.IndexOf(text);
 			if (i < 0) return p;
 			Rect l = lastRects[i];
+			int prev = lastBefore[i] - 1;
+			if (prev >= 0 && Near(l, prev) < 20) { p.target = prev; p.targetRect = lastButtons[prev]; return p; }
 			float best = 20;
 			for (int b = 0; b < lastButtons.Count; b++)
 			{
-				if (!lastBlanks[b]) continue;
-				Rect r = lastButtons[b];
-				float d;
-				if (l.x >= r.x && l.x < r.xMax && l.y >= r.y && l.y < r.yMax) d = -1 / Mathf.Max(1, r.width * r.height);
-				else if (Mathf.Min(l.yMax, r.yMax) - Mathf.Max(l.y, r.y) <= 0) continue;
-				else d = Mathf.Max(Mathf.Max(r.x - l.xMax, l.x - r.xMax), 0);
-				if (d < best) { best = d; p.target = b; p.targetRect = r; }
+				float d = Near(l, b);
+				if (d < best) { best = d; p.target = b; p.targetRect = lastButtons[b]; }
 			}
 			return p;
+		}
+
+		// How near a caption is to a blank button of the last frame: below zero under it, else the gap along its row.
+		static float Near(Rect l, int b)
+		{
+			Rect r = lastButtons[b];
+			if (!lastBlanks[b]) return float.MaxValue;
+			if (l.x >= r.x && l.x < r.xMax && l.y >= r.y && l.y < r.yMax) return -1 / Mathf.Max(1, r.width * r.height);
+			if (Mathf.Min(l.yMax, r.yMax) - Mathf.Max(l.y, r.y) <= 0) return float.MaxValue;
+			return Mathf.Max(Mathf.Max(r.x - l.xMax, l.x - r.xMax), 0);
 		}
 
 		static bool Same(Rect a, Rect b) { return Mathf.Abs(a.x - b.x) < 1 && Mathf.Abs(a.y - b.y) < 1 && Mathf.Abs(a.width - b.width) < 1 && Mathf.Abs(a.height - b.height) < 1; }
@@ -281,7 +294,6 @@ namespace UnityEngine
 				if ((!blank && p.text == text) || (blank && p.target >= 0 && Same(abs, p.targetRect) && (p.target == seq || !TargetAhead(p, seq))))
 				{
 					p.used = true;
-					GUI.changed = true;
 					return true;
 				}
 			}
@@ -299,7 +311,6 @@ namespace UnityEngine
 			{
 				t += typingNow;
 				typed = true;
-				GUI.changed = true;
 			}
 			Record(r, new GUIContent(t));
 			return t;
@@ -309,7 +320,7 @@ namespace UnityEngine
 
 		static void PushGroup(Rect r, bool withLayout, Vector2 scroll)
 		{
-			groups.Add(new Group { offset = Offset + new Vector2(r.x, r.y) - scroll, layoutDepth = layout.Count });
+			groups.Add(new Group { offset = Offset + new Vector2(r.x, r.y) - scroll, layoutDepth = layout.Count, floor = layout.Count + (withLayout ? 1 : 0) });
 			if (withLayout) layout.Add(new LGroup { rect = new Rect(0, 0, r.width, r.height) });
 		}
 
@@ -329,16 +340,8 @@ namespace UnityEngine
 			foreach (GUILayoutOption o in options)
 			{
 				if (o == null) continue;
-				switch (o.kind)
-				{
-					case GUILayoutOption.Kind.Width: w = o.value; fixedW = true; break;
-					case GUILayoutOption.Kind.Height: h = o.value; break;
-					case GUILayoutOption.Kind.MinWidth: w = Mathf.Max(w, o.value); break;
-					case GUILayoutOption.Kind.MinHeight: h = Mathf.Max(h, o.value); break;
-					case GUILayoutOption.Kind.MaxWidth: w = Mathf.Min(w, o.value); fixedW = true; break;
-					case GUILayoutOption.Kind.MaxHeight: h = Mathf.Min(h, o.value); break;
-					case GUILayoutOption.Kind.ExpandWidth: if (o.value == 0) fixedW = true; break;
-				}
+				if (o.height) h = o.value;
+				else { w = o.value; fixedW = true; }
 			}
 		}
 
@@ -351,11 +354,10 @@ namespace UnityEngine
 		}
 
 		// Places a layout control: stacked down a vertical group (taking its width), across a horizontal one.
-		internal static Rect LayoutRect(Vector2 size, GUIStyle style, GUILayoutOption[] options)
+		internal static Rect LayoutRect(Vector2 size, GUILayoutOption[] options, bool fixedW)
 		{
 			LGroup g = Top;
 			float w = size.x, h = size.y;
-			bool fixedW = style != null && (style.fixedWidth > 0 || !style.stretchWidth);
 			Apply(options, ref w, ref h, ref fixedW);
 			if (!g.horiz && !fixedW) w = Mathf.Max(w, g.rect.width);
 			lastRect = Advance(g, w, h);
@@ -380,7 +382,7 @@ namespace UnityEngine
 
 		internal static void EndLayout()
 		{
-			if (layout.Count <= groups[groups.Count - 1].layoutDepth + 1 || layout.Count <= 1) return;
+			if (layout.Count <= Math.Max(1, groups[groups.Count - 1].floor)) return;
 			LGroup g = Top;
 			layout.RemoveAt(layout.Count - 1);
 			float w = g.horiz ? g.cx - g.rect.x : Mathf.Max(g.usedW, Top.horiz ? 0 : g.rect.width);
@@ -392,7 +394,7 @@ namespace UnityEngine
 		{
 			LGroup p = Top;
 			float w = p.horiz ? Mathf.Max(0, p.rect.xMax - p.cx) : p.rect.width, h = Mathf.Max(0, p.rect.yMax - (p.horiz ? p.rect.y : p.cy));
-			Rect r = LayoutRect(new Vector2(w, h), null, options);
+			Rect r = LayoutRect(new Vector2(w, h), options, false);
 			PushGroup(r, true, scroll);
 			Top.rect = new Rect(0, 0, r.width, float.MaxValue / 4);
 		}
