@@ -6,6 +6,7 @@ namespace UnityEngine
 	public sealed class Camera : Behaviour
 	{
 		public float fieldOfView = 60;
+		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 		public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
 		internal Shader replacementShader;
 

@@ -1,0 +1,146 @@
+// Stand-in for the maker's web services (server list, sign-in, user info, stats, the weapons service):
+// a small HTTP server on 127.0.0.1 with a free port, answering from the data files beside this one.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+public sealed class WebServices : IDisposable
+{
+	readonly HttpListener listener = new HttpListener();
+	readonly string folder;
+	readonly byte[] key;
+	readonly Dictionary<string, Dictionary<string, int>> stats = new Dictionary<string, Dictionary<string, int>>();
+
+	// The base address the game's service classes append service names to.
+	public readonly string Url;
+
+	// Stats posted by nplay_addstats, per user id and stat name.
+	public Dictionary<string, Dictionary<string, int>> Stats { get { lock (stats) return new Dictionary<string, Dictionary<string, int>>(stats); } }
+
+	public WebServices(string folder, string key)
+	{
+		this.folder = folder;
+		this.key = SHA256.HashData(Encoding.UTF8.GetBytes(key));
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Url = "http://127.0.0.1:" + port + "/";
+		listener.Prefixes.Add(Url);
+		listener.Start();
+		new Thread(Serve) { IsBackground = true }.Start();
+	}
+
+	public void Dispose()
+	{
+		listener.Close();
+	}
+
+	void Serve()
+	{
+		while (listener.IsListening)
+		{
+			HttpListenerContext context;
+			try { context = listener.GetContext(); }
+			catch (Exception) { return; }
+			string body;
+			try { body = Answer(context.Request).ToJsonString(); }
+			catch (Exception e) { body = new JsonObject { ["success"] = 0, ["reason"] = e.Message }.ToJsonString(); }
+			byte[] bytes = Encoding.UTF8.GetBytes(body);
+			context.Response.ContentType = "application/json";
+			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			context.Response.Close();
+		}
+	}
+
+	JsonObject Answer(HttpListenerRequest request)
+	{
+		JsonObject content = new JsonObject();
+		if (request.HttpMethod == "POST")
+		{
+			string form = new StreamReader(request.InputStream).ReadToEnd();
+			foreach (string pair in form.Split('&'))
+				if (pair.StartsWith("content="))
+					content = JsonNode.Parse(Decrypt(WebUtility.UrlDecode(pair.Substring(8)))).AsObject();
+		}
+		string userId = content["user_id"] == null ? null : (string)content["user_id"];
+		JsonObject user = userId == null ? null : FindUser(userId);
+		switch (request.Url.AbsolutePath.Trim('/'))
+		{
+			case "nplay_getserverlist":
+				return Reply(Load("servers.json"));
+			case "quamelia_getweapons":
+				return Reply(Load("weapons.json"));
+			case "nplay_authenticate":
+				if (user == null || (string)user["token"] != (string)content["token"]) return Refused("Invalid user or token");
+				return Reply(new JsonObject { ["username"] = (string)user["username"] });
+			case "nplay_userinfo":
+				if (user == null) return Refused("Unknown user");
+				return Reply(new JsonObject { ["avatarUrl"] = user["avatarUrl"]?.DeepClone(), ["clans"] = user["clans"]?.DeepClone(), ["friends"] = user["friends"]?.DeepClone() });
+			case "nplay_addstats":
+				if (user == null || (string)user["token"] != (string)content["token"]) return Refused("Invalid user or token");
+				lock (stats)
+				{
+					if (!stats.ContainsKey(userId)) stats[userId] = new Dictionary<string, int>();
+					foreach (var field in content)
+						if (field.Key != "user_id" && field.Key != "token")
+							stats[userId][field.Key] = (stats[userId].TryGetValue(field.Key, out int n) ? n : 0) + int.Parse((string)field.Value);
+				}
+				return new JsonObject { ["success"] = 1 };
+		}
+		return Refused("Unknown service");
+	}
+
+	JsonObject FindUser(string userId)
+	{
+		foreach (JsonNode user in Load("users.json")["users"].AsArray())
+			if ((string)user["user_id"] == userId) return user.AsObject();
+		return null;
+	}
+
+	JsonNode Load(string file)
+	{
+		return JsonNode.Parse(File.ReadAllText(Path.Combine(folder, file)));
+	}
+
+	JsonObject Reply(JsonNode content)
+	{
+		return new JsonObject { ["success"] = 1, ["content"] = Encrypt(content.ToJsonString()) };
+	}
+
+	static JsonObject Refused(string reason)
+	{
+		return new JsonObject { ["success"] = 0, ["reason"] = reason };
+	}
+
+	// The payload encoding both sides share: AES-CBC, the IV in front, Base64.
+	string Encrypt(string plain)
+	{
+		using (Aes aes = Aes.Create())
+		{
+			aes.Key = key;
+			aes.GenerateIV();
+			byte[] data = aes.EncryptCbc(Encoding.UTF8.GetBytes(plain), aes.IV);
+			byte[] all = new byte[aes.IV.Length + data.Length];
+			aes.IV.CopyTo(all, 0);
+			data.CopyTo(all, aes.IV.Length);
+			return Convert.ToBase64String(all);
+		}
+	}
+
+	string Decrypt(string cipher)
+	{
+		byte[] data = Convert.FromBase64String(cipher);
+		using (Aes aes = Aes.Create())
+		{
+			aes.Key = key;
+			return Encoding.UTF8.GetString(aes.DecryptCbc(data.AsSpan(16), data.AsSpan(0, 16)));
+		}
+	}
+}
