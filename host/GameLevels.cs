@@ -41,7 +41,16 @@ public static class GameLevels
 		Engine.Levels["InitializeArena"] = InitializeArena;
 	}
 
-	public static GUISkin Skin = new GUISkin();
+	public static GUISkin Skin = MakeSkin();
+
+	// The menus' skin: its own tab and selected-button styles are padded as its buttons are.
+	static GUISkin MakeSkin()
+	{
+		GUISkin skin = new GUISkin();
+		foreach (string style in new[] { "tab", "tabselected", "buttonselected" })
+			skin.GetStyle(style).padding = skin.button.padding;
+		return skin;
+	}
 
 	// Scene objects are made inactive and woken together once their fields are set, as a scene load does.
 	static List<GameObject> scene = new List<GameObject>();
@@ -124,7 +133,7 @@ public static class GameLevels
 		mainMenu.gameObject.AddComponent<AudioSource>();
 		GuiLogo logo = Add<GuiLogo>("GuiLogo", mainMenuParent.transform);
 		logo.logoTexture = Blank(512, 128);
-		Add<GuiBrandLogo>("GuiBrandLogo", mainMenuParent.transform);
+		Add<GuiBrandLogo>("GuiBrandLogo", mainMenuParent.transform).gameObject.AddComponent<GUITexture>();
 		Add<GuiMoreMaps>("GuiMoreMaps", mainMenuParent.transform);
 
 		GuiError error = Add<GuiError>("GuiError");
@@ -142,6 +151,14 @@ public static class GameLevels
 		options.guiSkin = Skin;
 		options.buttonClickAudio = new AudioClip();
 		options.gameObject.AddComponent<AudioSource>();
+
+		// Issue 3 (options): the options window's tabs, and the receiver of the gameplay tab's Set* messages.
+		GuiTabWindow tabWindow = options.gameObject.AddComponent<GuiTabWindow>();
+		tabWindow.guiSkin = Skin;
+		GuiGameplayOptionsTab gameplayTab = options.gameObject.AddComponent<GuiGameplayOptionsTab>();
+		tabWindow.tabWindows = new List<BaseTabWindow> { gameplayTab, options.gameObject.AddComponent<GuiControlsTab>(), options.gameObject.AddComponent<GuiGraphicsTab>() };
+		options.guiTabWindow = tabWindow;
+		options.gameObject.AddComponent<GuiGameplayOptionsTabController>().guiGameplayOptions = gameplayTab;
 
 		Add<GuiConnecting>("GuiConnecting").guiSkin = Skin;
 		GuiToolTip toolTip = Add<GuiToolTip>("GuiToolTip");

@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class MainMenuTests
+{
+	// The portal's own page, a listed site: the page never answers, so after a second the brand is NPlay/Guerra.
+	const string Portal = "http://www.portal.example/BeGone/Game.unity3d";
+
+	class Seen
+	{
+		public List<string> events = new List<string>();
+		public void Panel(EventPanels e) { events.Add(e.panel.ToString()); }
+		public void Option(EventGameplayOption e) { events.Add(e.key + "=" + e.value); }
+	}
+
+	static void SetStatic(Type type, string field, object value)
+	{
+		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+	}
+
+	// A fresh player (no prefs but those given) whose page is the given URL: boot's Console and BrandManager, then
+	// the main menu level.
+	static void Menu(string url, string nickname)
+	{
+		Scene.Fresh();
+		EventManagerFactory.Reset();
+		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
+		SetStatic(typeof(BrandManager), "brand", string.Empty);
+		GuiError.errorMessage = string.Empty;
+		Globals.isRegistered = false;
+		if (url != null) Environment.SetEnvironmentVariable("UNITY_ABSOLUTE_URL", url);
+		if (nickname != null) PlayerPrefs.SetString("PlayerModel.nickname", nickname);
+		AddConsole();
+		new GameObject("BrandManager").AddComponent<BrandManager>();
+		Engine.Run(1.1f);
+		Engine.Levels["MainMenu_NGUI"]();
+		Engine.Run(0.5f);
+	}
+
+	static Console AddConsole()
+	{
+		GameObject go = new GameObject("Console");
+		go.SetActive(false);
+		Console console = go.AddComponent<Console>();
+		console.guiSkin = GameLevels.Skin;
+		console.whiteBox = new Texture2D(4, 4, TextureFormat.RGBA32, false);
+		go.SetActive(true);
+		return console;
+	}
+
+	static void Click(string text)
+	{
+		Engine.Click(text);
+		Engine.Run(1);
+	}
+
+	static void Press(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		Engine.Step();
+		Input.SetKey(key, false);
+		Engine.Step();
+	}
+
+	[Fact]
+	public void Menu_navigation()
+	{
+		Menu(Portal, "Shooter123");
+		Seen seen = new Seen();
+		EventManagerFactory.GetEventManager().AddListener<EventPanels>(seen.Panel);
+
+		Assert.Equal(BrandManager.PlayerDomain.NPlay, BrandManager.GetPlayerDomain());
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.MainMenu));
+		foreach (string button in new[] { "Find an Online Game", "My Profile", "Options", "More Maps" })
+			Assert.Contains(button, Engine.Drawn);
+
+		Click("Options");
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.Options));
+		Assert.Contains("Controls", Engine.Drawn);
+		Click("Main Menu");
+		Click("My Profile");
+		Assert.Contains("Shooter123", Engine.Drawn);
+		Click("Continue to Main Menu");
+		Click("Find an Online Game");
+
+		Assert.Equal(new[] { "Options", "MainMenu", "Profile", "MainMenu", "ServerBrowser" }, seen.events);
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.ServerBrowser));
+		Assert.True(GuiPanels.GetNormalizedPanelOffset(GuiPanels.Panel.ServerBrowser).magnitude < 0.01f);
+		GC.KeepAlive(seen);
+	}
+
+	[Fact]
+	public void Lock_holds_on_an_unlisted_site()
+	{
+		Menu(null, "Shooter123");
+
+		Assert.Equal(BrandManager.PlayerDomain.Unknown, BrandManager.GetPlayerDomain());
+		Assert.Contains(Engine.Drawn, t => t.StartsWith("A new version has been released!"));
+	}
+
+	[Fact]
+	public void Start_panel_is_profile_without_a_profile_else_error_with_a_message()
+	{
+		Menu(Portal, null);
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.Profile));
+
+		Scene.Fresh();
+		PlayerPrefs.SetString("PlayerModel.nickname", "Shooter123");
+		GuiError.errorMessage = "Lost connection";
+		AddConsole();
+		GameLevels.MainMenu();
+		Engine.Run(0.5f);
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.Error));
+		Assert.Contains("Lost connection", Engine.Drawn);
+
+		Click("Continue");
+		Assert.Equal(string.Empty, GuiError.errorMessage);
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.MainMenu));
+	}
+
+	[Fact]
+	public void Options()
+	{
+		Menu(Portal, "Shooter123");
+		Seen seen = new Seen();
+		EventManagerFactory.GetEventManager().AddListener<EventGameplayOption>(seen.Option);
+
+		Click("Options");
+		Click("Big");
+		Click("Third Person");
+		Assert.Equal(2, PlayerPrefs.GetInt("CrosshairStyle"));
+		Assert.Equal(ThirdPersonCamera.PreferenceName, PlayerPrefs.GetString("CameraView"));
+		Assert.Contains("CrosshairStyle=2", seen.events);
+		Assert.Contains("CameraView=" + ThirdPersonCamera.PreferenceName, seen.events);
+		GC.KeepAlive(seen);
+	}
+
+	[Fact]
+	public void Options_are_loaded_back_when_the_menu_is_built_again()
+	{
+		Menu(Portal, "Shooter123");
+		Click("Options");
+		Click("Stay");
+		Click("Enabled");
+		GuiGameplayOptionsTab.crosshairStyle = 1;
+		GuiGameplayOptionsTab.invertCamera = false;
+
+		Application.LoadLevel("MainMenu_NGUI");
+		Engine.Run(0.5f);
+
+		Assert.Equal(4, GuiGameplayOptionsTab.crosshairStyle);
+		Assert.True(GuiGameplayOptionsTab.invertCamera);
+	}
+
+	[Fact]
+	public void Controls_tab_rebinds_a_key_and_resets_to_defaults()
+	{
+		Menu(Portal, "Shooter123");
+		CustomInput.ResetToDefaults();
+		Click("Options");
+		Click("Controls");
+		Click("W");
+		Assert.Contains("\nPress the key you want to use for 'Forward':\n", Engine.Drawn);
+		Press(KeyCode.UpArrow);
+
+		Assert.Equal(KeyCode.UpArrow, CustomInput.GetKeyForAction(CustomInput.Action.MoveForward));
+		Assert.Equal((int)KeyCode.UpArrow, PlayerPrefs.GetInt("Action.MoveForward"));
+		Engine.Step();
+		Assert.Contains("UpArrow", Engine.Drawn);
+
+		Click("Reset to Defaults");
+		Assert.Equal(KeyCode.W, CustomInput.GetKeyForAction(CustomInput.Action.MoveForward));
+		Assert.False(PlayerPrefs.HasKey("Action.MoveForward"));
+	}
+
+	[Fact]
+	public void Profile()
+	{
+		Globals.loadedClanInfo = new List<ClanInfo> { new ClanInfo { id = 7, title = "[ABC] Wolves" } };
+		Globals.hasClans = true;
+		Globals.MyClan = null;
+		Menu(Portal, null);
+		string generated = PlayerPrefs.GetString("PlayerModel.nickname");
+		Assert.Matches("^Shooter[1-9][0-9][0-9]$", generated);
+		Assert.Contains(generated, Engine.Drawn);
+		Assert.Contains("- None -", Engine.Drawn);
+
+		Engine.Type("[Ace]_of_the_squad");
+		Engine.Run(0.2f);
+		Click(">");
+		Click("Continue to Main Menu");
+
+		string expected = (generated + "[Ace]_of_the_squad").Substring(0, 20).Replace("[", "").Replace("]", "");
+		Assert.Equal(expected, PlayerPrefs.GetString("PlayerModel.nickname"));
+		Assert.Equal(expected, Globals.nickname);
+		Assert.Equal(7, PlayerPrefs.GetInt("SelectedClanId"));
+		Assert.Equal(7, Globals.MyClan.id);
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.MainMenu));
+	}
+
+	[Fact]
+	public void Debug_console_and_screenshot()
+	{
+		Scene.Fresh();
+		Console console = AddConsole();
+		CaptureScreenshot capture = console.gameObject.AddComponent<CaptureScreenshot>();
+		Console.Log("plain");
+		Console.Warning("careful");
+		Console.Error("broken");
+		Engine.Step();
+		Assert.DoesNotContain("plain", Engine.Drawn);
+
+		Press(KeyCode.BackQuote);
+		Assert.True(Console.IsEnabled());
+		Assert.Equal(new[] { "plain", "careful", "broken" }, Engine.Drawn);
+
+		StringWriter output = new StringWriter();
+		TextWriter stdout = System.Console.Out;
+		System.Console.SetOut(output);
+		try { Press(KeyCode.C); }
+		finally { System.Console.SetOut(stdout); }
+		Assert.Empty(Engine.Drawn);
+		Assert.Contains("CaptureScreenshot: Screenshot_1.png", output.ToString());
+		Assert.Equal(2, capture.screenshotIndex);
+	}
+}
