@@ -227,4 +227,150 @@ public class MainMenuTests
 		Assert.Contains("CaptureScreenshot: Screenshot_1.png", output.ToString());
 		Assert.Equal(2, capture.screenshotIndex);
 	}
+
+	// Components added to an inactive object, wired, then woken, as a scene load does.
+	static GameObject Inactive(string name, Transform parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent;
+		go.SetActive(false);
+		return go;
+	}
+
+	static UILabel Label(string name, string text, Transform parent)
+	{
+		UILabel label = new GameObject(name).AddComponent<UILabel>();
+		label.transform.parent = parent;
+		label.text = text;
+		return label;
+	}
+
+	[Fact]
+	public void Graphics_options_saved_are_applied_at_start()
+	{
+		Scene.Fresh();
+		EventManagerFactory.Reset();
+		PlayerPrefs.SetInt("QualityLevel", (int)QualityLevel.Beautiful);
+		PlayerPrefs.SetInt("ImageEffects", 1);
+		PlayerPrefs.SetInt("WaterMode", (int)Water.WaterMode.Reflective);
+		PlayerPrefs.SetInt("RenderingPath", (int)RenderingPath.Forward);
+		PlayerPrefs.SetInt("LOD", 300);
+		GameObject cam = Inactive("Main Camera");
+		cam.AddComponent<Camera>();
+		BloomAndFlares bloom = cam.AddComponent<BloomAndFlares>();
+		bloom.enabled = false;
+		cam.AddComponent<ImageEffectsToggle>();
+		Light sun = new GameObject("Sun").AddComponent<Light>();
+		sun.type = LightType.Directional;
+		GameObject pond = Inactive("Water");
+		WaterLOD waterLOD = pond.AddComponent<WaterLOD>();
+		waterLOD.water = pond.AddComponent<Water>();
+		AddConsole();
+		GameLevels.MainMenu();
+		cam.SetActive(true);
+		pond.SetActive(true);
+		Engine.Run(0.2f);
+
+		Assert.Equal(QualityLevel.Beautiful, QualitySettings.currentLevel);
+		Assert.Equal(300, Shader.globalMaximumLOD);
+		Assert.True(bloom.enabled);
+		Assert.Equal(RenderingPath.Forward, cam.GetComponent<Camera>().renderingPath);
+		Assert.Equal(LightShadows.None, sun.shadows);
+		Assert.Equal(Water.WaterMode.Reflective, waterLOD.water.m_WaterMode);
+	}
+
+	[Fact]
+	public void Option_store_binds_NGUI_controls_and_saves_under_Options_keys()
+	{
+		Scene.Fresh();
+		PlayerPrefs.SetInt("Options.CrosshairStyle", 2);
+		GameObject root = Inactive("Options");
+		root.AddComponent<OptionManager>();
+		GameObject box = new GameObject("ShowPing");
+		box.transform.parent = root.transform;
+		box.AddComponent<BoxCollider>();
+		box.AddComponent<UICheckbox>();
+		box.AddComponent<NBindCheckbox>().optionName = "ShowPing";
+		Label("Caption", "Show Ping", box.transform);
+		NBindLabel pingLabel = Label("Ping", "", root.transform).gameObject.AddComponent<NBindLabel>();
+		pingLabel.optionName = "ShowPing";
+		pingLabel.format = "Ping shown: {0}";
+		GameObject cross = new GameObject("Crosshair");
+		cross.transform.parent = root.transform;
+		cross.AddComponent<UIMultiOptionButton>().options = new List<string> { "Small", "Big", "Static", "Stay" };
+		cross.AddComponent<NBindMultiOption>().optionName = "CrosshairStyle";
+		Label("Value", "", cross.transform);
+		root.SetActive(true);
+		Engine.Run(0.1f);
+
+		Assert.Contains("Ping shown: False", Engine.Drawn);
+		Assert.Contains("Static", Engine.Drawn);
+
+		Engine.Click("Show Ping");
+		Engine.Run(0.1f);
+		Assert.Equal(1, PlayerPrefs.GetInt("Options.ShowPing"));
+		Assert.True(box.GetComponent<UICheckbox>().isChecked);
+		Assert.Contains("Ping shown: True", Engine.Drawn);
+		Assert.True(OptionManager.GetInstance().GetBool("ShowPing"));
+		Assert.Throws<KeyNotFoundException>(() => OptionManager.GetInstance().Set("NoSuchOption", true));
+	}
+
+	[Fact]
+	public void Profile_window_fills_a_registered_players_nickname_and_clans()
+	{
+		Scene.Fresh();
+		EventManagerFactory.Reset();
+		Globals.isRegistered = true;
+		Globals.nickname = "Registered1";
+		Globals.loadedClanInfo = new List<ClanInfo> { new ClanInfo { id = 7, title = "[ABC] Wolves" } };
+		GameObject root = Inactive("ProfileWindow");
+		ProfileWindow window = root.AddComponent<ProfileWindow>();
+		window.isRegisteredGroup = new GameObject("Registered");
+		window.isNotRegisteredGroup = new GameObject("NotRegistered");
+		window.nicknameLabel = Label("Nickname", "", root.transform);
+		window.avatarTexture = new GameObject("Avatar").AddComponent<UITexture>();
+		window.avatarTexture.material = new Material((Shader)null);
+		GameObject clan = new GameObject("ActiveClan");
+		clan.transform.parent = root.transform;
+		window.activeClan = clan.AddComponent<UIMultiOptionButton>();
+		Label("Value", "", clan.transform);
+		root.SetActive(true);
+		Engine.Run(0.1f);
+		Globals.isRegistered = false;
+
+		Assert.Contains("Registered1", Engine.Drawn);
+		Assert.True(window.isRegisteredGroup.activeSelf);
+		Assert.False(window.isNotRegisteredGroup.activeSelf);
+		Assert.Equal(new List<string> { "- Empty -", "[ABC] Wolves" }, window.activeClan.options);
+	}
+
+	[Fact]
+	public void Taskbar_restores_the_saved_volume_and_the_fullscreen_key_toggles_unless_typing()
+	{
+		Menu(Portal, "Shooter123");
+		PlayerPrefs.SetFloat("AudioVolume", 0);
+		CustomInput.ResetToDefaults();
+		GameObject taskbar = Inactive("GuiTaskbar");
+		GuiTaskbar bar = taskbar.AddComponent<GuiTaskbar>();
+		bar.guiSkin = GameLevels.Skin;
+		bar.iconEnterFullscreen = bar.iconExitFullscreen = bar.iconSfxOn = bar.iconSfxOff = bar.tooltipIcon = new Texture2D(32, 32, TextureFormat.RGBA32, false);
+		taskbar.SetActive(true);
+		Assert.Equal(0, AudioListener.volume);
+
+		Press(KeyCode.F);
+		Assert.True(Screen.fullScreen);
+
+		GameObject field = Inactive("ChatInput");
+		field.AddComponent<UIInput>().selected = true;
+		field.AddComponent<DisableFullscreen>();
+		field.SetActive(true);
+		Engine.Step();
+		Press(KeyCode.F);
+		Assert.True(Screen.fullScreen);
+		UnityEngine.Object.Destroy(field);
+		Engine.Step();
+		GuiTaskbar.canEnterFullscreen = true;
+		Press(KeyCode.F);
+		Assert.False(Screen.fullScreen);
+	}
 }
