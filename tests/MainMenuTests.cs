@@ -373,4 +373,47 @@ public class MainMenuTests
 		Press(KeyCode.F);
 		Assert.False(Screen.fullScreen);
 	}
+
+	[Fact]
+	public void NGUI_panels_follow_the_slide_with_version_label_tips_and_fading_notice()
+	{
+		Menu(Portal, "Shooter123");
+		GameObject panel = Inactive("OptionsPanel");
+		panel.AddComponent<UIPanel>();
+		panel.AddComponent<UIMenuPanel>().panel = GuiPanels.Panel.Options;
+		TransitionFade fade = panel.AddComponent<TransitionFade>();
+		fade.to = 1;
+		UILabel version = Label("Version", "v[Globals.Version]", panel.transform);
+		version.gameObject.AddComponent<LabelProcessor>();
+		GameObject button = new GameObject("SettingsButton");
+		button.transform.parent = panel.transform;
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<UISetActivePanel>().activatePanel = GuiPanels.Panel.Options;
+		UIButtonControlledObject shows = button.AddComponent<UIButtonControlledObject>();
+		shows.target = Inactive("Tips");
+		Label("Caption", "Settings", button.transform);
+		TipsWindow tips = shows.target.AddComponent<TipsWindow>();
+		tips.tipsLabel = Label("Tip", "", shows.target.transform);
+		tips.enabledColor = Color.white;
+		GameObject notice = Inactive("InvalidPassword");
+		notice.AddComponent<InvalidPasswordWindow>().fadeOutElements = new[] { Label("Message", "Invalid password", notice.transform).gameObject };
+		panel.SetActive(true);
+		notice.SetActive(true);
+		Engine.Step();
+
+		Assert.Equal(new Vector3(0, -Screen.height, 0), panel.transform.localPosition);
+		Assert.Contains("v" + Globals.gameStartedAt, Engine.Drawn);
+		Assert.Contains("Invalid password", Engine.Drawn);
+
+		Engine.Click("Settings");
+		Engine.Run(3);
+
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.Options));
+		Assert.True(panel.transform.localPosition.magnitude < 1);
+		Assert.True((Camera.main.transform.localPosition - new Vector3(0, -10, 0)).magnitude < 0.01f);
+		Assert.Equal(1, version.color.a);
+		Assert.True(shows.target.activeSelf);
+		Assert.Contains(tips.tipsLabel.text, File.ReadAllLines(Path.Combine(Scene.Data, "Properties", "Tips.txt")));
+		Assert.False(notice.activeSelf);
+	}
 }
