@@ -37,7 +37,7 @@ public class MainMenuTests
 		AddConsole();
 		new GameObject("BrandManager").AddComponent<BrandManager>();
 		Engine.Run(1.1f);
-		Engine.Levels["MainMenu_NGUI"]();
+		GameLevels.MainMenu();
 		Engine.Run(0.5f);
 	}
 
