@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class MainMenuTests
+public class MainMenuTests : IDisposable
 {
 	// The portal's own page, a listed site: the page never answers, so after a second the brand is NPlay/Guerra.
 	const string Portal = "http://www.portal.example/BeGone/Game.unity3d";
@@ -15,6 +15,14 @@ public class MainMenuTests
 		public List<string> events = new List<string>();
 		public void Panel(EventPanels e) { events.Add(e.panel.ToString()); }
 		public void Option(EventGameplayOption e) { events.Add(e.key + "=" + e.value); }
+	}
+
+	// Leaves the brand undetected again, as at the player's start, for the tests that follow.
+	public void Dispose()
+	{
+		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
+		SetStatic(typeof(BrandManager), "brand", string.Empty);
+		Globals.isRegistered = Globals.hasClans = false;
 	}
 
 	static void SetStatic(Type type, string field, object value)
