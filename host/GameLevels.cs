@@ -147,7 +147,105 @@ public static class GameLevels
 		GuiToolTip toolTip = Add<GuiToolTip>("GuiToolTip");
 		toolTip.guiSkin = Skin;
 		toolTip.toolTipIcon = Blank(32, 32);
+		ServerBrowser();
 		Wake();
+	}
+
+	// The main menu's server browser (NGUI): the room list and its row pool, the table headers and
+	// filters, the arena filter and the room details window. Rows are made from prefabs kept under
+	// an inactive holder, so they never run themselves.
+	static void ServerBrowser()
+	{
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+
+		GameObject row = Make("ServerRoomRow", prefabs.transform);
+		row.AddComponent<BoxCollider>();
+		row.AddComponent<UIDragPanelContents>();
+		row.AddComponent<UIButtonMessage>().functionName = "OnClickRoom";
+		UIButtonMessage doubleClick = row.AddComponent<UIButtonMessage>();
+		doubleClick.functionName = "OnDoubleClickRoom";
+		doubleClick.trigger = UIButtonMessage.Trigger.OnDoubleClick;
+		foreach (string column in new string[] { "1_ServerName", "2_PlayerCount", "3_MapName", "4_GameMode", "5_PingLimit" })
+			Add<UILabel>(column, row.transform);
+		row.AddComponent<ServerRoomRow>().selectedSprite = Add<UISprite>("Selected", row.transform);
+
+		GameObject arenaRow = Make("ArenaFilterRow", prefabs.transform);
+		arenaRow.AddComponent<BoxCollider>();
+		arenaRow.AddComponent<UICheckbox>().startsChecked = false;
+		arenaRow.AddComponent<UIDragPanelContents>();
+		Add<UITexture>("Thumbnail", arenaRow.transform).material = new Material((Shader)null);
+		Add<UILabel>("Name", arenaRow.transform);
+		ArenaFilterRow arenaFilterRow = arenaRow.AddComponent<ArenaFilterRow>();
+		arenaFilterRow.notActiveSprite = Add<UISlicedSprite>("NotActive", arenaRow.transform);
+		arenaFilterRow.tweenColor = Add<TweenColor>("Background", arenaRow.transform);
+		arenaFilterRow.tweenColor.gameObject.AddComponent<UISlicedSprite>();
+		arenaFilterRow.tweenColor.enabled = false;
+
+		Transform browser = Make("ServerBrowser").transform;
+		GameObject grid = Make("Grid", Add<UIDraggablePanel>("RoomList", browser).transform);
+		UIGrid roomGrid = grid.AddComponent<UIGrid>();
+		roomGrid.arrangement = UIGrid.Arrangement.Vertical;
+		roomGrid.cellHeight = 30;
+		roomGrid.sorted = true;
+		CreateRooms createRooms = grid.AddComponent<CreateRooms>();
+		ServerRoomManager roomManager = grid.AddComponent<ServerRoomManager>();
+		roomManager.draggablePanel = grid.transform.parent.GetComponent<UIDraggablePanel>();
+		createRooms.roomRowManager = Add<RoomRowManager>("RoomRowManager", browser);
+		createRooms.roomRowManager.rowPrefab = row;
+		createRooms.roomRowManager.usedParent = grid.transform;
+		createRooms.roomRowManager.availableParent = createRooms.roomRowManager.transform;
+		createRooms.loadingGroup = Make("Loading", browser);
+		createRooms.totalPlayersOnlineLabel = Add<UILabel>("PlayersOnline", browser);
+
+		string[] headers = { "1_ServerName", "Server", "2_PlayerCount", "Players", "3_MapName", "Map", "4_GameMode", "Mode", "5_PingLimit", "Ping" };
+		Transform headerRow = Make("Headers", browser).transform;
+		for (int i = 0; i < headers.Length; i += 2)
+		{
+			UITableHeader header = Add<UITableHeader>(headers[i], headerRow);
+			header.gameObject.AddComponent<BoxCollider>();
+			header.eventReceiver = grid;
+			header.headerLabel = Add<UILabel>("Label", header.transform);
+			header.headerLabel.text = headers[i + 1];
+			header.sortIndicator = Add<UISprite>("SortIndicator", header.transform);
+		}
+		foreach (string filter in new string[] { "Toggle_EmptyFilter", "Toggle_FullFilter" })
+		{
+			UICheckbox checkbox = Add<UICheckbox>(filter, browser);
+			checkbox.gameObject.AddComponent<BoxCollider>();
+			checkbox.startsChecked = false;
+			checkbox.eventReceiver = grid;
+			checkbox.functionName = "OnFilter";
+			Add<UILabel>("Label", checkbox.transform).text = filter.Substring(7);
+		}
+		UIInput serverFilter = Add<UIInput>("ServerFilter", browser);
+		serverFilter.gameObject.AddComponent<BoxCollider>();
+		serverFilter.eventReceiver = grid;
+		serverFilter.functionName = "OnServerFilterChanged";
+		Add<UILabel>("Label", serverFilter.transform).text = "Server filter...";
+
+		GameObject arenaGrid = Make("Grid", Add<UIDraggablePanel>("ArenaList", browser).transform);
+		arenaGrid.AddComponent<UIGrid>().cellHeight = 80;
+		ArenaFilter arenaFilter = arenaGrid.AddComponent<ArenaFilter>();
+		arenaFilter.serverRoomManager = roomManager;
+		arenaFilter.arenaFilterRowPrefab = arenaRow;
+
+		RoomDetailsWindow details = Add<RoomDetailsWindow>("RoomDetailsWindow", browser);
+		createRooms.roomDetailsWindow = roomManager.roomDetailsWindow = details;
+		details.roomName = Add<UILabel>("RoomName", details.transform);
+		details.arenaPreviewImage = Add<UITexture>("ArenaPreview", details.transform);
+		details.arenaPreviewImage.material = new Material((Shader)null);
+		details.arenaProgressSlider = Add<UISlider>("ArenaProgress", details.transform);
+		details.table = Add<UITable>("Table", details.transform);
+		details.table.columns = 2;
+		GameObject join = Make("JoinButton", details.transform);
+		join.AddComponent<BoxCollider>();
+		UIButtonMessage joinMessage = join.AddComponent<UIButtonMessage>();
+		joinMessage.target = details.gameObject;
+		joinMessage.functionName = "OnClickJoin";
+		details.joinButtonLabel = Add<UILabel>("Label", join.transform);
+		details.passwordGroup = Add<UIInput>("Password", details.transform).gameObject;
+		details.invalidPasswordGroup = Make("InvalidPassword", details.transform);
 	}
 
 	// Loaded additively after the bundles: survives level loads and sets up each arena's triggers.

@@ -118,6 +118,9 @@ namespace UnityEngine
 				foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized) continue;
+					// A plain class is serialized only when marked [Serializable]: a clone gets its own from the initializer.
+					Type ft = f.FieldType;
+					if (!engine && ft.IsClass && ft != typeof(string) && !ft.IsArray && !ft.IsGenericType && !typeof(Object).IsAssignableFrom(ft) && !ft.IsDefined(typeof(SerializableAttribute), false)) continue;
 					// Unity copies what it serializes: public fields and [SerializeField]; engine components copy all their state.
 					if (engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) list.Add(f);
 				}
