@@ -32,11 +32,13 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Engine.loads.Add(new System.Collections.Generic.KeyValuePair<string, bool>(name, false)); }
 		public static void LoadLevelAdditive(string name) { Engine.loads.Add(new System.Collections.Generic.KeyValuePair<string, bool>(name, true)); }
 
-		// The page around the player is not rebuilt: browser calls are only logged.
-		public static void ExternalEval(string script) { Console.WriteLine("ExternalEval: " + script); }
+		// The page around the player is not rebuilt: browser calls are logged and recorded in Engine.External.
+		public static void ExternalEval(string script) { Engine.External.Add(script); Console.WriteLine("ExternalEval: " + script); }
 		public static void ExternalCall(string functionName, params object[] args)
 		{
-			Console.WriteLine("ExternalCall: " + functionName + "(" + string.Join(", ", args) + ")");
+			string call = functionName + "(" + string.Join(", ", args) + ")";
+			Engine.External.Add(call);
+			Console.WriteLine("ExternalCall: " + call);
 		}
 
 		public static void CaptureScreenshot(string filename) { Console.WriteLine("CaptureScreenshot: " + filename); }

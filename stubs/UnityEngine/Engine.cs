@@ -11,6 +11,8 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Action> levels = new Dictionary<string, Action>();
 		public static Dictionary<string, Action> Levels { get { return levels; } }
+		// What the page was asked to run: ExternalEval scripts and ExternalCall calls as "name(args)".
+		public static readonly List<string> External = new List<string>();
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
@@ -81,6 +83,7 @@ namespace UnityEngine
 			invokes.Clear();
 			destroyQueue.Clear();
 			loads.Clear();
+			External.Clear();
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Reset();
