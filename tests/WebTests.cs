@@ -93,6 +93,7 @@ public class WebTests : IDisposable
 		SignIn();
 
 		Assert.Equal("Rook", Globals.nickname);
+		Assert.Equal("http://avatars.example/rook.png", Globals.avatarUrl);
 		Assert.True(Globals.isRegistered);
 		Assert.True(Globals.hasClans);
 		Assert.Equal("Night Owls", Globals.loadedClanInfo[0].title);
@@ -329,19 +330,58 @@ public class WebTests : IDisposable
 		Assert.Contains("levelcounter Dock/Joins", Playtomic.Log.Sent);
 	}
 
+	// The caller's coroutine: starts the service's and waits for it.
+	static void Finish(MonoBehaviour service, IEnumerator send)
+	{
+		bool done = false;
+		service.StartCoroutine(Caller(service, send, () => done = true));
+		Assert.True(Wait(() => done));
+	}
+
+	static IEnumerator Caller(MonoBehaviour service, IEnumerator send, Action done)
+	{
+		yield return service.StartCoroutine(send);
+		done();
+	}
+
 	static T GetWeapons<T>(T r) where T : QuameLia_Response
 	{
 		QuameLia_Weapons weapons = Wake<QuameLia_Weapons>("QuameLia_Weapons");
-		bool done = false;
-		weapons.StartCoroutine(Caller(weapons, r, () => done = true));
-		Assert.True(Wait(() => done));
+		Finish(weapons, weapons.GetWeapons(r));
 		return r;
 	}
 
-	static IEnumerator Caller(QuameLia_Weapons weapons, QuameLia_Response r, Action done)
+	// A service that posts fields and a picture through the service base (none in the game does yet).
+	class Upload : QuameLia_AbstractService
 	{
-		yield return weapons.StartCoroutine(weapons.GetWeapons(r));
-		done();
+		public IEnumerator Post(Dictionary<string, string> fields, Texture2D tex, QuameLia_Response r)
+		{
+			return Send(NPlay_Services.WebServiceUrl + "nplay_userinfo", fields, tex, r);
+		}
+	}
+
+	[Fact]
+	public void Service_posts_fields_encrypted_and_the_texture_as_png()
+	{
+		Upload upload = Wake<Upload>("Upload");
+		Texture2D tex = new Texture2D(2, 1, TextureFormat.RGBA32, false);
+		tex.SetPixels(0, 0, 2, 1, new[] { Color.red, Color.blue });
+
+		// No fields: a plain GET, the picture dropped.
+		QuameLia_Response r = new QuameLia_Response();
+		Finish(upload, upload.Post(new Dictionary<string, string>(), tex, r));
+		Assert.False(r.success);
+		Assert.Empty(services.Uploads);
+
+		Finish(upload, upload.Post(new Dictionary<string, string> { { "user_id", "1002" } }, tex, r));
+		Assert.True(r.success);
+		Assert.Equal("Rook", r.contentJson["friends"].list[0].str);
+		byte[] png = services.Uploads["tex"];
+		Assert.Equal(new byte[] { 137, 80, 78, 71, 0, 0, 0, 2, 0, 0, 0, 1 }, new[] { png[0], png[1], png[2], png[3], png[16], png[17], png[18], png[19], png[20], png[21], png[22], png[23] });
+		MemoryStream pixels = new MemoryStream();
+		int idat = (png[33] << 24) | (png[34] << 16) | (png[35] << 8) | png[36];
+		using (var z = new System.IO.Compression.ZLibStream(new MemoryStream(png, 41, idat), System.IO.Compression.CompressionMode.Decompress)) z.CopyTo(pixels);
+		Assert.Equal(new byte[] { 0, 255, 0, 0, 255, 0, 0, 255, 255 }, pixels.ToArray());
 	}
 
 	[Fact]

@@ -1,5 +1,7 @@
 // Stand-in for Unity's textures (Texture, Texture2D, RenderTexture): sizes and real pixels where the game reads them; nothing is drawn.
 using System;
+using System.IO;
+using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -72,17 +74,55 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Not a PNG: the raw RGBA bytes, which is all the one caller passes on.
+		// A PNG: 8-bit RGBA, top row first (row 0 here is the bottom one), unfiltered, zlib-compressed.
 		public byte[] EncodeToPNG()
 		{
 			Color[] p = Pixels;
-			byte[] b = new byte[p.Length * 4];
-			for (int i = 0; i < p.Length; i++)
+			MemoryStream raw = new MemoryStream();
+			for (int y = m_Height - 1; y >= 0; y--)
 			{
-				b[i * 4] = (byte)(Mathf.Clamp01(p[i].r) * 255); b[i * 4 + 1] = (byte)(Mathf.Clamp01(p[i].g) * 255);
-				b[i * 4 + 2] = (byte)(Mathf.Clamp01(p[i].b) * 255); b[i * 4 + 3] = (byte)(Mathf.Clamp01(p[i].a) * 255);
+				raw.WriteByte(0);
+				for (int x = 0; x < m_Width; x++)
+				{
+					Color c = p[y * m_Width + x];
+					raw.WriteByte((byte)(Mathf.Clamp01(c.r) * 255)); raw.WriteByte((byte)(Mathf.Clamp01(c.g) * 255));
+					raw.WriteByte((byte)(Mathf.Clamp01(c.b) * 255)); raw.WriteByte((byte)(Mathf.Clamp01(c.a) * 255));
+				}
 			}
-			return b;
+			MemoryStream idat = new MemoryStream();
+			using (ZLibStream z = new ZLibStream(idat, CompressionLevel.Optimal, true)) raw.WriteTo(z);
+			byte[] ihdr = new byte[13];
+			BigEndian(ihdr, 0, m_Width);
+			BigEndian(ihdr, 4, m_Height);
+			ihdr[8] = 8;
+			ihdr[9] = 6;
+			MemoryStream png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+			Chunk(png, "IHDR", ihdr);
+			Chunk(png, "IDAT", idat.ToArray());
+			Chunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+
+		static void BigEndian(byte[] b, int at, int v)
+		{
+			b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
+		}
+
+		static void Chunk(Stream s, string type, byte[] data)
+		{
+			byte[] b = new byte[data.Length + 12];
+			BigEndian(b, 0, data.Length);
+			for (int i = 0; i < 4; i++) b[4 + i] = (byte)type[i];
+			data.CopyTo(b, 8);
+			uint crc = 0xFFFFFFFF;
+			for (int i = 4; i < b.Length - 4; i++)
+			{
+				crc ^= b[i];
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+			}
+			BigEndian(b, b.Length - 4, (int)~crc);
+			s.Write(b, 0, b.Length);
 		}
 	}
 

@@ -16,12 +16,16 @@ public sealed class WebServices : IDisposable
 	readonly string folder;
 	readonly byte[] key;
 	readonly Dictionary<string, Dictionary<string, int>> stats = new Dictionary<string, Dictionary<string, int>>();
+	readonly Dictionary<string, byte[]> uploads = new Dictionary<string, byte[]>();
 
 	// The base address the game's service classes append service names to.
 	public readonly string Url;
 
 	// Stats posted by nplay_addstats, per user id and stat name.
 	public Dictionary<string, Dictionary<string, int>> Stats { get { lock (stats) return new Dictionary<string, Dictionary<string, int>>(stats); } }
+
+	// Files posted with a form, by field name (the last one of each).
+	public Dictionary<string, byte[]> Uploads { get { lock (uploads) return new Dictionary<string, byte[]>(uploads); } }
 
 	public WebServices(string folder, string key)
 	{
@@ -63,12 +67,9 @@ public sealed class WebServices : IDisposable
 	{
 		JsonObject content = new JsonObject();
 		if (request.HttpMethod == "POST")
-		{
-			string form = new StreamReader(request.InputStream).ReadToEnd();
-			foreach (string pair in form.Split('&'))
-				if (pair.StartsWith("content="))
-					content = JsonNode.Parse(Decrypt(WebUtility.UrlDecode(pair.Substring(8)))).AsObject();
-		}
+			foreach (KeyValuePair<string, byte[]> field in Form(request))
+				if (field.Key == "content") content = JsonNode.Parse(Decrypt(Encoding.UTF8.GetString(field.Value))).AsObject();
+				else lock (uploads) uploads[field.Key] = field.Value;
 		string userId = content["user_id"] == null ? null : (string)content["user_id"];
 		JsonObject user = userId == null ? null : FindUser(userId);
 		switch (request.Url.AbsolutePath.Trim('/'))
@@ -95,6 +96,36 @@ public sealed class WebServices : IDisposable
 				return new JsonObject { ["success"] = 1 };
 		}
 		return Refused("Unknown service");
+	}
+
+	// The posted fields: url-encoded, or multipart once the form carries binary data.
+	static Dictionary<string, byte[]> Form(HttpListenerRequest request)
+	{
+		Dictionary<string, byte[]> fields = new Dictionary<string, byte[]>();
+		MemoryStream body = new MemoryStream();
+		request.InputStream.CopyTo(body);
+		string text = Encoding.Latin1.GetString(body.ToArray());
+		string type = request.ContentType ?? string.Empty;
+		int boundary = type.IndexOf("boundary=");
+		if (boundary < 0)
+		{
+			foreach (string pair in text.Split('&'))
+			{
+				int eq = pair.IndexOf('=');
+				if (eq > 0) fields[WebUtility.UrlDecode(pair.Substring(0, eq))] = Encoding.UTF8.GetBytes(WebUtility.UrlDecode(pair.Substring(eq + 1)));
+			}
+			return fields;
+		}
+		foreach (string part in text.Split("--" + type.Substring(boundary + 9)))
+		{
+			int head = part.IndexOf("\r\n\r\n"), name = part.IndexOf("name=\"");
+			if (head < 0 || name < 0 || name > head) continue;
+			name += 6;
+			string value = part.Substring(head + 4);
+			if (value.EndsWith("\r\n")) value = value.Substring(0, value.Length - 2);
+			fields[part.Substring(name, part.IndexOf('"', name) - name)] = Encoding.Latin1.GetBytes(value);
+		}
+		return fields;
 	}
 
 	JsonObject FindUser(string userId)
