@@ -1,0 +1,276 @@
+// Shared test helper: an arena level, its required entities and the player prefab built as the Unity project holds them, and remote players on the Photon relay.
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.Lite;
+using UnityEngine;
+using Hashtable = System.Collections.Hashtable;
+
+public static class Arena
+{
+	// The arena's level name, from data/Properties/Arenas.json.
+	public const string LevelName = "Dock";
+	// The room's server address; tests pass their own room names.
+	public const string Server = "127.0.0.1:5055";
+
+	// Assets that outlive level loads (InitializeArena's prefabs): an inactive holder, so templates under it don't run.
+	public static Transform Assets;
+	// The required entities prefab InitializeArena instantiates in each arena; its clone after a load.
+	public static Transform RequiredEntities, Entities;
+	// The player prefab PhysicalPlayerBuilder instantiates.
+	public static Transform PlayerPrefab;
+
+	static Texture2D Blank() { return new Texture2D(32, 32, TextureFormat.RGBA32, false); }
+
+	static T Add<T>(Transform parent, string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		return go.AddComponent<T>();
+	}
+
+	static Transform Child(Transform parent, string name, Vector3 position)
+	{
+		Transform t = new GameObject(name).transform;
+		t.parent = parent;
+		t.localPosition = position;
+		return t;
+	}
+
+	static void Trigger(Transform t, Vector3 size)
+	{
+		BoxCollider box = t.gameObject.AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = true;
+	}
+
+	// Fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
+	public static void Setup()
+	{
+		Scene.Fresh();
+		GameObject holder = new GameObject("Assets");
+		holder.SetActive(false);
+		Object.DontDestroyOnLoad(holder);
+		Assets = holder.transform;
+		PlayerPrefab = BuildPlayerPrefab(Assets);
+		RequiredEntities = BuildRequiredEntities(Assets);
+		Engine.Levels[LevelName] = BuildLevel;
+		GameLevels.InitializeArena();
+		InitializeArena init = (InitializeArena)Object.FindObjectOfType(typeof(InitializeArena));
+		init.requiredEntitiesPrefab = RequiredEntities;
+		init.sabotageSpotUsagePrefab = new GameObject("SabotageSpotUsage").transform;
+		init.sabotageSpotUsagePrefab.parent = Assets;
+		init.sabotageSpotExplosionPrefab = new GameObject("SabotageSpotExplosion").transform;
+		init.sabotageSpotExplosionPrefab.parent = Assets;
+	}
+
+	// The arena scene: floor, __RequiredGameElements (buy zones, ammo supply, sabotage spots, spawns) and the welcome camera's position.
+	public static void BuildLevel()
+	{
+		Transform floor = new GameObject("Floor").transform;
+		BoxCollider ground = floor.gameObject.AddComponent<BoxCollider>();
+		ground.size = new Vector3(200, 1, 200);
+		floor.position = new Vector3(0, -0.5f, 0);
+
+		Transform elements = new GameObject("__RequiredGameElements").transform;
+		Transform buyZones = Child(elements, "BuyZones", Vector3.zero);
+		Trigger(Child(buyZones, "BuyZone Militia", new Vector3(40, 3, 0)), new Vector3(10, 4, 10));
+		Trigger(Child(buyZones, "BuyZone SWAT", new Vector3(-40, 3, 0)), new Vector3(10, 4, 10));
+		Transform supply = Child(Child(elements, "AmmoSupplies", Vector3.zero), "1", new Vector3(0, 2, 30));
+		Trigger(Child(supply, "TriggerArea", Vector3.zero), new Vector3(3, 3, 3));
+		Child(supply, "ToolTipLocation", Vector3.up * 2);
+		Transform spot = Child(Child(elements, "SabotageSpots", Vector3.zero), "A", new Vector3(0, 2, -30));
+		Trigger(Child(spot, "TriggerArea", Vector3.zero), new Vector3(4, 3, 4));
+		Child(spot, "ToolTipLocation", Vector3.up * 2);
+		Child(spot, "SabotageSpotUsageLocation", Vector3.zero);
+		Transform spawns = Child(elements, "Spawns", Vector3.zero);
+		for (int i = 0; i < 3; i++)
+		{
+			Child(spawns, "Spawn SWAT " + i, new Vector3(-40, 1, i * 3)).gameObject.AddComponent<Spawn>().team = GameLogicTeam.Team.SWAT;
+			Child(spawns, "Spawn Militia " + i, new Vector3(40, 1, i * 3)).gameObject.AddComponent<Spawn>().team = GameLogicTeam.Team.Militia;
+		}
+		new GameObject("WelcomeCameraPosition").transform.position = new Vector3(0, 20, -50);
+	}
+
+	// The scripts every arena runs, as one prefab: event reset, Photon client, builders, game logic, welcome camera, pause GUI and shop.
+	public static Transform BuildRequiredEntities(Transform parent)
+	{
+		Transform root = new GameObject("RequiredEntities").transform;
+		root.parent = parent;
+		Add<EventManagerReset>(root, "EventManagerReset");
+		Add<SingletonContainer>(root, "SingletonContainer");
+
+		PhotonClient client = Add<PhotonClient>(root, "PhotonClient");
+		client.weaponsJson = new TextAsset { text = File.ReadAllText(Path.Combine(Scene.Data, "Properties", "Weapons.json")) };
+		client.weaponsJsonHash = Md5.Md5Sum(client.weaponsJson.text);
+		client.attachmentsJson = new TextAsset { text = File.ReadAllText(Path.Combine(Scene.Data, "Properties", "Attachments.json")) };
+		client.attachmentsJsonHash = Md5.Md5Sum(client.attachmentsJson.text);
+
+		Add<NetworkPlayerBuilder>(root, "NetworkPlayerBuilder");
+		Add<PhysicalPlayerBuilder>(root, "PhysicalPlayerBuilder").playerPrefab = PlayerPrefab;
+
+		Transform gui = Child(root, "GUI", Vector3.zero);
+		GuiScoreboardTab scoreboard = Add<GuiScoreboardTab>(gui, "GuiScoreboardTab");
+		scoreboard.avatarUnknown = scoreboard.avatarKongregate = scoreboard.avatarClan = scoreboard.avatarPremium = scoreboard.avatarAdmin = scoreboard.addFriend = scoreboard.deadIcon = Blank();
+		GuiTabWindow tabWindow = Add<GuiTabWindow>(gui, "GuiTabWindow");
+		tabWindow.guiSkin = GameLevels.Skin;
+		tabWindow.tabWindows = new List<BaseTabWindow> { scoreboard };
+		GuiPauseWindow pause = Add<GuiPauseWindow>(gui, "GuiPauseWindow");
+		GuiGameLogicTeam team = Add<GuiGameLogicTeam>(gui, "GuiGameLogicTeam");
+		pause.guiSkin = team.guiSkin = GameLevels.Skin;
+		pause.guiTabWindow = tabWindow;
+		pause.guiGameLogicTeam = team;
+		team.guiPauseWindow = pause;
+		team.guiScoreboard = scoreboard;
+		GuiCustomize customize = Add<GuiCustomize>(gui, "GuiCustomize");
+		GuiShop shop = Add<GuiShop>(gui, "GuiShop");
+		customize.guiSkin = shop.guiSkin = GameLevels.Skin;
+		customize.weaponMP5 = customize.weaponM4A1 = customize.weaponM1014 = customize.weaponM110 = customize.weaponM249 = customize.weaponMP7 = customize.weaponNade = customize.weaponM9A1 = Blank();
+		shop.weaponMP5 = shop.weaponM4A1 = shop.weaponM1014 = shop.weaponM110 = shop.weaponM249 = shop.weaponMP7 = shop.weaponNade = shop.weaponM9A1 = shop.customizeIcon = Blank();
+		shop.guiCustomize = customize;
+		customize.enabled = shop.enabled = false;
+
+		Camera welcome = Add<Camera>(root, "WelcomeCamera");
+		welcome.gameObject.AddComponent<WelcomeCamera>();
+		Transform logic = Child(root, "GameLogic", Vector3.zero);
+		GameLogicTeam gameLogic = logic.gameObject.AddComponent<GameLogicTeam>();
+		gameLogic.cameraWelcomeGO = welcome.gameObject;
+		gameLogic.guiScoreboard = scoreboard;
+		logic.gameObject.AddComponent<GameModeManager>().scoreboard = scoreboard;
+		return root;
+	}
+
+	// The player: CharacterController with its motor and controller, ground check, health and a "Graphics" child.
+	public static Transform BuildPlayerPrefab(Transform parent)
+	{
+		Transform root = new GameObject("Player").transform;
+		root.parent = parent;
+		GameObject go = root.gameObject;
+		CharacterController controller = go.AddComponent<CharacterController>();
+		NormalCharacterMotor motor = go.AddComponent<NormalCharacterMotor>();
+		PlayerController player = go.AddComponent<PlayerController>();
+		player.platformCharacterMotor = motor;
+		go.AddComponent<Health>().painSmall = new AudioClip();
+		GroundedCheck grounded = Add<GroundedCheck>(root, "GroundedCheck");
+		grounded.characterController = controller;
+		motor.groundedCheck = grounded;
+		motor.xAxisLook = Child(root, "Look", Vector3.up * 1.6f);
+		Child(root, "Graphics", Vector3.zero);
+		return root;
+	}
+
+	// Puts the local player's next join on this room and game mode (as the server browser does).
+	public static void Target(string room, GameModeManager.GameMode mode)
+	{
+		PhotonClient.roomName = room;
+		PhotonClient.serverAddress = Server;
+		Globals.curGameMode = mode;
+	}
+
+	// Runs the local player from the arena load (PhotonClient.Start) to joined with its info sent; returns it.
+	public static NetworkPlayer Join(string room, GameModeManager.GameMode mode = GameModeManager.GameMode.Eliminate)
+	{
+		Setup();
+		Target(room, mode);
+		PhotonHelper.LocalPlayer = null;
+		PhotonHelper.LocalPlayerId = -1;
+		PhotonHelper.ClearPlayers();
+		Application.LoadLevel(LevelName);
+		RunUntil(() => PhotonHelper.LocalPlayer != null && PhotonHelper.LocalPlayer.hasSentInfo, 10);
+		Entities = GameObject.Find("RequiredEntities(Clone)").transform;
+		return PhotonHelper.LocalPlayer;
+	}
+
+	// Runs frames, servicing the live remotes, until the condition holds or the game time runs out.
+	public static bool RunUntil(System.Func<bool> done, float seconds)
+	{
+		return Scene.RunUntil(delegate
+		{
+			foreach (Remote r in Remote.Live.ToArray()) r.Service();
+			return done();
+		}, seconds);
+	}
+
+	// A remote player: its own LitePeer in the same room, sending the game's events in their wire format and recording what it receives.
+	public class Remote : IPhotonPeerListener
+	{
+		public static readonly List<Remote> Live = new List<Remote>();
+		public readonly LitePeer Peer;
+		public int Id = -1;
+		public readonly List<EventData> Received = new List<EventData>();
+
+		// Connects and joins the room with the game's lobby, as PhotonClient does; Id is set once joined.
+		public Remote(string room)
+		{
+			Peer = new LitePeer(this, ConnectionProtocol.Udp);
+			Live.Add(this);
+			Peer.Connect(Server, "BeGoneServer");
+			Service();
+			Dictionary<byte, object> parameters = new Dictionary<byte, object>();
+			parameters[LiteOpKey.GameId] = room;
+			parameters[LiteOpKey.LobbyId] = "BeGone_lobby";
+			Peer.OpCustom(LiteOpCode.Join, parameters, true);
+			Service();
+		}
+
+		public void Service() { Peer.Service(); }
+
+		// An event of type T with no local dispatch: set its fields, then Send it.
+		public static T Make<T>() where T : NetworkEvent
+		{
+			return (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
+		}
+
+		// Raises the event's Hashtable (GetInfo) under its PhotonClient code.
+		public void Send(byte code, NetworkEvent e)
+		{
+			Peer.OpRaiseEvent(code, e.GetInfo(), true, 1);
+		}
+
+		// Sends EventPlayerInfo (101) as NetworkPlayer.SendPlayerInfo does.
+		public void SendPlayerInfo(string name, int teamId, bool alive = false)
+		{
+			EventPlayerInfo info = Make<EventPlayerInfo>();
+			info.name = name;
+			info.teamId = teamId;
+			info.isAlive = alive;
+			info.avatarUrl = info.clanTitle = info.clanPhotoUrl = string.Empty;
+			Send(101, info);
+		}
+
+		// Sends EventJoinTeam (112).
+		public void SendJoinTeam(byte teamId)
+		{
+			EventJoinTeam e = Make<EventJoinTeam>();
+			e.teamId = teamId;
+			Send(112, e);
+		}
+
+		// The received events with this code, their data Hashtables in order.
+		public List<Hashtable> Got(byte code)
+		{
+			List<Hashtable> list = new List<Hashtable>();
+			foreach (EventData e in Received)
+				if (e.Code == code) list.Add(e[LiteOpKey.Data] as Hashtable);
+			return list;
+		}
+
+		// Leaves the room and disconnects.
+		public void Leave()
+		{
+			Live.Remove(this);
+			Peer.Disconnect();
+			Peer.Service();
+		}
+
+		public void DebugReturn(DebugLevel level, string message) { }
+		public void OnStatusChanged(StatusCode statusCode) { }
+		public void OnEvent(EventData eventData) { Received.Add(eventData); }
+		public void OnOperationResponse(OperationResponse r)
+		{
+			if (r.OperationCode == LiteOpCode.Join) Id = (int)r[LiteOpKey.ActorNr];
+		}
+	}
+}
