@@ -12,7 +12,7 @@ public static class Arena
 {
 	// The arena's level name, from data/Properties/Arenas.json.
 	public const string LevelName = "Dock";
-	// The room's server address; tests pass their own room names.
+	// The server address of the listed servers; each test's server gets its own room.
 	public const string Server = "127.0.0.1:5055";
 
 	// Assets that outlive level loads (InitializeArena's prefabs): an inactive holder, so templates under it don't run.
@@ -57,6 +57,14 @@ public static class Arena
 		PlayerPrefab = BuildPlayerPrefab(Assets);
 		RequiredEntities = BuildRequiredEntities(Assets);
 		Engine.Levels[LevelName] = BuildLevel;
+		// The arena list, as the boot's AssetCache leaves it.
+		GameObject cache = new GameObject("AssetCache");
+		Object.DontDestroyOnLoad(cache);
+		ArenaManager.initialized = false;
+		ArenaManager arenas = cache.AddComponent<ArenaManager>();
+		Engine.Step();
+		arenas.StartCoroutine(arenas.Initialize());
+		Scene.RunUntil(() => ArenaManager.initialized, 5);
 		GameLevels.InitializeArena();
 		InitializeArena init = (InitializeArena)Object.FindObjectOfType(typeof(InitializeArena));
 		init.requiredEntitiesPrefab = RequiredEntities;
@@ -161,25 +169,37 @@ public static class Arena
 		return root;
 	}
 
-	// Puts the local player's next join on this room and game mode (as the server browser does).
-	public static void Target(string room, GameModeManager.GameMode mode)
+	static int servers;
+
+	// A server of the list on the relay address, for this arena and mode; its id makes its room unique.
+	public static ServerRoom Listed(string name, GameModeManager.GameMode mode, int pingLimit)
 	{
-		PhotonClient.roomName = room;
-		PhotonClient.serverAddress = Server;
-		Globals.curGameMode = mode;
+		ServerInfo info = new ServerInfo { id = ++servers, name = name, ip = Server, arena = LevelName, game_mode = mode.ToString(), max_players = 24, ping_limit = pingLimit };
+		return new ServerRoom { serverInfo = info, playerCount = 0, hasPlayerCount = true };
 	}
 
-	// Runs the local player from the arena load (PhotonClient.Start) to joined with its info sent; returns it.
-	public static NetworkPlayer Join(string room, GameModeManager.GameMode mode = GameModeManager.GameMode.Eliminate)
+	// Puts the next join on this server as the server browser does (RoomDetailsWindow.LoadGameLevel).
+	public static void Target(ServerRoom room)
+	{
+		PhotonClient.roomName = room.GetRoomNameNetwork();
+		PhotonClient.serverAddress = room.serverInfo.ip;
+		Globals.curGameMode = room.GetGameMode();
+		Globals.pingLimit = room.serverInfo.ping_limit;
+		Globals.BestServer = room;
+	}
+
+	// Runs the local player from the arena load (PhotonClient.Start) to joined with its info sent; returns it (null if it never joined).
+	public static NetworkPlayer Join(string name, GameModeManager.GameMode mode = GameModeManager.GameMode.Eliminate, int pingLimit = 0)
 	{
 		Setup();
-		Target(room, mode);
+		Target(Listed(name, mode, pingLimit));
 		PhotonHelper.LocalPlayer = null;
 		PhotonHelper.LocalPlayerId = -1;
 		PhotonHelper.ClearPlayers();
 		Application.LoadLevel(LevelName);
 		RunUntil(() => PhotonHelper.LocalPlayer != null && PhotonHelper.LocalPlayer.hasSentInfo, 10);
-		Entities = GameObject.Find("RequiredEntities(Clone)").transform;
+		GameObject entities = GameObject.Find("RequiredEntities(Clone)");
+		Entities = entities != null ? entities.transform : null;
 		return PhotonHelper.LocalPlayer;
 	}
 
@@ -201,7 +221,9 @@ public static class Arena
 		public int Id = -1;
 		public readonly List<EventData> Received = new List<EventData>();
 
-		// Connects and joins the room with the game's lobby, as PhotonClient does; Id is set once joined.
+		// Connects and joins the local player's room with the game's lobby, as PhotonClient does; Id is set once joined.
+		public Remote() : this(PhotonClient.roomName) { }
+
 		public Remote(string room)
 		{
 			Peer = new LitePeer(this, ConnectionProtocol.Udp);

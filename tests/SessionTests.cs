@@ -9,7 +9,7 @@ public class SessionTests
 	{
 		NetworkPlayer local = Arena.Join("session-join");
 		Assert.NotNull(local);
-		Arena.Remote remote = new Arena.Remote("session-join");
+		Arena.Remote remote = new Arena.Remote();
 		remote.SendPlayerInfo("Remote", -1);
 		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(remote.Id) != null && PhotonHelper.GetPlayer(remote.Id).playerName == "Remote" && remote.Got(101).Count > 0, 5));
 		Assert.Same(local, PhotonHelper.MasterPlayer);
