@@ -1,5 +1,6 @@
 // Shared set-up of the tests: a fresh engine, the player's paths and the host's levels.
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,9 @@ public static class Scene
 		Engine.Reset();
 		GameLevels.SetPaths(Root, null);
 		GameLevels.RegisterLevels();
+		// The brand is undetected again, as at the player's start.
+		typeof(BrandManager).GetField("playerDomain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, BrandManager.PlayerDomain.Uninitialized);
+		typeof(BrandManager).GetField("brand", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
 	}
 
 	// Runs frames until the condition holds or the game time runs out; returns the condition.
