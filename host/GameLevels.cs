@@ -246,6 +246,10 @@ public static class GameLevels
 		details.joinButtonLabel = Add<UILabel>("Label", join.transform);
 		details.passwordGroup = Add<UIInput>("Password", details.transform).gameObject;
 		details.invalidPasswordGroup = Make("InvalidPassword", details.transform);
+		// Joining fades the menu out before the arena loads.
+		GuiFader fader = Add<GuiFader>("GuiFader");
+		fader.whiteTex = Blank(4, 4);
+		fader.fadeAlpha = 0f;
 	}
 
 	// Loaded additively after the bundles: survives level loads and sets up each arena's triggers.
