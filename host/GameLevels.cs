@@ -85,6 +85,8 @@ public static class GameLevels
 
 		Make("BrandManager").AddComponent<BrandManager>();
 		Make("NPlayWeb").AddComponent<NPlayWeb>();
+		Make("Kongregate").AddComponent<Kongregate>();
+		Make("PlaytomicClient").AddComponent<PlaytomicClient>();
 
 		GuiTaskbar taskbar = Add<GuiTaskbar>("GuiTaskbar");
 		taskbar.guiSkin = Skin;

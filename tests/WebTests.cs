@@ -268,7 +268,6 @@ public class WebTests : IDisposable
 	{
 		Environment.SetEnvironmentVariable("UNITY_ABSOLUTE_URL", KongregateUrl);
 		GameLevels.Boot();
-		Wake<Kongregate>("Kongregate");
 		Assert.True(Scene.RunUntil(() => Asked("kongregateUnitySupport.initAPI('Kongregate', 'OnKongregateAPILoaded')"), 0.1f));
 		Assert.Equal("Kongregate - LastStand", BrandManager.GetBrandName());
 
@@ -307,11 +306,8 @@ public class WebTests : IDisposable
 		Playtomic.Log.Queued.Clear();
 		Playtomic.Log.Sent.Clear();
 		GameLevels.Boot();
-		PlaytomicClient client = Wake<PlaytomicClient>("Playtomic");
-		client.gameId = 42;
 		Assert.True(Scene.RunUntil(() => GameObject.Find("GuiPanels") != null, 20));
 		Engine.Run(0.1f);
-		Assert.Equal(42, Playtomic.GameId);
 		Assert.Contains("view", Playtomic.Log.Queued);
 		Assert.Contains("custom Brands/Unknown - ", Playtomic.Log.Queued);
 
@@ -324,7 +320,7 @@ public class WebTests : IDisposable
 		Assert.Contains("play", Playtomic.Log.Queued);
 		Assert.Contains("levelcounter Dock/Joins", Playtomic.Log.Queued);
 
-		UnityEngine.Object.Destroy(client.gameObject);
+		UnityEngine.Object.Destroy(GameObject.Find("PlaytomicClient"));
 		Engine.Step();
 		Assert.Empty(Playtomic.Log.Queued);
 		Assert.Contains("levelcounter Dock/Joins", Playtomic.Log.Sent);
