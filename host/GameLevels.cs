@@ -29,7 +29,7 @@ public static class GameLevels
 	{
 		string key = Guid.NewGuid().ToString();
 		WebServices services = new WebServices(Path.Combine(FindRoot(), "stubs", "WebServices"), key);
-		Encryption.key = key;
+		Globals.privateServerData = key;
 		NPlay_Services.WebServiceUrl = services.Url;
 		QuameLia_Services.WebServiceUrl = services.Url;
 		return services;

@@ -4,13 +4,11 @@ using System.Security.Cryptography;
 using System.Text;
 
 /// <summary>
-/// Symmetric cipher for the web-service payloads: AES-CBC with a key hashed from the key setting,
+/// Symmetric cipher for the web-service payloads: AES-CBC with a key hashed from Globals.privateServerData,
 /// a fresh IV in front of the cipher text, all in Base64. Both sides must hold the same key.
 /// </summary>
 public class Encryption
 {
-	public static string key = string.Empty;
-
 	public static string EncryptString(string plainText)
 	{
 		using (Aes aes = CreateAes())
@@ -51,7 +49,7 @@ public class Encryption
 	private static Aes CreateAes()
 	{
 		Aes aes = Aes.Create();
-		aes.Key = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(key));
+		aes.Key = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(Globals.privateServerData));
 		return aes;
 	}
 }
