@@ -1,0 +1,427 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class MainMenuTests : IDisposable
+{
+	// The portal's own page, a listed site: the page never answers, so after a second the brand is NPlay/Guerra.
+	const string Portal = "http://www.portal.example/BeGone/Game.unity3d";
+
+	class Seen
+	{
+		public List<string> events = new List<string>();
+		public void Panel(EventPanels e) { events.Add(e.panel.ToString()); }
+		public void Option(EventGameplayOption e) { events.Add(e.key + "=" + e.value); }
+	}
+
+	// Leaves the brand undetected again, as at the player's start, for the tests that follow.
+	public void Dispose()
+	{
+		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
+		SetStatic(typeof(BrandManager), "brand", string.Empty);
+		Globals.isRegistered = Globals.hasClans = false;
+	}
+
+	static void SetStatic(Type type, string field, object value)
+	{
+		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+	}
+
+	// A fresh player (no prefs but those given) whose page is the given URL: boot's Console and BrandManager, then
+	// the main menu level.
+	static void Menu(string url, string nickname)
+	{
+		Scene.Fresh();
+		EventManagerFactory.Reset();
+		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
+		SetStatic(typeof(BrandManager), "brand", string.Empty);
+		GuiError.errorMessage = string.Empty;
+		Globals.isRegistered = false;
+		if (url != null) Environment.SetEnvironmentVariable("UNITY_ABSOLUTE_URL", url);
+		if (nickname != null) PlayerPrefs.SetString("PlayerModel.nickname", nickname);
+		AddConsole();
+		new GameObject("BrandManager").AddComponent<BrandManager>();
+		Engine.Run(1.1f);
+		GameLevels.MainMenu();
+		Engine.Run(0.5f);
+	}
+
+	static Console AddConsole()
+	{
+		GameObject go = new GameObject("Console");
+		go.SetActive(false);
+		Console console = go.AddComponent<Console>();
+		console.guiSkin = GameLevels.Skin;
+		console.whiteBox = new Texture2D(4, 4, TextureFormat.RGBA32, false);
+		go.SetActive(true);
+		return console;
+	}
+
+	static void Click(string text)
+	{
+		Engine.Click(text);
+		Engine.Run(1);
+	}
+
+	static void Press(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		Engine.Step();
+		Input.SetKey(key, false);
+		Engine.Step();
+	}
+
+	[Fact]
+	public void Menu_navigation()
+	{
+		Menu(Portal, "Shooter123");
+		Seen seen = new Seen();
+		EventManagerFactory.GetEventManager().AddListener<EventPanels>(seen.Panel);
+
+		Assert.Equal(BrandManager.PlayerDomain.NPlay, BrandManager.GetPlayerDomain());
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.MainMenu));
+		foreach (string button in new[] { "Find an Online Game", "My Profile", "Options", "More Maps" })
+			Assert.Contains(button, Engine.Drawn);
+
+		Click("Options");
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.Options));
+		Assert.Contains("Controls", Engine.Drawn);
+		Click("Main Menu");
+		Click("My Profile");
+		Assert.Contains("Shooter123", Engine.Drawn);
+		Click("Continue to Main Menu");
+		Click("Find an Online Game");
+
+		Assert.Equal(new[] { "Options", "MainMenu", "Profile", "MainMenu", "ServerBrowser" }, seen.events);
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.ServerBrowser));
+		Assert.True(GuiPanels.GetNormalizedPanelOffset(GuiPanels.Panel.ServerBrowser).magnitude < 0.01f);
+		GC.KeepAlive(seen);
+	}
+
+	[Fact]
+	public void Lock_holds_on_an_unlisted_site()
+	{
+		Menu(null, "Shooter123");
+
+		Assert.Equal(BrandManager.PlayerDomain.Unknown, BrandManager.GetPlayerDomain());
+		Assert.Contains(Engine.Drawn, t => t.StartsWith("A new version has been released!"));
+	}
+
+	[Fact]
+	public void Start_panel_is_profile_without_a_profile_else_error_with_a_message()
+	{
+		Menu(Portal, null);
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.Profile));
+
+		Scene.Fresh();
+		PlayerPrefs.SetString("PlayerModel.nickname", "Shooter123");
+		GuiError.errorMessage = "Lost connection";
+		AddConsole();
+		GameLevels.MainMenu();
+		Engine.Run(0.5f);
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.Error));
+		Assert.Contains("Lost connection", Engine.Drawn);
+
+		Click("Continue");
+		Assert.Equal(string.Empty, GuiError.errorMessage);
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.MainMenu));
+	}
+
+	[Fact]
+	public void Options()
+	{
+		Menu(Portal, "Shooter123");
+		Seen seen = new Seen();
+		EventManagerFactory.GetEventManager().AddListener<EventGameplayOption>(seen.Option);
+
+		Click("Options");
+		Click("Big");
+		Click("Third Person");
+		Assert.Equal(2, PlayerPrefs.GetInt("CrosshairStyle"));
+		Assert.Equal(ThirdPersonCamera.PreferenceName, PlayerPrefs.GetString("CameraView"));
+		Assert.Contains("CrosshairStyle=2", seen.events);
+		Assert.Contains("CameraView=" + ThirdPersonCamera.PreferenceName, seen.events);
+		GC.KeepAlive(seen);
+	}
+
+	[Fact]
+	public void Options_are_loaded_back_when_the_menu_is_built_again()
+	{
+		Menu(Portal, "Shooter123");
+		Click("Options");
+		Click("Stay");
+		Click("Enabled");
+		GuiGameplayOptionsTab.crosshairStyle = 1;
+		GuiGameplayOptionsTab.invertCamera = false;
+
+		Application.LoadLevel("MainMenu_NGUI");
+		Engine.Run(0.5f);
+
+		Assert.Equal(4, GuiGameplayOptionsTab.crosshairStyle);
+		Assert.True(GuiGameplayOptionsTab.invertCamera);
+	}
+
+	[Fact]
+	public void Controls_tab_rebinds_a_key_and_resets_to_defaults()
+	{
+		Menu(Portal, "Shooter123");
+		CustomInput.ResetToDefaults();
+		Click("Options");
+		Click("Controls");
+		Click("W");
+		Assert.Contains("\nPress the key you want to use for 'Forward':\n", Engine.Drawn);
+		Press(KeyCode.UpArrow);
+
+		Assert.Equal(KeyCode.UpArrow, CustomInput.GetKeyForAction(CustomInput.Action.MoveForward));
+		Assert.Equal((int)KeyCode.UpArrow, PlayerPrefs.GetInt("Action.MoveForward"));
+		Engine.Step();
+		Assert.Contains("UpArrow", Engine.Drawn);
+
+		Click("Reset to Defaults");
+		Assert.Equal(KeyCode.W, CustomInput.GetKeyForAction(CustomInput.Action.MoveForward));
+		Assert.False(PlayerPrefs.HasKey("Action.MoveForward"));
+	}
+
+	[Fact]
+	public void Profile()
+	{
+		Globals.loadedClanInfo = new List<ClanInfo> { new ClanInfo { id = 7, title = "[ABC] Wolves" } };
+		Globals.hasClans = true;
+		Globals.MyClan = null;
+		Menu(Portal, null);
+		string generated = PlayerPrefs.GetString("PlayerModel.nickname");
+		Assert.Matches("^Shooter[1-9][0-9][0-9]$", generated);
+		Assert.Contains(generated, Engine.Drawn);
+		Assert.Contains("- None -", Engine.Drawn);
+
+		Engine.Type("[Ace]_of_the_squad");
+		Engine.Run(0.2f);
+		Click(">");
+		Click("Continue to Main Menu");
+
+		string expected = (generated + "[Ace]_of_the_squad").Substring(0, 20).Replace("[", "").Replace("]", "");
+		Assert.Equal(expected, PlayerPrefs.GetString("PlayerModel.nickname"));
+		Assert.Equal(expected, Globals.nickname);
+		Assert.Equal(7, PlayerPrefs.GetInt("SelectedClanId"));
+		Assert.Equal(7, Globals.MyClan.id);
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.MainMenu));
+	}
+
+	[Fact]
+	public void Debug_console_and_screenshot()
+	{
+		Scene.Fresh();
+		Console console = AddConsole();
+		CaptureScreenshot capture = console.gameObject.AddComponent<CaptureScreenshot>();
+		Console.Log("plain");
+		Console.Warning("careful");
+		Console.Error("broken");
+		Engine.Step();
+		Assert.DoesNotContain("plain", Engine.Drawn);
+
+		Press(KeyCode.BackQuote);
+		Assert.True(Console.IsEnabled());
+		Assert.Equal(new[] { "plain", "careful", "broken" }, Engine.Drawn);
+
+		StringWriter output = new StringWriter();
+		TextWriter stdout = System.Console.Out;
+		System.Console.SetOut(output);
+		try { Press(KeyCode.C); }
+		finally { System.Console.SetOut(stdout); }
+		Assert.Empty(Engine.Drawn);
+		Assert.Contains("CaptureScreenshot: Screenshot_1.png", output.ToString());
+		Assert.Equal(2, capture.screenshotIndex);
+	}
+
+	// Components added to an inactive object, wired, then woken, as a scene load does.
+	static GameObject Inactive(string name, Transform parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent;
+		go.SetActive(false);
+		return go;
+	}
+
+	static UILabel Label(string name, string text, Transform parent)
+	{
+		UILabel label = new GameObject(name).AddComponent<UILabel>();
+		label.transform.parent = parent;
+		label.text = text;
+		return label;
+	}
+
+	[Fact]
+	public void Graphics_options_saved_are_applied_at_start()
+	{
+		Scene.Fresh();
+		EventManagerFactory.Reset();
+		PlayerPrefs.SetInt("QualityLevel", (int)QualityLevel.Beautiful);
+		PlayerPrefs.SetInt("ImageEffects", 1);
+		PlayerPrefs.SetInt("WaterMode", (int)Water.WaterMode.Reflective);
+		PlayerPrefs.SetInt("RenderingPath", (int)RenderingPath.Forward);
+		PlayerPrefs.SetInt("LOD", 300);
+		GameObject cam = Inactive("Main Camera");
+		cam.AddComponent<Camera>();
+		BloomAndFlares bloom = cam.AddComponent<BloomAndFlares>();
+		bloom.enabled = false;
+		cam.AddComponent<ImageEffectsToggle>();
+		Light sun = new GameObject("Sun").AddComponent<Light>();
+		sun.type = LightType.Directional;
+		GameObject pond = Inactive("Water");
+		WaterLOD waterLOD = pond.AddComponent<WaterLOD>();
+		waterLOD.water = pond.AddComponent<Water>();
+		AddConsole();
+		GameLevels.MainMenu();
+		cam.SetActive(true);
+		pond.SetActive(true);
+		Engine.Run(0.2f);
+
+		Assert.Equal(QualityLevel.Beautiful, QualitySettings.currentLevel);
+		Assert.Equal(300, Shader.globalMaximumLOD);
+		Assert.True(bloom.enabled);
+		Assert.Equal(RenderingPath.Forward, cam.GetComponent<Camera>().renderingPath);
+		Assert.Equal(LightShadows.None, sun.shadows);
+		Assert.Equal(Water.WaterMode.Reflective, waterLOD.water.m_WaterMode);
+	}
+
+	[Fact]
+	public void Option_store_binds_NGUI_controls_and_saves_under_Options_keys()
+	{
+		Scene.Fresh();
+		PlayerPrefs.SetInt("Options.CrosshairStyle", 2);
+		GameObject root = Inactive("Options");
+		root.AddComponent<OptionManager>();
+		GameObject box = new GameObject("ShowPing");
+		box.transform.parent = root.transform;
+		box.AddComponent<BoxCollider>();
+		box.AddComponent<UICheckbox>();
+		box.AddComponent<NBindCheckbox>().optionName = "ShowPing";
+		Label("Caption", "Show Ping", box.transform);
+		NBindLabel pingLabel = Label("Ping", "", root.transform).gameObject.AddComponent<NBindLabel>();
+		pingLabel.optionName = "ShowPing";
+		pingLabel.format = "Ping shown: {0}";
+		GameObject cross = new GameObject("Crosshair");
+		cross.transform.parent = root.transform;
+		cross.AddComponent<UIMultiOptionButton>().options = new List<string> { "Small", "Big", "Static", "Stay" };
+		cross.AddComponent<NBindMultiOption>().optionName = "CrosshairStyle";
+		Label("Value", "", cross.transform);
+		root.SetActive(true);
+		Engine.Run(0.1f);
+
+		Assert.Contains("Ping shown: False", Engine.Drawn);
+		Assert.Contains("Static", Engine.Drawn);
+
+		Engine.Click("Show Ping");
+		Engine.Run(0.1f);
+		Assert.Equal(1, PlayerPrefs.GetInt("Options.ShowPing"));
+		Assert.True(box.GetComponent<UICheckbox>().isChecked);
+		Assert.Contains("Ping shown: True", Engine.Drawn);
+		Assert.True(OptionManager.GetInstance().GetBool("ShowPing"));
+		Assert.Throws<KeyNotFoundException>(() => OptionManager.GetInstance().Set("NoSuchOption", true));
+	}
+
+	[Fact]
+	public void Profile_window_fills_a_registered_players_nickname_and_clans()
+	{
+		Scene.Fresh();
+		EventManagerFactory.Reset();
+		Globals.isRegistered = true;
+		Globals.nickname = "Registered1";
+		Globals.loadedClanInfo = new List<ClanInfo> { new ClanInfo { id = 7, title = "[ABC] Wolves" } };
+		GameObject root = Inactive("ProfileWindow");
+		ProfileWindow window = root.AddComponent<ProfileWindow>();
+		window.isRegisteredGroup = new GameObject("Registered");
+		window.isNotRegisteredGroup = new GameObject("NotRegistered");
+		window.nicknameLabel = Label("Nickname", "", root.transform);
+		window.avatarTexture = new GameObject("Avatar").AddComponent<UITexture>();
+		window.avatarTexture.material = new Material((Shader)null);
+		GameObject clan = new GameObject("ActiveClan");
+		clan.transform.parent = root.transform;
+		window.activeClan = clan.AddComponent<UIMultiOptionButton>();
+		Label("Value", "", clan.transform);
+		root.SetActive(true);
+		Engine.Run(0.1f);
+		Globals.isRegistered = false;
+
+		Assert.Contains("Registered1", Engine.Drawn);
+		Assert.True(window.isRegisteredGroup.activeSelf);
+		Assert.False(window.isNotRegisteredGroup.activeSelf);
+		Assert.Equal(new List<string> { "- Empty -", "[ABC] Wolves" }, window.activeClan.options);
+	}
+
+	[Fact]
+	public void Taskbar_restores_the_saved_volume_and_the_fullscreen_key_toggles_unless_typing()
+	{
+		Menu(Portal, "Shooter123");
+		PlayerPrefs.SetFloat("AudioVolume", 0);
+		CustomInput.ResetToDefaults();
+		GameObject taskbar = Inactive("GuiTaskbar");
+		GuiTaskbar bar = taskbar.AddComponent<GuiTaskbar>();
+		bar.guiSkin = GameLevels.Skin;
+		bar.iconEnterFullscreen = bar.iconExitFullscreen = bar.iconSfxOn = bar.iconSfxOff = bar.tooltipIcon = new Texture2D(32, 32, TextureFormat.RGBA32, false);
+		taskbar.SetActive(true);
+		Assert.Equal(0, AudioListener.volume);
+
+		Press(KeyCode.F);
+		Assert.True(Screen.fullScreen);
+
+		GameObject field = Inactive("ChatInput");
+		field.AddComponent<UIInput>().selected = true;
+		field.AddComponent<DisableFullscreen>();
+		field.SetActive(true);
+		Engine.Step();
+		Press(KeyCode.F);
+		Assert.True(Screen.fullScreen);
+		UnityEngine.Object.Destroy(field);
+		Engine.Step();
+		GuiTaskbar.canEnterFullscreen = true;
+		Press(KeyCode.F);
+		Assert.False(Screen.fullScreen);
+	}
+
+	[Fact]
+	public void NGUI_panels_follow_the_slide_with_version_label_tips_and_fading_notice()
+	{
+		Menu(Portal, "Shooter123");
+		GameObject panel = Inactive("OptionsPanel");
+		panel.AddComponent<UIPanel>();
+		panel.AddComponent<UIMenuPanel>().panel = GuiPanels.Panel.Options;
+		TransitionFade fade = panel.AddComponent<TransitionFade>();
+		fade.to = 1;
+		UILabel version = Label("Version", "v[Globals.Version]", panel.transform);
+		version.gameObject.AddComponent<LabelProcessor>();
+		GameObject button = new GameObject("SettingsButton");
+		button.transform.parent = panel.transform;
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<UISetActivePanel>().activatePanel = GuiPanels.Panel.Options;
+		UIButtonControlledObject shows = button.AddComponent<UIButtonControlledObject>();
+		shows.target = Inactive("Tips");
+		Label("Caption", "Settings", button.transform);
+		TipsWindow tips = shows.target.AddComponent<TipsWindow>();
+		tips.tipsLabel = Label("Tip", "", shows.target.transform);
+		tips.enabledColor = Color.white;
+		GameObject notice = Inactive("InvalidPassword");
+		notice.AddComponent<InvalidPasswordWindow>().fadeOutElements = new[] { Label("Message", "Invalid password", notice.transform).gameObject };
+		panel.SetActive(true);
+		notice.SetActive(true);
+		Engine.Step();
+
+		Assert.Equal(new Vector3(0, -Screen.height, 0), panel.transform.localPosition);
+		Assert.Contains("v" + Globals.gameStartedAt, Engine.Drawn);
+		Assert.Contains("Invalid password", Engine.Drawn);
+
+		Engine.Click("Settings");
+		Engine.Run(3);
+
+		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.Options));
+		Assert.True(panel.transform.localPosition.magnitude < 1);
+		Assert.True((Camera.main.transform.localPosition - new Vector3(0, -10, 0)).magnitude < 0.01f);
+		Assert.Equal(1, version.color.a);
+		Assert.True(shows.target.activeSelf);
+		Assert.Contains(tips.tipsLabel.text, File.ReadAllLines(Path.Combine(Scene.Data, "Properties", "Tips.txt")));
+		Assert.False(notice.activeSelf);
+	}
+}
