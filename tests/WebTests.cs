@@ -39,6 +39,7 @@ public class WebTests : IDisposable
 		SetStatic(typeof(BrandManager), "brandLogo", null);
 		SetStatic(typeof(NPlayWeb), "userID", -1);
 		SetStatic(typeof(Kongregate), "username", string.Empty);
+		SetStatic(typeof(Kongregate), "initialized", false);
 		NPlayWeb.authed = false;
 		Globals.nickname = Globals.avatarUrl = Globals.KongregateUserName = string.Empty;
 		Globals.isRegistered = Globals.hasClans = Globals.KongregateValid = false;
