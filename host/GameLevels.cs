@@ -29,7 +29,7 @@ public static class GameLevels
 	{
 		string key = Guid.NewGuid().ToString();
 		WebServices services = new WebServices(Path.Combine(FindRoot(), "stubs", "WebServices"), key);
-		Encryption.key = key;
+		Globals.privateServerData = key;
 		NPlay_Services.WebServiceUrl = services.Url;
 		QuameLia_Services.WebServiceUrl = services.Url;
 		return services;
@@ -94,6 +94,8 @@ public static class GameLevels
 
 		Make("BrandManager").AddComponent<BrandManager>();
 		Make("NPlayWeb").AddComponent<NPlayWeb>();
+		Make("Kongregate").AddComponent<Kongregate>();
+		Make("PlaytomicClient").AddComponent<PlaytomicClient>();
 
 		GuiTaskbar taskbar = Add<GuiTaskbar>("GuiTaskbar");
 		taskbar.guiSkin = Skin;
