@@ -74,7 +74,7 @@ public static class Arena
 		init.sabotageSpotExplosionPrefab.parent = Assets;
 	}
 
-	// The arena scene: floor, __RequiredGameElements (buy zones, ammo supply, sabotage spots, spawns) and the welcome camera's position.
+	// The arena scene: floor, __RequiredGameElements (buy zones, ammo supply, sabotage spots, spawns), the welcome camera's position and the SingletonContainer.
 	public static void BuildLevel()
 	{
 		Transform floor = new GameObject("Floor").transform;
@@ -100,15 +100,15 @@ public static class Arena
 			Child(spawns, "Spawn Militia " + i, new Vector3(40, 1, i * 3)).gameObject.AddComponent<Spawn>().team = GameLogicTeam.Team.Militia;
 		}
 		new GameObject("WelcomeCameraPosition").transform.position = new Vector3(0, 20, -50);
+		new GameObject("SingletonContainer").AddComponent<SingletonContainer>();
 	}
 
-	// The scripts every arena runs, as one prefab: event reset, Photon client, builders, game logic, welcome camera, pause GUI and shop.
+	// The scripts every arena runs, as one prefab: event reset, Photon client, ping check, builders, game logic, welcome camera, pause GUI and shop.
 	public static Transform BuildRequiredEntities(Transform parent)
 	{
 		Transform root = new GameObject("RequiredEntities").transform;
 		root.parent = parent;
 		Add<EventManagerReset>(root, "EventManagerReset");
-		Add<SingletonContainer>(root, "SingletonContainer");
 
 		PhotonClient client = Add<PhotonClient>(root, "PhotonClient");
 		client.weaponsJson = new TextAsset { text = File.ReadAllText(Path.Combine(Scene.Data, "Properties", "Weapons.json")) };
@@ -116,6 +116,7 @@ public static class Arena
 		client.attachmentsJson = new TextAsset { text = File.ReadAllText(Path.Combine(Scene.Data, "Properties", "Attachments.json")) };
 		client.attachmentsJsonHash = Md5.Md5Sum(client.attachmentsJson.text);
 
+		Add<PingCheck>(root, "PingCheck");
 		Add<NetworkPlayerBuilder>(root, "NetworkPlayerBuilder");
 		Add<PhysicalPlayerBuilder>(root, "PhysicalPlayerBuilder").playerPrefab = PlayerPrefab;
 
@@ -188,8 +189,8 @@ public static class Arena
 		Globals.BestServer = room;
 	}
 
-	// Runs the local player from the arena load (PhotonClient.Start) to joined with its info sent; returns it (null if it never joined).
-	public static NetworkPlayer Join(string name, GameModeManager.GameMode mode = GameModeManager.GameMode.Eliminate, int pingLimit = 0)
+	// Sets up, targets a new listed server and loads the arena, as joining from the server browser does; the next frame runs it.
+	public static void Load(string name, GameModeManager.GameMode mode = GameModeManager.GameMode.Eliminate, int pingLimit = 0)
 	{
 		Setup();
 		Target(Listed(name, mode, pingLimit));
@@ -197,10 +198,22 @@ public static class Arena
 		PhotonHelper.LocalPlayerId = -1;
 		PhotonHelper.ClearPlayers();
 		Application.LoadLevel(LevelName);
+	}
+
+	// Runs the loaded arena (PhotonClient.Start onwards) until the local player has joined and sent its info; returns it, or null.
+	public static NetworkPlayer Joined()
+	{
 		RunUntil(() => PhotonHelper.LocalPlayer != null && PhotonHelper.LocalPlayer.hasSentInfo, 10);
 		GameObject entities = GameObject.Find("RequiredEntities(Clone)");
 		Entities = entities != null ? entities.transform : null;
 		return PhotonHelper.LocalPlayer;
+	}
+
+	// Load, then Joined.
+	public static NetworkPlayer Join(string name, GameModeManager.GameMode mode = GameModeManager.GameMode.Eliminate, int pingLimit = 0)
+	{
+		Load(name, mode, pingLimit);
+		return Joined();
 	}
 
 	// Runs frames, servicing the live remotes, until the condition holds or the game time runs out.
