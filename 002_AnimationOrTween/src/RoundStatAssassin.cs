@@ -20,8 +20,7 @@ public class RoundStatAssassin : BaseRoundStat
         Dictionary<int, int> killList = roundStatManager.GetRoundStat<RoundStatKill>().killList;
         foreach (int playerId in killList.Keys)
         {
-            // The player must have 2 or more kills and no entry in PlayerHealth; RoundStatCamper
-            // treats such an entry as meaning the player is dead.
+            // The player must have 2 or more kills and no entry in PlayerHealth, i.e. was never hit.
             if (killList[playerId] >= 2 && !healthManager.PlayerHealth.ContainsKey(playerId))
             {
                 roundStatManager.Add(playerId, RoundStatEnum.Assassin, killList[playerId]);

@@ -61,7 +61,9 @@ public class RoundStatAssist : BaseRoundStat
 
     private void OnEventDeath(EventDeath e)
     {
-        // Needs a damage entry for the victim; a death with no recorded damage has none.
+        // A death with no recorded damage has no entry and no assists.
+        if (!assistDamageList.ContainsKey(e.victimId))
+            return;
         foreach (int attackerId in assistDamageList[e.victimId].Keys)
         {
             if (assistDamageList[e.victimId][attackerId] > (Time.time - AchievementManager.achievementProperties.assistTimeThreshold))

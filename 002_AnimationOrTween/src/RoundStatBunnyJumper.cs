@@ -34,7 +34,7 @@ public class RoundStatBunnyJumper : BaseRoundStat
             
             if(jumperDict[playerId] >= 15 && damageDict[playerId] >= 400)
             {
-                roundStatManager.Add(playerId, RoundStatEnum.Bunny, damageDict[playerId]);
+                roundStatManager.Add(playerId, RoundStatEnum.BunnyJumper, damageDict[playerId]);
             }
         }
         

@@ -19,6 +19,10 @@ public class RoundStatDiversityKiller : BaseRoundStat
 
     private void OnEventDeath(EventDeath e)
     {
+        // Suicides and team swaps are not kills.
+        if (e.attackerId == e.victimId)
+            return;
+
         // Melee kills are ignored, and so are kills with the Count weapon type.
         if (e.weaponType == WeaponModel.WeaponType.Melee || e.weaponType == WeaponModel.WeaponType.Count)
         {

@@ -34,5 +34,6 @@ public enum RoundStatEnum {
 	Survivor,
 	TieBreaker,
 	Precision,
-	Kamikaze
+	Kamikaze,
+	BunnyJumper
 }

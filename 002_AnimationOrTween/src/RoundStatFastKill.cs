@@ -38,6 +38,10 @@ public class RoundStatFastKill : BaseRoundStat
 
     void OnEventDeath(EventDeath e)
     {
+        // Suicides and team swaps are not kills.
+        if (e.attackerId == e.victimId)
+            return;
+
         // Elapsed time is round length minus timer. With a round time of 180, a timer of 175 (5 s
         // elapsed) counts, and 170 (10 s elapsed) is skipped.
         if (BaseRoundMode.GetRound_Time() - BaseRoundMode.GetTimer() > 8)

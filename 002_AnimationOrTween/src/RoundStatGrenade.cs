@@ -60,8 +60,11 @@ public class RoundStatGrenade : BaseRoundStat
 
     void OnEventDeath(EventDeath e)
     {
+        // Suicides and team swaps are not kills.
+        if (e.attackerId == e.victimId)
+            return;
 
-        // Only the first death of the round is considered for the victim entry, whatever its
+        // Only the first kill of the round is considered for the victim entry, whatever its
         // damage type.
         if(!firstKillHasHappened)
         {

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 public class RoundStatJumper : BaseRoundStat
 {
     /// <summary>
-    /// Jump presses per player this round; RoundStatBunny also reads this map.
+    /// Jump presses per player this round; RoundStatBunnyJumper also reads this map.
     /// </summary>
     public Dictionary<int, int> jumperList;
 

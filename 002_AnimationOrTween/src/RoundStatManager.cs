@@ -53,9 +53,12 @@ public class RoundStatManager : MonoBehaviour {
 
         // Constructors that call GetRoundStat can only find stats already added above them in this
         // list.
+        roundStats.Add(new RoundStatAccuracy(this));
         roundStats.Add(new RoundStatAssassin(this));
         roundStats.Add(new RoundStatAssist(this));
+        roundStats.Add(new RoundStatBadLuck(this));
         roundStats.Add(new RoundStatBunny(this));
+        roundStats.Add(new RoundStatCamper(this));
         roundStats.Add(new RoundStatDamage(this));
         roundStats.Add(new RoundStatDamageReceiver(this));
         roundStats.Add(new RoundStatDiversityKiller(this));
@@ -65,9 +68,13 @@ public class RoundStatManager : MonoBehaviour {
         roundStats.Add(new RoundStatHeadShot(this));
         roundStats.Add(new RoundStatHitman(this));
         roundStats.Add(new RoundStatJumper(this));
+        roundStats.Add(new RoundStatBunnyJumper(this));
         roundStats.Add(new RoundStatKill(this));
+        roundStats.Add(new RoundStatLastEnemy(this));
         roundStats.Add(new RoundStatLucky(this));
         roundStats.Add(new RoundStatMelee(this));
+        roundStats.Add(new RoundStatPrecision(this));
+        roundStats.Add(new RoundStatRescue(this));
         roundStats.Add(new RoundStatScrooge(this));
         roundStats.Add(new RoundStatSprinter(this));
         roundStats.Add(new RoundStatSharpShooter(this));
@@ -157,8 +164,7 @@ public class RoundStatManager : MonoBehaviour {
     public BaseRoundStat GetRoundStat(RoundStatEnum roundStatEnum)
     {
         
-        // Maps each enum value to its class. Precision and Kamikaze have no case and fall through
-        // to the error and null.
+        // Maps each enum value to its class.
         switch(roundStatEnum)
         {
             case RoundStatEnum.Accuracy:
@@ -270,6 +276,18 @@ public class RoundStatManager : MonoBehaviour {
             case RoundStatEnum.TieBreaker:
                 {
                     return GetRoundStat(typeof(RoundStatTieBreaker));                    
+                }
+            case RoundStatEnum.Precision:
+                {
+                    return GetRoundStat(typeof(RoundStatPrecision));
+                }
+            case RoundStatEnum.Kamikaze:
+                {
+                    return GetRoundStat(typeof(RoundStatBadLuck));
+                }
+            case RoundStatEnum.BunnyJumper:
+                {
+                    return GetRoundStat(typeof(RoundStatBunnyJumper));
                 }
     }
         Debug.LogError("Could not find class");

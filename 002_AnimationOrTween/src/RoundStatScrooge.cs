@@ -23,12 +23,16 @@ public class RoundStatScrooge : BaseRoundStat
 
     void OnEventDeath(EventDeath e)
     {
+        // Suicides and team swaps are not kills.
+        if (e.attackerId == e.victimId)
+            return;
+
         if (!currentKillsNoReloading.ContainsKey(e.attackerId))
         {
             currentKillsNoReloading.Add(e.attackerId, 0);
         }
 
-        // Every death adds to the attacker's running streak; no damage or weapon filter is applied
+        // Every kill adds to the attacker's running streak; no damage or weapon filter is applied
         // here.
         ++currentKillsNoReloading[e.attackerId];
     }

@@ -4,28 +4,36 @@ using System.Collections.Generic;
 
 public static class RoundStatUtil
 {
-    /// <summary>
-    /// Returns the id with the highest value, or -1 with max 0 when the map is empty or all values
-    /// are 0 or less. Ties keep the first id enumerated.
-    /// </summary>
-    public static int GetBestPlayer(Dictionary<int, int> playerDictionary, out int max)
-    {
-        int maxKills = 0;
-        int bestId = -1;
+	/// <summary>
+	/// Returns the only key holding the highest value, or -1 on a tie or an empty dictionary; max
+	/// never goes below 0.
+	/// </summary>
+	public static int GetBestPlayer(Dictionary<int, int> dict, out int max) {
+		
+		max = 0;
+		foreach(int key in dict.Keys)
+		{
+			if (dict[key] > max)
+				max = dict[key];
+		}
+		
+		int c = 0;
+		int best_id = -1;
+		foreach(int key in dict.Keys)
+		{
+			if (dict[key] == max)
+			{
+				c++;
+				if (c > 1)
+					return -1;
+				else
+					best_id = key;
+			}
+		}
+		
+		return best_id;
 
-        foreach (int playerId in playerDictionary.Keys)
-        {
-            if (playerDictionary[playerId] > maxKills)
-            {
-                bestId = playerId;
-                maxKills = playerDictionary[playerId];
-            }
-        }
-
-        max = maxKills;
-
-        return bestId;
-    }
+	}
 
     /// <summary>
     /// Same rule for float values: nothing at or below 0 can win.

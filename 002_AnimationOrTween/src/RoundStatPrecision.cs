@@ -5,12 +5,12 @@ using System.Collections.Generic;
 /// Net shot counter per sender: +1 for each fired event and -1 for each received fired event. The
 /// best net count at 80 or more is announced.
 /// </summary>
-public class RoundStatShotsFired : BaseRoundStat
+public class RoundStatPrecision : BaseRoundStat
 {
     RoundStatDamageManager damageManager;
     public Dictionary<int, int> accuracyList;
 	// Use this for initialization
-	public RoundStatShotsFired(RoundStatManager roundStatManager) 
+	public RoundStatPrecision(RoundStatManager roundStatManager) 
         : base(roundStatManager)
 	{
         accuracyList = new Dictionary<int, int>();
@@ -27,7 +27,7 @@ public class RoundStatShotsFired : BaseRoundStat
         int playerId = RoundStatUtil.GetBestPlayer(accuracyList, out max);
         if (playerId != -1 && max >= 80)
         {
-            roundStatManager.Add(playerId, RoundStatEnum.Accuracy, max);
+            roundStatManager.Add(playerId, RoundStatEnum.Precision, max);
         }
     }
 
