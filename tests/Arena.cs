@@ -148,6 +148,9 @@ public static class Arena
 		gameLogic.cameraWelcomeGO = welcome.gameObject;
 		gameLogic.guiScoreboard = scoreboard;
 		logic.gameObject.AddComponent<GameModeManager>().scoreboard = scoreboard;
+		// End-of-round awards and their lines (issue 10).
+		Add<RoundStatManager>(root, "RoundStatManager");
+		Add<GuiRoundStats>(gui, "GuiRoundStats").guiSkin = GameLevels.Skin;
 		return root;
 	}
 
