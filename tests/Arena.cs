@@ -50,6 +50,11 @@ public static class Arena
 	public static void Setup()
 	{
 		Scene.Fresh();
+		// The boot scene's console: the level load destroys it, its static instance stays (issue 11).
+		GameObject boot = new GameObject("Console");
+		boot.SetActive(false);
+		boot.AddComponent<Console>().guiSkin = GameLevels.Skin;
+		boot.SetActive(true);
 		GameObject holder = new GameObject("Assets");
 		holder.SetActive(false);
 		Object.DontDestroyOnLoad(holder);
@@ -140,6 +145,13 @@ public static class Arena
 		shop.weaponMP5 = shop.weaponM4A1 = shop.weaponM1014 = shop.weaponM110 = shop.weaponM249 = shop.weaponMP7 = shop.weaponNade = shop.weaponM9A1 = shop.customizeIcon = Blank();
 		shop.guiCustomize = customize;
 		customize.enabled = shop.enabled = false;
+		// Chat input and the chat lines (issue 11).
+		GuiChat chat = Add<GuiChat>(gui, "GuiChat");
+		chat.guiSkin = GameLevels.Skin;
+		chat.iconTyping = Blank();
+		GuiChatMessages lines = Add<GuiChatMessages>(gui, "GuiChatMessages");
+		lines.guiSkin = GameLevels.Skin;
+		lines.chatAudioClip = lines.serverAudioClip = new AudioClip();
 
 		Camera welcome = Add<Camera>(root, "WelcomeCamera");
 		welcome.gameObject.AddComponent<WelcomeCamera>();

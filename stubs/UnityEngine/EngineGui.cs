@@ -239,7 +239,7 @@ namespace UnityEngine
 			lastRect = r;
 			if (c == null) return;
 			Rect abs = new Rect(r.x + Offset.x, r.y + Offset.y, r.width, r.height);
-			if (!string.IsNullOrEmpty(c.tooltip) && abs.Contains(Event.current.mousePosition)) GUI.s_Tooltip = c.tooltip;
+			if (!string.IsNullOrEmpty(c.tooltip) && r.Contains(Event.current.mousePosition)) GUI.s_Tooltip = c.tooltip;
 			if (string.IsNullOrEmpty(c.text) || c.text.Trim().Length == 0) return;
 			// A shadow (the same text again a pixel or two away) is listed once.
 			int n = texts.Count - 1;
@@ -321,6 +321,8 @@ namespace UnityEngine
 		static void PushGroup(Rect r, bool withLayout, Vector2 scroll)
 		{
 			groups.Add(new Group { offset = Offset + new Vector2(r.x, r.y) - scroll, layoutDepth = layout.Count, floor = layout.Count + (withLayout ? 1 : 0) });
+			// Inside a group the mouse position is in the group's own coordinates.
+			Event.current.mousePosition -= new Vector2(r.x, r.y) - scroll;
 			if (withLayout) layout.Add(new LGroup { rect = new Rect(0, 0, r.width, r.height) });
 		}
 
@@ -328,7 +330,9 @@ namespace UnityEngine
 		{
 			if (groups.Count <= 1) return;
 			int depth = groups[groups.Count - 1].layoutDepth;
+			Vector2 offset = Offset;
 			groups.RemoveAt(groups.Count - 1);
+			Event.current.mousePosition += offset - Offset;
 			if (layout.Count > depth) layout.RemoveRange(depth, layout.Count - depth);
 		}
 
