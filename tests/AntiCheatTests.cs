@@ -2,9 +2,12 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class AntiCheatTests
+public class AntiCheatTests : IDisposable
 {
 	const string Kick = "An error occured while playing the game";
+
+	// The watchdogs' listeners go with the test's world, so other tests' events don't reach them.
+	public void Dispose() { EventManagerFactory.Reset(); }
 
 	// A fresh world with the local player (id 1) alive on team 0, joined as NetworkPlayerBuilder does (without weapons).
 	static NetworkPlayer Local()

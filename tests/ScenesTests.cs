@@ -42,11 +42,12 @@ public class ScenesTests
 		test.buttonAntiAliasing = Button(test, "AA");
 		test.buttonBloom = Button(test, "Bloom");
 		test.buttonFog = Button(test, "Fog");
+		WaterLOD lod = camera.AddComponent<WaterLOD>();
+		lod.water = camera.AddComponent<Water>();
 		camera.SetActive(true);
 		root.SetActive(true);
 		Engine.Step();
 
-		// Start moves each setting on once.
 		Assert.Equal(RenderingPath.DeferredLighting, test.cam.renderingPath);
 		Assert.Equal(1000, Shader.globalMaximumLOD);
 		Assert.False(aa.enabled);
@@ -64,6 +65,8 @@ public class ScenesTests
 		Assert.True(bloom.enabled);
 		Assert.False(RenderSettings.fog);
 		Assert.False(Screen.fullScreen);
+		// The water button sets the water's mode through WaterLOD.
+		Assert.Equal(Water.WaterMode.Reflective, lod.water.m_WaterMode);
 		foreach (string s in new[] { "Rendering Method: VertexLit", "Level of Detail: 100", "Water Mode: [2/3] Reflective", "Resolution: [1/1] 1024x768", "Fog: False" })
 			Assert.Contains(s, Engine.Drawn);
 
