@@ -243,7 +243,7 @@ public class SessionTests
 	}
 
 	[Fact]
-	public void Team_choice_keeps_teams_even_and_the_menu_button_leaves_the_room()
+	public void Team_choice_keeps_teams_even_and_the_menu_button_leaves_the_room_for_good()
 	{
 		NetworkPlayer local = Arena.Join("Balance");
 		Arena.Remote remote = new Arena.Remote();
@@ -262,6 +262,14 @@ public class SessionTests
 		Engine.Click("Back to Main Menu");
 		Assert.True(Arena.RunUntil(() => GameObject.Find("GuiPanels") != null, 1));
 		Assert.True(Arena.RunUntil(() => remote.Received.Exists(e => e.Code == 254), 1));
+		Assert.Empty(PhotonHelper.GetPlayers());
 		remote.Leave();
+
+		// Joining again builds a new local player.
+		Arena.Target(Arena.Listed("Again", GameModeManager.GameMode.Eliminate, 0));
+		Application.LoadLevel(Arena.LevelName);
+		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayers().Count == 1, 2));
+		Assert.NotSame(local, PhotonHelper.LocalPlayer);
+		Assert.NotNull(PhotonHelper.LocalPlayer.containerTransform);
 	}
 }

@@ -140,6 +140,8 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener {
         {
             peer.Disconnect();
             peer.StopThread();
+            // Stopped, the peer calls back no more: the players go now, not at its Disconnect status.
+            PhotonHelper.ClearPlayers();
         }
     }
  

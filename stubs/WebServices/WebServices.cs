@@ -57,9 +57,14 @@ public sealed class WebServices : IDisposable
 			try { body = Answer(context.Request).ToJsonString(); }
 			catch (Exception e) { body = new JsonObject { ["success"] = 0, ["reason"] = e.Message }.ToJsonString(); }
 			byte[] bytes = Encoding.UTF8.GetBytes(body);
-			context.Response.ContentType = "application/json";
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			// Closed (Dispose) while answering: the answer is dropped with the server.
+			try
+			{
+				context.Response.ContentType = "application/json";
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+			catch (Exception) { return; }
 		}
 	}
 
