@@ -46,9 +46,10 @@ public static class Arena
 		box.isTrigger = true;
 	}
 
-	// Fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
+	// Remotes left, a fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
 	public static void Setup()
 	{
+		foreach (Remote r in Remote.Live.ToArray()) r.Leave();
 		Scene.Fresh();
 		GameObject holder = new GameObject("Assets");
 		holder.SetActive(false);

@@ -232,6 +232,8 @@ public class SessionTests
 		Assert.Equal(-40f, local.physicalPlayer.position.x);
 		Assert.True(local.IsAlive);
 		Assert.Equal(40f, PhotonHelper.GetPlayer(remote.Id).physicalPlayer.position.x);
+		// The body got its player id before Start: it sends the local player's moves.
+		Assert.True(Arena.RunUntil(() => remote.Got(103).Count > 0, 1));
 
 		Assert.Contains("Press TAB for Scoreboard & Options", Engine.Drawn);
 		Press(KeyCode.Tab);
