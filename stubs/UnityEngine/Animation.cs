@@ -65,6 +65,7 @@ namespace UnityEngine
 		public AnimationClip clip;
 		WrapMode m_WrapMode;
 		List<AnimationState> m_States = new List<AnimationState>();
+		List<string> m_Queued = new List<string>();
 
 		// A clone starts with copies of the states, not the original's.
 		void Own()
@@ -79,7 +80,21 @@ namespace UnityEngine
 		{
 			Own();
 			if (clip != null && Find(clip.name) == null) AddClip(clip, clip.name);
+			RunQueue();
 			return m_States;
+		}
+
+		// Queued clips start in turn once nothing else plays.
+		void RunQueue()
+		{
+			while (m_Queued.Count > 0)
+			{
+				foreach (AnimationState s in m_States)
+					if (s.enabled) return;
+				AnimationState next = Find(m_Queued[0]);
+				m_Queued.RemoveAt(0);
+				if (next != null) { next.time = 0; next.enabled = true; next.weight = 1; }
+			}
 		}
 
 		AnimationState Find(string name)
@@ -138,7 +153,7 @@ namespace UnityEngine
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 
-		public AnimationState CrossFadeQueued(string animation) { Play(animation); return this[animation]; }
+		public AnimationState CrossFadeQueued(string animation) { m_Queued.Add(animation); return this[animation]; }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation); }
 
 		public void Blend(string animation) { Blend(animation, 1, 0.3f); }
@@ -151,7 +166,7 @@ namespace UnityEngine
 			s.weight = targetWeight;
 		}
 
-		public void Stop() { foreach (AnimationState s in States()) { s.enabled = false; s.time = 0; } }
+		public void Stop() { m_Queued.Clear(); foreach (AnimationState s in States()) { s.enabled = false; s.time = 0; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
 
 		public IEnumerator GetEnumerator() { return States().ToArray().GetEnumerator(); }
