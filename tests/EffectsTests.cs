@@ -235,4 +235,186 @@ public class EffectsTests
 		Assert.False(gun.flash.muzzleflashLight.enabled);
 		Assert.Empty(Object.FindObjectsOfType(typeof(TracerParticle)));
 	}
+
+	static ParticleEmitter Emitter(Transform parent, string name, float count)
+	{
+		ParticleEmitter emitter = Child(parent, name).gameObject.AddComponent<ParticleEmitter>();
+		emitter.maxEmission = count;
+		return emitter;
+	}
+
+	[Fact]
+	public void Environment_scripts()
+	{
+		Start();
+		Rotating rotating = new GameObject("Fan").AddComponent<Rotating>();
+		rotating.rotationSpeed = 90;
+		TextureAnimator screen = new GameObject("Screen").AddComponent<TextureAnimator>();
+		screen.speed = 4;
+		screen.material = new Material((Shader)null);
+		screen.textures = new Texture[] { new Texture2D(1, 1, TextureFormat.RGBA32, false), new Texture2D(1, 1, TextureFormat.RGBA32, false), new Texture2D(1, 1, TextureFormat.RGBA32, false) };
+		SunMovement sun = new GameObject("Sun").AddComponent<SunMovement>();
+		sun.moveSpeed = new Vector3(0, 0, 2);
+		sun.gameObject.AddComponent<Light>().cookie = screen.textures[0];
+		PulsingLensFlare pulse = new GameObject("Beacon").AddComponent<PulsingLensFlare>();
+		pulse.lensFlare = pulse.gameObject.AddComponent<LensFlare>();
+		pulse.minBrightness = 0.2f;
+		pulse.pulseDurationSeconds = 2;
+		GameObject spotPrefab = new GameObject("FireSpot");
+		spotPrefab.SetActive(false);
+		GameObject burner = new GameObject("Burner");
+		burner.SetActive(false);
+		burner.transform.position = new Vector3(5, 0, 5);
+		burner.AddComponent<Firespot>().firespotPrefab = spotPrefab;
+		burner.SetActive(true);
+		GameObject terrain = new GameObject("Terrain");
+		terrain.AddComponent<TerrainCollider>().terrainData = new TerrainData();
+		terrain.AddComponent<Terrain>();
+		terrain.AddComponent<TerrainFix>();
+
+		Wall("Untagged", new Vector3(0, 4, 0));
+		Laser laser = Child(null, "Laser").gameObject.AddComponent<Laser>();
+		laser.transform.position = new Vector3(0, 1, 0);
+		LaserDecal decal = laser.gameObject.AddComponent<LaserDecal>();
+		decal.laserDecalT = Child(null, "LaserDot");
+		decal.laserDecalRenderer = decal.laserDecalT.gameObject.AddComponent<MeshRenderer>();
+
+		BoxCollider pool = Wall("Water", new Vector3(20, 0, 0));
+		pool.size = new Vector3(10, 2, 10);
+		pool.isTrigger = true;
+		WaterPlayerEffects water = pool.gameObject.AddComponent<WaterPlayerEffects>();
+		water.waterEffectsRoot = Child(pool.transform, "Effects").gameObject;
+		water.soldierImpactAudioSource = water.waterEffectsRoot.AddComponent<AudioSource>();
+		water.soldierImpactAudioSource.clip = Sound("splash", 1);
+		water.soldierInWaterAudioSource = Child(water.waterEffectsRoot.transform, "Wading").gameObject.AddComponent<AudioSource>();
+		water.soldierInWaterAudioSource.clip = Sound("wade", 0.5f);
+		water.soldierImpactParticleEmitters = new[] { Emitter(water.waterEffectsRoot.transform, "Splash", 8) };
+		water.soldierStandingInWaterEmitters = new[] { Emitter(water.waterEffectsRoot.transform, "Ripples", 1) };
+		water.soldierWalkingInWaterEmitters = new[] { Emitter(water.waterEffectsRoot.transform, "Wake", 2) };
+		BoxCollider player = Wall("Player", new Vector3(30, 1, 0));
+
+		Engine.Run(0.5f);
+		Assert.Equal(45, rotating.transform.eulerAngles.y, 0);
+		Assert.Same(screen.textures[2], screen.material.mainTexture);
+		Assert.Equal(1, sun.transform.position.z, 1);
+		Assert.Equal(0.4f, pulse.lensFlare.brightness, 1);
+		Assert.Equal(new Vector3(5, 0, 5), burner.transform.GetChild(0).position);
+		Assert.Same(terrain.GetComponent<TerrainCollider>().terrainData, terrain.GetComponent<Terrain>().terrainData);
+		Assert.Equal(new Vector3(0, 3.5f, 0), decal.laserDecalT.position);
+		Assert.True(decal.laserDecalRenderer.enabled);
+		Assert.Equal(0, water.soldierImpactParticleEmitters[0].particles.Length);
+
+		Input.SetKey(KeyCode.L, true);
+		player.transform.position = new Vector3(18, 1, 0);
+		Engine.Step();
+		Input.SetKey(KeyCode.L, false);
+		Engine.Step();
+		Assert.Null(sun.light.cookie);
+		Assert.Equal(8, water.soldierImpactParticleEmitters[0].particles.Length);
+		Assert.True(water.soldierImpactAudioSource.isPlaying);
+		Assert.Equal(new Vector3(18, 0, 0), water.waterEffectsRoot.transform.position);
+		Assert.Equal(0, water.soldierWalkingInWaterEmitters[0].particles.Length);
+		player.transform.position = new Vector3(22, 1, 0);
+		Engine.Step();
+		Assert.Equal(2, water.soldierWalkingInWaterEmitters[0].particles.Length);
+		Assert.Equal("wade", Shot(water.soldierInWaterAudioSource).name);
+		Assert.Equal(22, water.waterEffectsRoot.transform.position.x);
+
+		InvisibleWallsScript walls = new GameObject("InvisibleWalls").AddComponent<InvisibleWallsScript>();
+		walls.gameObject.AddComponent<MeshFilter>();
+		walls.gameObject.AddComponent<MeshCollider>();
+		walls.wallHeight = 10;
+		walls.GenerateWalls();
+		Mesh mesh = walls.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Same(mesh, walls.GetComponent<MeshCollider>().sharedMesh);
+		Assert.Equal(new Vector3(0, 5, 10), mesh.vertices[0]);
+		Assert.Equal(new[] { 0, 1, 2, 1, 3, 2 }, new[] { mesh.triangles[0], mesh.triangles[1], mesh.triangles[2], mesh.triangles[3], mesh.triangles[4], mesh.triangles[5] });
+	}
+
+	[Fact]
+	public void Silencer_reload_pitch_and_tracers()
+	{
+		Start();
+		Gun gun = new Gun();
+		Joined();
+		WeaponModel model = WeaponManager.GetDefaultWeapon(WeaponModel.WeaponType.MP5);
+		new LocalEventWeaponReload(Local, model);
+		Assert.Equal("reload", Shot(gun.audio.audio).name);
+		Assert.Equal(3 / model.GetReloadTime(), gun.audio.audio.pitch, 3);
+
+		model.hasAttachment[(int)AttachmentModel.AttachmentType.Silencer] = true;
+		new LocalEventWeaponFire(Local, model, Vector3.zero, Vector3.forward, new RaycastHit());
+		Engine.Run(0.1f);
+		Assert.Equal("silenced", Shot(gun.audio.audio).name);
+		Assert.Equal(1f, gun.audio.audio.pitch);
+		// A silencer also hides the muzzle flash and the tracer.
+		Assert.Empty(gun.flash.particleEmitter.particles);
+		Assert.Empty(Object.FindObjectsOfType(typeof(TracerParticle)));
+
+		// Incendiary rounds still leave a tracer when silenced, for its 0.1 s.
+		model.hasAttachment[(int)AttachmentModel.AttachmentType.IncendiaryAmmo] = true;
+		new LocalEventWeaponFire(Local, model, Vector3.zero, Vector3.forward * 10, new RaycastHit());
+		Engine.Run(0.05f);
+		Assert.Single(Object.FindObjectsOfType(typeof(TracerParticle)));
+		Engine.Run(0.1f);
+		Assert.Empty(Object.FindObjectsOfType(typeof(TracerParticle)));
+	}
+
+	[Fact]
+	public void Impacts_by_surface_tag_and_ammo_and_the_decal_pool()
+	{
+		Start();
+		Gun gun = new Gun();
+		BoxCollider wood = Wall("Wood", new Vector3(0, 1, 10));
+		BoxCollider body = Wall("Player", new Vector3(5, 1, 10));
+		Joined();
+		WeaponModel model = WeaponManager.GetDefaultWeapon(WeaponModel.WeaponType.MP5);
+		model.hasAttachment[(int)AttachmentModel.AttachmentType.ExplosiveAmmo] = true;
+		Vector3 eye = new Vector3(0, 1, 0);
+
+		// A miss moves nothing and shows nothing.
+		new LocalEventWeaponFire(Local, model, eye, eye - Vector3.forward * 100, new RaycastHit());
+		Assert.Equal(Vector3.zero, gun.ammo.transform.position);
+		Assert.Empty(gun.ammo.explosiveEmitter.particles);
+
+		// Explosive ammo on wood: the blast but no metal sparks; a hole.
+		RaycastHit hit = Hit(eye, wood.transform.position);
+		new LocalEventWeaponFire(Local, model, eye, hit.point, hit);
+		Assert.Equal(hit.point, gun.ammo.transform.position);
+		Assert.Equal(6, gun.ammo.explosiveEmitter.particles.Length);
+		Assert.Empty(gun.ammo.incendiaryEmitter.particles);
+		Assert.Equal("blast", Shot(gun.ammo.audio).name);
+		Assert.Empty(gun.metal.particleEmitter.particles);
+		Assert.Equal(Vector3.zero, gun.metal.transform.position);
+		Assert.Equal(1, gun.decals.transform.childCount);
+
+		// A player gets no hole; the 201st hole reuses the first.
+		RaycastHit player = Hit(eye, body.transform.position);
+		new LocalEventWeaponFire(Local, model, eye, player.point, player);
+		Assert.Equal(1, gun.decals.transform.childCount);
+		model.hasAttachment[(int)AttachmentModel.AttachmentType.ExplosiveAmmo] = false;
+		for (int i = 0; i < 199; i++) new LocalEventWeaponFire(Local, model, eye, hit.point, hit);
+		Transform first = gun.decals.transform.GetChild(0);
+		first.position = Vector3.zero;
+		new LocalEventWeaponFire(Local, model, eye, hit.point, hit);
+		Assert.Equal(200, gun.decals.transform.childCount);
+		Assert.Equal(hit.point, first.position);
+	}
+
+	[Fact]
+	public void Texture_atlas_scales_each_texture_into_its_slot()
+	{
+		TextureAtlas atlas = new TextureAtlas(2, 2, 2, 2);
+		Texture2D red = new Texture2D(4, 4, TextureFormat.RGBA32, false);
+		Color[] pixels = new Color[16];
+		for (int i = 0; i < 16; i++) pixels[i] = Color.red;
+		red.SetPixels(pixels, 0);
+		Assert.Equal(0, atlas.AddTexture(red));
+		Assert.Equal(1, atlas.AddTexture(red));
+		Assert.Equal(new Rect(2, 0, 2, 2), atlas.GetTextureCoords(1));
+		Color[] all = atlas.m_Texture.GetPixels();
+		Assert.Equal(Color.red, all[3]);
+		Assert.Equal(Color.red, all[1 * 4 + 2]);
+		Assert.Equal(new Color(0, 0, 0, 0), all[2 * 4]);
+	}
 }

@@ -43,11 +43,12 @@ public class TextureAtlas
 		int x = freeSpot % m_Width;
 		int y = freeSpot / m_Width;
 	
-		// Resizes the caller's texture in place.
-		texture.Resize(m_SubTexWidth, m_SubTexHeight, TextureFormat.ARGB32, false);
-		texture.Apply(false);
+		// Samples the texture at the slot's size (Resize would leave its pixels undefined).
+		Color[] pixels = new Color[m_SubTexWidth * m_SubTexHeight];
+		for (int i = 0; i < pixels.Length; i++)
+			pixels[i] = texture.GetPixelBilinear((i % m_SubTexWidth + 0.5f) / m_SubTexWidth, (i / m_SubTexWidth + 0.5f) / m_SubTexHeight);
 
-		m_Texture.SetPixels(x * m_SubTexWidth, y * m_SubTexHeight, m_SubTexWidth, m_SubTexHeight, texture.GetPixels());
+		m_Texture.SetPixels(x * m_SubTexWidth, y * m_SubTexHeight, m_SubTexWidth, m_SubTexHeight, pixels);
 		m_Texture.Apply(false);
 
 		return freeSpot;
