@@ -103,6 +103,130 @@ public class AwardTests
 		Leave(militia);
 	}
 
+	// The event manager keeps its listeners weakly: these stay referenced.
+	static readonly List<object> listeners = new List<object>();
+
+	// Ends the round as the master does and returns the awards it sent, (player, award, value), with what the game logged meanwhile.
+	static List<string> Over(NetworkPlayer local, out string log, System.Action end = null)
+	{
+		List<string> sent = new List<string>();
+		EventManager.CallbackFunction<EventRoundStat> heard = e => sent.Add(e.playerA + " " + e.roundStatEnum + " " + e.stat);
+		listeners.Add(heard);
+		EventManagerFactory.GetEventManager().AddListener<EventRoundStat>(heard);
+		System.IO.TextWriter console = System.Console.Out;
+		System.IO.StringWriter writer = new System.IO.StringWriter();
+		System.Console.SetOut(writer);
+		try
+		{
+			if (end != null) end();
+			else new EventRoundOver(local.playerId, (byte)GameLogicTeam.Team.SWAT);
+		}
+		finally { System.Console.SetOut(console); }
+		log = writer.ToString();
+		return sent.OrderBy(x => x).ToList();
+	}
+
+	static void Jumps(int playerId, int times)
+	{
+		for (int i = 0; i < times; i++) new EventPlayerAction(playerId, EventPlayerAction.ActionTypes.Jump, true);
+	}
+
+	[Fact]
+	public void Ties_thresholds_and_health_at_round_end()
+	{
+		Arena.Remote[] militia;
+		NetworkPlayer local = Round("Ties", out militia, "Alpha", "Bravo");
+		int me = local.playerId, alpha = militia[0].Id, bravo = militia[1].Id;
+		// Alpha and Bravo tie on 15 jumps: no Jumper award.
+		Jumps(alpha, 15);
+		Jumps(bravo, 15);
+		// 10 shots (the magazine drops from 30 to 20 after a baseline sync), 6 hits: 199 damage, short of the Damage award.
+		new EventSyncAmmo(me, 30);
+		new EventSyncAmmo(me, 20);
+		foreach (int d in new[] { 40, 40, 20 }) new EventPlayerDamage(d, alpha, me, Body, M4A1);
+		foreach (int d in new[] { 40, 40, 19 }) new EventPlayerDamage(d, bravo, me, Body, M4A1);
+
+		// Bravo, hit but alive on 1 health and without damage dealt, is Lucky and a Camper; Alpha on 0 is neither.
+		string log;
+		Assert.Equal(new[] { me + " Accuracy 0.6", bravo + " Camper 0", bravo + " Lucky 1" }.OrderBy(x => x), Over(local, out log));
+		Assert.DoesNotContain("RoundStat", log);
+		Engine.Step();
+		Assert.Contains("had the best accuracy of the round (0.6 of shots hit)", Engine.Drawn);
+		Leave(militia);
+	}
+
+	[Fact]
+	public void Suicides_team_swaps_and_the_bunny_award()
+	{
+		Arena.Remote[] militia;
+		NetworkPlayer local = Round("Bunny", out militia, "Alpha", "Bravo", "Charlie", "Delta", "Echo");
+		int me = local.playerId, charlie = militia[2].Id, echo = militia[4].Id;
+		// 15 jumps and 400 damage, without a kill.
+		Jumps(me, 15);
+		for (int i = 0; i < 4; i++) new EventPlayerDamage(100, militia[i].Id, me, Body, M4A1);
+		// Charlie kills himself with his own grenade, Echo swaps teams (a death with no damage): neither is a kill.
+		new EventDeath(charlie, charlie, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.Nade);
+		new EventDeath(echo, echo, EventPlayerDamage.DamageTypes.SwappedTeams, WeaponModel.WeaponType.None);
+
+		string log;
+		Assert.Equal(new[] { charlie + " Kamikaze 0", me + " BunnyJumper 400", me + " Damage 0", me + " Damage 400", me + " Jumper 15" }.OrderBy(x => x), Over(local, out log));
+		Assert.DoesNotContain("RoundStat", log);
+		Engine.Step();
+		foreach (string line in new[] { "Bunny:", "Bunny Hopper:", "Unlucky:", "Damage Dealer:", "Kamikaze:" }) Assert.Contains(line, Engine.Drawn);
+		Leave(militia);
+	}
+
+	[Fact]
+	public void Tie_breaker_needs_the_deciding_kill_in_the_last_ten_seconds_of_play()
+	{
+		Arena.Remote[] militia;
+		NetworkPlayer local = Round("TieBreaker", out militia, "Alpha");
+		int me = local.playerId, alpha = militia[0].Id;
+		string log;
+		// 106 s into play (111 s after the round start with its 5 s countdown): too early.
+		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetTimer() <= 14, 120));
+		Assert.DoesNotContain(Over(local, out log, () => new EventDeath(alpha, me, Body, M4A1)), a => a.Contains("TieBreaker"));
+
+		// The master starts the next round; 112 s into play the kill decides it.
+		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.RoundStart, 10));
+		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 10));
+		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetTimer() <= 8, 120));
+		Assert.Contains(me + " TieBreaker 0", Over(local, out log, () => new EventDeath(alpha, me, Body, M4A1)));
+		Leave(militia);
+	}
+
+	[Fact]
+	public void A_client_shows_what_the_master_sends_and_sends_nothing_itself()
+	{
+		Globals.nickname = "Local";
+		Arena.Load("Client");
+		Arena.Remote master = new Arena.Remote();
+		NetworkPlayer local = Arena.Joined();
+		if (Object.FindObjectOfType(typeof(GuiChatMessages)) == null) Arena.Entities.gameObject.AddComponent<GuiChatMessages>();
+		master.SendPlayerInfo("Boss", 1);
+		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(master.Id) != null, 2));
+		Assert.False(PhotonHelper.IsMasterPlayer());
+		Jumps(local.playerId, 20);
+
+		// Massacre for the local player; one for a player not in the room and an award with no text are not shown.
+		foreach (object[] award in new[] { new object[] { local.playerId, RoundStatEnum.Kill, 5 }, new object[] { 99, RoundStatEnum.Kill, 3 }, new object[] { master.Id, RoundStatEnum.Rescue, 0 } })
+		{
+			EventRoundStat stat = Arena.Remote.Make<EventRoundStat>();
+			stat.playerA = (int)award[0];
+			stat.roundStatEnum = (RoundStatEnum)award[1];
+			stat.stat = award[2];
+			master.Send(124, stat);
+		}
+		EventRoundOver over = Arena.Remote.Make<EventRoundOver>();
+		master.Send(111, over);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Massacre:"), 1));
+		Assert.Contains("got 5 kills", Engine.Drawn);
+		Assert.Single(Object.FindObjectsOfType(typeof(GuiRoundStatMessage)));
+		Arena.RunUntil(() => false, 1);
+		Assert.Empty(master.Got(124));
+		master.Leave();
+	}
+
 	static float Field(object o, string name)
 	{
 		return (float)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);

@@ -33,7 +33,8 @@ public class RoundStatBadLuck : BaseRoundStat {
 
     void OnEventDeath(EventDeath e)
     {
-        if (e.victimId != e.attackerId)
+        // A team swap is not a suicide.
+        if (e.victimId != e.attackerId || e.damageType == EventPlayerDamage.DamageTypes.SwappedTeams)
             return;
 
         if (!playerIds.Contains(e.attackerId))

@@ -24,8 +24,8 @@ public class RoundStatCamper : BaseRoundStat
             if(nwPlayer.teamId == -1){
                 continue;
             }
-            // If player is dead, skip
-            if (healthManager.GetHealth(nwPlayer.playerId) == 0)
+            // If player is dead, skip (a team swap dies without damage)
+            if (healthManager.GetHealth(nwPlayer.playerId) == 0 || !nwPlayer.IsAlive)
             {
                 continue;
             }
