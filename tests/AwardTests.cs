@@ -106,8 +106,8 @@ public class AwardTests
 	// The event manager keeps its listeners weakly: these stay referenced.
 	static readonly List<object> listeners = new List<object>();
 
-	// Ends the round as the master does and returns the awards it sent, (player, award, value), with what the game logged meanwhile.
-	static List<string> Over(NetworkPlayer local, out string log, System.Action end = null)
+	// Plays the events, ends the round as the master does if they did not, and returns the awards sent, (player, award, value), with what the game logged meanwhile.
+	static List<string> Over(NetworkPlayer local, out string log, System.Action play)
 	{
 		List<string> sent = new List<string>();
 		EventManager.CallbackFunction<EventRoundStat> heard = e => sent.Add(e.playerA + " " + e.roundStatEnum + " " + e.stat);
@@ -118,8 +118,8 @@ public class AwardTests
 		System.Console.SetOut(writer);
 		try
 		{
-			if (end != null) end();
-			else new EventRoundOver(local.playerId, (byte)GameLogicTeam.Team.SWAT);
+			play();
+			if (BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress) new EventRoundOver(local.playerId, (byte)GameLogicTeam.Team.SWAT);
 		}
 		finally { System.Console.SetOut(console); }
 		log = writer.ToString();
@@ -137,18 +137,21 @@ public class AwardTests
 		Arena.Remote[] militia;
 		NetworkPlayer local = Round("Ties", out militia, "Alpha", "Bravo");
 		int me = local.playerId, alpha = militia[0].Id, bravo = militia[1].Id;
-		// Alpha and Bravo tie on 15 jumps: no Jumper award.
-		Jumps(alpha, 15);
-		Jumps(bravo, 15);
-		// 10 shots (the magazine drops from 30 to 20 after a baseline sync), 6 hits: 199 damage, short of the Damage award.
-		new EventSyncAmmo(me, 30);
-		new EventSyncAmmo(me, 20);
-		foreach (int d in new[] { 40, 40, 20 }) new EventPlayerDamage(d, alpha, me, Body, M4A1);
-		foreach (int d in new[] { 40, 40, 19 }) new EventPlayerDamage(d, bravo, me, Body, M4A1);
+		string log;
+		List<string> awards = Over(local, out log, delegate
+		{
+			// Alpha and Bravo tie on 15 jumps: no Jumper award.
+			Jumps(alpha, 15);
+			Jumps(bravo, 15);
+			// 10 shots (the magazine drops from 30 to 20 after a baseline sync), 6 hits: 199 damage, short of the Damage award.
+			new EventSyncAmmo(me, 30);
+			new EventSyncAmmo(me, 20);
+			foreach (int d in new[] { 40, 40, 20 }) new EventPlayerDamage(d, alpha, me, Body, M4A1);
+			foreach (int d in new[] { 40, 40, 19 }) new EventPlayerDamage(d, bravo, me, Body, M4A1);
+		});
 
 		// Bravo, hit but alive on 1 health and without damage dealt, is Lucky and a Camper; Alpha on 0 is neither.
-		string log;
-		Assert.Equal(new[] { me + " Accuracy 0.6", bravo + " Camper 0", bravo + " Lucky 1" }.OrderBy(x => x), Over(local, out log));
+		Assert.Equal(new[] { me + " Accuracy 0.6", bravo + " Camper 0", bravo + " Lucky 1" }.OrderBy(x => x), awards);
 		Assert.DoesNotContain("RoundStat", log);
 		Engine.Step();
 		Assert.Contains("had the best accuracy of the round (0.6 of shots hit)", Engine.Drawn);
@@ -161,15 +164,17 @@ public class AwardTests
 		Arena.Remote[] militia;
 		NetworkPlayer local = Round("Bunny", out militia, "Alpha", "Bravo", "Charlie", "Delta", "Echo");
 		int me = local.playerId, charlie = militia[2].Id, echo = militia[4].Id;
-		// 15 jumps and 400 damage, without a kill.
-		Jumps(me, 15);
-		for (int i = 0; i < 4; i++) new EventPlayerDamage(100, militia[i].Id, me, Body, M4A1);
-		// Charlie kills himself with his own grenade, Echo swaps teams (a death with no damage): neither is a kill.
-		new EventDeath(charlie, charlie, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.Nade);
-		new EventDeath(echo, echo, EventPlayerDamage.DamageTypes.SwappedTeams, WeaponModel.WeaponType.None);
-
 		string log;
-		Assert.Equal(new[] { charlie + " Kamikaze 0", me + " BunnyJumper 400", me + " Damage 0", me + " Damage 400", me + " Jumper 15" }.OrderBy(x => x), Over(local, out log));
+		List<string> awards = Over(local, out log, delegate
+		{
+			// 15 jumps and 400 damage, without a kill.
+			Jumps(me, 15);
+			for (int i = 0; i < 4; i++) new EventPlayerDamage(100, militia[i].Id, me, Body, M4A1);
+			// Charlie kills himself with his own grenade, Echo swaps teams (a death with no damage): neither is a kill.
+			new EventDeath(charlie, charlie, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.Nade);
+			new EventDeath(echo, echo, EventPlayerDamage.DamageTypes.SwappedTeams, WeaponModel.WeaponType.None);
+		});
+		Assert.Equal(new[] { charlie + " Kamikaze 0", me + " BunnyJumper 400", me + " Damage 0", me + " Damage 400", me + " Jumper 15" }.OrderBy(x => x), awards);
 		Assert.DoesNotContain("RoundStat", log);
 		Engine.Step();
 		foreach (string line in new[] { "Bunny:", "Bunny Hopper:", "Unlucky:", "Damage Dealer:", "Kamikaze:" }) Assert.Contains(line, Engine.Drawn);
