@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -103,6 +104,67 @@ public class ChatTests
 
 		Engine.Run(15);
 		Assert.Equal(0f, (float)alpha.GetValue(line));
+		Leave(r);
+	}
+	static EventVoteKick Vote(int id)
+	{
+		EventVoteKick v = Arena.Remote.Make<EventVoteKick>();
+		v.voteKickId = id;
+		return v;
+	}
+
+	[Fact]
+	public void Vote_kick()
+	{
+		Arena.Remote[] r = Room("Kick", "First", 0, "Second", 1);
+		int local = PhotonHelper.LocalPlayerId;
+		if (!GuiPauseWindow.IsVisible()) Press(KeyCode.Escape);
+		Engine.Click("Vote Kick");
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Kick First"), 1));
+
+		// A click on First's block votes to kick First.
+		Rect block = DrawnAt("Kick First");
+		Input.mousePosition = new Vector3(block.x + 10, Screen.height - block.y - 10, 0);
+		Input.SetKey(KeyCode.Mouse0, true);
+		Assert.True(Arena.RunUntil(() => r[0].Got(125).Count > 0, 1));
+		Input.SetKey(KeyCode.Mouse0, false);
+		Assert.Equal(r[0].Id, r[0].Got(125)[0][(byte)0]);
+		Assert.False(GuiPauseWindow.IsKicking());
+
+		// Both others vote to kick the local player: 2 of 3 is enough.
+		r[0].Send(125, Vote(local));
+		r[1].Send(125, Vote(local));
+		Assert.True(Arena.RunUntil(() => r[0].Got(126).Exists(h => (byte)h[(byte)0] == (byte)VoteKickStatus.Kicked), 1));
+		Assert.Equal(2, r[0].Got(126).Count(h => (byte)h[(byte)0] == (byte)VoteKickStatus.Update));
+		Assert.True(Arena.RunUntil(() => GameObject.Find("GuiPanels") != null, 4));
+		Assert.True(System.DateTime.Parse(PlayerPrefs.GetString("ban_" + PhotonClient.roomName)) > System.DateTime.UtcNow.AddMinutes(9));
+		Assert.Equal("You got kicked from the room", GuiError.errorMessage);
+		Leave(r);
+	}
+
+	[Fact]
+	public void Scoreboard()
+	{
+		Arena.Remote[] r = Room("Scoreboard", "First", 1, "Second", 1);
+		GuiScoreboardTab board = Arena.Entities.GetComponentInChildren<GuiScoreboardTab>();
+		List<LocalEventScoreboardChanged> changed = Heard<LocalEventScoreboardChanged>();
+		if (!GuiPauseWindow.IsVisible()) Press(KeyCode.Escape);
+		Engine.Step();
+		Assert.True(Engine.Drawn.IndexOf("Second") < Engine.Drawn.IndexOf("First"));
+		Assert.Equal(2, board.GetTeamPlayerCount(1));
+
+		// First kills Second, twice: First ranks first.
+		EventDeath death = Arena.Remote.Make<EventDeath>();
+		death.attackerId = r[0].Id;
+		death.damageType = EventPlayerDamage.DamageTypes.Body;
+		r[1].Send(104, death);
+		r[1].Send(104, death);
+		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(r[0].Id).kills == 2, 1));
+		Engine.Step();
+		Assert.True(Engine.Drawn.IndexOf("First") < Engine.Drawn.IndexOf("Second"));
+		Assert.Equal(0, board.GetPlayerTeamRank(r[0].Id, 1));
+		Assert.Equal(2, PhotonHelper.GetPlayer(r[1].Id).deaths);
+		Assert.NotEmpty(changed);
 		Leave(r);
 	}
 }
