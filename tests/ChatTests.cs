@@ -67,7 +67,7 @@ public class ChatTests
 	{
 		Press(KeyCode.Return);
 		Engine.Type(text + "\n");
-		Arena.RunUntil(() => !GuiChat.IsTyping(), 0.2f);
+		Arena.RunUntil(() => false, 0.1f);
 	}
 
 	[Fact]
@@ -165,6 +165,69 @@ public class ChatTests
 		Assert.Equal(0, board.GetPlayerTeamRank(r[0].Id, 1));
 		Assert.Equal(2, PhotonHelper.GetPlayer(r[1].Id).deaths);
 		Assert.NotEmpty(changed);
+		Leave(r);
+	}
+	static EventChatTyping Typing(bool team)
+	{
+		EventChatTyping t = Arena.Remote.Make<EventChatTyping>();
+		t.isTyping = true;
+		t.isTeamChat = team;
+		return t;
+	}
+
+	[Fact]
+	public void Chat_spam_delay_and_length()
+	{
+		Arena.Remote[] r = Room("Spam", "Remote", 1);
+		Engine.Run(2);
+		Say("one");
+		Press(KeyCode.Return);
+		Engine.Type("two\n");
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Exists(t => t.StartsWith("Please wait: ")), 0.2f));
+		Assert.True(GuiChat.IsTyping());
+		Engine.Run(2);
+		Engine.Type("\n");
+		Assert.True(Arena.RunUntil(() => r[0].Got(108).Count == 2, 1));
+		Assert.Equal("two", r[0].Got(108)[1][(byte)0]);
+
+		Engine.Run(2.1f);
+		Say(new string('x', 80));
+		Assert.True(Arena.RunUntil(() => r[0].Got(108).Count == 3, 1));
+		Assert.Equal(new string('x', 75), r[0].Got(108)[2][(byte)0]);
+		Leave(r);
+	}
+
+	[Fact]
+	public void Chat_typing_names_team_chat_and_the_dead()
+	{
+		Arena.Remote[] r = Room("Filters", "Mate", 1, "Foe", 0, "Watcher", -1);
+		Engine.Run(10);
+		if (GuiPauseWindow.IsVisible()) Press(KeyCode.Tab);
+
+		// A spectator sees only spectators typing.
+		r[1].Send(109, Typing(false));
+		r[2].Send(109, Typing(false));
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Watcher"), 1));
+		Assert.DoesNotContain("Foe", Engine.Drawn);
+
+		// Joined to Mate's team and alive: the other team's team chat and the dead are not heard.
+		Press(KeyCode.Escape);
+		Engine.Click("Militia - Green [1]");
+		Assert.True(Arena.RunUntil(() => PhotonHelper.LocalPlayer.IsAlive && PhotonHelper.GetPlayer(r[1].Id).IsAlive, 2));
+		Engine.Run(1);
+		r[1].Send(108, Line("foe team", true));
+		r[0].Send(108, Line("mate team", true));
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("mate team"), 1));
+		Assert.Contains("*TEAM*", Engine.Drawn);
+		Assert.Contains("Local joined Militia", Engine.Drawn);
+		EventDeath death = Arena.Remote.Make<EventDeath>();
+		death.damageType = EventPlayerDamage.DamageTypes.Suicide;
+		r[1].Send(104, death);
+		Engine.Run(1.6f);
+		r[1].Send(108, Line("from the dead", false));
+		Arena.RunUntil(() => false, 0.5f);
+		Assert.DoesNotContain("foe team", Engine.Drawn);
+		Assert.DoesNotContain("from the dead", Engine.Drawn);
 		Leave(r);
 	}
 }
