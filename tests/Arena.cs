@@ -46,9 +46,10 @@ public static class Arena
 		box.isTrigger = true;
 	}
 
-	// Fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
+	// Remotes left, a fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
 	public static void Setup()
 	{
+		foreach (Remote r in Remote.Live.ToArray()) r.Leave();
 		Scene.Fresh();
 		// The boot scene's console: the level load destroys it, its static instance stays (issue 11).
 		GameObject boot = new GameObject("Console");
@@ -160,6 +161,9 @@ public static class Arena
 		gameLogic.cameraWelcomeGO = welcome.gameObject;
 		gameLogic.guiScoreboard = scoreboard;
 		logic.gameObject.AddComponent<GameModeManager>().scoreboard = scoreboard;
+		// End-of-round awards and their lines (issue 10).
+		Add<RoundStatManager>(root, "RoundStatManager");
+		Add<GuiRoundStats>(gui, "GuiRoundStats").guiSkin = GameLevels.Skin;
 		return root;
 	}
 
