@@ -228,6 +228,98 @@ public class ChatTests
 		Arena.RunUntil(() => false, 0.5f);
 		Assert.DoesNotContain("foe team", Engine.Drawn);
 		Assert.DoesNotContain("from the dead", Engine.Drawn);
+
+		Arena.Remote late = new Arena.Remote();
+		late.SendPlayerInfo("Late", 0);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Late has connected"), 1));
+		late.Leave();
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Late has left"), 1));
 		Leave(r);
+	}
+	[Fact]
+	public void Vote_kick_needs_three_players_enough_votes_one_vote_a_minute()
+	{
+		Arena.Remote[] r = Room("Two", "Other", 0);
+		List<LocalEventServerMessage> said = Heard<LocalEventServerMessage>();
+		Engine.Run(1);
+		new LocalEventVoteKick(PhotonHelper.LocalPlayerId, r[0].Id);
+		Assert.Equal("You cannot vote kick when there are 2 players in the game", said[said.Count - 1].message);
+		Leave(r);
+
+		r = Room("Votes", "First", 0, "Second", 1, "Third", 0);
+		int local = PhotonHelper.LocalPlayerId;
+		said = Heard<LocalEventServerMessage>();
+		Engine.Run(1);
+		// 3 of 4 needed; First's vote moves to Second, so Second's vote leaves one.
+		r[0].Send(125, Vote(local));
+		Assert.True(Arena.RunUntil(() => r[1].Got(126).Count == 1, 1));
+		Assert.Contains(said, m => m.message == "First voted to kick Local [1/3]");
+		r[0].Send(125, Vote(r[1].Id));
+		r[1].Send(125, Vote(local));
+		Assert.True(Arena.RunUntil(() => r[1].Got(126).Count == 2, 1));
+		Assert.Equal(1, r[1].Got(126)[1][(byte)2]);
+		r[2].Send(125, Vote(local));
+		Assert.True(Arena.RunUntil(() => r[1].Got(126).Count == 3, 1));
+		Arena.RunUntil(() => false, 1);
+		Assert.Equal(2, r[1].Got(126)[2][(byte)2]);
+		Assert.DoesNotContain(r[1].Got(126), h => (byte)h[(byte)0] == (byte)VoteKickStatus.Kicked);
+
+		new LocalEventVoteKick(local, r[1].Id);
+		new LocalEventVoteKick(local, r[1].Id);
+		Assert.Equal("You already voted for this player", said[said.Count - 1].message);
+		new LocalEventVoteKick(local, r[2].Id);
+		Assert.StartsWith("You have to wait 60.0 seconds", said[said.Count - 1].message);
+		Assert.True(Arena.RunUntil(() => r[1].Got(125).Count > 0, 1));
+		Arena.RunUntil(() => false, 0.5f);
+		Assert.Single(r[1].Received, e => e.Code == 125 && (int)e[ExitGames.Client.Photon.Lite.LiteOpKey.ActorNr] == local);
+		Leave(r);
+	}
+
+	[Fact]
+	public void Scoreboard_wins_spectators_leavers_and_kinds_of_death()
+	{
+		Arena.Load("Board");
+		Arena.Remote master = new Arena.Remote();
+		Arena.Joined();
+		Arena.Remote other = new Arena.Remote();
+		master.SendPlayerInfo("Master", 0, true);
+		other.SendPlayerInfo("Other", 1, true);
+		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(other.Id) != null && PhotonHelper.GetPlayer(other.Id).IsAlive, 1));
+		GuiScoreboardTab board = Arena.Entities.GetComponentInChildren<GuiScoreboardTab>();
+		Assert.Equal(1, board.GetAliveTeamPlayerCount(1));
+
+		// Wins: a round won, a draw, the match over; the next round starts from none.
+		EventRoundOver over = Arena.Remote.Make<EventRoundOver>();
+		over.winningTeam = 1;
+		master.Send(111, over);
+		over.winningTeam = 2;
+		master.Send(111, over);
+		master.Send(115, Arena.Remote.Make<EventMatchOver>());
+		if (!GuiPauseWindow.IsVisible()) Press(KeyCode.Escape);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Militia (1/10 Wins)"), 1));
+		Assert.Equal(1, board.GetTeamWins(1));
+		master.Send(110, Arena.Remote.Make<EventRoundStart>());
+		Assert.True(Arena.RunUntil(() => board.GetTeamWins(1) == 0, 1));
+
+		// A fall counts a death, a suicide nothing.
+		EventDeath death = Arena.Remote.Make<EventDeath>();
+		death.attackerId = master.Id;
+		death.damageType = EventPlayerDamage.DamageTypes.Suicide;
+		other.Send(104, death);
+		death.damageType = EventPlayerDamage.DamageTypes.Fall;
+		other.Send(104, death);
+		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(other.Id).deaths == 1, 1));
+		Arena.RunUntil(() => false, 0.2f);
+		Assert.Equal(0, PhotonHelper.GetPlayer(master.Id).kills);
+		Assert.Equal(0, board.GetAliveTeamPlayerCount(1));
+
+		// Back to spectating, then gone.
+		other.SendPlayerInfo("Other", -1);
+		Assert.True(Arena.RunUntil(() => board.GetTeamPlayerCount(1) == 0, 1));
+		Engine.Step();
+		Assert.True(Engine.Drawn.IndexOf("Other") > Engine.Drawn.IndexOf(" Spectators:"));
+		other.Leave();
+		Assert.True(Arena.RunUntil(() => !Engine.Drawn.Contains("Other"), 1));
+		master.Leave();
 	}
 }
