@@ -125,6 +125,8 @@ public class ServerBrowserTests : IDisposable
 		OpenBrowser();
 
 		Assert.Equal(4, Grid.GetComponentsInChildren<ServerRoomRow>(true).Length);
+		// The pool grew by a hundred rows; the rest wait under the row manager.
+		Assert.Equal(96, GameObject.Find("ServerBrowser/RoomRowManager").transform.childCount);
 		Assert.Equal(new[] { "Harbour Brawl", "3/16", "Dock", "Elimination", "No Limit" }, Labels(Row("Harbour Brawl")));
 		Assert.Equal(new[] { "Dock Demolition", "0/16", "Dock", "Sabotage", "250" }, Labels(Row("Dock Demolition")));
 		Assert.Equal(new[] { "Warehouse Rumble", "2/24", "Warehouse", "Elimination", "No Limit" }, Labels(Row("Warehouse Rumble")));
@@ -159,6 +161,7 @@ public class ServerBrowserTests : IDisposable
 	{
 		Players(Dock, "Eliminate_1_Dock", 3);
 		OpenBrowser();
+		Assert.Equal(3, GameObject.Find("ServerBrowser/ArenaList/Grid").GetComponentsInChildren<ArenaFilterRow>().Length);
 		// The first arena of the catalogue is selected at first.
 		Assert.Equal(new[] { "Dock Demolition", "Harbour Brawl" }, Shown().OrderBy(s => s));
 

@@ -57,9 +57,13 @@ public sealed class WebServices : IDisposable
 			try { body = Answer(context.Request).ToJsonString(); }
 			catch (Exception e) { body = new JsonObject { ["success"] = 0, ["reason"] = e.Message }.ToJsonString(); }
 			byte[] bytes = Encoding.UTF8.GetBytes(body);
-			context.Response.ContentType = "application/json";
 			// The caller may have gone, or the server been stopped, meanwhile.
-			try { context.Response.OutputStream.Write(bytes, 0, bytes.Length); context.Response.Close(); }
+			try
+			{
+				context.Response.ContentType = "application/json";
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
 			catch (Exception) { }
 		}
 	}
