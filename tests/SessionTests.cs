@@ -2,8 +2,15 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class SessionTests
+public class SessionTests : System.IDisposable
 {
+	// Leaves no error for the next test's menu, and no remote in a room.
+	public void Dispose()
+	{
+		GuiError.errorMessage = string.Empty;
+		foreach (Arena.Remote r in Arena.Remote.Live.ToArray()) r.Leave();
+	}
+
 	// The event manager keeps its listeners weakly: these stay referenced.
 	static readonly List<object> listeners = new List<object>();
 
