@@ -70,6 +70,9 @@ public static class Arena
 		init.requiredEntitiesPrefab = RequiredEntities;
 		init.sabotageSpotUsagePrefab = new GameObject("SabotageSpotUsage").transform;
 		init.sabotageSpotUsagePrefab.parent = Assets;
+		// The plant/defuse usage's script and its arm/disarm sound (issue 8).
+		init.sabotageSpotUsagePrefab.gameObject.AddComponent<AudioSource>();
+		init.sabotageSpotUsagePrefab.gameObject.AddComponent<SabotageSpotUsage>();
 		init.sabotageSpotExplosionPrefab = new GameObject("SabotageSpotExplosion").transform;
 		init.sabotageSpotExplosionPrefab.parent = Assets;
 	}
@@ -91,6 +94,7 @@ public static class Arena
 		Child(supply, "ToolTipLocation", Vector3.up * 2);
 		Transform spot = Child(Child(elements, "SabotageSpots", Vector3.zero), "A", new Vector3(0, 2, -30));
 		Trigger(Child(spot, "TriggerArea", Vector3.zero), new Vector3(4, 3, 4));
+		spot.Find("TriggerArea").gameObject.AddComponent<AudioSource>().clip = AudioClip.Create("Beep", 4410, 1, 44100, false, false); // the planted bomb's beep (issue 8)
 		Child(spot, "ToolTipLocation", Vector3.up * 2);
 		Child(spot, "SabotageSpotUsageLocation", Vector3.zero);
 		Transform spawns = Child(elements, "Spawns", Vector3.zero);

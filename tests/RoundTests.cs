@@ -30,7 +30,41 @@ public class RoundTests
 	{
 		GameSettingsManager.EliminateSettings = GameSettingsManager.SabotageSettings = toWin;
 		GameSettingsManager.eliminateRoundTime = GameSettingsManager.sabotageRoundTime = roundTime;
-		return Arena.Join(room, mode);
+		Arena.Load(room, mode);
+		Hud();
+		if (Arena.PlayerPrefab.GetComponent<AudioSource>() == null) Arena.PlayerPrefab.gameObject.AddComponent<AudioSource>(); // TODO i7
+		return Arena.Joined();
+	}
+
+	static GuiTimer timer;
+	static GuiEndOfRound endOfRound;
+	static QuickFlash flash;
+
+	static T Add<T>(Transform parent, string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		return go.AddComponent<T>();
+	}
+
+	// The round HUD among the arena's entities: timer texts with ticking and buzzer, the end-of-match scoreboard and the quick flash.
+	static void Hud()
+	{
+		Transform gui = Arena.RequiredEntities.Find("GUI");
+		timer = Add<GuiTimer>(gui, "GuiTimer");
+		timer.guiSkin = GameLevels.Skin;
+		timer.timerHeaderText = Add<GUIText>(timer.transform, "Header");
+		timer.timerNumberText = Add<GUIText>(timer.transform, "Number");
+		timer.timerNumberTextShadow = Add<GUIText>(timer.transform, "Shadow");
+		timer.buzzerAudio = AudioClip.Create("Buzzer", 4410, 1, 44100, false, false);
+		timer.tickingAudioSource = timer.gameObject.AddComponent<AudioSource>();
+		timer.tickingAudioSource.clip = AudioClip.Create("Ticking", 44100 * 10, 1, 44100, false, false);
+		endOfRound = Add<GuiEndOfRound>(gui, "GuiEndOfRound");
+		endOfRound.guiSkin = GameLevels.Skin;
+		endOfRound.scoreboardTab = gui.GetComponentInChildren<GuiScoreboardTab>();
+		flash = Add<QuickFlash>(gui, "QuickFlash");
+		flash.normal = Add<MeshRenderer>(flash.transform, "Normal");
+		flash.flash = Add<MeshRenderer>(flash.transform, "Flash");
 	}
 
 	// A remote player joined on the team; it is spawned.
@@ -116,9 +150,6 @@ public class RoundTests
 		hit.victimId = local.playerId;
 		hit.attackerId = second.Id;
 		second.Send(107, hit);
-		Arena.RunUntil(() => false, 0.2f);
-		Health h = local.physicalPlayer.GetComponent<Health>();
-		System.Console.WriteLine("DBG " + h.GetHealth() + " " + local.IsAlive + " " + State + " " + PlayerHelper.GetAliveTeamPlayerCount(0) + " " + second.Id + " " + (PhotonHelper.GetPlayer(second.Id) != null));
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 		Assert.False(local.IsAlive);
 		Assert.Equal((byte)1, Last(first, 111, 0));
@@ -126,5 +157,79 @@ public class RoundTests
 		Assert.Equal(1, Scoreboard.GetTeamWins(1));
 		first.Leave();
 		second.Leave();
+	}
+
+	// The local player walks into the bomb site and holds Use: the plant or defuse runs its time, the progress circle filling.
+	static void UseBombSite(float seconds)
+	{
+		GameObject progress = new GameObject("SabotageUseProgress");
+		progress.AddComponent<MeshFilter>();
+		SabotageUseProgress use = progress.AddComponent<SabotageUseProgress>();
+		use.circle = progress.AddComponent<BuildCircleMesh>();
+		Transform site = GameObject.Find("SabotageSpots").transform.Find("A");
+		PhotonHelper.LocalPlayer.physicalPlayer.position = site.position;
+		Arena.RunUntil(() => false, 0.2f);
+		Input.SetKey(KeyCode.E, true);
+		Arena.RunUntil(() => false, seconds / 2);
+		Assert.InRange(use.circle.endAngle, 150f, 210f);
+		Assert.NotNull(Object.FindObjectOfType(typeof(SabotageSpotUsage)));
+		Arena.RunUntil(() => Object.FindObjectOfType(typeof(SabotageSpotUsage)) == null, seconds / 2 + 0.2f);
+		Input.SetKey(KeyCode.E, false);
+		Object.Destroy(progress);
+	}
+
+	[Fact]
+	public void Sabotage_plant_explodes()
+	{
+		Join("sabotage-plant", GameModeManager.GameMode.Sabotage, 10, 120);
+		List<LocalEventUsedBomb> used = new List<LocalEventUsedBomb>();
+		EventManager.CallbackFunction<LocalEventUsedBomb> listener = used.Add;
+		listeners.Add(listener);
+		EventManagerFactory.GetLocalPlayerEventManager().AddListener<LocalEventUsedBomb>(listener);
+		Arena.Remote remote = Match(1);
+		UseBombSite(GameSettingsManager.bombPlantTime);
+		Assert.True(SabotageMode.GetIsBombPlanted());
+		Assert.True(used[0].isActivate);
+		Assert.Equal(new object[] { (byte)SabotageMode.BombEventType.Activate, (byte)1, (byte)1 }, new object[] { Last(remote, 121, 0), Last(remote, 121, 1), Last(remote, 121, 2) });
+		// The planted bomb beeps every second.
+		AudioSource beep = GameObject.Find("SabotageSpots").GetComponentInChildren<AudioSource>();
+		Assert.True(Arena.RunUntil(() => !beep.isPlaying, 1) && Arena.RunUntil(() => beep.isPlaying, 1.1f));
+		Assert.True(Mathf.Abs(BaseRoundMode.GetTimer() - GameSettingsManager.BombTimer) < 1);
+
+		Assert.False(RunUntil(BaseRoundMode.RoundState.RoundOver, GameSettingsManager.BombTimer - 1));
+		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1.5f));
+		Assert.Equal((byte)SabotageMode.BombEventType.Explode, Last(remote, 121, 0));
+		Assert.NotNull(GameObject.Find("SabotageSpotExplosion(Clone)"));
+		Assert.Equal((byte)1, Last(remote, 111, 0));
+		Assert.Equal(1, BaseRoundMode.GetLastWinningTeam());
+		Assert.False(SabotageMode.GetIsBombPlanted());
+		remote.Leave();
+	}
+
+	[Fact]
+	public void Sabotage_plant_defused()
+	{
+		Join("sabotage-defuse", GameModeManager.GameMode.Sabotage, 10, 120);
+		Arena.Remote remote = Match(0);
+		// The remote attacker plants at site A (id 1): its client's start of usage, then its plant after the plant time.
+		EventBomb bomb = Arena.Remote.Make<EventBomb>();
+		bomb.eventType = SabotageMode.BombEventType.StartUsage;
+		bomb.sabotageSpotID = 1;
+		remote.Send(121, bomb);
+		Assert.True(Arena.RunUntil(() => Object.FindObjectOfType(typeof(SabotageSpotUsage)) != null, 1));
+		Arena.RunUntil(() => false, GameSettingsManager.bombPlantTime);
+		bomb.eventType = SabotageMode.BombEventType.Activate;
+		bomb.isBombPlanted = true;
+		remote.Send(121, bomb);
+		Assert.True(Arena.RunUntil(() => SabotageMode.GetIsBombPlanted(), 1));
+		Assert.Equal((byte)SabotageMode.BombEventType.Activate, Last(remote, 121, 0));
+
+		UseBombSite(GameSettingsManager.neutralizationTime);
+		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 0.5f));
+		Assert.False(SabotageMode.GetIsBombPlanted());
+		Assert.Equal((byte)0, Last(remote, 111, 0));
+		Assert.Equal(0, BaseRoundMode.GetLastWinningTeam());
+		Assert.Equal(1, Scoreboard.GetTeamWins(0));
+		remote.Leave();
 	}
 }
