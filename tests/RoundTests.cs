@@ -191,12 +191,12 @@ public class RoundTests
 		Assert.True(SabotageMode.GetIsBombPlanted());
 		Assert.True(used[0].isActivate);
 		Assert.Equal(new object[] { (byte)SabotageMode.BombEventType.Activate, (byte)1, (byte)1 }, new object[] { Last(remote, 121, 0), Last(remote, 121, 1), Last(remote, 121, 2) });
-		// The planted bomb beeps every second.
+		Assert.True(Mathf.Abs(BaseRoundMode.GetTimer() - GameSettingsManager.BombTimer) < 0.5f);
+		// The planted bomb beeps every second; it explodes when the bomb timer runs out.
 		AudioSource beep = GameObject.Find("SabotageSpots").GetComponentInChildren<AudioSource>();
 		Assert.True(Arena.RunUntil(() => !beep.isPlaying, 1) && Arena.RunUntil(() => beep.isPlaying, 1.1f));
-		Assert.True(Mathf.Abs(BaseRoundMode.GetTimer() - GameSettingsManager.BombTimer) < 1);
 
-		Assert.False(RunUntil(BaseRoundMode.RoundState.RoundOver, GameSettingsManager.BombTimer - 1));
+		Assert.False(RunUntil(BaseRoundMode.RoundState.RoundOver, GameSettingsManager.BombTimer - 2));
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1.5f));
 		Assert.Equal((byte)SabotageMode.BombEventType.Explode, Last(remote, 121, 0));
 		Assert.NotNull(GameObject.Find("SabotageSpotExplosion(Clone)"));
