@@ -33,7 +33,12 @@ public class RoundTests
 		Arena.Load(room, mode);
 		Hud();
 		if (Arena.PlayerPrefab.GetComponent<AudioSource>() == null) Arena.PlayerPrefab.gameObject.AddComponent<AudioSource>(); // TODO i7
-		return Arena.Joined();
+		NetworkPlayer local = Arena.Joined();
+		Transform gui = Arena.Entities.Find("GUI");
+		timer = gui.Find("GuiTimer").GetComponent<GuiTimer>();
+		endOfRound = gui.Find("GuiEndOfRound").GetComponent<GuiEndOfRound>();
+		flash = gui.Find("QuickFlash").GetComponent<QuickFlash>();
+		return local;
 	}
 
 	static GuiTimer timer;
@@ -51,18 +56,18 @@ public class RoundTests
 	static void Hud()
 	{
 		Transform gui = Arena.RequiredEntities.Find("GUI");
-		timer = Add<GuiTimer>(gui, "GuiTimer");
+		GuiTimer timer = Add<GuiTimer>(gui, "GuiTimer");
 		timer.guiSkin = GameLevels.Skin;
 		timer.timerHeaderText = Add<GUIText>(timer.transform, "Header");
 		timer.timerNumberText = Add<GUIText>(timer.transform, "Number");
 		timer.timerNumberTextShadow = Add<GUIText>(timer.transform, "Shadow");
-		timer.buzzerAudio = AudioClip.Create("Buzzer", 4410, 1, 44100, false, false);
+		timer.buzzerAudio = AudioClip.Create("Buzzer", 88200, 1, 44100, false, false);
 		timer.tickingAudioSource = timer.gameObject.AddComponent<AudioSource>();
 		timer.tickingAudioSource.clip = AudioClip.Create("Ticking", 44100 * 10, 1, 44100, false, false);
-		endOfRound = Add<GuiEndOfRound>(gui, "GuiEndOfRound");
+		GuiEndOfRound endOfRound = Add<GuiEndOfRound>(gui, "GuiEndOfRound");
 		endOfRound.guiSkin = GameLevels.Skin;
 		endOfRound.scoreboardTab = gui.GetComponentInChildren<GuiScoreboardTab>();
-		flash = Add<QuickFlash>(gui, "QuickFlash");
+		QuickFlash flash = Add<QuickFlash>(gui, "QuickFlash");
 		flash.normal = Add<MeshRenderer>(flash.transform, "Normal");
 		flash.flash = Add<MeshRenderer>(flash.transform, "Flash");
 	}
@@ -230,6 +235,63 @@ public class RoundTests
 		Assert.Equal((byte)0, Last(remote, 111, 0));
 		Assert.Equal(0, BaseRoundMode.GetLastWinningTeam());
 		Assert.Equal(1, Scoreboard.GetTeamWins(0));
+		remote.Leave();
+	}
+
+	static string Header { get { return timer.timerHeaderText.text; } }
+
+	// The buzzer's one-shot sounds playing now.
+	static int Buzzing(HashSet<Object> heard)
+	{
+		foreach (Object o in Object.FindObjectsOfType(typeof(AudioSource)))
+			if (((AudioSource)o).clip == timer.buzzerAudio) heard.Add(o);
+		return heard.Count;
+	}
+
+	[Fact]
+	public void Timer_and_end_of_match()
+	{
+		GuiGameplayOptionsTab.showHud = true;
+		NetworkPlayer local = Join("timer", GameModeManager.GameMode.Eliminate, 1, 12);
+		Engine.Step();
+		Assert.Equal(new[] { "Waiting", "-- : --" }, new[] { Header, timer.timerNumberText.text });
+		Assert.False(endOfRound.gameObject.activeSelf);
+
+		new EventJoinTeam(local.playerId, 0);
+		Arena.Remote remote = Player("Remote", 1);
+		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundStart, 1));
+		Engine.Step();
+		Assert.Equal("Buy phase", Header);
+		Assert.StartsWith("4.", timer.timerNumberText.text);
+		Assert.True(timer.tickingAudioSource.isPlaying);
+		// The flash five seconds after the round start, as the round goes live with a buzz and the ticking cut.
+		Assert.True(Arena.RunUntil(() => flash.flash.enabled && !flash.normal.enabled, 5.1f));
+		Assert.True(Arena.RunUntil(() => !flash.flash.enabled && flash.normal.enabled, 0.3f));
+		Assert.Equal(BaseRoundMode.RoundState.InProgress, State);
+		HashSet<Object> buzzes = new HashSet<Object>();
+		Assert.Equal(1, Buzzing(buzzes));
+		Assert.False(timer.tickingAudioSource.isPlaying);
+		Assert.Equal(new[] { "Time Left", "0:11" }, new[] { Header, timer.timerNumberText.text });
+
+		// In the last ten seconds the buzzer sounds once a second.
+		Arena.RunUntil(() => Buzzing(buzzes) > 1, 2);
+		Assert.InRange(BaseRoundMode.GetTimer(), 9.9f, 10f);
+		Arena.RunUntil(() => Buzzing(buzzes) < 0, 2.5f);
+		Assert.Equal(4, buzzes.Count);
+
+		Die(remote);
+		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
+		Engine.Step();
+		Assert.Equal("Restarting", Header);
+		Assert.Contains("The SWAT team has won", Engine.Drawn);
+		Assert.True(RunUntil(BaseRoundMode.RoundState.MatchOver, 5.1f));
+		Engine.Step();
+		Assert.Equal(new[] { "Match Over", "0:00" }, new[] { Header, timer.timerNumberText.text });
+		Assert.Contains("The SWAT team has won the match", Engine.Drawn);
+		Assert.True(endOfRound.gameObject.activeSelf);
+		Assert.Contains("Remote", Engine.Drawn);
+		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundStart, 15.1f));
+		Assert.False(endOfRound.gameObject.activeSelf);
 		remote.Leave();
 	}
 }
