@@ -100,6 +100,16 @@ public class RoundTests
 		remote.Send(104, death);
 	}
 
+	// The remote shoots the local player dead.
+	static void Kill(Arena.Remote remote)
+	{
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = 100;
+		hit.victimId = PhotonHelper.LocalPlayerId;
+		hit.attackerId = remote.Id;
+		remote.Send(107, hit);
+	}
+
 	static object Last(Arena.Remote remote, byte code, byte key)
 	{
 		List<Hashtable> got = remote.Got(code);
@@ -150,11 +160,7 @@ public class RoundTests
 		Assert.Equal(BaseRoundMode.RoundState.InProgress, State);
 
 		// The second Militia player shoots the last SWAT player dead: Militia wins the round.
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = 100;
-		hit.victimId = local.playerId;
-		hit.attackerId = second.Id;
-		second.Send(107, hit);
+		Kill(second);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 		Assert.False(local.IsAlive);
 		Assert.Equal((byte)1, Last(first, 111, 0));
@@ -292,6 +298,101 @@ public class RoundTests
 		Assert.Contains("Remote", Engine.Drawn);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundStart, 15.1f));
 		Assert.False(endOfRound.gameObject.activeSelf);
+		remote.Leave();
+	}
+
+	[Fact]
+	public void Time_out_is_a_draw_in_elimination_and_a_defenders_win_in_sabotage()
+	{
+		Join("time-out-e", GameModeManager.GameMode.Eliminate, 10, 2);
+		Arena.Remote remote = Match(0);
+		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 2.1f));
+		Assert.Equal((byte)GameLogicTeam.Team.Count, Last(remote, 111, 0));
+		Engine.Step();
+		Assert.Contains("The round is a draw", Engine.Drawn);
+		Assert.Equal(new[] { 0, 0 }, new[] { Scoreboard.GetTeamWins(0), Scoreboard.GetTeamWins(1) });
+		remote.Leave();
+
+		Join("time-out-s", GameModeManager.GameMode.Sabotage, 10, 2);
+		remote = Match(1);
+		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 2.1f));
+		Assert.Equal((byte)0, Last(remote, 111, 0));
+		remote.Leave();
+	}
+
+	[Fact]
+	public void A_team_left_empty_waits_until_both_teams_have_players_again()
+	{
+		Join("waiting", GameModeManager.GameMode.Eliminate, 10, 120);
+		List<EventRoundWaiting> waiting = Heard<EventRoundWaiting>();
+		Arena.Remote remote = Match(0);
+		Arena.Remote spectator = new Arena.Remote();
+		spectator.SendPlayerInfo("Spectator", -1);
+		remote.Leave();
+		Assert.True(RunUntil(BaseRoundMode.RoundState.Waiting, 1));
+		Assert.Single(waiting);
+		Assert.True(Arena.RunUntil(() => spectator.Got(114).Count == 1, 1));
+		Assert.False(RunUntil(BaseRoundMode.RoundState.RoundStart, 2));
+
+		spectator.SendJoinTeam(1);
+		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundStart, 1));
+		Assert.True(Arena.RunUntil(() => spectator.Got(110).Count == 1, 1));
+		spectator.Leave();
+	}
+
+	[Fact]
+	public void A_late_joiner_gets_the_round_status_and_the_planted_bomb()
+	{
+		Join("late", GameModeManager.GameMode.Sabotage, 10, 120);
+		Arena.Remote remote = Match(1);
+		UseBombSite(GameSettingsManager.bombPlantTime);
+		Arena.RunUntil(() => false, 1);
+		Arena.Remote late = new Arena.Remote();
+		late.SendPlayerInfo("Late", -1);
+		Assert.True(Arena.RunUntil(() => late.Got(113).Count > 0 && late.Got(121).Count > 0, 1));
+		Assert.Equal((byte)BaseRoundMode.RoundState.InProgress, Last(late, 113, 0));
+		Assert.InRange((float)Last(late, 113, 1), GameSettingsManager.BombTimer - 1.5f, GameSettingsManager.BombTimer - 0.5f);
+		Assert.Equal(new object[] { (byte)SabotageMode.BombEventType.Sync, (byte)1, (byte)1 }, new object[] { Last(late, 121, 0), Last(late, 121, 1), Last(late, 121, 2) });
+		remote.Leave();
+		late.Leave();
+	}
+
+	[Fact]
+	public void Sabotage_defuse_relayed_by_the_master_and_deaths_with_and_without_the_bomb()
+	{
+		Join("sabotage-rules", GameModeManager.GameMode.Sabotage, 10, 120);
+		Arena.Remote remote = Match(1);
+		UseBombSite(GameSettingsManager.bombPlantTime);
+		// The remote defender defuses: its start of usage, then its defuse; the master relays it and the defenders win.
+		EventBomb bomb = Arena.Remote.Make<EventBomb>();
+		bomb.eventType = SabotageMode.BombEventType.StartUsage;
+		bomb.sabotageSpotID = 1;
+		remote.Send(121, bomb);
+		Arena.RunUntil(() => false, GameSettingsManager.neutralizationTime);
+		bomb.eventType = SabotageMode.BombEventType.Deactivate;
+		remote.Send(121, bomb);
+		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
+		Assert.Equal((byte)SabotageMode.BombEventType.Deactivate, Last(remote, 121, 0));
+		Assert.Equal((byte)0, Last(remote, 111, 0));
+
+		// The last attacker dead with the bomb planted: the round goes on; the last defender dead: the bomb explodes and the attackers win.
+		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 11));
+		UseBombSite(GameSettingsManager.bombPlantTime);
+		Kill(remote);
+		Arena.RunUntil(() => false, 0.5f);
+		Assert.False(PhotonHelper.LocalPlayer.IsAlive);
+		Assert.Equal(BaseRoundMode.RoundState.InProgress, State);
+		Die(remote);
+		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
+		Assert.Equal(new object[] { (byte)SabotageMode.BombEventType.Explode, 5f }, new object[] { Last(remote, 121, 0), Last(remote, 121, 3) });
+		Assert.Equal((byte)1, Last(remote, 111, 0));
+
+		// The last attacker dead with no bomb: the defenders win.
+		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 11));
+		Kill(remote);
+		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
+		Assert.Equal((byte)0, Last(remote, 111, 0));
+		Assert.Equal(new[] { 2, 1 }, new[] { Scoreboard.GetTeamWins(0), Scoreboard.GetTeamWins(1) });
 		remote.Leave();
 	}
 }
