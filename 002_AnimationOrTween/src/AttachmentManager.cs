@@ -123,7 +123,7 @@ public class AttachmentManager : MonoBehaviour
         {
             return null;
         }
-        Transform[] points = attachmentPointParent.GetComponentsInChildren<Transform>();
+        Transform[] points = attachmentPointParent.GetComponentsInChildren<Transform>(true);
         string prefabName = prefabNames[attachment];
         foreach (Transform point in points)
         {

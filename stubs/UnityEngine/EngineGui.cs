@@ -147,9 +147,13 @@ namespace UnityEngine
 				if (!Input.GetKeyDown(k)) continue;
 				e.type = EventType.KeyDown;
 				e.keyCode = k;
-				int c = (int)k;
 				if (k == KeyCode.Return || k == KeyCode.KeypadEnter) e.character = '\n';
-				else if (c == 8 || c == 9 || (c >= 32 && c < 127)) e.character = (char)c;
+				// The key's character, from its name (the stand-in's key values are not character codes).
+				else if (k == KeyCode.Backspace) e.character = '\b';
+				else if (k == KeyCode.Tab) e.character = '\t';
+				else if (k == KeyCode.Space) e.character = ' ';
+				else if (k >= KeyCode.A && k <= KeyCode.Z) e.character = (char)('a' + (k - KeyCode.A));
+				else if (k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9) e.character = (char)('0' + (k - KeyCode.Alpha0));
 				return e;
 			}
 			for (int b = 0; b < 3; b++)
