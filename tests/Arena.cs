@@ -46,10 +46,16 @@ public static class Arena
 		box.isTrigger = true;
 	}
 
-	// Fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
+	// Remotes left, a fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
 	public static void Setup()
 	{
+		foreach (Remote r in Remote.Live.ToArray()) r.Leave();
 		Scene.Fresh();
+		// The boot scene's console: the level load destroys it, its static instance stays (issue 11).
+		GameObject boot = new GameObject("Console");
+		boot.SetActive(false);
+		boot.AddComponent<Console>().guiSkin = GameLevels.Skin;
+		boot.SetActive(true);
 		GameObject holder = new GameObject("Assets");
 		holder.SetActive(false);
 		Object.DontDestroyOnLoad(holder);
@@ -74,7 +80,7 @@ public static class Arena
 		init.sabotageSpotExplosionPrefab.parent = Assets;
 	}
 
-	// The arena scene: floor, __RequiredGameElements (buy zones, ammo supply, sabotage spots, spawns) and the welcome camera's position.
+	// The arena scene: floor, __RequiredGameElements (buy zones, ammo supply, sabotage spots, spawns), the welcome camera's position and the SingletonContainer.
 	public static void BuildLevel()
 	{
 		Transform floor = new GameObject("Floor").transform;
@@ -100,15 +106,15 @@ public static class Arena
 			Child(spawns, "Spawn Militia " + i, new Vector3(40, 1, i * 3)).gameObject.AddComponent<Spawn>().team = GameLogicTeam.Team.Militia;
 		}
 		new GameObject("WelcomeCameraPosition").transform.position = new Vector3(0, 20, -50);
+		new GameObject("SingletonContainer").AddComponent<SingletonContainer>();
 	}
 
-	// The scripts every arena runs, as one prefab: event reset, Photon client, builders, game logic, welcome camera, pause GUI and shop.
+	// The scripts every arena runs, as one prefab: event reset, Photon client, ping check, builders, game logic, welcome camera, pause GUI and shop.
 	public static Transform BuildRequiredEntities(Transform parent)
 	{
 		Transform root = new GameObject("RequiredEntities").transform;
 		root.parent = parent;
 		Add<EventManagerReset>(root, "EventManagerReset");
-		Add<SingletonContainer>(root, "SingletonContainer");
 
 		PhotonClient client = Add<PhotonClient>(root, "PhotonClient");
 		client.weaponsJson = new TextAsset { text = File.ReadAllText(Path.Combine(Scene.Data, "Properties", "Weapons.json")) };
@@ -116,6 +122,7 @@ public static class Arena
 		client.attachmentsJson = new TextAsset { text = File.ReadAllText(Path.Combine(Scene.Data, "Properties", "Attachments.json")) };
 		client.attachmentsJsonHash = Md5.Md5Sum(client.attachmentsJson.text);
 
+		Add<PingCheck>(root, "PingCheck");
 		Add<NetworkPlayerBuilder>(root, "NetworkPlayerBuilder");
 		Add<PhysicalPlayerBuilder>(root, "PhysicalPlayerBuilder").playerPrefab = PlayerPrefab;
 
@@ -139,6 +146,13 @@ public static class Arena
 		shop.weaponMP5 = shop.weaponM4A1 = shop.weaponM1014 = shop.weaponM110 = shop.weaponM249 = shop.weaponMP7 = shop.weaponNade = shop.weaponM9A1 = shop.customizeIcon = Blank();
 		shop.guiCustomize = customize;
 		customize.enabled = shop.enabled = false;
+		// Chat input and the chat lines (issue 11).
+		GuiChat chat = Add<GuiChat>(gui, "GuiChat");
+		chat.guiSkin = GameLevels.Skin;
+		chat.iconTyping = Blank();
+		GuiChatMessages lines = Add<GuiChatMessages>(gui, "GuiChatMessages");
+		lines.guiSkin = GameLevels.Skin;
+		lines.chatAudioClip = lines.serverAudioClip = new AudioClip();
 
 		Camera welcome = Add<Camera>(root, "WelcomeCamera");
 		welcome.gameObject.AddComponent<WelcomeCamera>();
@@ -147,6 +161,9 @@ public static class Arena
 		gameLogic.cameraWelcomeGO = welcome.gameObject;
 		gameLogic.guiScoreboard = scoreboard;
 		logic.gameObject.AddComponent<GameModeManager>().scoreboard = scoreboard;
+		// End-of-round awards and their lines (issue 10).
+		Add<RoundStatManager>(root, "RoundStatManager");
+		Add<GuiRoundStats>(gui, "GuiRoundStats").guiSkin = GameLevels.Skin;
 		return root;
 	}
 
@@ -188,8 +205,8 @@ public static class Arena
 		Globals.BestServer = room;
 	}
 
-	// Runs the local player from the arena load (PhotonClient.Start) to joined with its info sent; returns it (null if it never joined).
-	public static NetworkPlayer Join(string name, GameModeManager.GameMode mode = GameModeManager.GameMode.Eliminate, int pingLimit = 0)
+	// Sets up, targets a new listed server and loads the arena, as joining from the server browser does; the next frame runs it.
+	public static void Load(string name, GameModeManager.GameMode mode = GameModeManager.GameMode.Eliminate, int pingLimit = 0)
 	{
 		Setup();
 		Target(Listed(name, mode, pingLimit));
@@ -197,10 +214,22 @@ public static class Arena
 		PhotonHelper.LocalPlayerId = -1;
 		PhotonHelper.ClearPlayers();
 		Application.LoadLevel(LevelName);
+	}
+
+	// Runs the loaded arena (PhotonClient.Start onwards) until the local player has joined and sent its info; returns it, or null.
+	public static NetworkPlayer Joined()
+	{
 		RunUntil(() => PhotonHelper.LocalPlayer != null && PhotonHelper.LocalPlayer.hasSentInfo, 10);
 		GameObject entities = GameObject.Find("RequiredEntities(Clone)");
 		Entities = entities != null ? entities.transform : null;
 		return PhotonHelper.LocalPlayer;
+	}
+
+	// Load, then Joined.
+	public static NetworkPlayer Join(string name, GameModeManager.GameMode mode = GameModeManager.GameMode.Eliminate, int pingLimit = 0)
+	{
+		Load(name, mode, pingLimit);
+		return Joined();
 	}
 
 	// Runs frames, servicing the live remotes, until the condition holds or the game time runs out.
