@@ -16,7 +16,6 @@ public class EconomyTests
 	static void Equip()
 	{
 		Transform prefab = Arena.PlayerPrefab;
-		if (prefab.Find("MP5") != null) return;
 		GameObject view = new GameObject("Camera");
 		view.tag = "MainCamera";
 		view.AddComponent<Camera>();
@@ -89,6 +88,7 @@ public class EconomyTests
 		Engine.Step();
 	}
 
+	// The victim reports its own death at the attacker's hand (EventDeath, 104).
 	static void Kill(Arena.Remote victim, NetworkPlayer attacker, EventPlayerDamage.DamageTypes type)
 	{
 		EventDeath death = Arena.Remote.Make<EventDeath>();
@@ -177,6 +177,10 @@ public class EconomyTests
 		Engine.Click("$1700");
 		Engine.Step();
 		Assert.True(weapons.IsWeaponTypeUnlocked(WeaponModel.WeaponType.MP7));
+		// Not at match over.
+		new EventMatchOver(local.playerId, 0);
+		Engine.Step();
+		Assert.False(GuiShop.inActiveBuyZone);
 	}
 
 	[Fact]
@@ -207,7 +211,16 @@ public class EconomyTests
 		Assert.True(weapons.IsAttachmentAttached(WeaponModel.WeaponType.MP5, AttachmentModel.AttachmentType.OpticCMOR));
 		Assert.False(model.Find("OPTIC_CCO").gameObject.activeSelf);
 		Assert.True(model.Find("OPTIC_CMOR").gameObject.activeSelf);
-		Assert.True(Arena.RunUntil(() => remote.Got(122).Count == 2 && remote.Got(123).Count == 2, 1));
+		// The owned CCO goes back on for nothing.
+		Engine.Click("Attach");
+		Engine.Run(0.1f);
+		Assert.True(weapons.IsAttachmentAttached(WeaponModel.WeaponType.MP5, AttachmentModel.AttachmentType.OpticCCO));
+		Assert.Equal(300, local.GetCashManager().GetCash());
+		Engine.Click("Mods");
+		Engine.Step();
+		Engine.Step();
+		Assert.Contains("Extended Clip", Engine.Drawn);
+		Assert.True(Arena.RunUntil(() => remote.Got(122).Count == 2 && remote.Got(123).Count == 3, 1));
 		remote.Leave();
 	}
 
@@ -269,6 +282,9 @@ public class EconomyTests
 		Engine.Step();
 		Assert.Equal(120, mp5.GetReserveAmmoRemaining());
 		Assert.Equal(700, cash.GetCash());
+		local.physicalPlayer.position = new Vector3(0, 1, 20);
+		Engine.Run(0.2f);
+		Assert.DoesNotContain("Hold 'E' to Restock Ammo", Engine.Drawn);
 		remote.Leave();
 	}
 
@@ -307,6 +323,29 @@ public class EconomyTests
 		Assert.Contains("Melee Kill 600", paid);
 		Assert.Contains("Grenade Kill 600", paid);
 		remote.Leave();
+	}
+
+	[Fact]
+	public void Cross_kill()
+	{
+		NetworkPlayer local = Spawn("economy-cross");
+		Arena.Remote remote = Enemy(local);
+		Arena.Remote other = new Arena.Remote();
+		other.SendPlayerInfo("Other", 1);
+		other.SendJoinTeam(1);
+		Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 6);
+		List<string> paid = Achievements();
+		Kill(remote, local, EventPlayerDamage.DamageTypes.Body);
+		Arena.RunUntil(() => false, 0.3f);
+		// Killed by the player it had killed (its grenade), then its own grenade kills another: one Cross Kill.
+		new EventDeath(local.playerId, remote.Id, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.Nade);
+		Arena.RunUntil(() => false, 0.3f);
+		Kill(other, local, EventPlayerDamage.DamageTypes.Nade);
+		Arena.RunUntil(() => false, 0.3f);
+		Assert.Equal(new[] { "Cross Kill 100" }, paid.FindAll(p => p.StartsWith("Cross Kill")));
+		Assert.Contains("Grenade Kill 600", paid);
+		remote.Leave();
+		other.Leave();
 	}
 
 	[Fact]
