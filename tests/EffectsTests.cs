@@ -417,4 +417,65 @@ public class EffectsTests
 		Assert.Equal(Color.red, all[1 * 4 + 2]);
 		Assert.Equal(new Color(0, 0, 0, 0), all[2 * 4]);
 	}
+
+	static Animation Clips(GameObject go, params string[] names)
+	{
+		Animation anim = go.AddComponent<Animation>();
+		foreach (string name in names) anim.AddClip(Clip(1), name);
+		anim.wrapMode = WrapMode.Loop;
+		return anim;
+	}
+
+	[Fact]
+	public void Arms_and_body_follow_spawn_movement_and_aim()
+	{
+		Arena.Load("effects-arms");
+		// The player's body under Graphics, with the clips CharacterAnimation lays out.
+		GameObject body = Child(Arena.PlayerPrefab.Find("Graphics"), "Body").gameObject;
+		Clips(body, "idle_0", "idle_2", "idle_3", "walk_0", "walk_2", "walk_3", "run_2", "run_3", "sprint", "climb", "jump", "reload", "throw",
+			"strafe_left_2", "strafe_left_3", "strafe_right_2", "strafe_right_3", "crouch_walk_0", "crouch_walk_2", "crouch_walk_3",
+			"crouch_idle_0", "crouch_idle_2", "crouch_idle_3", "recoil_2", "recoil_3", "punch_1", "punch_2");
+		body.AddComponent<CharacterAnimation>();
+		NetworkPlayer local = Arena.Joined();
+		GuiGameplayOptionsTab.cameraView = FirstPersonCamera.PreferenceName;
+		GameObject arms = new GameObject("MP5_ARMS");
+		arms.SetActive(false);
+		Clips(arms, "select", "putaway", "idle", "move", "sprint", "zoom_idle", "fire", "zoom_fire", "reload");
+		FirstPersonHud1 hud = arms.AddComponent<FirstPersonHud1>();
+		hud.weaponType = WeaponModel.WeaponType.MP5;
+		hud.standardOffset = new Vector3(0.2f, -0.2f, 0.3f);
+		hud.accuracyOffsets = new[] {
+			new FirstPersonHud1.AccuracyOffset { attachmentType = AttachmentModel.AttachmentType.Irons, offset = new Vector3(0, -0.1f, 0.2f) },
+			new FirstPersonHud1.AccuracyOffset { attachmentType = AttachmentModel.AttachmentType.Silencer, offset = new Vector3(0, -0.15f, 0.2f) } };
+		arms.SetActive(true);
+		Engine.Step();
+
+		if (!GuiPauseWindow.IsVisible()) { Input.SetKey(KeyCode.Escape, true); Engine.Step(); Input.SetKey(KeyCode.Escape, false); Engine.Step(); }
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1));
+		Engine.Click("SWAT - Blue [0]");
+		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null && arms.activeSelf, 3));
+		Engine.Run(0.1f);
+		Animation bodyAnim = local.physicalPlayer.Find("Graphics/Body").animation;
+		Assert.True(bodyAnim.IsPlaying("idle_2"));
+		Assert.True(arms.animation.IsPlaying("select"));
+		Assert.Equal(hud.standardOffset, arms.transform.localPosition);
+
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.MoveForward, true);
+		Assert.Equal(new[] { 0f, 1f }, new[] { bodyAnim["idle_2"].weight, bodyAnim["run_2"].weight });
+		Engine.Run(1.5f);
+		Assert.Equal(1f, arms.animation["move"].weight);
+		CharacterAnimation walk = local.physicalPlayer.GetComponentInChildren<CharacterAnimation>();
+		// The arms' move cycle trails the body's walk cycle, shifted by 0.8.
+		Assert.InRange(Mathf.Repeat(walk.GetNormalizedWalkTime() + 0.8f - arms.animation["move"].normalizedTime, 1), 0, 0.1f);
+
+		// Aiming: the body's aimed walk, no arms move clip, and the arms slide to the silencer's sights (the default attachment last sent).
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Accuracy, true);
+		Engine.Run(0.5f);
+		Assert.Equal(1f, bodyAnim["walk_3"].weight);
+		Assert.Equal(0f, arms.animation["move"].weight);
+		Assert.Equal(new Vector3(0, -0.15f, 0.2f), arms.transform.localPosition);
+		new LocalEventWeaponFire(local.playerId, local.GetWeaponManager().GetCurrentWeapon(), Vector3.zero, Vector3.forward, new RaycastHit());
+		Assert.True(arms.animation.IsPlaying("zoom_fire") && bodyAnim.IsPlaying("recoil_3"));
+		Assert.Equal(0.1f, arms.animation["zoom_fire"].weight);
+	}
 }
