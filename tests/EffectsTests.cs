@@ -431,14 +431,22 @@ public class EffectsTests
 	{
 		Arena.Load("effects-arms");
 		// The player's body under Graphics, with the clips CharacterAnimation lays out.
-		GameObject body = Child(Arena.PlayerPrefab.Find("Graphics"), "Body").gameObject;
+		Transform graphics = Arena.PlayerPrefab.Find("Graphics");
+		GameObject body = Child(graphics, "Body").gameObject;
+		// The body model is Graphics' first child, the bones beneath it.
+		while (graphics.GetChild(0) != body.transform) graphics.GetChild(0).parent = body.transform;
+		// The third-person weapon models in the hand.
+		Child(body.transform, "MP5").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.MP5;
+		Child(body.transform, "M9A1").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.M9A1;
 		Clips(body, "idle_0", "idle_2", "idle_3", "walk_0", "walk_2", "walk_3", "run_2", "run_3", "sprint", "climb", "jump", "reload", "throw",
 			"strafe_left_2", "strafe_left_3", "strafe_right_2", "strafe_right_3", "crouch_walk_0", "crouch_walk_2", "crouch_walk_3",
 			"crouch_idle_0", "crouch_idle_2", "crouch_idle_3", "recoil_2", "recoil_3", "punch_1", "punch_2");
 		body.AddComponent<CharacterAnimation>();
 		NetworkPlayer local = Arena.Joined();
 		GuiGameplayOptionsTab.cameraView = FirstPersonCamera.PreferenceName;
+		WeaponBobbing bobbing = new GameObject("Bobbing").AddComponent<WeaponBobbing>();
 		GameObject arms = new GameObject("MP5_ARMS");
+		arms.transform.parent = bobbing.transform;
 		arms.SetActive(false);
 		Clips(arms, "select", "putaway", "idle", "move", "sprint", "zoom_idle", "fire", "zoom_fire", "reload");
 		FirstPersonHud1 hud = arms.AddComponent<FirstPersonHud1>();
@@ -459,6 +467,8 @@ public class EffectsTests
 		Assert.True(bodyAnim.IsPlaying("idle_2"));
 		Assert.True(arms.animation.IsPlaying("select"));
 		Assert.Equal(hud.standardOffset, arms.transform.localPosition);
+		Assert.True(local.physicalPlayer.Find("Graphics/Body/MP5").gameObject.activeSelf);
+		Assert.False(local.physicalPlayer.Find("Graphics/Body/M9A1").gameObject.activeSelf);
 
 		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.MoveForward, true);
 		Assert.Equal(new[] { 0f, 1f }, new[] { bodyAnim["idle_2"].weight, bodyAnim["run_2"].weight });
@@ -467,6 +477,7 @@ public class EffectsTests
 		CharacterAnimation walk = local.physicalPlayer.GetComponentInChildren<CharacterAnimation>();
 		// The arms' move cycle trails the body's walk cycle, shifted by 0.8.
 		Assert.InRange(Mathf.Repeat(walk.GetNormalizedWalkTime() + 0.8f - arms.animation["move"].normalizedTime, 1), 0, 0.1f);
+		Assert.NotEqual(Vector3.zero, bobbing.transform.localPosition);
 
 		// Aiming: the body's aimed walk, no arms move clip, and the arms slide to the silencer's sights (the default attachment last sent).
 		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Accuracy, true);
@@ -474,6 +485,7 @@ public class EffectsTests
 		Assert.Equal(1f, bodyAnim["walk_3"].weight);
 		Assert.Equal(0f, arms.animation["move"].weight);
 		Assert.Equal(new Vector3(0, -0.15f, 0.2f), arms.transform.localPosition);
+		Assert.True(bobbing.transform.localPosition.magnitude < 0.001f);
 		new LocalEventWeaponFire(local.playerId, local.GetWeaponManager().GetCurrentWeapon(), Vector3.zero, Vector3.forward, new RaycastHit());
 		Assert.True(arms.animation.IsPlaying("zoom_fire") && bodyAnim.IsPlaying("recoil_3"));
 		Assert.Equal(0.1f, arms.animation["zoom_fire"].weight);
