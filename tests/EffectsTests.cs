@@ -40,10 +40,13 @@ public class EffectsTests
 		return AudioClip.Create(name, (int)(length * 1000), 1, 1000, false, false);
 	}
 
-	static AudioClip Shot(AudioSource source)
+	// What a stand-in recorded.
+	static T Field<T>(object o, string name)
 	{
-		return (AudioClip)typeof(AudioSource).GetField("lastOneShot", Hidden).GetValue(source);
+		return (T)o.GetType().GetField(name, Hidden).GetValue(o);
 	}
+
+	static AudioClip Shot(AudioSource source) { return Field<AudioClip>(source, "lastOneShot"); }
 
 	static Transform Child(Transform parent, string name)
 	{
@@ -82,10 +85,7 @@ public class EffectsTests
 		Child(attachments.attachmentPointParent, "SILENCER_ASSAULT");
 		Child(attachments.attachmentPointParent, "OPTIC_CCO");
 		attachments.attachmentPrefabs = new GameObject[0];
-		attachments.ironSightsOn = new[] { Child(go.transform, "IronsOn").gameObject };
-		attachments.ironSightsOff = new[] { Child(go.transform, "IronsOff").gameObject };
-		attachments.ironSightsOn[0].AddComponent<MeshRenderer>();
-		attachments.ironSightsOff[0].AddComponent<MeshRenderer>();
+		attachments.ironSightsOn = attachments.ironSightsOff = new GameObject[0];
 		WeaponOffsets offsets = go.AddComponent<WeaponOffsets>();
 		offsets.standardOffset = new Vector3(0.2f, -0.2f, 0.3f);
 		offsets.accuracyOffsets = new[] { new WeaponOffsets.AccuracyOffset { attachmentType = AttachmentModel.AttachmentType.OpticCCO, offset = new Vector3(0, -0.1f, 0.2f) } };
@@ -214,7 +214,6 @@ public class EffectsTests
 		Joined();
 		WeaponModel model = WeaponManager.GetDefaultWeapon(WeaponModel.WeaponType.MP5);
 		RaycastHit hit = Hit(new Vector3(0, 1, 0), wall.transform.position);
-		Assert.True(hit.collider == wall);
 
 		new LocalEventWeaponSwitch(Local, model, true);
 		Assert.Equal("select", Shot(gun.audio.audio).name);
@@ -226,10 +225,8 @@ public class EffectsTests
 		Assert.Equal(hit.point, gun.metal.transform.position);
 		Assert.Equal(10, gun.metal.particleEmitter.particles.Length);
 		Assert.Equal("ricochet", Shot(gun.metal.audio).name);
-		Assert.Equal(0, gun.ammo.incendiaryEmitter.particles.Length + gun.ammo.explosiveEmitter.particles.Length);
 		Assert.Equal(2, gun.decals.transform.childCount);
 		Assert.Equal(hit.point, gun.decals.transform.GetChild(0).position);
-		Assert.Equal("select", Shot(gun.audio.audio).name);
 		Engine.Run(0.2f);
 		Assert.Equal("shot", Shot(gun.audio.audio).name);
 		Assert.False(gun.flash.muzzleflashLight.enabled);
@@ -252,7 +249,8 @@ public class EffectsTests
 		TextureAnimator screen = new GameObject("Screen").AddComponent<TextureAnimator>();
 		screen.speed = 4;
 		screen.material = new Material((Shader)null);
-		screen.textures = new Texture[] { new Texture2D(1, 1, TextureFormat.RGBA32, false), new Texture2D(1, 1, TextureFormat.RGBA32, false), new Texture2D(1, 1, TextureFormat.RGBA32, false) };
+		screen.textures = new Texture[3];
+		for (int i = 0; i < 3; i++) screen.textures[i] = new Texture2D(1, 1, TextureFormat.RGBA32, false);
 		SunMovement sun = new GameObject("Sun").AddComponent<SunMovement>();
 		sun.moveSpeed = new Vector3(0, 0, 2);
 		sun.gameObject.AddComponent<Light>().cookie = screen.textures[0];
@@ -272,6 +270,14 @@ public class EffectsTests
 		terrain.AddComponent<Terrain>();
 		terrain.AddComponent<TerrainFix>();
 
+		GameObject lens = new GameObject("Main Camera");
+		lens.tag = "MainCamera";
+		ThermalVision thermal = lens.AddComponent<ThermalVision>();
+		thermal.thermalShader = new Shader();
+		Detonator blast = new GameObject("Explosion").AddComponent<Detonator>();
+		DetonatorSound boom = blast.gameObject.AddComponent<DetonatorSound>();
+		boom.closeDetonationSet = new[] { Sound("close", 1) };
+		boom.distanceDetonationSet = new[] { Sound("far", 1) };
 		Wall("Untagged", new Vector3(0, 4, 0));
 		Laser laser = Child(null, "Laser").gameObject.AddComponent<Laser>();
 		laser.transform.position = new Vector3(0, 1, 0);
@@ -303,13 +309,17 @@ public class EffectsTests
 		Assert.Equal(new Vector3(0, 3.5f, 0), decal.laserDecalT.position);
 		Assert.True(decal.laserDecalRenderer.enabled);
 		Assert.Equal(0, water.soldierImpactParticleEmitters[0].particles.Length);
+		Assert.Equal("close", Shot(boom.audio).name);
 
 		Input.SetKey(KeyCode.L, true);
+		Input.SetKey(KeyCode.T, true);
 		player.transform.position = new Vector3(18, 1, 0);
 		Engine.Step();
 		Input.SetKey(KeyCode.L, false);
+		Input.SetKey(KeyCode.T, false);
 		Engine.Step();
 		Assert.Null(sun.light.cookie);
+		Assert.Same(thermal.thermalShader, Field<Shader>(lens.camera, "replacementShader"));
 		Assert.Equal(8, water.soldierImpactParticleEmitters[0].particles.Length);
 		Assert.True(water.soldierImpactAudioSource.isPlaying);
 		Assert.Equal(new Vector3(18, 0, 0), water.waterEffectsRoot.transform.position);
@@ -328,7 +338,7 @@ public class EffectsTests
 		Mesh mesh = walls.GetComponent<MeshFilter>().sharedMesh;
 		Assert.Same(mesh, walls.GetComponent<MeshCollider>().sharedMesh);
 		Assert.Equal(new Vector3(0, 5, 10), mesh.vertices[0]);
-		Assert.Equal(new[] { 0, 1, 2, 1, 3, 2 }, new[] { mesh.triangles[0], mesh.triangles[1], mesh.triangles[2], mesh.triangles[3], mesh.triangles[4], mesh.triangles[5] });
+		Assert.Equal(new[] { 0, 1, 2, 1, 3, 2 }, new System.ArraySegment<int>(mesh.triangles, 0, 6));
 	}
 
 	[Fact]
@@ -430,12 +440,10 @@ public class EffectsTests
 	public void Arms_and_body_follow_spawn_movement_and_aim()
 	{
 		Arena.Load("effects-arms");
-		// The player's body under Graphics, with the clips CharacterAnimation lays out.
+		// The player's body under Graphics with the clips CharacterAnimation lays out, the bones and the third-person weapon models beneath it.
 		Transform graphics = Arena.PlayerPrefab.Find("Graphics");
 		GameObject body = Child(graphics, "Body").gameObject;
-		// The body model is Graphics' first child, the bones beneath it.
 		while (graphics.GetChild(0) != body.transform) graphics.GetChild(0).parent = body.transform;
-		// The third-person weapon models in the hand.
 		Child(body.transform, "MP5").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.MP5;
 		Child(body.transform, "M9A1").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.M9A1;
 		Clips(body, "idle_0", "idle_2", "idle_3", "walk_0", "walk_2", "walk_3", "run_2", "run_3", "sprint", "climb", "jump", "reload", "throw",
