@@ -338,7 +338,7 @@ public class EffectsTests
 		Mesh mesh = walls.GetComponent<MeshFilter>().sharedMesh;
 		Assert.Same(mesh, walls.GetComponent<MeshCollider>().sharedMesh);
 		Assert.Equal(new Vector3(0, 5, 10), mesh.vertices[0]);
-		Assert.Equal(new[] { 0, 1, 2, 1, 3, 2 }, new System.ArraySegment<int>(mesh.triangles, 0, 6));
+		Assert.Equal(new[] { 0, 1, 2, 1, 3, 2 }, System.Linq.Enumerable.Take(mesh.triangles, 6));
 	}
 
 	[Fact]
