@@ -43,8 +43,12 @@ public class EffectsTests
 	// What a stand-in recorded.
 	static T Field<T>(object o, string name)
 	{
-		return (T)o.GetType().GetField(name, Hidden).GetValue(o);
+		System.Type t = o.GetType();
+		while (t.GetField(name, Hidden) == null) t = t.BaseType;
+		return (T)t.GetField(name, Hidden).GetValue(o);
 	}
+
+	static System.Collections.Generic.Dictionary<string, object> Props(Material m) { return Field<System.Collections.Generic.Dictionary<string, object>>(m, "m_Props"); }
 
 	static AudioClip Shot(AudioSource source) { return Field<AudioClip>(source, "lastOneShot"); }
 
@@ -274,6 +278,13 @@ public class EffectsTests
 		lens.tag = "MainCamera";
 		ThermalVision thermal = lens.AddComponent<ThermalVision>();
 		thermal.thermalShader = new Shader();
+		BrightnessEffect brightness = lens.AddComponent<BrightnessEffect>();
+		brightness.shader = new Shader();
+		brightness.rampOffset = 0.3f;
+		DarkNoise noise = lens.AddComponent<DarkNoise>();
+		noise.darkNoiseShader = new Shader();
+		noise.grainTexture = new Texture2D(Screen.width / 4, Screen.height / 2, TextureFormat.RGBA32, false);
+		noise.grainSize = 2;
 		Detonator blast = new GameObject("Explosion").AddComponent<Detonator>();
 		DetonatorSound boom = blast.gameObject.AddComponent<DetonatorSound>();
 		boom.closeDetonationSet = new[] { Sound("close", 1) };
@@ -308,8 +319,11 @@ public class EffectsTests
 		Assert.Same(terrain.GetComponent<TerrainCollider>().terrainData, terrain.GetComponent<Terrain>().terrainData);
 		Assert.Equal(new Vector3(0, 3.5f, 0), decal.laserDecalT.position);
 		Assert.True(decal.laserDecalRenderer.enabled);
+		Assert.Equal(0.9f, laser.GetComponent<LensFlare>().brightness, 3);
 		Assert.Equal(0, water.soldierImpactParticleEmitters[0].particles.Length);
 		Assert.Equal("close", Shot(boom.audio).name);
+		Assert.Equal(new Vector4(0.3f, 0.3f, 0.3f, 0), Props(Field<Material>(brightness, "m_Material"))["_RampOffset"]);
+		Assert.Equal(new Vector4(0, 0, 2, 1), Props(Field<Material>(noise, "darkNoiseMaterial"))["_GrainOffsetScale"]);
 
 		Input.SetKey(KeyCode.L, true);
 		Input.SetKey(KeyCode.T, true);

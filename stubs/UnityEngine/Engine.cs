@@ -60,6 +60,7 @@ namespace UnityEngine
 				if (!c.done && Ready(c)) Advance(c);
 			coroutines.RemoveAll(c => c.done);
 			Call("LateUpdate");
+			RenderImages();
 			BeginGui();
 			Call("OnGUI");
 			EndGui();
@@ -89,6 +90,19 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 			Screen.Reset();
 			ResetGui();
+		}
+
+		// Each enabled camera hands its frame to the image effects on its object (OnRenderImage); the last one draws to the screen (null).
+		static void RenderImages()
+		{
+			foreach (MonoBehaviour m in Live())
+			{
+				Camera cam = m.GetComponent<Camera>();
+				MethodInfo mi = m.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (mi == null || cam == null || !cam.enabled || !m.started || !Alive(m)) continue;
+				try { mi.Invoke(m, new object[] { new RenderTexture(), null }); }
+				catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			}
 		}
 
 		static List<MonoBehaviour> Live()
