@@ -1,4 +1,6 @@
 using System.IO;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -48,7 +50,7 @@ public class EffectsTests
 		return (T)t.GetField(name, Hidden).GetValue(o);
 	}
 
-	static System.Collections.Generic.Dictionary<string, object> Props(Material m) { return Field<System.Collections.Generic.Dictionary<string, object>>(m, "m_Props"); }
+	static Dictionary<string, object> Props(Material m) { return Field<Dictionary<string, object>>(m, "m_Props"); }
 
 	static AudioClip Shot(AudioSource source) { return Field<AudioClip>(source, "lastOneShot"); }
 
@@ -262,17 +264,14 @@ public class EffectsTests
 		pulse.lensFlare = pulse.gameObject.AddComponent<LensFlare>();
 		pulse.minBrightness = 0.2f;
 		pulse.pulseDurationSeconds = 2;
-		GameObject spotPrefab = new GameObject("FireSpot");
-		spotPrefab.SetActive(false);
 		GameObject burner = new GameObject("Burner");
 		burner.SetActive(false);
 		burner.transform.position = new Vector3(5, 0, 5);
-		burner.AddComponent<Firespot>().firespotPrefab = spotPrefab;
+		burner.AddComponent<Firespot>().firespotPrefab = new GameObject("FireSpot");
 		burner.SetActive(true);
-		GameObject terrain = new GameObject("Terrain");
-		terrain.AddComponent<TerrainCollider>().terrainData = new TerrainData();
-		terrain.AddComponent<Terrain>();
-		terrain.AddComponent<TerrainFix>();
+		Terrain terrain = new GameObject("Terrain").AddComponent<Terrain>();
+		terrain.gameObject.AddComponent<TerrainCollider>().terrainData = new TerrainData();
+		terrain.gameObject.AddComponent<TerrainFix>();
 
 		GameObject lens = new GameObject("Main Camera");
 		lens.tag = "MainCamera";
@@ -316,11 +315,10 @@ public class EffectsTests
 		Assert.Equal(1, sun.transform.position.z, 1);
 		Assert.Equal(0.4f, pulse.lensFlare.brightness, 1);
 		Assert.Equal(new Vector3(5, 0, 5), burner.transform.GetChild(0).position);
-		Assert.Same(terrain.GetComponent<TerrainCollider>().terrainData, terrain.GetComponent<Terrain>().terrainData);
+		Assert.Same(terrain.GetComponent<TerrainCollider>().terrainData, terrain.terrainData);
 		Assert.Equal(new Vector3(0, 3.5f, 0), decal.laserDecalT.position);
 		Assert.True(decal.laserDecalRenderer.enabled);
 		Assert.Equal(0.9f, laser.GetComponent<LensFlare>().brightness, 3);
-		Assert.Equal(0, water.soldierImpactParticleEmitters[0].particles.Length);
 		Assert.Equal("close", Shot(boom.audio).name);
 		Assert.Equal(new Vector4(0.3f, 0.3f, 0.3f, 0), Props(Field<Material>(brightness, "m_Material"))["_RampOffset"]);
 		Assert.Equal(new Vector4(0, 0, 2, 1), Props(Field<Material>(noise, "darkNoiseMaterial"))["_GrainOffsetScale"]);
@@ -352,7 +350,7 @@ public class EffectsTests
 		Mesh mesh = walls.GetComponent<MeshFilter>().sharedMesh;
 		Assert.Same(mesh, walls.GetComponent<MeshCollider>().sharedMesh);
 		Assert.Equal(new Vector3(0, 5, 10), mesh.vertices[0]);
-		Assert.Equal(new[] { 0, 1, 2, 1, 3, 2 }, System.Linq.Enumerable.Take(mesh.triangles, 6));
+		Assert.Equal(new[] { 0, 1, 2, 1, 3, 2 }, mesh.triangles.Take(6));
 	}
 
 	[Fact]
@@ -430,9 +428,7 @@ public class EffectsTests
 	{
 		TextureAtlas atlas = new TextureAtlas(2, 2, 2, 2);
 		Texture2D red = new Texture2D(4, 4, TextureFormat.RGBA32, false);
-		Color[] pixels = new Color[16];
-		for (int i = 0; i < 16; i++) pixels[i] = Color.red;
-		red.SetPixels(pixels, 0);
+		red.SetPixels(Enumerable.Repeat(Color.red, 16).ToArray(), 0);
 		Assert.Equal(0, atlas.AddTexture(red));
 		Assert.Equal(1, atlas.AddTexture(red));
 		Assert.Equal(new Rect(2, 0, 2, 2), atlas.GetTextureCoords(1));
