@@ -15,6 +15,13 @@ public class HudTests
 		return go.AddComponent<T>();
 	}
 
+	static Transform Node(Transform parent, string name)
+	{
+		Transform t = new GameObject(name).transform;
+		t.parent = parent;
+		return t;
+	}
+
 	static GUITexture Pic(Transform parent, string name, int w, int h)
 	{
 		GUITexture t = Add<GUITexture>(parent, name);
@@ -59,7 +66,8 @@ public class HudTests
 		numbers.gameObject.AddComponent<HealthParticles>().criticalParticleEmitter = Add<ParticleEmitter>(numbers.transform, "Critical");
 
 		GameObject player = Arena.PlayerPrefab.gameObject;
-		HUD bars = player.AddComponent<HUD>();
+		// The bars' owner on a child: copies on other players destroy their own object.
+		HUD bars = Add<HUD>(Arena.PlayerPrefab, "HUD");
 		bars.iconHealth = Tex(32, 32);
 		bars.iconAmmo = Tex(32, 32);
 		bars.iconStaminaStanding = standing;
@@ -68,6 +76,12 @@ public class HudTests
 		bars.health = player.GetComponent<Health>();
 		bars.playerController = player.GetComponent<PlayerController>();
 		Add<NameDisplay>(Arena.PlayerPrefab, "NameDisplay").guiSkin = GameLevels.Skin;
+		// Parts of the combat prefab (issue 7) the HUD's jobs reach, where they are not in yet: Health's voice, the spectator point, the view.
+		if (player.GetComponent<AudioSource>() == null) player.AddComponent<AudioSource>();
+		if (Arena.PlayerPrefab.Find("CameraPositions/Spectator") == null) Node(Node(Arena.PlayerPrefab, "CameraPositions"), "Spectator").localPosition = new Vector3(0, 2.5f, -3);
+		Transform lens = Arena.RequiredEntities.Find("FirstPersonCamera/Camera");
+		if (lens == null) lens = Add<Camera>(Arena.RequiredEntities, "Camera").transform;
+		lens.gameObject.tag = "MainCamera";
 	}
 
 	static GuiPlayersAlive.GuiCounter Counter(Transform parent, string name)
@@ -188,5 +202,106 @@ public class HudTests
 		Engine.Step();
 		Assert.Contains("100", Engine.Drawn);
 		remote.Leave();
+	}
+
+	static GuiGameplayOptionsTabController Options() { return (GuiGameplayOptionsTabController)Object.FindObjectOfType(typeof(GuiGameplayOptionsTabController)); }
+
+	static T Find<T>() where T : Component
+	{
+		foreach (Object o in Resources.FindObjectsOfTypeAll(typeof(T))) if (((T)o).transform.root.name != "Assets") return (T)o;
+		return null;
+	}
+
+	[Fact]
+	public void Round_hud()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-round", out remote, out enemy);
+		GuiPlayersAlive alive = Find<GuiPlayersAlive>();
+		Assert.Equal(new[] { "1", "1" }, new[] { alive.swatCounter.numberText.text, alive.militiaCounter.numberText.text });
+		Assert.Equal(ColorHelper.blue, alive.swatCounter.numberText.material.color);
+		// The remote dies: no Militia left alive.
+		EventDeath death = Arena.Remote.Make<EventDeath>();
+		death.attackerId = local.playerId;
+		remote.Send(104, death);
+		Assert.True(Arena.RunUntil(() => !enemy.IsAlive, 1));
+		Assert.Equal("0", alive.militiaCounter.numberTextShadow.text);
+
+		// Ping and frame rate show with their options.
+		GUIText ping = Find<GuiPing>().guiText, fps = Find<GuiFrameRate>().guiText;
+		Assert.False(ping.gameObject.activeSelf);
+		Assert.False(fps.gameObject.activeSelf);
+		Options().SetShowPing(true);
+		Options().SetShowFramerate(true);
+		Arena.RunUntil(() => false, 0.6f);
+		Assert.Contains((PhotonHelper.GetPing() / 2f).ToString("0") + " ms", Engine.Drawn);
+		Assert.Contains("60 fps", Engine.Drawn);
+		Options().SetShowPing(false);
+		Engine.Step();
+		Assert.DoesNotContain(ping.text, Engine.Drawn);
+
+		Options().SetShowHud(false);
+		Assert.Equal(-2f, alive.transform.position.y);
+		remote.Leave();
+
+		// The status box (no caller in the game) draws its message from an OnGUI.
+		new GameObject("StatusBox").AddComponent<StatusBox>();
+		Engine.Step();
+		Assert.Contains("3 | 9", Engine.Drawn);
+	}
+
+
+	static GuiAvatarTop Avatar(int playerId)
+	{
+		foreach (Object o in Object.FindObjectsOfType(typeof(GuiAvatarTop)))
+			if ((int)typeof(GuiAvatarTop).GetField("playerId", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o) == playerId) return (GuiAvatarTop)o;
+		return null;
+	}
+
+	[Fact]
+	public void Player_avatars()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-avatars", out remote, out enemy);
+		GuiAvatarTop own = Avatar(local.playerId), other = Avatar(remote.Id);
+		// SWAT from -103 px leftwards, Militia from 70 px rightwards, mirrored; the own avatar selected.
+		Assert.Equal(-103f / Screen.width, own.transform.localPosition.x, 4);
+		Assert.Equal(70f / Screen.width, other.transform.localPosition.x, 4);
+		Assert.Equal(-35f, other.backgroundGuiTexture.pixelInset.width);
+		Assert.True(own.selectedTexture.enabled);
+		Assert.False(other.selectedTexture.enabled);
+		// While alive, only the own team's health shows: the enemy's bar is covered.
+		Assert.Equal(0f, own.progressCoverGuiTexture.pixelInset.width);
+		Assert.Equal(31f, other.progressCoverGuiTexture.pixelInset.width);
+
+		// A hit the local player deals shows on the enemy's avatar.
+		new EventPlayerDamage(30, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
+		Engine.Step();
+		Assert.Contains("30", Engine.Drawn);
+		Assert.Equal(1f, other.targetHitTexture.color.a);
+
+		// Killed by the remote: its avatar marked as the killer, the own one dead, every health shown.
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = 100;
+		hit.victimId = local.playerId;
+		remote.Send(107, hit);
+		Assert.True(Arena.RunUntil(() => !local.IsAlive, 1));
+		Engine.Step();
+		Assert.True(own.deadTexture.enabled);
+		Assert.True(other.selectedTexture.enabled);
+		Assert.Equal(new Color(0.4f, 0, 0, 0.4f), other.selectedTexture.color);
+		Assert.Equal(0.3f * 31, other.progressCoverGuiTexture.pixelInset.width, 3);
+		new LocalEventSpectateChanged(local.playerId, remote.Id);
+		Assert.True(other.spectateTexture.enabled);
+
+		Options().SetShowHud(false);
+		Assert.Equal(-2f, own.transform.parent.position.y);
+		remote.Leave();
+	}
+	class StatusBox : MonoBehaviour
+	{
+		void OnGUI() { GuiStatusBox.DrawStatusBox(10, 10, Tex(32, 32), "3 | 9", 0.1f, Tex(95, 9), true); }
 	}
 }
