@@ -141,7 +141,14 @@ public class HudTests
 		Engine.Click("SWAT - Blue [0]");
 		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null, 2));
 		remote = new Arena.Remote();
-		remote.SendPlayerInfo("Remote", -1);
+		// The remote's info, with its clan.
+		EventPlayerInfo info = Arena.Remote.Make<EventPlayerInfo>();
+		info.name = "Remote";
+		info.teamId = -1;
+		info.clanId = 5;
+		info.clanTitle = "[ABC] Wolves";
+		info.avatarUrl = info.clanPhotoUrl = string.Empty;
+		remote.Send(101, info);
 		remote.SendJoinTeam(1);
 		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 10));
 		enemy = PhotonHelper.GetPlayer(remote.Id);
@@ -298,6 +305,48 @@ public class HudTests
 
 		Options().SetShowHud(false);
 		Assert.Equal(-2f, own.transform.parent.position.y);
+		remote.Leave();
+	}
+
+	static object Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+
+	[Fact]
+	public void Kill_feed()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-feed", out remote, out enemy);
+		// Killed with the remote's knife: a line with the names, clan tag and damage type.
+		EventPlayerDamage stab = Arena.Remote.Make<EventPlayerDamage>();
+		stab.damage = 100;
+		stab.victimId = local.playerId;
+		stab.damageType = EventPlayerDamage.DamageTypes.Melee;
+		remote.Send(107, stab);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains(" - MELEE!"), 1));
+		List<string> drawn = Engine.Drawn;
+		int at = drawn.IndexOf(" killed") - 1;
+		Assert.Equal(new[] { "[ABC] Remote", " killed", " Local", " - MELEE!" }, drawn.GetRange(at, 4).ToArray());
+		GuiNotificationMessage first = (GuiNotificationMessage)Object.FindObjectOfType(typeof(GuiNotificationMessage));
+		Assert.Equal(new[] { 1, 0 }, new[] { first.attackerTeamId, first.victimTeamId });
+		Engine.Run(0.5f);
+		Assert.Equal(1f, (float)Field(first, "textAlpha"), 3);
+
+		// A second line; the first moves a row (20 px) down.
+		EventDeath death = Arena.Remote.Make<EventDeath>();
+		death.attackerId = local.playerId;
+		death.damageType = EventPlayerDamage.DamageTypes.Head;
+		remote.Send(104, death);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains(" - HEADSHOT!"), 1));
+		Assert.Contains(" [ABC] Remote", Engine.Drawn);
+		Engine.Run(0.5f);
+		Assert.Equal(-20f, (float)Field(first, "textOffset"), 3);
+
+		// Each line fades out after 15 s and is gone half a second later.
+		Engine.Run(14.6f);
+		Assert.DoesNotContain(" - MELEE!", Engine.Drawn);
+		Assert.Contains(" - HEADSHOT!", Engine.Drawn);
+		Engine.Run(1f);
+		Assert.DoesNotContain(" - HEADSHOT!", Engine.Drawn);
 		remote.Leave();
 	}
 	class StatusBox : MonoBehaviour
