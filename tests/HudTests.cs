@@ -79,9 +79,10 @@ public class HudTests
 		// Parts of the combat prefab (issue 7) the HUD's jobs reach, where they are not in yet: Health's voice, the spectator point, the view.
 		if (player.GetComponent<AudioSource>() == null) player.AddComponent<AudioSource>();
 		if (Arena.PlayerPrefab.Find("CameraPositions/Spectator") == null) Node(Node(Arena.PlayerPrefab, "CameraPositions"), "Spectator").localPosition = new Vector3(0, 2.5f, -3);
-		Transform lens = Arena.RequiredEntities.Find("FirstPersonCamera/Camera");
-		if (lens == null) lens = Add<Camera>(Arena.RequiredEntities, "Camera").transform;
-		lens.gameObject.tag = "MainCamera";
+		// The main camera, looking along +z at both teams' spawns (SWAT at x = -40, Militia at +40).
+		Camera view = Add<Camera>(Arena.RequiredEntities, "MainCamera");
+		view.gameObject.tag = "MainCamera";
+		view.transform.position = new Vector3(0, 10, -60);
 	}
 
 	static GuiPlayersAlive.GuiCounter Counter(Transform parent, string name)
@@ -347,6 +348,74 @@ public class HudTests
 		Assert.Contains(" - HEADSHOT!", Engine.Drawn);
 		Engine.Run(1f);
 		Assert.DoesNotContain(" - HEADSHOT!", Engine.Drawn);
+		remote.Leave();
+	}
+
+	static Crosshair Cross(int style)
+	{
+		foreach (Object o in Resources.FindObjectsOfTypeAll(typeof(Crosshair))) if (((Crosshair)o).crosshairStyle == style && ((Crosshair)o).transform.root.name != "Assets") return (Crosshair)o;
+		return null;
+	}
+
+	[Fact]
+	public void Aim_and_hit_feedback()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-aim", out remote, out enemy);
+		// The crosshair of the chosen style, its arms spread by half the weapon's combined accuracy.
+		Crosshair cross = Cross(1);
+		Assert.True(cross.crosshair_top.gameObject.activeInHierarchy);
+		Assert.False(Cross(2).gameObject.activeSelf);
+		float spread = local.GetWeaponManager().GetCurrentWeapon().GetCombinedAccuracy(false) * 0.5f;
+		Assert.True(spread > 0);
+		Assert.Equal(new[] { spread, -spread }, new[] { cross.crosshair_top.pixelInset.y, cross.crosshair_left.pixelInset.x });
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Accuracy, true);
+		Assert.False(cross.crosshair_top.gameObject.activeInHierarchy);
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Accuracy, false);
+		Assert.True(cross.crosshair_top.gameObject.activeInHierarchy);
+		Options().SetCrosshairStyle(2);
+		Assert.False(cross.gameObject.activeSelf);
+		Assert.True(Cross(2).gameObject.activeSelf);
+
+		// Names over players: none over the enemy while alive.
+		Engine.Step();
+		Assert.DoesNotContain("[ABC] Remote", Engine.Drawn);
+
+		// A hit dealt: its digits fly from the victim, a headshot adds a critical burst.
+		HealthParticles numbers = Find<HealthParticles>();
+		new EventPlayerDamage(42, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Head, WeaponModel.WeaponType.MP5);
+		Particle[] digits = numbers.particleEmitter.particles;
+		Assert.Equal(2, digits.Length);
+		Assert.Equal(new[] { 0.4f, 0.2f, 0.1f }, new[] { digits[0].color.r, digits[1].color.r, digits[1].color.g });
+		Assert.Equal(enemy.physicalPlayer.Find("CameraPositions/Spectator").position, digits[0].position);
+		Assert.Single(numbers.criticalParticleEmitter.particles);
+
+		// A hit taken: an arrow towards the attacker (to the right), fading out in 2.5 s.
+		DamageIndicator arrow = Find<DamageIndicator>();
+		Assert.False(arrow.enabled);
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = 10;
+		hit.victimId = local.playerId;
+		remote.Send(107, hit);
+		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
+		Engine.Step();
+		Assert.Equal(90f, (float)Field(arrow, "dir"), 1);
+		Engine.Run(2.6f);
+		Assert.False(arrow.enabled);
+
+		// Death: the gradient on, the crosshair off, every name shown; binoculars toggle the gradient.
+		GradientOverlay gradient = Find<GradientOverlay>();
+		Assert.False(gradient.enabled);
+		hit.damage = 100;
+		remote.Send(107, hit);
+		Assert.True(Arena.RunUntil(() => !local.IsAlive, 1));
+		Engine.Step();
+		Assert.True(gradient.enabled);
+		Assert.False(Cross(2).gameObject.activeSelf);
+		Assert.Contains("[ABC] Remote", Engine.Drawn);
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Binoculars, true);
+		Assert.False(gradient.enabled);
 		remote.Leave();
 	}
 	class StatusBox : MonoBehaviour
