@@ -15,8 +15,6 @@ public class AwardTests
 	{
 		Globals.nickname = "Local";
 		NetworkPlayer local = Arena.Join(room);
-		// The chat lines set the team colours the award lines use (GuiChatMessages.Start).
-		if (Object.FindObjectOfType(typeof(GuiChatMessages)) == null) Arena.Entities.gameObject.AddComponent<GuiChatMessages>();
 		remotes = new Arena.Remote[names.Length];
 		for (int i = 0; i < names.Length; i++)
 		{
@@ -207,7 +205,6 @@ public class AwardTests
 		Arena.Load("Client");
 		Arena.Remote master = new Arena.Remote();
 		NetworkPlayer local = Arena.Joined();
-		if (Object.FindObjectOfType(typeof(GuiChatMessages)) == null) Arena.Entities.gameObject.AddComponent<GuiChatMessages>();
 		master.SendPlayerInfo("Boss", 1);
 		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(master.Id) != null, 2));
 		Assert.False(PhotonHelper.IsMasterPlayer());
