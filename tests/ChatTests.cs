@@ -63,9 +63,9 @@ public class ChatTests
 		return m;
 	}
 
-	static void Say(string text)
+	static void Say(string text, KeyCode key = KeyCode.Return)
 	{
-		Press(KeyCode.Return);
+		Press(key);
 		Engine.Type(text + "\n");
 		Arena.RunUntil(() => false, 0.1f);
 	}
@@ -176,7 +176,7 @@ public class ChatTests
 	}
 
 	[Fact]
-	public void Chat_spam_delay_and_length()
+	public void Chat_spam_delay_length_and_team_key()
 	{
 		Arena.Remote[] r = Room("Spam", "Remote", 1);
 		Engine.Run(2);
@@ -191,9 +191,10 @@ public class ChatTests
 		Assert.Equal("two", r[0].Got(108)[1][(byte)0]);
 
 		Engine.Run(2.1f);
-		Say(new string('x', 80));
+		Say(new string('x', 80), KeyCode.T);
 		Assert.True(Arena.RunUntil(() => r[0].Got(108).Count == 3, 1));
 		Assert.Equal(new string('x', 75), r[0].Got(108)[2][(byte)0]);
+		Assert.Equal(true, r[0].Got(108)[2][(byte)1]);
 		Leave(r);
 	}
 
