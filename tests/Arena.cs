@@ -147,7 +147,41 @@ public static class Arena
 		gameLogic.cameraWelcomeGO = welcome.gameObject;
 		gameLogic.guiScoreboard = scoreboard;
 		logic.gameObject.AddComponent<GameModeManager>().scoreboard = scoreboard;
+		Cameras(root, scoreboard);
 		return root;
+	}
+
+	// Combat views: gameplay options, first and third person cameras, the death camera and the spectator camera.
+	static void Cameras(Transform root, GuiScoreboardTab scoreboard)
+	{
+		Add<GuiGameplayOptionsTabController>(root, "GameplayOptions");
+		View<FirstPersonCamera>(root);
+		View<ThirdPersonCamera>(root);
+		SpectatorCamera spectator = Add<SpectatorCamera>(root, "SpectatorCamera");
+		spectator.gameObject.AddComponent<FollowTransform>();
+		spectator.cameraGO = Lens(spectator.transform).transform;
+		spectator.guiScoreboardTab = scoreboard;
+		DeathCamera death = Add<DeathCamera>(root, "DeathCamera");
+		death.gameObject.AddComponent<Camera>();
+		death.gameObject.AddComponent<AudioListener>();
+		death.spectatorCamera = spectator;
+	}
+
+	static GameObject Lens(Transform parent)
+	{
+		Camera lens = Add<Camera>(parent, "Camera");
+		lens.gameObject.AddComponent<AudioListener>();
+		return lens.gameObject;
+	}
+
+	static void View<T>(Transform root) where T : BaseCamera
+	{
+		T view = Add<T>(root, typeof(T).Name);
+		view.cameraGO = Lens(view.transform);
+		view.mouseLookX = view.gameObject.AddComponent<MouseLook>();
+		view.mouseLookX.axes = MouseLook.RotationAxes.MouseX;
+		view.mouseLookY = view.cameraGO.AddComponent<MouseLook>();
+		view.mouseLookY.axes = MouseLook.RotationAxes.MouseY;
 	}
 
 	// The player: CharacterController with its motor and controller, ground check, health and a "Graphics" child.
@@ -165,8 +199,65 @@ public static class Arena
 		grounded.characterController = controller;
 		motor.groundedCheck = grounded;
 		motor.xAxisLook = Child(root, "Look", Vector3.up * 1.6f);
-		Child(root, "Graphics", Vector3.zero);
+		Transform graphics = Child(root, "Graphics", Vector3.zero);
+		BuildCombat(root, graphics, motor);
 		return root;
+	}
+
+	// Combat parts of the player: pivot at the feet, own body on Ignore Raycast, voice, input, feet trigger, hit boxes on their bones, camera points and the weapons.
+	static void BuildCombat(Transform root, Transform graphics, NormalCharacterMotor motor)
+	{
+		GameObject go = root.gameObject;
+		go.GetComponent<CharacterController>().center = Vector3.up;
+		go.layer = LayerMask.NameToLayer("Ignore Raycast");
+		go.AddComponent<AudioSource>();
+		go.AddComponent<PlayerInput>().normalCharacterMotor = motor;
+		motor.jumpAudio = go.AddComponent<JumpAudio>();
+		Trigger(motor.groundedCheck.transform, new Vector3(0.6f, 0.2f, 0.6f));
+		motor.groundedCheck.gameObject.layer = go.layer;
+		Transform boxes = Child(root, "HitBoxes", Vector3.zero);
+		Box(boxes, Child(graphics, "Head", Vector3.up * 1.7f), HitBox.HitBoxType.Head, Vector3.one * 0.4f);
+		Box(boxes, Child(graphics, "Spine", Vector3.up), HitBox.HitBoxType.Body, new Vector3(0.6f, 1f, 0.4f));
+		Transform views = Child(root, "CameraPositions", Vector3.zero);
+		Child(views, "FirstPerson", Vector3.up * 1.6f);
+		Child(views, "Spectator", new Vector3(0, 2.5f, -3));
+		Child(Child(Child(root, "CameraPivot", Vector3.up * 1.6f), "CurrentCameraPosition", new Vector3(0.5f, 0.3f, -2.5f)), "CameraTarget", Vector3.zero);
+		Transform aim = Child(motor.xAxisLook, "WeaponTarget", Vector3.zero);
+		aim.gameObject.AddComponent<WeaponTarget>();
+		Transform weapons = Child(aim, "Weapons", Vector3.zero);
+		Weapon<BaseWeapon>(weapons, aim, WeaponModel.WeaponType.MP5);
+		Weapon<BaseWeapon>(weapons, aim, WeaponModel.WeaponType.M9A1);
+		Weapon<Shotgun>(weapons, aim, WeaponModel.WeaponType.Shotgun);
+		Melee melee = Weapon<Melee>(weapons, aim, WeaponModel.WeaponType.Melee);
+		melee.meleeTarget = Child(melee.transform, "MeleeTarget", Vector3.forward);
+		Nade nade = Weapon<Nade>(weapons, aim, WeaponModel.WeaponType.Nade);
+		nade.nadeTarget = Child(nade.transform, "NadeTarget", Vector3.forward * 0.5f);
+		Transform thrown = new GameObject("PhysicsNade").transform;
+		thrown.parent = root.parent;
+		thrown.gameObject.AddComponent<Rigidbody>();
+		thrown.gameObject.AddComponent<AudioSource>();
+		thrown.gameObject.AddComponent<PhysicsNade>().explosionPrefab = Child(root.parent, "Explosion", Vector3.zero);
+		nade.physicsNadePrefab = thrown;
+	}
+
+	static void Box(Transform boxes, Transform bone, HitBox.HitBoxType type, Vector3 size)
+	{
+		HitBox box = Add<HitBox>(boxes, type.ToString());
+		box.transform.position = bone.position;
+		box.gameObject.AddComponent<BoxCollider>().size = size;
+		box.gameObject.tag = "Player";
+		box.gameObject.layer = LayerMask.NameToLayer("HitBoxes");
+		box.hitBoxType = type;
+		box.target = bone;
+	}
+
+	static T Weapon<T>(Transform weapons, Transform aim, WeaponModel.WeaponType type) where T : BaseWeapon
+	{
+		T weapon = Add<T>(weapons, type.ToString());
+		weapon.weaponType = type;
+		weapon.weaponTarget = aim;
+		weapon.restockAmmoAudioSource = weapon.gameObject.AddComponent<AudioSource>();
+		return weapon;
 	}
 
 	static int servers;
