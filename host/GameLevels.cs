@@ -29,7 +29,7 @@ public static class GameLevels
 	{
 		string key = Guid.NewGuid().ToString();
 		WebServices services = new WebServices(Path.Combine(FindRoot(), "stubs", "WebServices"), key);
-		Encryption.key = key;
+		Globals.privateServerData = key;
 		NPlay_Services.WebServiceUrl = services.Url;
 		QuameLia_Services.WebServiceUrl = services.Url;
 		return services;
@@ -94,6 +94,8 @@ public static class GameLevels
 
 		Make("BrandManager").AddComponent<BrandManager>();
 		Make("NPlayWeb").AddComponent<NPlayWeb>();
+		Make("Kongregate").AddComponent<Kongregate>();
+		Make("PlaytomicClient").AddComponent<PlaytomicClient>();
 
 		GuiTaskbar taskbar = Add<GuiTaskbar>("GuiTaskbar");
 		taskbar.guiSkin = Skin;
@@ -263,6 +265,10 @@ public static class GameLevels
 		details.joinButtonLabel = Add<UILabel>("Label", join.transform);
 		details.passwordGroup = Add<UIInput>("Password", details.transform).gameObject;
 		details.invalidPasswordGroup = Make("InvalidPassword", details.transform);
+		// Joining fades the menu out before the arena loads.
+		GuiFader fader = Add<GuiFader>("GuiFader");
+		fader.whiteTex = Blank(4, 4);
+		fader.fadeAlpha = 0f;
 	}
 
 	// Loaded additively after the bundles: survives level loads and sets up each arena's triggers.
