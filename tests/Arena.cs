@@ -255,6 +255,7 @@ public static class Arena
 	static T Weapon<T>(Transform weapons, Transform aim, WeaponModel.WeaponType type) where T : BaseWeapon
 	{
 		T weapon = Add<T>(weapons, type.ToString());
+		weapon.transform.localPosition = Vector3.zero;
 		weapon.weaponType = type;
 		weapon.weaponTarget = aim;
 		weapon.restockAmmoAudioSource = weapon.gameObject.AddComponent<AudioSource>();

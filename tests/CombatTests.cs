@@ -13,11 +13,11 @@ public class CombatTests
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1));
 		Engine.Click("SWAT - Blue [0]");
 		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null, 2));
-		Engine.Run(0.5f);
+		Engine.Run(1f);
 		return local;
 	}
 
-	// A remote joins Militia, the round starts and goes live; the remote's body stands 3 m ahead (+x) of the local one.
+	// A remote joins Militia, the round starts and goes live; the remote's body stands 3 m ahead of the local one.
 	static Arena.Remote Fight(NetworkPlayer local, out NetworkPlayer enemy)
 	{
 		Arena.Remote remote = new Arena.Remote();
@@ -26,11 +26,18 @@ public class CombatTests
 		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 10));
 		enemy = PhotonHelper.GetPlayer(remote.Id);
 		Assert.True(enemy.physicalPlayer != null);
-		local.physicalPlayer.position = new Vector3(0, 0, 0);
-		local.physicalPlayer.rotation = Quaternion.LookRotation(Vector3.right);
-		enemy.physicalPlayer.position = new Vector3(3, 0, 0);
+		local.physicalPlayer.position = Vector3.zero;
 		Arena.RunUntil(() => false, 0.7f);
+		enemy.physicalPlayer.position = Ahead(local, 3);
 		return remote;
+	}
+
+	// A point on the ground this far ahead of the local player's body.
+	static Vector3 Ahead(NetworkPlayer local, float distance)
+	{
+		Vector3 forward = local.physicalPlayer.forward;
+		forward.y = 0;
+		return local.physicalPlayer.position + forward.normalized * distance;
 	}
 
 	static void Press(KeyCode key)
@@ -92,5 +99,116 @@ public class CombatTests
 		Assert.Equal(new object[] { 22, (byte)EventPlayerDamage.DamageTypes.Body }, new object[] { body[(byte)0], body[(byte)2] });
 		Assert.Equal(18f, Part<Health>(enemy).GetHealth());
 		Assert.Equal(28, local.GetWeaponManager().GetCurrentWeapon().GetMagazineAmmoRemaining());
+	}
+
+	static WeaponModel Current(NetworkPlayer local)
+	{
+		return local.GetWeaponManager().GetCurrentWeapon();
+	}
+
+	// Puts a weapon in a slot as the shop's purchase does, then switches to it with its slot key.
+	static void Take(NetworkPlayer local, int slot, WeaponModel.WeaponType type, KeyCode key)
+	{
+		if (local.GetWeaponManager().GetSlot(slot).weaponType != type) new EventPurchaseWeapon(local.playerId, slot, type, 0);
+		Press(key);
+		Assert.True(Arena.RunUntil(() => Current(local).weaponType == type && Part<BaseWeapon>(local) != null && Part<BaseWeapon>(local).weaponType == type, 3), "holds " + Current(local).weaponType);
+		Engine.Run(1f);
+	}
+
+	[Fact]
+	public void Weapons_and_loadout()
+	{
+		NetworkPlayer local = Spawn("combat-loadout");
+		Assert.Equal(WeaponModel.WeaponType.MP5, Current(local).weaponType);
+		Assert.Equal(WeaponModel.WeaponType.Melee, local.GetWeaponManager().GetSlot(1).weaponType);
+		Take(local, 2, WeaponModel.WeaponType.M9A1, KeyCode.Alpha2);
+		Assert.Equal(WeaponModel.WeaponType.M9A1, Current(local).weaponType);
+		Assert.Equal(15, Current(local).GetMagazineAmmoRemaining());
+		Assert.False(local.physicalPlayer.Find("Look/WeaponTarget/Weapons/MP5").gameObject.activeSelf);
+		Arena.Remote newcomer = new Arena.Remote();
+		newcomer.SendPlayerInfo("Newcomer", -1);
+		Assert.True(Arena.RunUntil(() => newcomer.Got(117).Count >= 2, 3));
+		newcomer.Leave();
+	}
+
+	[Fact]
+	public void Reload_refills_from_reserve()
+	{
+		NetworkPlayer local = Spawn("combat-reload");
+		Part<WeaponTarget>(local).transform.LookAt(Vector3.up * 50);
+		for (int i = 0; i < 3; i++) { Press(KeyCode.Mouse0); Engine.Run(0.2f); }
+		Assert.Equal(27, Current(local).GetMagazineAmmoRemaining());
+		Press(KeyCode.R);
+		Assert.True(Current(local).isReloading);
+		Engine.Run(2.5f);
+		Assert.Equal(new[] { 30, 117 }, new[] { Current(local).GetMagazineAmmoRemaining(), Current(local).GetReserveAmmoRemaining() });
+		Assert.False(Current(local).isReloading);
+	}
+
+	[Fact]
+	public void Shotgun_pellets()
+	{
+		NetworkPlayer local = Spawn("combat-shotgun");
+		NetworkPlayer enemy;
+		Arena.Remote remote = Fight(local, out enemy);
+		Take(local, 3, WeaponModel.WeaponType.Shotgun, KeyCode.Alpha3);
+		enemy.physicalPlayer.position = Ahead(local, 1.5f);
+		Shoot(local, enemy.physicalPlayer.position + Vector3.up);
+		Last(remote, 107);
+		remote.Leave();
+		Assert.Equal(8, remote.Got(107).Count);
+		Assert.Equal(7, Current(local).GetMagazineAmmoRemaining());
+	}
+
+	[Fact]
+	public void Melee_in_range_and_out()
+	{
+		NetworkPlayer local = Spawn("combat-melee");
+		NetworkPlayer enemy;
+		Arena.Remote remote = Fight(local, out enemy);
+		Take(local, 1, WeaponModel.WeaponType.Melee, KeyCode.Alpha1);
+		Shoot(local, enemy.physicalPlayer.position + Vector3.up * 1.6f);
+		Engine.Run(1f);
+		Assert.Null(Last(remote, 107));
+		enemy.physicalPlayer.position = Ahead(local, 1.5f);
+		Shoot(local, enemy.physicalPlayer.position + Vector3.up * 1.6f);
+		Hashtable hit = Last(remote, 107);
+		remote.Leave();
+		Assert.Equal(new object[] { 55, (byte)EventPlayerDamage.DamageTypes.Melee }, new object[] { hit[(byte)0], hit[(byte)2] });
+	}
+
+	[Fact]
+	public void Melee_spares_the_same_team()
+	{
+		NetworkPlayer local = Spawn("combat-melee-team");
+		Arena.Remote remote = new Arena.Remote();
+		remote.SendPlayerInfo("Mate", -1);
+		remote.SendJoinTeam(0);
+		NetworkPlayer mate = null;
+		Assert.True(Arena.RunUntil(() => (mate = PhotonHelper.GetPlayer(remote.Id)) != null && mate.physicalPlayer != null, 3));
+		Take(local, 1, WeaponModel.WeaponType.Melee, KeyCode.Alpha1);
+		mate.physicalPlayer.position = local.physicalPlayer.position + local.physicalPlayer.forward * 1.5f;
+		Shoot(local, mate.physicalPlayer.position + Vector3.up * 1.6f);
+		Assert.Null(Last(remote, 107));
+		remote.Leave();
+	}
+
+	[Fact]
+	public void Grenade_damages_players_in_its_radius()
+	{
+		NetworkPlayer local = Spawn("combat-nade");
+		NetworkPlayer enemy;
+		Arena.Remote remote = Fight(local, out enemy);
+		Take(local, 4, WeaponModel.WeaponType.Nade, KeyCode.Alpha4);
+		Shoot(local, Ahead(local, 1));
+		Assert.True(Arena.RunUntil(() => remote.Got(120).Count > 0, 1));
+		Transform nade = GameObject.Find("PhysicsNade(Clone)").transform;
+		Assert.True(Arena.RunUntil(() => remote.Got(107).Count > 0, 4));
+		Engine.Run(0.2f);
+		Hashtable hit = Assert.Single(remote.Got(107));
+		remote.Leave();
+		float distance = Vector3.Distance(nade.position, enemy.physicalPlayer.position);
+		Assert.Equal((byte)EventPlayerDamage.DamageTypes.Nade, hit[(byte)2]);
+		Assert.Equal((int)(100 * (6 - distance) / 6), hit[(byte)0]);
 	}
 }

@@ -95,6 +95,7 @@ public class Nade : BaseWeapon {
 			if ( weaponModel ==  null )
 			{
 				// The static counter counts these failures across all instances.
+				Object.Destroy ( nade.gameObject );
 				Console.Log ( "Nade is not thrown because the weapon is not setup yet, times happened: " + m_errorCount++ );
 				return;
 			}
