@@ -44,6 +44,8 @@ public static class Arena
 		BoxCollider box = t.gameObject.AddComponent<BoxCollider>();
 		box.size = size;
 		box.isTrigger = true;
+		// Level triggers sit on Ignore Raycast, which shots and the ground check leave out.
+		t.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
 	}
 
 	// Fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
@@ -224,7 +226,7 @@ public static class Arena
 		Child(views, "Spectator", new Vector3(0, 2.5f, -3));
 		Child(Child(Child(root, "CameraPivot", Vector3.up * 1.6f), "CurrentCameraPosition", new Vector3(0.5f, 0.3f, -2.5f)), "CameraTarget", Vector3.zero);
 		Transform aim = Child(motor.xAxisLook, "WeaponTarget", Vector3.zero);
-		aim.gameObject.AddComponent<WeaponTarget>();
+		aim.gameObject.AddComponent<WeaponTarget>().doDirectionX = true;
 		Transform weapons = Child(aim, "Weapons", Vector3.zero);
 		Weapon<BaseWeapon>(weapons, aim, WeaponModel.WeaponType.MP5);
 		Weapon<BaseWeapon>(weapons, aim, WeaponModel.WeaponType.M9A1);

@@ -211,4 +211,86 @@ public class CombatTests
 		Assert.Equal((byte)EventPlayerDamage.DamageTypes.Nade, hit[(byte)2]);
 		Assert.Equal((int)(100 * (6 - distance) / 6), hit[(byte)0]);
 	}
+
+	[Fact]
+	public void Death_then_death_camera_and_spectating()
+	{
+		NetworkPlayer local = Spawn("combat-death");
+		NetworkPlayer enemy;
+		Arena.Remote remote = Fight(local, out enemy);
+		EventPlayerDamage shot = Arena.Remote.Make<EventPlayerDamage>();
+		shot.damage = 100;
+		shot.victimId = local.playerId;
+		shot.damageType = EventPlayerDamage.DamageTypes.Head;
+		shot.weaponType = WeaponModel.WeaponType.MP5;
+		remote.Send(107, shot);
+		Assert.True(Arena.RunUntil(() => remote.Got(104).Count > 0, 2));
+		Transform death = Arena.Entities.Find("DeathCamera"), spectator = Arena.Entities.Find("SpectatorCamera");
+		Assert.Equal(0f, Part<Health>(local).GetHealth());
+		Assert.False(local.IsAlive);
+		Assert.True(death.gameObject.activeSelf);
+		Assert.False(Arena.Entities.Find("FirstPersonCamera").gameObject.activeSelf);
+		Assert.InRange(Vector3.Distance(death.position, enemy.physicalPlayer.position), 3f, 5f);
+		Engine.Run(0.1f);
+		Press(KeyCode.Mouse0);
+		remote.Leave();
+		Assert.False(death.gameObject.activeSelf);
+		Assert.True(spectator.gameObject.activeSelf);
+		Assert.Same(enemy.physicalPlayer.Find("CameraPositions/Spectator"), spectator.GetComponent<FollowTransform>().target);
+	}
+
+	[Fact]
+	public void Camera_views()
+	{
+		NetworkPlayer local = Spawn("combat-views");
+		GameObject first = Arena.Entities.Find("FirstPersonCamera").gameObject, third = Arena.Entities.Find("ThirdPersonCamera").gameObject;
+		Assert.True(first.activeSelf && !third.activeSelf);
+		Assert.Equal(local.physicalPlayer.Find("CameraPositions/FirstPerson").position, first.transform.position);
+		Arena.Entities.GetComponentInChildren<GuiGameplayOptionsTabController>().SetCameraView(ThirdPersonCamera.PreferenceName);
+		Engine.Step();
+		Assert.True(!first.activeSelf && third.activeSelf);
+		Assert.Equal(local.physicalPlayer.Find("CameraPivot/CurrentCameraPosition/CameraTarget").position, third.transform.position);
+		Transform aim = Part<WeaponTarget>(local).transform;
+		Input.SetAxis("Mouse Y", 3f);
+		Engine.Step();
+		Input.SetAxis("Mouse Y", 0f);
+		Engine.Run(0.2f);
+		Assert.Equal(352.5f, aim.localEulerAngles.x, 2);
+	}
+
+	[Fact]
+	public void Spread_widens_on_sprint_and_jump_and_narrows_with_time()
+	{
+		NetworkPlayer local = Spawn("combat-spread");
+		WeaponModel rifle = Current(local);
+		Assert.Equal(20f, rifle.GetCombinedAccuracy(false));
+		Input.SetKey(KeyCode.LeftShift, true);
+		Engine.Run(0.5f);
+		Assert.Equal(70f, rifle.GetCombinedAccuracy(false));
+		Input.SetKey(KeyCode.LeftShift, false);
+		Engine.Run(0.25f);
+		Assert.InRange(rifle.GetCombinedAccuracy(false), 48f, 52f);
+		Engine.Run(1f);
+		Assert.Equal(20f, rifle.GetCombinedAccuracy(false));
+		Press(KeyCode.Space);
+		Assert.InRange(rifle.GetCombinedAccuracy(false), 66f, 70f);
+	}
+
+	[Fact]
+	public void Fall_damage_above_the_safe_speed()
+	{
+		NetworkPlayer local = Spawn("combat-fall");
+		System.Collections.Generic.List<EventPlayerDamage> hurt = new System.Collections.Generic.List<EventPlayerDamage>();
+		EventManager.CallbackFunction<EventPlayerDamage> listen = hurt.Add;
+		EventManagerFactory.GetEventManager().AddListener(listen);
+		local.physicalPlayer.position += Vector3.up * 10;
+		Engine.Run(2f);
+		Assert.Empty(hurt);
+		local.physicalPlayer.position += Vector3.up * 30;
+		Engine.Run(3f);
+		EventPlayerDamage fall = Assert.Single(hurt);
+		Assert.Equal(new object[] { EventPlayerDamage.DamageTypes.Fall, local.playerId, local.playerId }, new object[] { fall.damageType, fall.victimId, fall.attackerId });
+		Assert.InRange(fall.damage, 10, 13);
+		System.GC.KeepAlive(listen);
+	}
 }
