@@ -48,10 +48,16 @@ public static class Arena
 		t.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
 	}
 
-	// Fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
+	// Remotes left, a fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
 	public static void Setup()
 	{
+		foreach (Remote r in Remote.Live.ToArray()) r.Leave();
 		Scene.Fresh();
+		// The boot scene's console: the level load destroys it, its static instance stays (issue 11).
+		GameObject boot = new GameObject("Console");
+		boot.SetActive(false);
+		boot.AddComponent<Console>().guiSkin = GameLevels.Skin;
+		boot.SetActive(true);
 		GameObject holder = new GameObject("Assets");
 		holder.SetActive(false);
 		Object.DontDestroyOnLoad(holder);
@@ -142,6 +148,13 @@ public static class Arena
 		shop.weaponMP5 = shop.weaponM4A1 = shop.weaponM1014 = shop.weaponM110 = shop.weaponM249 = shop.weaponMP7 = shop.weaponNade = shop.weaponM9A1 = shop.customizeIcon = Blank();
 		shop.guiCustomize = customize;
 		customize.enabled = shop.enabled = false;
+		// Chat input and the chat lines (issue 11).
+		GuiChat chat = Add<GuiChat>(gui, "GuiChat");
+		chat.guiSkin = GameLevels.Skin;
+		chat.iconTyping = Blank();
+		GuiChatMessages lines = Add<GuiChatMessages>(gui, "GuiChatMessages");
+		lines.guiSkin = GameLevels.Skin;
+		lines.chatAudioClip = lines.serverAudioClip = new AudioClip();
 
 		Camera welcome = Add<Camera>(root, "WelcomeCamera");
 		welcome.gameObject.AddComponent<WelcomeCamera>();
@@ -150,6 +163,9 @@ public static class Arena
 		gameLogic.cameraWelcomeGO = welcome.gameObject;
 		gameLogic.guiScoreboard = scoreboard;
 		logic.gameObject.AddComponent<GameModeManager>().scoreboard = scoreboard;
+		// End-of-round awards and their lines (issue 10).
+		Add<RoundStatManager>(root, "RoundStatManager");
+		Add<GuiRoundStats>(gui, "GuiRoundStats").guiSkin = GameLevels.Skin;
 		Cameras(root, scoreboard);
 		return root;
 	}
