@@ -98,6 +98,8 @@ public class CombatTests
 		Assert.Equal(new object[] { 60, remote.Id, (byte)EventPlayerDamage.DamageTypes.Head }, new object[] { head[(byte)0], head[(byte)1], head[(byte)2] });
 		Assert.Equal(new object[] { 22, (byte)EventPlayerDamage.DamageTypes.Body }, new object[] { body[(byte)0], body[(byte)2] });
 		Assert.Equal(18f, Part<Health>(enemy).GetHealth());
+		Assert.Same(Part<Health>(enemy).painBig, Part<Health>(enemy).audio.clip);
+		Assert.True(enemy.physicalPlayer.Find("HeartBeat").audio.isPlaying);
 		Assert.Equal(28, local.GetWeaponManager().GetCurrentWeapon().GetMagazineAmmoRemaining());
 	}
 
@@ -292,5 +294,40 @@ public class CombatTests
 		Assert.Equal(new object[] { EventPlayerDamage.DamageTypes.Fall, local.playerId, local.playerId }, new object[] { fall.damageType, fall.victimId, fall.attackerId });
 		Assert.InRange(fall.damage, 10, 13);
 		System.GC.KeepAlive(listen);
+	}
+
+	[Fact]
+	public void Input_is_blocked_while_the_pause_window_is_open()
+	{
+		NetworkPlayer local = Spawn("combat-paused");
+		Press(KeyCode.Escape);
+		Assert.True(GuiPauseWindow.IsVisible());
+		Vector3 start = local.physicalPlayer.position;
+		Input.SetKey(KeyCode.W, true);
+		Engine.Run(0.5f);
+		Input.SetKey(KeyCode.W, false);
+		Assert.Equal(start, local.physicalPlayer.position);
+	}
+
+	[Fact]
+	public void Remote_player_smoothed_then_teleported()
+	{
+		NetworkPlayer local = Spawn("combat-remote-moves");
+		NetworkPlayer enemy;
+		Arena.Remote remote = Fight(local, out enemy);
+		EventPlayerMoved moved = Arena.Remote.Make<EventPlayerMoved>();
+		Vector3 start = enemy.physicalPlayer.position;
+		moved.position = start + Vector3.forward * 2;
+		remote.Send(103, moved);
+		Arena.RunUntil(() => false, 0.1f);
+		float z = enemy.physicalPlayer.position.z;
+		Assert.InRange(z, start.z + 0.1f, start.z + 1.9f);
+		Arena.RunUntil(() => false, 1.5f);
+		Assert.InRange(enemy.physicalPlayer.position.z, start.z + 1.9f, start.z + 2.1f);
+		moved.position = start + Vector3.forward * 30;
+		remote.Send(103, moved);
+		Arena.RunUntil(() => false, 0.1f);
+		remote.Leave();
+		Assert.Equal(moved.position.z, enemy.physicalPlayer.position.z, 3);
 	}
 }
