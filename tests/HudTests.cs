@@ -15,13 +15,6 @@ public class HudTests
 		return go.AddComponent<T>();
 	}
 
-	static Transform Node(Transform parent, string name)
-	{
-		Transform t = new GameObject(name).transform;
-		t.parent = parent;
-		return t;
-	}
-
 	static GUITexture Pic(Transform parent, string name, int w, int h)
 	{
 		GUITexture t = Add<GUITexture>(parent, name);
@@ -76,9 +69,16 @@ public class HudTests
 		bars.health = player.GetComponent<Health>();
 		bars.playerController = player.GetComponent<PlayerController>();
 		Add<NameDisplay>(Arena.PlayerPrefab, "NameDisplay").guiSkin = GameLevels.Skin;
-		// Parts of the combat prefab (issue 7) the HUD's jobs reach, where they are not in yet: Health's voice, the spectator point, the view.
-		if (player.GetComponent<AudioSource>() == null) player.AddComponent<AudioSource>();
-		if (Arena.PlayerPrefab.Find("CameraPositions/Spectator") == null) Node(Node(Arena.PlayerPrefab, "CameraPositions"), "Spectator").localPosition = new Vector3(0, 2.5f, -3);
+		// The rifle's two-digit display, seven segments a digit.
+		AmmoCounter counter = Add<AmmoCounter>(Arena.PlayerPrefab.Find("Look/WeaponTarget/Weapons/MP5"), "AmmoCounter");
+		counter.digitMaterial = new Material((Shader)null);
+		counter.digit1 = new Renderer[7];
+		counter.digit2 = new Renderer[7];
+		for (int i = 0; i < 7; i++)
+		{
+			counter.digit1[i] = Add<MeshRenderer>(counter.transform, "1." + i);
+			counter.digit2[i] = Add<MeshRenderer>(counter.transform, "2." + i);
+		}
 		// The main camera, looking along +z at both teams' spawns (SWAT at x = -40, Militia at +40).
 		Camera view = Add<Camera>(Arena.RequiredEntities, "MainCamera");
 		view.gameObject.tag = "MainCamera";
@@ -175,12 +175,16 @@ public class HudTests
 		Assert.Equal(3, bars.Count);
 		GuiProgressBar stamina = bars[0], ammo = bars[1], health = bars[2];
 		Assert.Equal(30f / Screen.height, stamina.transform.localPosition.y, 4);
-		Assert.Equal("100", stamina.messageGuiText.text);
-		Assert.Equal("100", health.messageGuiText.text);
-		WeaponModel weapon = local.GetWeaponManager().GetCurrentWeapon();
-		string mag = weapon.GetMagazineAmmoRemaining() + " | " + weapon.GetReserveAmmoRemaining();
-		Assert.Contains(mag, Engine.Drawn);
+		Assert.Equal(new[] { "100", "30 | 120", "100" }, new[] { stamina.messageGuiText.text, ammo.messageGuiText.text, health.messageGuiText.text });
+		Assert.Contains("30 | 120", Engine.Drawn);
 		Assert.NotEqual(Color.red, ammo.backgroundGuiTexture.color);
+		// Hit for 30: the health bar's cover hides 30 % of its 91 px.
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = 30;
+		hit.victimId = local.playerId;
+		remote.Send(107, hit);
+		Assert.True(Arena.RunUntil(() => health.messageGuiText.text == "70", 1));
+		Assert.Equal(0.3f * 91, health.progressCoverGuiTexture.pixelInset.width, 3);
 
 		// Crouched: the crouch icon; the knife: no count; grenades: the count alone.
 		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Crouching, true);
@@ -357,6 +361,14 @@ public class HudTests
 		return null;
 	}
 
+	// The lit segments of a digit.
+	static string Lit(Renderer[] digit)
+	{
+		string lit = string.Empty;
+		for (int i = 0; i < 7; i++) if (digit[i].enabled) lit += i;
+		return lit;
+	}
+
 	[Fact]
 	public void Aim_and_hit_feedback()
 	{
@@ -374,6 +386,14 @@ public class HudTests
 		Assert.False(cross.crosshair_top.gameObject.activeInHierarchy);
 		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Accuracy, false);
 		Assert.True(cross.crosshair_top.gameObject.activeInHierarchy);
+
+		// The rifle's display: a full magazine (30) green, then one shot (29) yellow.
+		AmmoCounter counter = local.physicalPlayer.GetComponentInChildren<AmmoCounter>();
+		Assert.Equal(new[] { "02356", "012456" }, new[] { Lit(counter.digit1), Lit(counter.digit2) });
+		Assert.Equal(Color.green, counter.digitMaterial.color);
+		Press(KeyCode.Mouse0);
+		Assert.Equal(new[] { "02346", "012356" }, new[] { Lit(counter.digit1), Lit(counter.digit2) });
+		Assert.Equal(Color.yellow, counter.digitMaterial.color);
 		Options().SetCrosshairStyle(2);
 		Assert.False(cross.gameObject.activeSelf);
 		Assert.True(Cross(2).gameObject.activeSelf);
@@ -416,6 +436,56 @@ public class HudTests
 		Assert.Contains("[ABC] Remote", Engine.Drawn);
 		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Binoculars, true);
 		Assert.False(gradient.enabled);
+		remote.Leave();
+	}
+
+	[Fact]
+	public void Name_tags_show_teammates_while_alive_none_with_the_option_off_and_everyone_when_dead()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-names", out remote, out enemy);
+		Arena.Remote mate = new Arena.Remote();
+		mate.SendPlayerInfo("Mate", 0, true);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Mate"), 1));
+		Assert.DoesNotContain("[ABC] Remote", Engine.Drawn);
+		Options().SetShowPlayerNames("Disabled");
+		Engine.Step();
+		Assert.DoesNotContain("Mate", Engine.Drawn);
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = 100;
+		hit.victimId = local.playerId;
+		remote.Send(107, hit);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Mate") && Engine.Drawn.Contains("[ABC] Remote"), 1));
+		mate.Leave();
+		remote.Leave();
+	}
+
+	[Fact]
+	public void Damage_arrow_ignores_grenades_falls_hits_on_others_and_the_option_off()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-arrow", out remote, out enemy);
+		DamageIndicator arrow = Find<DamageIndicator>();
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = 1;
+		hit.victimId = local.playerId;
+		foreach (EventPlayerDamage.DamageTypes type in new[] { EventPlayerDamage.DamageTypes.Nade, EventPlayerDamage.DamageTypes.Fall })
+		{
+			hit.damageType = type;
+			remote.Send(107, hit);
+		}
+		hit.damageType = EventPlayerDamage.DamageTypes.Body;
+		new EventPlayerDamage(1, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
+		GuiGameplayOptionsTab.showDamageIndicator = false;
+		remote.Send(107, hit);
+		Arena.RunUntil(() => false, 0.3f);
+		GuiGameplayOptionsTab.showDamageIndicator = true;
+		Assert.Equal(97f, local.physicalPlayer.GetComponent<Health>().GetHealth());
+		Assert.False(arrow.enabled);
+		remote.Send(107, hit);
+		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
 		remote.Leave();
 	}
 	class StatusBox : MonoBehaviour
