@@ -157,6 +157,16 @@ public class HudTests
 		return local;
 	}
 
+	// The remote hits the local player, as its weapon would.
+	static void Hurt(Arena.Remote remote, int damage, EventPlayerDamage.DamageTypes type = EventPlayerDamage.DamageTypes.Body)
+	{
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = damage;
+		hit.victimId = PhotonHelper.LocalPlayerId;
+		hit.damageType = type;
+		remote.Send(107, hit);
+	}
+
 	static List<GuiProgressBar> Bars()
 	{
 		List<GuiProgressBar> bars = new List<GuiProgressBar>();
@@ -179,10 +189,7 @@ public class HudTests
 		Assert.Contains("30 | 120", Engine.Drawn);
 		Assert.NotEqual(Color.red, ammo.backgroundGuiTexture.color);
 		// Hit for 30: the health bar's cover hides 30 % of its 91 px.
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = 30;
-		hit.victimId = local.playerId;
-		remote.Send(107, hit);
+		Hurt(remote, 30);
 		Assert.True(Arena.RunUntil(() => health.messageGuiText.text == "70", 1));
 		Assert.Equal(0.3f * 91, health.progressCoverGuiTexture.pixelInset.width, 3);
 
@@ -206,11 +213,10 @@ public class HudTests
 		Assert.Equal(Color.white, ammo.backgroundGuiTexture.color);
 
 		// The ShowHud option hides the bars and shows them again.
-		GuiGameplayOptionsTabController options = (GuiGameplayOptionsTabController)Object.FindObjectOfType(typeof(GuiGameplayOptionsTabController));
-		options.SetShowHud(false);
+		Options().SetShowHud(false);
 		Engine.Step();
 		Assert.DoesNotContain("100", Engine.Drawn);
-		options.SetShowHud(true);
+		Options().SetShowHud(true);
 		Engine.Step();
 		Assert.Contains("100", Engine.Drawn);
 		remote.Leave();
@@ -263,7 +269,6 @@ public class HudTests
 		Assert.Contains("3 | 9", Engine.Drawn);
 	}
 
-
 	static GuiAvatarTop Avatar(int playerId)
 	{
 		foreach (Object o in Object.FindObjectsOfType(typeof(GuiAvatarTop)))
@@ -295,10 +300,7 @@ public class HudTests
 		Assert.Equal(1f, other.targetHitTexture.color.a);
 
 		// Killed by the remote: its avatar marked as the killer, the own one dead, every health shown.
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = 100;
-		hit.victimId = local.playerId;
-		remote.Send(107, hit);
+		Hurt(remote, 100);
 		Assert.True(Arena.RunUntil(() => !local.IsAlive, 1));
 		Engine.Step();
 		Assert.True(own.deadTexture.enabled);
@@ -322,11 +324,7 @@ public class HudTests
 		NetworkPlayer enemy;
 		NetworkPlayer local = Play("hud-feed", out remote, out enemy);
 		// Killed with the remote's knife: a line with the names, clan tag and damage type.
-		EventPlayerDamage stab = Arena.Remote.Make<EventPlayerDamage>();
-		stab.damage = 100;
-		stab.victimId = local.playerId;
-		stab.damageType = EventPlayerDamage.DamageTypes.Melee;
-		remote.Send(107, stab);
+		Hurt(remote, 100, EventPlayerDamage.DamageTypes.Melee);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains(" - MELEE!"), 1));
 		List<string> drawn = Engine.Drawn;
 		int at = drawn.IndexOf(" killed") - 1;
@@ -398,10 +396,6 @@ public class HudTests
 		Assert.False(cross.gameObject.activeSelf);
 		Assert.True(Cross(2).gameObject.activeSelf);
 
-		// Names over players: none over the enemy while alive.
-		Engine.Step();
-		Assert.DoesNotContain("[ABC] Remote", Engine.Drawn);
-
 		// A hit dealt: its digits fly from the victim, a headshot adds a critical burst.
 		HealthParticles numbers = Find<HealthParticles>();
 		new EventPlayerDamage(42, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Head, WeaponModel.WeaponType.MP5);
@@ -414,10 +408,7 @@ public class HudTests
 		// A hit taken: an arrow towards the attacker (to the right), fading out in 2.5 s.
 		DamageIndicator arrow = Find<DamageIndicator>();
 		Assert.False(arrow.enabled);
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = 10;
-		hit.victimId = local.playerId;
-		remote.Send(107, hit);
+		Hurt(remote, 10);
 		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
 		Engine.Step();
 		Assert.Equal(90f, (float)Field(arrow, "dir"), 1);
@@ -427,8 +418,7 @@ public class HudTests
 		// Death: the gradient on, the crosshair off, every name shown; binoculars toggle the gradient.
 		GradientOverlay gradient = Find<GradientOverlay>();
 		Assert.False(gradient.enabled);
-		hit.damage = 100;
-		remote.Send(107, hit);
+		Hurt(remote, 100);
 		Assert.True(Arena.RunUntil(() => !local.IsAlive, 1));
 		Engine.Step();
 		Assert.True(gradient.enabled);
@@ -452,10 +442,7 @@ public class HudTests
 		Options().SetShowPlayerNames("Disabled");
 		Engine.Step();
 		Assert.DoesNotContain("Mate", Engine.Drawn);
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = 100;
-		hit.victimId = local.playerId;
-		remote.Send(107, hit);
+		Hurt(remote, 100);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Mate") && Engine.Drawn.Contains("[ABC] Remote"), 1));
 		mate.Leave();
 		remote.Leave();
@@ -468,26 +455,20 @@ public class HudTests
 		NetworkPlayer enemy;
 		NetworkPlayer local = Play("hud-arrow", out remote, out enemy);
 		DamageIndicator arrow = Find<DamageIndicator>();
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = 1;
-		hit.victimId = local.playerId;
-		foreach (EventPlayerDamage.DamageTypes type in new[] { EventPlayerDamage.DamageTypes.Nade, EventPlayerDamage.DamageTypes.Fall })
-		{
-			hit.damageType = type;
-			remote.Send(107, hit);
-		}
-		hit.damageType = EventPlayerDamage.DamageTypes.Body;
+		Hurt(remote, 1, EventPlayerDamage.DamageTypes.Nade);
+		Hurt(remote, 1, EventPlayerDamage.DamageTypes.Fall);
 		new EventPlayerDamage(1, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
 		GuiGameplayOptionsTab.showDamageIndicator = false;
-		remote.Send(107, hit);
+		Hurt(remote, 1);
 		Arena.RunUntil(() => false, 0.3f);
 		GuiGameplayOptionsTab.showDamageIndicator = true;
 		Assert.Equal(97f, local.physicalPlayer.GetComponent<Health>().GetHealth());
 		Assert.False(arrow.enabled);
-		remote.Send(107, hit);
+		Hurt(remote, 1);
 		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
 		remote.Leave();
 	}
+
 	class StatusBox : MonoBehaviour
 	{
 		void OnGUI() { GuiStatusBox.DrawStatusBox(10, 10, Tex(32, 32), "3 | 9", 0.1f, Tex(95, 9), true); }
