@@ -310,6 +310,17 @@ public class HudTests
 		new LocalEventSpectateChanged(local.playerId, remote.Id);
 		Assert.True(other.spectateTexture.enabled);
 
+		// A teammate ranked first (fewer deaths): the own avatar slides a place left, and back when it leaves.
+		Arena.Remote mate = new Arena.Remote();
+		mate.SendPlayerInfo("Mate", 0, true);
+		Assert.True(Arena.RunUntil(() => Avatar(mate.Id) != null, 1));
+		Arena.RunUntil(() => false, 0.7f);
+		Assert.Equal(new[] { -136f / Screen.width, -103f / Screen.width }, new[] { own.transform.localPosition.x, Avatar(mate.Id).transform.localPosition.x });
+		mate.Leave();
+		Assert.True(Arena.RunUntil(() => Avatar(mate.Id) == null, 1));
+		Arena.RunUntil(() => false, 0.7f);
+		Assert.Equal(-103f / Screen.width, own.transform.localPosition.x, 4);
+
 		Options().SetShowHud(false);
 		Assert.Equal(-2f, own.transform.parent.position.y);
 		remote.Leave();
