@@ -66,7 +66,7 @@ public class RoundTests
 		timer.tickingAudioSource.clip = AudioClip.Create("Ticking", 44100 * 10, 1, 44100, false, false);
 		GuiEndOfRound endOfRound = Add<GuiEndOfRound>(gui, "GuiEndOfRound");
 		endOfRound.guiSkin = GameLevels.Skin;
-		endOfRound.scoreboardTab = gui.GetComponentInChildren<GuiScoreboardTab>();
+		endOfRound.scoreboardTab = gui.Find("GuiScoreboardTab").GetComponent<GuiScoreboardTab>();
 		QuickFlash flash = Add<QuickFlash>(gui, "QuickFlash");
 		flash.normal = Add<MeshRenderer>(flash.transform, "Normal");
 		flash.flash = Add<MeshRenderer>(flash.transform, "Flash");
