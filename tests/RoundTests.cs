@@ -32,7 +32,7 @@ public class RoundTests
 		GameSettingsManager.eliminateRoundTime = GameSettingsManager.sabotageRoundTime = roundTime;
 		Arena.Load(room, mode);
 		Hud();
-		if (Arena.PlayerPrefab.GetComponent<AudioSource>() == null) Arena.PlayerPrefab.gameObject.AddComponent<AudioSource>(); // TODO i7
+		if (Arena.PlayerPrefab.GetComponent<AudioSource>() == null) Arena.PlayerPrefab.gameObject.AddComponent<AudioSource>(); // Health's pain sounds
 		NetworkPlayer local = Arena.Joined();
 		Transform gui = Arena.Entities.Find("GUI");
 		timer = gui.Find("GuiTimer").GetComponent<GuiTimer>();
@@ -66,7 +66,7 @@ public class RoundTests
 		timer.tickingAudioSource.clip = AudioClip.Create("Ticking", 44100 * 10, 1, 44100, false, false);
 		GuiEndOfRound endOfRound = Add<GuiEndOfRound>(gui, "GuiEndOfRound");
 		endOfRound.guiSkin = GameLevels.Skin;
-		endOfRound.scoreboardTab = gui.GetComponentInChildren<GuiScoreboardTab>();
+		endOfRound.scoreboardTab = gui.Find("GuiScoreboardTab").GetComponent<GuiScoreboardTab>();
 		QuickFlash flash = Add<QuickFlash>(gui, "QuickFlash");
 		flash.normal = Add<MeshRenderer>(flash.transform, "Normal");
 		flash.flash = Add<MeshRenderer>(flash.transform, "Flash");
@@ -310,9 +310,11 @@ public class RoundTests
 		Assert.Equal(new[] { "Match Over", "0:00" }, new[] { Header, timer.timerNumberText.text });
 		Assert.Contains("The SWAT team has won the match", Engine.Drawn);
 		Assert.True(endOfRound.gameObject.activeSelf);
-		Assert.Contains("Remote", Engine.Drawn);
+		Assert.Contains("SWAT (1/10 Wins)", Engine.Drawn);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundStart, 15.1f));
 		Assert.False(endOfRound.gameObject.activeSelf);
+		Engine.Step();
+		Assert.DoesNotContain("SWAT (0/10 Wins)", Engine.Drawn);
 		remote.Leave();
 	}
 

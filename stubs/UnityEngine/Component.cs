@@ -21,8 +21,8 @@ namespace UnityEngine
 
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
+		public Component GetComponent(Type type) { Check(); return go.GetComponent(type); }
+		public T GetComponent<T>() where T : Component { Check(); return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
 		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
