@@ -32,7 +32,6 @@ public class RoundTests
 		GameSettingsManager.eliminateRoundTime = GameSettingsManager.sabotageRoundTime = roundTime;
 		Arena.Load(room, mode);
 		Hud();
-		if (Arena.PlayerPrefab.GetComponent<AudioSource>() == null) Arena.PlayerPrefab.gameObject.AddComponent<AudioSource>(); // Health's pain sounds
 		NetworkPlayer local = Arena.Joined();
 		Transform gui = Arena.Entities.Find("GUI");
 		timer = gui.Find("GuiTimer").GetComponent<GuiTimer>();
