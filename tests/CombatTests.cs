@@ -57,6 +57,7 @@ public class CombatTests
 	public void Movement()
 	{
 		NetworkPlayer local = Spawn("combat-move");
+		Arena.Remote remote = new Arena.Remote();
 		PlayerController controller = Part<PlayerController>(local);
 		Vector3 start = local.physicalPlayer.position;
 		Input.SetKey(KeyCode.W, true);
@@ -68,6 +69,10 @@ public class CombatTests
 		Input.SetKey(KeyCode.LeftShift, false);
 		Input.SetKey(KeyCode.W, false);
 		Assert.InRange(controller.playerCurrentStamina, 70f, 80f);
+		Arena.RunUntil(() => false, 0.6f);
+		Hashtable moved = Last(remote, 103);
+		remote.Leave();
+		Assert.Equal(local.physicalPlayer.position, new Vector3((float)moved[(byte)0], (float)moved[(byte)1], (float)moved[(byte)2]));
 	}
 
 	// Points the local player's weapon target at a point and fires one shot.
@@ -329,5 +334,15 @@ public class CombatTests
 		Arena.RunUntil(() => false, 0.1f);
 		remote.Leave();
 		Assert.Equal(moved.position.z, enemy.physicalPlayer.position.z, 3);
+	}
+
+	[Fact]
+	public void Magazine_over_300_returns_to_the_menu()
+	{
+		NetworkPlayer local = Spawn("combat-cheat");
+		Current(local).SetMagazineAmmoRemaining(999);
+		Press(KeyCode.Mouse0);
+		Engine.Step();
+		Assert.NotNull(GameObject.Find("GuiPanels"));
 	}
 }

@@ -43,7 +43,7 @@ public class Melee : BaseWeapon {
 			}
 		}
 		
-		LocalEventWeaponFire e = new LocalEventWeaponFire( playerId, weaponModel, meleeTarget.position, transform.forward, new RaycastHit() );
+		LocalEventWeaponFire e = new LocalEventWeaponFire( playerId, weaponModel, meleeTarget.position, meleeTarget.position + transform.forward, new RaycastHit() );
 		// The magazine is refilled every swing, so melee never runs dry.
 		weaponModel.SetMagazineAmmoRemaining ( 10 );
 	

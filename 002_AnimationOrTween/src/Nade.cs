@@ -45,7 +45,7 @@ public class Nade : BaseWeapon {
 	
 	protected override void FireBullet ()
 	{
-		LocalEventWeaponFire e = new LocalEventWeaponFire( playerId, weaponModel, nadeTarget.position , transform.forward , new RaycastHit() );
+		LocalEventWeaponFire e = new LocalEventWeaponFire( playerId, weaponModel, nadeTarget.position , nadeTarget.position + transform.forward , new RaycastHit() );
 
 		if ( playerId == PhotonHelper.LocalPlayerId ) 
 		{
