@@ -15,13 +15,6 @@ public class HudTests
 		return go.AddComponent<T>();
 	}
 
-	static Transform Node(Transform parent, string name)
-	{
-		Transform t = new GameObject(name).transform;
-		t.parent = parent;
-		return t;
-	}
-
 	static GUITexture Pic(Transform parent, string name, int w, int h)
 	{
 		GUITexture t = Add<GUITexture>(parent, name);
@@ -76,12 +69,20 @@ public class HudTests
 		bars.health = player.GetComponent<Health>();
 		bars.playerController = player.GetComponent<PlayerController>();
 		Add<NameDisplay>(Arena.PlayerPrefab, "NameDisplay").guiSkin = GameLevels.Skin;
-		// Parts of the combat prefab (issue 7) the HUD's jobs reach, where they are not in yet: Health's voice, the spectator point, the view.
-		if (player.GetComponent<AudioSource>() == null) player.AddComponent<AudioSource>();
-		if (Arena.PlayerPrefab.Find("CameraPositions/Spectator") == null) Node(Node(Arena.PlayerPrefab, "CameraPositions"), "Spectator").localPosition = new Vector3(0, 2.5f, -3);
-		Transform lens = Arena.RequiredEntities.Find("FirstPersonCamera/Camera");
-		if (lens == null) lens = Add<Camera>(Arena.RequiredEntities, "Camera").transform;
-		lens.gameObject.tag = "MainCamera";
+		// The rifle's two-digit display, seven segments a digit.
+		AmmoCounter counter = Add<AmmoCounter>(Arena.PlayerPrefab.Find("Look/WeaponTarget/Weapons/MP5"), "AmmoCounter");
+		counter.digitMaterial = new Material((Shader)null);
+		counter.digit1 = new Renderer[7];
+		counter.digit2 = new Renderer[7];
+		for (int i = 0; i < 7; i++)
+		{
+			counter.digit1[i] = Add<MeshRenderer>(counter.transform, "1." + i);
+			counter.digit2[i] = Add<MeshRenderer>(counter.transform, "2." + i);
+		}
+		// The main camera, looking along +z at both teams' spawns (SWAT at x = -40, Militia at +40).
+		Camera view = Add<Camera>(Arena.RequiredEntities, "MainCamera");
+		view.gameObject.tag = "MainCamera";
+		view.transform.position = new Vector3(0, 10, -60);
 	}
 
 	static GuiPlayersAlive.GuiCounter Counter(Transform parent, string name)
@@ -174,12 +175,16 @@ public class HudTests
 		Assert.Equal(3, bars.Count);
 		GuiProgressBar stamina = bars[0], ammo = bars[1], health = bars[2];
 		Assert.Equal(30f / Screen.height, stamina.transform.localPosition.y, 4);
-		Assert.Equal("100", stamina.messageGuiText.text);
-		Assert.Equal("100", health.messageGuiText.text);
-		WeaponModel weapon = local.GetWeaponManager().GetCurrentWeapon();
-		string mag = weapon.GetMagazineAmmoRemaining() + " | " + weapon.GetReserveAmmoRemaining();
-		Assert.Contains(mag, Engine.Drawn);
+		Assert.Equal(new[] { "100", "30 | 120", "100" }, new[] { stamina.messageGuiText.text, ammo.messageGuiText.text, health.messageGuiText.text });
+		Assert.Contains("30 | 120", Engine.Drawn);
 		Assert.NotEqual(Color.red, ammo.backgroundGuiTexture.color);
+		// Hit for 30: the health bar's cover hides 30 % of its 91 px.
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = 30;
+		hit.victimId = local.playerId;
+		remote.Send(107, hit);
+		Assert.True(Arena.RunUntil(() => health.messageGuiText.text == "70", 1));
+		Assert.Equal(0.3f * 91, health.progressCoverGuiTexture.pixelInset.width, 3);
 
 		// Crouched: the crouch icon; the knife: no count; grenades: the count alone.
 		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Crouching, true);
@@ -347,6 +352,140 @@ public class HudTests
 		Assert.Contains(" - HEADSHOT!", Engine.Drawn);
 		Engine.Run(1f);
 		Assert.DoesNotContain(" - HEADSHOT!", Engine.Drawn);
+		remote.Leave();
+	}
+
+	static Crosshair Cross(int style)
+	{
+		foreach (Object o in Resources.FindObjectsOfTypeAll(typeof(Crosshair))) if (((Crosshair)o).crosshairStyle == style && ((Crosshair)o).transform.root.name != "Assets") return (Crosshair)o;
+		return null;
+	}
+
+	// The lit segments of a digit.
+	static string Lit(Renderer[] digit)
+	{
+		string lit = string.Empty;
+		for (int i = 0; i < 7; i++) if (digit[i].enabled) lit += i;
+		return lit;
+	}
+
+	[Fact]
+	public void Aim_and_hit_feedback()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-aim", out remote, out enemy);
+		// The crosshair of the chosen style, its arms spread by half the weapon's combined accuracy.
+		Crosshair cross = Cross(1);
+		Assert.True(cross.crosshair_top.gameObject.activeInHierarchy);
+		Assert.False(Cross(2).gameObject.activeSelf);
+		float spread = local.GetWeaponManager().GetCurrentWeapon().GetCombinedAccuracy(false) * 0.5f;
+		Assert.True(spread > 0);
+		Assert.Equal(new[] { spread, -spread }, new[] { cross.crosshair_top.pixelInset.y, cross.crosshair_left.pixelInset.x });
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Accuracy, true);
+		Assert.False(cross.crosshair_top.gameObject.activeInHierarchy);
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Accuracy, false);
+		Assert.True(cross.crosshair_top.gameObject.activeInHierarchy);
+
+		// The rifle's display: a full magazine (30) green, then one shot (29) yellow.
+		AmmoCounter counter = local.physicalPlayer.GetComponentInChildren<AmmoCounter>();
+		Assert.Equal(new[] { "02356", "012456" }, new[] { Lit(counter.digit1), Lit(counter.digit2) });
+		Assert.Equal(Color.green, counter.digitMaterial.color);
+		Press(KeyCode.Mouse0);
+		Assert.Equal(new[] { "02346", "012356" }, new[] { Lit(counter.digit1), Lit(counter.digit2) });
+		Assert.Equal(Color.yellow, counter.digitMaterial.color);
+		Options().SetCrosshairStyle(2);
+		Assert.False(cross.gameObject.activeSelf);
+		Assert.True(Cross(2).gameObject.activeSelf);
+
+		// Names over players: none over the enemy while alive.
+		Engine.Step();
+		Assert.DoesNotContain("[ABC] Remote", Engine.Drawn);
+
+		// A hit dealt: its digits fly from the victim, a headshot adds a critical burst.
+		HealthParticles numbers = Find<HealthParticles>();
+		new EventPlayerDamage(42, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Head, WeaponModel.WeaponType.MP5);
+		Particle[] digits = numbers.particleEmitter.particles;
+		Assert.Equal(2, digits.Length);
+		Assert.Equal(new[] { 0.4f, 0.2f, 0.1f }, new[] { digits[0].color.r, digits[1].color.r, digits[1].color.g });
+		Assert.Equal(enemy.physicalPlayer.Find("CameraPositions/Spectator").position, digits[0].position);
+		Assert.Single(numbers.criticalParticleEmitter.particles);
+
+		// A hit taken: an arrow towards the attacker (to the right), fading out in 2.5 s.
+		DamageIndicator arrow = Find<DamageIndicator>();
+		Assert.False(arrow.enabled);
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = 10;
+		hit.victimId = local.playerId;
+		remote.Send(107, hit);
+		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
+		Engine.Step();
+		Assert.Equal(90f, (float)Field(arrow, "dir"), 1);
+		Engine.Run(2.6f);
+		Assert.False(arrow.enabled);
+
+		// Death: the gradient on, the crosshair off, every name shown; binoculars toggle the gradient.
+		GradientOverlay gradient = Find<GradientOverlay>();
+		Assert.False(gradient.enabled);
+		hit.damage = 100;
+		remote.Send(107, hit);
+		Assert.True(Arena.RunUntil(() => !local.IsAlive, 1));
+		Engine.Step();
+		Assert.True(gradient.enabled);
+		Assert.False(Cross(2).gameObject.activeSelf);
+		Assert.Contains("[ABC] Remote", Engine.Drawn);
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Binoculars, true);
+		Assert.False(gradient.enabled);
+		remote.Leave();
+	}
+
+	[Fact]
+	public void Name_tags_show_teammates_while_alive_none_with_the_option_off_and_everyone_when_dead()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-names", out remote, out enemy);
+		Arena.Remote mate = new Arena.Remote();
+		mate.SendPlayerInfo("Mate", 0, true);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Mate"), 1));
+		Assert.DoesNotContain("[ABC] Remote", Engine.Drawn);
+		Options().SetShowPlayerNames("Disabled");
+		Engine.Step();
+		Assert.DoesNotContain("Mate", Engine.Drawn);
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = 100;
+		hit.victimId = local.playerId;
+		remote.Send(107, hit);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Mate") && Engine.Drawn.Contains("[ABC] Remote"), 1));
+		mate.Leave();
+		remote.Leave();
+	}
+
+	[Fact]
+	public void Damage_arrow_ignores_grenades_falls_hits_on_others_and_the_option_off()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-arrow", out remote, out enemy);
+		DamageIndicator arrow = Find<DamageIndicator>();
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = 1;
+		hit.victimId = local.playerId;
+		foreach (EventPlayerDamage.DamageTypes type in new[] { EventPlayerDamage.DamageTypes.Nade, EventPlayerDamage.DamageTypes.Fall })
+		{
+			hit.damageType = type;
+			remote.Send(107, hit);
+		}
+		hit.damageType = EventPlayerDamage.DamageTypes.Body;
+		new EventPlayerDamage(1, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
+		GuiGameplayOptionsTab.showDamageIndicator = false;
+		remote.Send(107, hit);
+		Arena.RunUntil(() => false, 0.3f);
+		GuiGameplayOptionsTab.showDamageIndicator = true;
+		Assert.Equal(97f, local.physicalPlayer.GetComponent<Health>().GetHealth());
+		Assert.False(arrow.enabled);
+		remote.Send(107, hit);
+		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
 		remote.Leave();
 	}
 	class StatusBox : MonoBehaviour
