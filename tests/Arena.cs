@@ -95,8 +95,9 @@ public static class Arena
 
 		Transform elements = new GameObject("__RequiredGameElements").transform;
 		Transform buyZones = Child(elements, "BuyZones", Vector3.zero);
-		Trigger(Child(buyZones, "BuyZone Militia", new Vector3(40, 3, 0)), new Vector3(10, 4, 10));
-		Trigger(Child(buyZones, "BuyZone SWAT", new Vector3(-40, 3, 0)), new Vector3(10, 4, 10));
+		// Buy zones reach into the floor: BuyZone tests the player's pivot, at its feet.
+		Trigger(Child(buyZones, "BuyZone Militia", new Vector3(40, 1.5f, 0)), new Vector3(10, 4, 10));
+		Trigger(Child(buyZones, "BuyZone SWAT", new Vector3(-40, 1.5f, 0)), new Vector3(10, 4, 10));
 		Transform supply = Child(Child(elements, "AmmoSupplies", Vector3.zero), "1", new Vector3(0, 2, 30));
 		Trigger(Child(supply, "TriggerArea", Vector3.zero), new Vector3(3, 3, 3));
 		Child(supply, "ToolTipLocation", Vector3.up * 2);
