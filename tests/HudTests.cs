@@ -59,7 +59,8 @@ public class HudTests
 		numbers.gameObject.AddComponent<HealthParticles>().criticalParticleEmitter = Add<ParticleEmitter>(numbers.transform, "Critical");
 
 		GameObject player = Arena.PlayerPrefab.gameObject;
-		HUD bars = player.AddComponent<HUD>();
+		// The bars' owner on a child: copies on other players destroy their own object.
+		HUD bars = Add<HUD>(Arena.PlayerPrefab, "HUD");
 		bars.iconHealth = Tex(32, 32);
 		bars.iconAmmo = Tex(32, 32);
 		bars.iconStaminaStanding = standing;
@@ -68,6 +69,20 @@ public class HudTests
 		bars.health = player.GetComponent<Health>();
 		bars.playerController = player.GetComponent<PlayerController>();
 		Add<NameDisplay>(Arena.PlayerPrefab, "NameDisplay").guiSkin = GameLevels.Skin;
+		// The rifle's two-digit display, seven segments a digit.
+		AmmoCounter counter = Add<AmmoCounter>(Arena.PlayerPrefab.Find("Look/WeaponTarget/Weapons/MP5"), "AmmoCounter");
+		counter.digitMaterial = new Material((Shader)null);
+		counter.digit1 = new Renderer[7];
+		counter.digit2 = new Renderer[7];
+		for (int i = 0; i < 7; i++)
+		{
+			counter.digit1[i] = Add<MeshRenderer>(counter.transform, "1." + i);
+			counter.digit2[i] = Add<MeshRenderer>(counter.transform, "2." + i);
+		}
+		// The main camera, looking along +z at both teams' spawns (SWAT at x = -40, Militia at +40).
+		Camera view = Add<Camera>(Arena.RequiredEntities, "MainCamera");
+		view.gameObject.tag = "MainCamera";
+		view.transform.position = new Vector3(0, 10, -60);
 	}
 
 	static GuiPlayersAlive.GuiCounter Counter(Transform parent, string name)
@@ -127,12 +142,29 @@ public class HudTests
 		Engine.Click("SWAT - Blue [0]");
 		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null, 2));
 		remote = new Arena.Remote();
-		remote.SendPlayerInfo("Remote", -1);
+		// The remote's info, with its clan.
+		EventPlayerInfo info = Arena.Remote.Make<EventPlayerInfo>();
+		info.name = "Remote";
+		info.teamId = -1;
+		info.clanId = 5;
+		info.clanTitle = "[ABC] Wolves";
+		info.avatarUrl = info.clanPhotoUrl = string.Empty;
+		remote.Send(101, info);
 		remote.SendJoinTeam(1);
 		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 10));
 		enemy = PhotonHelper.GetPlayer(remote.Id);
 		Arena.RunUntil(() => false, 0.5f);
 		return local;
+	}
+
+	// The remote hits the local player, as its weapon would.
+	static void Hurt(Arena.Remote remote, int damage, EventPlayerDamage.DamageTypes type = EventPlayerDamage.DamageTypes.Body)
+	{
+		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
+		hit.damage = damage;
+		hit.victimId = PhotonHelper.LocalPlayerId;
+		hit.damageType = type;
+		remote.Send(107, hit);
 	}
 
 	static List<GuiProgressBar> Bars()
@@ -153,12 +185,13 @@ public class HudTests
 		Assert.Equal(3, bars.Count);
 		GuiProgressBar stamina = bars[0], ammo = bars[1], health = bars[2];
 		Assert.Equal(30f / Screen.height, stamina.transform.localPosition.y, 4);
-		Assert.Equal("100", stamina.messageGuiText.text);
-		Assert.Equal("100", health.messageGuiText.text);
-		WeaponModel weapon = local.GetWeaponManager().GetCurrentWeapon();
-		string mag = weapon.GetMagazineAmmoRemaining() + " | " + weapon.GetReserveAmmoRemaining();
-		Assert.Contains(mag, Engine.Drawn);
+		Assert.Equal(new[] { "100", "30 | 120", "100" }, new[] { stamina.messageGuiText.text, ammo.messageGuiText.text, health.messageGuiText.text });
+		Assert.Contains("30 | 120", Engine.Drawn);
 		Assert.NotEqual(Color.red, ammo.backgroundGuiTexture.color);
+		// Hit for 30: the health bar's cover hides 30 % of its 91 px.
+		Hurt(remote, 30);
+		Assert.True(Arena.RunUntil(() => health.messageGuiText.text == "70", 1));
+		Assert.Equal(0.3f * 91, health.progressCoverGuiTexture.pixelInset.width, 3);
 
 		// Crouched: the crouch icon; the knife: no count; grenades: the count alone.
 		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Crouching, true);
@@ -180,13 +213,275 @@ public class HudTests
 		Assert.Equal(Color.white, ammo.backgroundGuiTexture.color);
 
 		// The ShowHud option hides the bars and shows them again.
-		GuiGameplayOptionsTabController options = (GuiGameplayOptionsTabController)Object.FindObjectOfType(typeof(GuiGameplayOptionsTabController));
-		options.SetShowHud(false);
+		Options().SetShowHud(false);
 		Engine.Step();
 		Assert.DoesNotContain("100", Engine.Drawn);
-		options.SetShowHud(true);
+		Options().SetShowHud(true);
 		Engine.Step();
 		Assert.Contains("100", Engine.Drawn);
 		remote.Leave();
+	}
+
+	static GuiGameplayOptionsTabController Options() { return (GuiGameplayOptionsTabController)Object.FindObjectOfType(typeof(GuiGameplayOptionsTabController)); }
+
+	static T Find<T>() where T : Component
+	{
+		foreach (Object o in Resources.FindObjectsOfTypeAll(typeof(T))) if (((T)o).transform.root.name != "Assets") return (T)o;
+		return null;
+	}
+
+	[Fact]
+	public void Round_hud()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-round", out remote, out enemy);
+		GuiPlayersAlive alive = Find<GuiPlayersAlive>();
+		Assert.Equal(new[] { "1", "1" }, new[] { alive.swatCounter.numberText.text, alive.militiaCounter.numberText.text });
+		Assert.Equal(ColorHelper.blue, alive.swatCounter.numberText.material.color);
+		// The remote dies: no Militia left alive.
+		EventDeath death = Arena.Remote.Make<EventDeath>();
+		death.attackerId = local.playerId;
+		remote.Send(104, death);
+		Assert.True(Arena.RunUntil(() => !enemy.IsAlive, 1));
+		Assert.Equal("0", alive.militiaCounter.numberTextShadow.text);
+
+		// Ping and frame rate show with their options.
+		GUIText ping = Find<GuiPing>().guiText, fps = Find<GuiFrameRate>().guiText;
+		Assert.False(ping.gameObject.activeSelf);
+		Assert.False(fps.gameObject.activeSelf);
+		Options().SetShowPing(true);
+		Options().SetShowFramerate(true);
+		Arena.RunUntil(() => false, 0.6f);
+		Assert.Contains((PhotonHelper.GetPing() / 2f).ToString("0") + " ms", Engine.Drawn);
+		Assert.Contains("60 fps", Engine.Drawn);
+		Options().SetShowPing(false);
+		Engine.Step();
+		Assert.DoesNotContain(ping.text, Engine.Drawn);
+
+		Options().SetShowHud(false);
+		Assert.Equal(-2f, alive.transform.position.y);
+		remote.Leave();
+
+		// The status box (no caller in the game) draws its message from an OnGUI.
+		new GameObject("StatusBox").AddComponent<StatusBox>();
+		Engine.Step();
+		Assert.Contains("3 | 9", Engine.Drawn);
+	}
+
+	static GuiAvatarTop Avatar(int playerId)
+	{
+		foreach (Object o in Object.FindObjectsOfType(typeof(GuiAvatarTop)))
+			if ((int)typeof(GuiAvatarTop).GetField("playerId", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o) == playerId) return (GuiAvatarTop)o;
+		return null;
+	}
+
+	[Fact]
+	public void Player_avatars()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-avatars", out remote, out enemy);
+		GuiAvatarTop own = Avatar(local.playerId), other = Avatar(remote.Id);
+		// SWAT from -103 px leftwards, Militia from 70 px rightwards, mirrored; the own avatar selected.
+		Assert.Equal(-103f / Screen.width, own.transform.localPosition.x, 4);
+		Assert.Equal(70f / Screen.width, other.transform.localPosition.x, 4);
+		Assert.Equal(-35f, other.backgroundGuiTexture.pixelInset.width);
+		Assert.True(own.selectedTexture.enabled);
+		Assert.False(other.selectedTexture.enabled);
+		// While alive, only the own team's health shows: the enemy's bar is covered.
+		Assert.Equal(0f, own.progressCoverGuiTexture.pixelInset.width);
+		Assert.Equal(31f, other.progressCoverGuiTexture.pixelInset.width);
+
+		// A hit the local player deals shows on the enemy's avatar.
+		new EventPlayerDamage(30, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
+		Engine.Step();
+		Assert.Contains("30", Engine.Drawn);
+		Assert.Equal(1f, other.targetHitTexture.color.a);
+
+		// Killed by the remote: its avatar marked as the killer, the own one dead, every health shown.
+		Hurt(remote, 100);
+		Assert.True(Arena.RunUntil(() => !local.IsAlive, 1));
+		Engine.Step();
+		Assert.True(own.deadTexture.enabled);
+		Assert.True(other.selectedTexture.enabled);
+		Assert.Equal(new Color(0.4f, 0, 0, 0.4f), other.selectedTexture.color);
+		Assert.Equal(0.3f * 31, other.progressCoverGuiTexture.pixelInset.width, 3);
+		new LocalEventSpectateChanged(local.playerId, remote.Id);
+		Assert.True(other.spectateTexture.enabled);
+
+		// A teammate ranked first (fewer deaths): the own avatar slides a place left, and back when it leaves.
+		Arena.Remote mate = new Arena.Remote();
+		mate.SendPlayerInfo("Mate", 0, true);
+		Assert.True(Arena.RunUntil(() => Avatar(mate.Id) != null, 1));
+		Arena.RunUntil(() => false, 0.7f);
+		Assert.Equal(new[] { -136f / Screen.width, -103f / Screen.width }, new[] { own.transform.localPosition.x, Avatar(mate.Id).transform.localPosition.x });
+		mate.Leave();
+		Assert.True(Arena.RunUntil(() => Avatar(mate.Id) == null, 1));
+		Arena.RunUntil(() => false, 0.7f);
+		Assert.Equal(-103f / Screen.width, own.transform.localPosition.x, 4);
+
+		Options().SetShowHud(false);
+		Assert.Equal(-2f, own.transform.parent.position.y);
+		remote.Leave();
+	}
+
+	static object Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+
+	[Fact]
+	public void Kill_feed()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-feed", out remote, out enemy);
+		// Killed with the remote's knife: a line with the names, clan tag and damage type.
+		Hurt(remote, 100, EventPlayerDamage.DamageTypes.Melee);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains(" - MELEE!"), 1));
+		List<string> drawn = Engine.Drawn;
+		int at = drawn.IndexOf(" killed") - 1;
+		Assert.Equal(new[] { "[ABC] Remote", " killed", " Local", " - MELEE!" }, drawn.GetRange(at, 4).ToArray());
+		GuiNotificationMessage first = (GuiNotificationMessage)Object.FindObjectOfType(typeof(GuiNotificationMessage));
+		Assert.Equal(new[] { 1, 0 }, new[] { first.attackerTeamId, first.victimTeamId });
+		Engine.Run(0.5f);
+		Assert.Equal(1f, (float)Field(first, "textAlpha"), 3);
+
+		// A second line; the first moves a row (20 px) down.
+		EventDeath death = Arena.Remote.Make<EventDeath>();
+		death.attackerId = local.playerId;
+		death.damageType = EventPlayerDamage.DamageTypes.Head;
+		remote.Send(104, death);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains(" - HEADSHOT!"), 1));
+		Assert.Contains(" [ABC] Remote", Engine.Drawn);
+		Engine.Run(0.5f);
+		Assert.Equal(-20f, (float)Field(first, "textOffset"), 3);
+
+		// Each line fades out after 15 s and is gone half a second later.
+		Engine.Run(14.6f);
+		Assert.DoesNotContain(" - MELEE!", Engine.Drawn);
+		Assert.Contains(" - HEADSHOT!", Engine.Drawn);
+		Engine.Run(1f);
+		Assert.DoesNotContain(" - HEADSHOT!", Engine.Drawn);
+		remote.Leave();
+	}
+
+	static Crosshair Cross(int style)
+	{
+		foreach (Object o in Resources.FindObjectsOfTypeAll(typeof(Crosshair))) if (((Crosshair)o).crosshairStyle == style && ((Crosshair)o).transform.root.name != "Assets") return (Crosshair)o;
+		return null;
+	}
+
+	// The lit segments of a digit.
+	static string Lit(Renderer[] digit)
+	{
+		string lit = string.Empty;
+		for (int i = 0; i < 7; i++) if (digit[i].enabled) lit += i;
+		return lit;
+	}
+
+	[Fact]
+	public void Aim_and_hit_feedback()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-aim", out remote, out enemy);
+		// The crosshair of the chosen style, its arms spread by half the weapon's combined accuracy.
+		Crosshair cross = Cross(1);
+		Assert.True(cross.crosshair_top.gameObject.activeInHierarchy);
+		Assert.False(Cross(2).gameObject.activeSelf);
+		float spread = local.GetWeaponManager().GetCurrentWeapon().GetCombinedAccuracy(false) * 0.5f;
+		Assert.True(spread > 0);
+		Assert.Equal(new[] { spread, -spread }, new[] { cross.crosshair_top.pixelInset.y, cross.crosshair_left.pixelInset.x });
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Accuracy, true);
+		Assert.False(cross.crosshair_top.gameObject.activeInHierarchy);
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Accuracy, false);
+		Assert.True(cross.crosshair_top.gameObject.activeInHierarchy);
+
+		// The rifle's display: a full magazine (30) green, then one shot (29) yellow.
+		AmmoCounter counter = local.physicalPlayer.GetComponentInChildren<AmmoCounter>();
+		Assert.Equal(new[] { "02356", "012456" }, new[] { Lit(counter.digit1), Lit(counter.digit2) });
+		Assert.Equal(Color.green, counter.digitMaterial.color);
+		Press(KeyCode.Mouse0);
+		Assert.Equal(new[] { "02346", "012356" }, new[] { Lit(counter.digit1), Lit(counter.digit2) });
+		Assert.Equal(Color.yellow, counter.digitMaterial.color);
+		Options().SetCrosshairStyle(2);
+		Assert.False(cross.gameObject.activeSelf);
+		Assert.True(Cross(2).gameObject.activeSelf);
+
+		// A hit dealt: its digits fly from the victim, a headshot adds a critical burst.
+		HealthParticles numbers = Find<HealthParticles>();
+		new EventPlayerDamage(42, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Head, WeaponModel.WeaponType.MP5);
+		Particle[] digits = numbers.particleEmitter.particles;
+		Assert.Equal(2, digits.Length);
+		Assert.Equal(new[] { 0.4f, 0.2f, 0.1f }, new[] { digits[0].color.r, digits[1].color.r, digits[1].color.g });
+		Assert.Equal(enemy.physicalPlayer.Find("CameraPositions/Spectator").position, digits[0].position);
+		Assert.Single(numbers.criticalParticleEmitter.particles);
+
+		// A hit taken: an arrow towards the attacker (to the right), fading out in 2.5 s.
+		DamageIndicator arrow = Find<DamageIndicator>();
+		Assert.False(arrow.enabled);
+		Hurt(remote, 10);
+		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
+		Engine.Step();
+		Assert.Equal(90f, (float)Field(arrow, "dir"), 1);
+		Engine.Run(2.6f);
+		Assert.False(arrow.enabled);
+
+		// Death: the gradient on, the crosshair off, every name shown; binoculars toggle the gradient.
+		GradientOverlay gradient = Find<GradientOverlay>();
+		Assert.False(gradient.enabled);
+		Hurt(remote, 100);
+		Assert.True(Arena.RunUntil(() => !local.IsAlive, 1));
+		Engine.Step();
+		Assert.True(gradient.enabled);
+		Assert.False(Cross(2).gameObject.activeSelf);
+		Assert.Contains("[ABC] Remote", Engine.Drawn);
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Binoculars, true);
+		Assert.False(gradient.enabled);
+		remote.Leave();
+	}
+
+	[Fact]
+	public void Name_tags_show_teammates_while_alive_none_with_the_option_off_and_everyone_when_dead()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-names", out remote, out enemy);
+		Arena.Remote mate = new Arena.Remote();
+		mate.SendPlayerInfo("Mate", 0, true);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Mate"), 1));
+		Assert.DoesNotContain("[ABC] Remote", Engine.Drawn);
+		Options().SetShowPlayerNames("Disabled");
+		Engine.Step();
+		Assert.DoesNotContain("Mate", Engine.Drawn);
+		Hurt(remote, 100);
+		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Mate") && Engine.Drawn.Contains("[ABC] Remote"), 1));
+		mate.Leave();
+		remote.Leave();
+	}
+
+	[Fact]
+	public void Damage_arrow_ignores_grenades_falls_hits_on_others_and_the_option_off()
+	{
+		Arena.Remote remote;
+		NetworkPlayer enemy;
+		NetworkPlayer local = Play("hud-arrow", out remote, out enemy);
+		DamageIndicator arrow = Find<DamageIndicator>();
+		Hurt(remote, 1, EventPlayerDamage.DamageTypes.Nade);
+		Hurt(remote, 1, EventPlayerDamage.DamageTypes.Fall);
+		new EventPlayerDamage(1, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
+		GuiGameplayOptionsTab.showDamageIndicator = false;
+		Hurt(remote, 1);
+		Arena.RunUntil(() => false, 0.3f);
+		GuiGameplayOptionsTab.showDamageIndicator = true;
+		Assert.Equal(97f, local.physicalPlayer.GetComponent<Health>().GetHealth());
+		Assert.False(arrow.enabled);
+		Hurt(remote, 1);
+		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
+		remote.Leave();
+	}
+
+	class StatusBox : MonoBehaviour
+	{
+		void OnGUI() { GuiStatusBox.DrawStatusBox(10, 10, Tex(32, 32), "3 | 9", 0.1f, Tex(95, 9), true); }
 	}
 }

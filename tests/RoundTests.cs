@@ -32,7 +32,6 @@ public class RoundTests
 		GameSettingsManager.eliminateRoundTime = GameSettingsManager.sabotageRoundTime = roundTime;
 		Arena.Load(room, mode);
 		Hud();
-		if (Arena.PlayerPrefab.GetComponent<AudioSource>() == null) Arena.PlayerPrefab.gameObject.AddComponent<AudioSource>(); // TODO i7
 		NetworkPlayer local = Arena.Joined();
 		Transform gui = Arena.Entities.Find("GUI");
 		timer = gui.Find("GuiTimer").GetComponent<GuiTimer>();
@@ -66,7 +65,7 @@ public class RoundTests
 		timer.tickingAudioSource.clip = AudioClip.Create("Ticking", 44100 * 10, 1, 44100, false, false);
 		GuiEndOfRound endOfRound = Add<GuiEndOfRound>(gui, "GuiEndOfRound");
 		endOfRound.guiSkin = GameLevels.Skin;
-		endOfRound.scoreboardTab = gui.GetComponentInChildren<GuiScoreboardTab>();
+		endOfRound.scoreboardTab = gui.Find("GuiScoreboardTab").GetComponent<GuiScoreboardTab>();
 		QuickFlash flash = Add<QuickFlash>(gui, "QuickFlash");
 		flash.normal = Add<MeshRenderer>(flash.transform, "Normal");
 		flash.flash = Add<MeshRenderer>(flash.transform, "Flash");
@@ -83,10 +82,25 @@ public class RoundTests
 		return remote;
 	}
 
-	// The local player (master) on its team, as the team window's button does, and one remote on the other: the round starts.
+	// The local player picks its team with the team window's button.
+	static void JoinTeam(byte team)
+	{
+		string button = team == 0 ? "SWAT - Blue [" : "Militia - Green [";
+		if (!GuiPauseWindow.IsVisible())
+		{
+			Input.SetKey(KeyCode.Escape, true);
+			Engine.Step();
+			Input.SetKey(KeyCode.Escape, false);
+		}
+		Assert.True(Arena.RunUntil(() => GuiPauseWindow.IsVisible() && Engine.Drawn.Exists(t => t.StartsWith(button)), 1));
+		Engine.Click(Engine.Drawn.Find(t => t.StartsWith(button)));
+		Assert.True(Arena.RunUntil(() => PhotonHelper.LocalPlayer.teamId == team, 1));
+	}
+
+	// The local player (master) on its team and one remote on the other: the round starts.
 	static Arena.Remote Match(byte localTeam)
 	{
-		new EventJoinTeam(PhotonHelper.LocalPlayerId, localTeam);
+		JoinTeam(localTeam);
 		Arena.Remote remote = Player("Remote", (byte)(1 - localTeam));
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 6));
 		return remote;
@@ -153,7 +167,7 @@ public class RoundTests
 		NetworkPlayer local = Join("elimination", GameModeManager.GameMode.Eliminate, 10, 120);
 		Arena.Remote first = Player("First", 1);
 		Arena.Remote second = Player("Second", 1);
-		new EventJoinTeam(local.playerId, 0);
+		JoinTeam(0);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 6));
 		Die(first);
 		Arena.RunUntil(() => false, 0.5f);
@@ -263,7 +277,7 @@ public class RoundTests
 		Assert.Equal(new[] { "Waiting", "-- : --" }, new[] { Header, timer.timerNumberText.text });
 		Assert.False(endOfRound.gameObject.activeSelf);
 
-		new EventJoinTeam(local.playerId, 0);
+		JoinTeam(0);
 		Arena.Remote remote = Player("Remote", 1);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundStart, 1));
 		Engine.Step();
@@ -295,9 +309,11 @@ public class RoundTests
 		Assert.Equal(new[] { "Match Over", "0:00" }, new[] { Header, timer.timerNumberText.text });
 		Assert.Contains("The SWAT team has won the match", Engine.Drawn);
 		Assert.True(endOfRound.gameObject.activeSelf);
-		Assert.Contains("Remote", Engine.Drawn);
+		Assert.Contains("SWAT (1/10 Wins)", Engine.Drawn);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundStart, 15.1f));
 		Assert.False(endOfRound.gameObject.activeSelf);
+		Engine.Step();
+		Assert.DoesNotContain("SWAT (0/10 Wins)", Engine.Drawn);
 		remote.Leave();
 	}
 

@@ -45,7 +45,7 @@ public class Nade : BaseWeapon {
 	
 	protected override void FireBullet ()
 	{
-		LocalEventWeaponFire e = new LocalEventWeaponFire( playerId, weaponModel, nadeTarget.position , transform.forward , new RaycastHit() );
+		LocalEventWeaponFire e = new LocalEventWeaponFire( playerId, weaponModel, nadeTarget.position , nadeTarget.position + transform.forward , new RaycastHit() );
 
 		if ( playerId == PhotonHelper.LocalPlayerId ) 
 		{
@@ -95,6 +95,7 @@ public class Nade : BaseWeapon {
 			if ( weaponModel ==  null )
 			{
 				// The static counter counts these failures across all instances.
+				Object.Destroy ( nade.gameObject );
 				Console.Log ( "Nade is not thrown because the weapon is not setup yet, times happened: " + m_errorCount++ );
 				return;
 			}
