@@ -179,7 +179,11 @@ public static class Arena
 	static void Cameras(Transform root, GuiScoreboardTab scoreboard)
 	{
 		Add<GuiGameplayOptionsTabController>(root, "GameplayOptions");
-		View<FirstPersonCamera>(root);
+		// The first person lens shows hits (vignetting) and death (grayscale).
+		CameraBulletHit hits = View<FirstPersonCamera>(root).cameraGO.AddComponent<CameraBulletHit>();
+		hits.vignettingEffect = hits.gameObject.AddComponent<Vignetting>();
+		hits.vignettingEffect.vignetteShader = new Shader();
+		hits.grayscaleEffect = hits.gameObject.AddComponent<GrayscaleEffect>();
 		View<ThirdPersonCamera>(root);
 		SpectatorCamera spectator = Add<SpectatorCamera>(root, "SpectatorCamera");
 		spectator.gameObject.AddComponent<FollowTransform>();
@@ -198,7 +202,7 @@ public static class Arena
 		return lens.gameObject;
 	}
 
-	static void View<T>(Transform root) where T : BaseCamera
+	static T View<T>(Transform root) where T : BaseCamera
 	{
 		T view = Add<T>(root, typeof(T).Name);
 		view.cameraGO = Lens(view.transform);
@@ -206,6 +210,7 @@ public static class Arena
 		view.mouseLookX.axes = MouseLook.RotationAxes.MouseX;
 		view.mouseLookY = view.cameraGO.AddComponent<MouseLook>();
 		view.mouseLookY.axes = MouseLook.RotationAxes.MouseY;
+		return view;
 	}
 
 	// The player: CharacterController with its motor and controller, ground check, health and a "Graphics" child.

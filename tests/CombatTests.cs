@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using Xunit;
 using Hashtable = System.Collections.Hashtable;
@@ -237,6 +236,8 @@ public class CombatTests
 		Assert.False(local.IsAlive);
 		Assert.True(death.gameObject.activeSelf);
 		Assert.False(Arena.Entities.Find("FirstPersonCamera").gameObject.activeSelf);
+		CameraBulletHit hits = Arena.Entities.Find("FirstPersonCamera/Camera").GetComponent<CameraBulletHit>();
+		Assert.True(hits.vignettingEffect.enabled && hits.grayscaleEffect.enabled);
 		Assert.InRange(Vector3.Distance(death.position, enemy.physicalPlayer.position), 3f, 5f);
 		Engine.Run(0.1f);
 		Press(KeyCode.Mouse0);
