@@ -6,25 +6,7 @@ using Xunit;
 
 public class ChatTests
 {
-	// The event manager keeps its listeners weakly: these stay referenced.
-	static readonly List<object> listeners = new List<object>();
 
-	static List<T> Heard<T>() where T : LocalEvent
-	{
-		List<T> heard = new List<T>();
-		EventManager.CallbackFunction<T> listener = heard.Add;
-		listeners.Add(listener);
-		EventManagerFactory.GetEventManager().AddListener<T>(listener);
-		return heard;
-	}
-
-	static void Press(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Engine.Step();
-		Input.SetKey(key, false);
-		Engine.Step();
-	}
 
 	// Where the last frame drew this text, in screen coordinates.
 	static Rect DrawnAt(string text)
@@ -65,7 +47,7 @@ public class ChatTests
 
 	static void Say(string text, KeyCode key = KeyCode.Return)
 	{
-		Press(key);
+		Scene.Press(key);
 		Engine.Type(text + "\n");
 		Arena.RunUntil(() => false, 0.1f);
 	}
@@ -87,7 +69,7 @@ public class ChatTests
 		Assert.Equal(1f, (float)alpha.GetValue(line));
 
 		// Return opens the chat (the others see the typing), Return sends.
-		Press(KeyCode.Return);
+		Scene.Press(KeyCode.Return);
 		Assert.True(GuiChat.IsTyping());
 		Assert.True(Arena.RunUntil(() => remote.Got(109).Count > 0, 1));
 		Assert.Equal(true, remote.Got(109)[0][(byte)0]);
@@ -118,7 +100,7 @@ public class ChatTests
 	{
 		Arena.Remote[] r = Room("Kick", "First", 0, "Second", 1);
 		int local = PhotonHelper.LocalPlayerId;
-		if (!GuiPauseWindow.IsVisible()) Press(KeyCode.Escape);
+		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
 		Engine.Click("Vote Kick");
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Kick First"), 1));
 
@@ -147,8 +129,8 @@ public class ChatTests
 	{
 		Arena.Remote[] r = Room("Scoreboard", "First", 1, "Second", 1);
 		GuiScoreboardTab board = Arena.Entities.GetComponentInChildren<GuiScoreboardTab>();
-		List<LocalEventScoreboardChanged> changed = Heard<LocalEventScoreboardChanged>();
-		if (!GuiPauseWindow.IsVisible()) Press(KeyCode.Escape);
+		List<LocalEventScoreboardChanged> changed = Scene.Heard<LocalEventScoreboardChanged>();
+		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
 		Engine.Step();
 		Assert.True(Engine.Drawn.IndexOf("Second") < Engine.Drawn.IndexOf("First"));
 		Assert.Equal(2, board.GetTeamPlayerCount(1));
@@ -181,7 +163,7 @@ public class ChatTests
 		Arena.Remote[] r = Room("Spam", "Remote", 1);
 		Engine.Run(2);
 		Say("one");
-		Press(KeyCode.Return);
+		Scene.Press(KeyCode.Return);
 		Engine.Type("two\n");
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Exists(t => t.StartsWith("Please wait: ")), 0.2f));
 		Assert.True(GuiChat.IsTyping());
@@ -203,7 +185,7 @@ public class ChatTests
 	{
 		Arena.Remote[] r = Room("Filters", "Mate", 1, "Foe", 0, "Watcher", -1);
 		Engine.Run(10);
-		if (GuiPauseWindow.IsVisible()) Press(KeyCode.Tab);
+		if (GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Tab);
 
 		// A spectator sees only spectators typing.
 		r[1].Send(109, Typing(false));
@@ -212,7 +194,7 @@ public class ChatTests
 		Assert.DoesNotContain("Foe", Engine.Drawn);
 
 		// Joined to Mate's team and alive: the other team's team chat and the dead are not heard.
-		Press(KeyCode.Escape);
+		Scene.Press(KeyCode.Escape);
 		Engine.Click("Militia - Green [1]");
 		Assert.True(Arena.RunUntil(() => PhotonHelper.LocalPlayer.IsAlive && PhotonHelper.GetPlayer(r[1].Id).IsAlive, 2));
 		Engine.Run(1);
@@ -241,7 +223,7 @@ public class ChatTests
 	public void Vote_kick_needs_three_players_enough_votes_one_vote_a_minute()
 	{
 		Arena.Remote[] r = Room("Two", "Other", 0);
-		List<LocalEventServerMessage> said = Heard<LocalEventServerMessage>();
+		List<LocalEventServerMessage> said = Scene.Heard<LocalEventServerMessage>();
 		Engine.Run(1);
 		new LocalEventVoteKick(PhotonHelper.LocalPlayerId, r[0].Id);
 		Assert.Equal("You cannot vote kick when there are 2 players in the game", said[said.Count - 1].message);
@@ -249,7 +231,7 @@ public class ChatTests
 
 		r = Room("Votes", "First", 0, "Second", 1, "Third", 0);
 		int local = PhotonHelper.LocalPlayerId;
-		said = Heard<LocalEventServerMessage>();
+		said = Scene.Heard<LocalEventServerMessage>();
 		Engine.Run(1);
 		// 3 of 4 needed; First's vote moves to Second, so Second's vote leaves one.
 		r[0].Send(125, Vote(local));
@@ -296,7 +278,7 @@ public class ChatTests
 		over.winningTeam = 2;
 		master.Send(111, over);
 		master.Send(115, Arena.Remote.Make<EventMatchOver>());
-		if (!GuiPauseWindow.IsVisible()) Press(KeyCode.Escape);
+		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Militia (1/10 Wins)"), 1));
 		Assert.Equal(1, board.GetTeamWins(1));
 		master.Send(110, Arena.Remote.Make<EventRoundStart>());

@@ -8,7 +8,7 @@ public class CombatTests
 	static NetworkPlayer Spawn(string name)
 	{
 		NetworkPlayer local = Arena.Join(name);
-		if (!GuiPauseWindow.IsVisible()) Press(KeyCode.Escape);
+		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1));
 		Engine.Click("SWAT - Blue [0]");
 		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null, 2));
@@ -37,14 +37,6 @@ public class CombatTests
 		Vector3 forward = local.physicalPlayer.forward;
 		forward.y = 0;
 		return local.physicalPlayer.position + forward.normalized * distance;
-	}
-
-	static void Press(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Engine.Step();
-		Input.SetKey(key, false);
-		Engine.Step();
 	}
 
 	static T Part<T>(NetworkPlayer player) where T : Component
@@ -78,7 +70,7 @@ public class CombatTests
 	static void Shoot(NetworkPlayer local, Vector3 at)
 	{
 		Part<WeaponTarget>(local).transform.LookAt(at);
-		Press(KeyCode.Mouse0);
+		Scene.Press(KeyCode.Mouse0);
 	}
 
 	static Hashtable Last(Arena.Remote remote, byte code)
@@ -116,7 +108,7 @@ public class CombatTests
 	static void Take(NetworkPlayer local, int slot, WeaponModel.WeaponType type, KeyCode key)
 	{
 		if (local.GetWeaponManager().GetSlot(slot).weaponType != type) new EventPurchaseWeapon(local.playerId, slot, type, 0);
-		Press(key);
+		Scene.Press(key);
 		Assert.True(Arena.RunUntil(() => Current(local).weaponType == type && Part<BaseWeapon>(local) != null && Part<BaseWeapon>(local).weaponType == type, 3), "holds " + Current(local).weaponType);
 		Engine.Run(1f);
 	}
@@ -142,9 +134,9 @@ public class CombatTests
 	{
 		NetworkPlayer local = Spawn("combat-reload");
 		Part<WeaponTarget>(local).transform.LookAt(Vector3.up * 50);
-		for (int i = 0; i < 3; i++) { Press(KeyCode.Mouse0); Engine.Run(0.2f); }
+		for (int i = 0; i < 3; i++) { Scene.Press(KeyCode.Mouse0); Engine.Run(0.2f); }
 		Assert.Equal(27, Current(local).GetMagazineAmmoRemaining());
-		Press(KeyCode.R);
+		Scene.Press(KeyCode.R);
 		Assert.True(Current(local).isReloading);
 		Engine.Run(2.5f);
 		Assert.Equal(new[] { 30, 117 }, new[] { Current(local).GetMagazineAmmoRemaining(), Current(local).GetReserveAmmoRemaining() });
@@ -240,7 +232,7 @@ public class CombatTests
 		Assert.True(hits.vignettingEffect.enabled && hits.grayscaleEffect.enabled);
 		Assert.InRange(Vector3.Distance(death.position, enemy.physicalPlayer.position), 3f, 5f);
 		Engine.Run(0.1f);
-		Press(KeyCode.Mouse0);
+		Scene.Press(KeyCode.Mouse0);
 		remote.Leave();
 		Assert.False(death.gameObject.activeSelf);
 		Assert.True(spectator.gameObject.activeSelf);
@@ -280,7 +272,7 @@ public class CombatTests
 		Assert.InRange(rifle.GetCombinedAccuracy(false), 48f, 52f);
 		Engine.Run(1f);
 		Assert.Equal(20f, rifle.GetCombinedAccuracy(false));
-		Press(KeyCode.Space);
+		Scene.Press(KeyCode.Space);
 		Assert.InRange(rifle.GetCombinedAccuracy(false), 66f, 70f);
 	}
 
@@ -306,7 +298,7 @@ public class CombatTests
 	public void Input_is_blocked_while_the_pause_window_is_open()
 	{
 		NetworkPlayer local = Spawn("combat-paused");
-		Press(KeyCode.Escape);
+		Scene.Press(KeyCode.Escape);
 		Assert.True(GuiPauseWindow.IsVisible());
 		Vector3 start = local.physicalPlayer.position;
 		Input.SetKey(KeyCode.W, true);
@@ -342,7 +334,7 @@ public class CombatTests
 	{
 		NetworkPlayer local = Spawn("combat-cheat");
 		Current(local).SetMagazineAmmoRemaining(999);
-		Press(KeyCode.Mouse0);
+		Scene.Press(KeyCode.Mouse0);
 		Engine.Step();
 		Assert.NotNull(GameObject.Find("GuiPanels"));
 	}

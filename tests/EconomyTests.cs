@@ -4,13 +4,6 @@ using Xunit;
 
 public class EconomyTests
 {
-	static void Press(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Engine.Step();
-		Input.SetKey(key, false);
-		Engine.Step();
-	}
 
 	// The player prefab's parts the economy reaches: the view camera, the MP5 with its restock sound, and the MP5's model with CCO and CMOR points.
 	static void Equip()
@@ -49,7 +42,7 @@ public class EconomyTests
 		NetworkPlayer local = Arena.Join(room);
 		Equip();
 		GuiGameplayOptionsTab.cameraView = FirstPersonCamera.PreferenceName;
-		if (!GuiPauseWindow.IsVisible()) Press(KeyCode.Escape);
+		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
 		Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1);
 		Engine.Click("SWAT - Blue [0]");
 		Arena.RunUntil(() => local.physicalPlayer != null, 2);
@@ -117,7 +110,7 @@ public class EconomyTests
 		cash.SetCash(3500);
 		Engine.Step();
 		Assert.Contains("Press 'B' to Buy Weapons (0:29)", Engine.Drawn);
-		Press(KeyCode.B);
+		Scene.Press(KeyCode.B);
 		Assert.True(GuiShop.IsVisible());
 		Assert.Contains("You Are In A Buy Zone\nYou Can Change Weapons For 0:29 More Seconds\nYou Can Upgrade Weapons Anytime Anywhere", Engine.Drawn);
 		Engine.Click("$3100");
@@ -145,7 +138,7 @@ public class EconomyTests
 		local.GetCashManager().SetCash(5000);
 		// In the other team's zone the shop opens but sells nothing.
 		local.physicalPlayer.position = new Vector3(40, 1, 0);
-		Press(KeyCode.B);
+		Scene.Press(KeyCode.B);
 		Assert.True(GuiShop.IsVisible());
 		Assert.False(GuiShop.inActiveBuyZone);
 		Engine.Click("$1700");
@@ -153,18 +146,18 @@ public class EconomyTests
 		Assert.False(weapons.IsWeaponTypeUnlocked(WeaponModel.WeaponType.MP7));
 		// Back in its own zone, Tab closes the shop for the scoreboard, where buying stops too.
 		local.physicalPlayer.position = new Vector3(-40, 1, 0);
-		Press(KeyCode.Tab);
+		Scene.Press(KeyCode.Tab);
 		Assert.False(GuiShop.IsVisible());
 		Assert.True(GuiPauseWindow.IsVisible());
 		Assert.False(GuiShop.inActiveBuyZone);
-		Press(KeyCode.Tab);
+		Scene.Press(KeyCode.Tab);
 		Assert.True(GuiShop.inActiveBuyZone);
 		// Escape closes it too (and pauses).
-		Press(KeyCode.B);
+		Scene.Press(KeyCode.B);
 		Assert.True(GuiShop.IsVisible());
-		Press(KeyCode.Escape);
+		Scene.Press(KeyCode.Escape);
 		Assert.False(GuiShop.IsVisible());
-		Press(KeyCode.Tab);
+		Scene.Press(KeyCode.Tab);
 		// After the 30 s, buying stops.
 		Engine.Run(31);
 		Assert.False(GuiShop.inActiveBuyZone);
@@ -173,7 +166,7 @@ public class EconomyTests
 		Engine.Step();
 		Assert.True(GuiShop.inActiveBuyZone);
 		Assert.Contains("Press 'B' to Buy Weapons for the Next Round", Engine.Drawn);
-		Press(KeyCode.B);
+		Scene.Press(KeyCode.B);
 		Engine.Click("$1700");
 		Engine.Step();
 		Assert.True(weapons.IsWeaponTypeUnlocked(WeaponModel.WeaponType.MP7));
@@ -191,7 +184,7 @@ public class EconomyTests
 		local.GetCashManager().SetCash(1000);
 		WeaponManager weapons = local.GetWeaponManager();
 		Transform model = local.physicalPlayer.Find("Graphics/MP5 Model");
-		Press(KeyCode.B);
+		Scene.Press(KeyCode.B);
 		// What the shop's customize button on the MP5 does.
 		GuiShop.ToggleVisible();
 		Arena.Entities.GetComponentInChildren<GuiCustomize>().weaponType = WeaponModel.WeaponType.MP5;
@@ -255,7 +248,7 @@ public class EconomyTests
 		NetworkPlayer local = Spawn("economy-cash");
 		CashHud();
 		local.GetCashManager().SetCash(2934);
-		Press(KeyCode.B);
+		Scene.Press(KeyCode.B);
 		Engine.Click("$1700");
 		Engine.Run(0.6f);
 		Assert.Contains("$1,234", Engine.Drawn);

@@ -122,14 +122,6 @@ public class HudTests
 		return a.transform;
 	}
 
-	static void Press(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Engine.Step();
-		Input.SetKey(key, false);
-		Engine.Step();
-	}
-
 	// Joins with the HUD built, takes SWAT in the team window; a remote takes Militia and the round starts, both spawned.
 	static NetworkPlayer Play(string room, out Arena.Remote remote, out NetworkPlayer enemy)
 	{
@@ -137,7 +129,7 @@ public class HudTests
 		Arena.Load(room);
 		Build();
 		NetworkPlayer local = Arena.Joined();
-		if (!GuiPauseWindow.IsVisible()) Press(KeyCode.Escape);
+		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1));
 		Engine.Click("SWAT - Blue [0]");
 		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null, 2));
@@ -400,7 +392,7 @@ public class HudTests
 		AmmoCounter counter = local.physicalPlayer.GetComponentInChildren<AmmoCounter>();
 		Assert.Equal(new[] { "02356", "012456" }, new[] { Lit(counter.digit1), Lit(counter.digit2) });
 		Assert.Equal(Color.green, counter.digitMaterial.color);
-		Press(KeyCode.Mouse0);
+		Scene.Press(KeyCode.Mouse0);
 		Assert.Equal(new[] { "02346", "012356" }, new[] { Lit(counter.digit1), Lit(counter.digit2) });
 		Assert.Equal(Color.yellow, counter.digitMaterial.color);
 		Options().SetCrosshairStyle(2);

@@ -66,14 +66,6 @@ public class MainMenuTests : IDisposable
 		Engine.Run(1);
 	}
 
-	static void Press(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Engine.Step();
-		Input.SetKey(key, false);
-		Engine.Step();
-	}
-
 	[Fact]
 	public void Menu_navigation()
 	{
@@ -173,7 +165,7 @@ public class MainMenuTests : IDisposable
 		Click("Controls");
 		Click("W");
 		Assert.Contains("\nPress the key you want to use for 'Forward':\n", Engine.Drawn);
-		Press(KeyCode.UpArrow);
+		Scene.Press(KeyCode.UpArrow);
 
 		Assert.Equal(KeyCode.UpArrow, CustomInput.GetKeyForAction(CustomInput.Action.MoveForward));
 		Assert.Equal((int)KeyCode.UpArrow, PlayerPrefs.GetInt("Action.MoveForward"));
@@ -222,14 +214,14 @@ public class MainMenuTests : IDisposable
 		Engine.Step();
 		Assert.DoesNotContain("plain", Engine.Drawn);
 
-		Press(KeyCode.BackQuote);
+		Scene.Press(KeyCode.BackQuote);
 		Assert.True(Console.IsEnabled());
 		Assert.Equal(new[] { "plain", "careful", "broken" }, Engine.Drawn);
 
 		StringWriter output = new StringWriter();
 		TextWriter stdout = System.Console.Out;
 		System.Console.SetOut(output);
-		try { Press(KeyCode.C); }
+		try { Scene.Press(KeyCode.C); }
 		finally { System.Console.SetOut(stdout); }
 		Assert.Empty(Engine.Drawn);
 		Assert.Contains("CaptureScreenshot: Screenshot_1.png", output.ToString());
@@ -365,7 +357,7 @@ public class MainMenuTests : IDisposable
 		taskbar.SetActive(true);
 		Assert.Equal(0, AudioListener.volume);
 
-		Press(KeyCode.F);
+		Scene.Press(KeyCode.F);
 		Assert.True(Screen.fullScreen);
 
 		GameObject field = Inactive("ChatInput");
@@ -373,12 +365,12 @@ public class MainMenuTests : IDisposable
 		field.AddComponent<DisableFullscreen>();
 		field.SetActive(true);
 		Engine.Step();
-		Press(KeyCode.F);
+		Scene.Press(KeyCode.F);
 		Assert.True(Screen.fullScreen);
 		UnityEngine.Object.Destroy(field);
 		Engine.Step();
 		GuiTaskbar.canEnterFullscreen = true;
-		Press(KeyCode.F);
+		Scene.Press(KeyCode.F);
 		Assert.False(Screen.fullScreen);
 	}
 

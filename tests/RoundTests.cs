@@ -5,17 +5,6 @@ using Xunit;
 
 public class RoundTests
 {
-	// The event manager keeps its listeners weakly: these stay referenced.
-	static readonly List<object> listeners = new List<object>();
-
-	static List<T> Heard<T>() where T : LocalEvent
-	{
-		List<T> heard = new List<T>();
-		EventManager.CallbackFunction<T> listener = heard.Add;
-		listeners.Add(listener);
-		EventManagerFactory.GetEventManager().AddListener<T>(listener);
-		return heard;
-	}
 
 	static BaseRoundMode.RoundState State { get { return BaseRoundMode.GetRoundState(); } }
 	static GuiScoreboardTab Scoreboard { get { return Arena.Entities.GetComponentInChildren<GuiScoreboardTab>(); } }
@@ -207,10 +196,7 @@ public class RoundTests
 	public void Sabotage_plant_explodes()
 	{
 		Join("sabotage-plant", GameModeManager.GameMode.Sabotage, 10, 120);
-		List<LocalEventUsedBomb> used = new List<LocalEventUsedBomb>();
-		EventManager.CallbackFunction<LocalEventUsedBomb> listener = used.Add;
-		listeners.Add(listener);
-		EventManagerFactory.GetLocalPlayerEventManager().AddListener<LocalEventUsedBomb>(listener);
+		List<LocalEventUsedBomb> used = Scene.Heard<LocalEventUsedBomb>(EventManagerFactory.GetLocalPlayerEventManager());
 		Arena.Remote remote = Match(1);
 		UseBombSite(GameSettingsManager.bombPlantTime);
 		Assert.True(SabotageMode.GetIsBombPlanted());
@@ -340,7 +326,7 @@ public class RoundTests
 	public void A_team_left_empty_waits_until_both_teams_have_players_again()
 	{
 		Join("waiting", GameModeManager.GameMode.Eliminate, 10, 120);
-		List<EventRoundWaiting> waiting = Heard<EventRoundWaiting>();
+		List<EventRoundWaiting> waiting = Scene.Heard<EventRoundWaiting>();
 		Arena.Remote remote = Match(0);
 		Arena.Remote spectator = new Arena.Remote();
 		spectator.SendPlayerInfo("Spectator", -1);

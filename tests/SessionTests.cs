@@ -11,17 +11,6 @@ public class SessionTests : System.IDisposable
 		foreach (Arena.Remote r in Arena.Remote.Live.ToArray()) r.Leave();
 	}
 
-	// The event manager keeps its listeners weakly: these stay referenced.
-	static readonly List<object> listeners = new List<object>();
-
-	static List<T> Heard<T>(EventManager manager) where T : LocalEvent
-	{
-		List<T> heard = new List<T>();
-		EventManager.CallbackFunction<T> listener = heard.Add;
-		listeners.Add(listener);
-		manager.AddListener<T>(listener);
-		return heard;
-	}
 
 	static EventManager Global { get { return EventManagerFactory.GetEventManager(); } }
 
@@ -33,7 +22,7 @@ public class SessionTests : System.IDisposable
 		Assert.NotNull(local);
 		Assert.True(Application.runInBackground);
 		Assert.Equal(local.playerId, PhotonHelper.LocalPlayerId);
-		List<EventPlayerLeft> left = Heard<EventPlayerLeft>(Global);
+		List<EventPlayerLeft> left = Scene.Heard<EventPlayerLeft>(Global);
 
 		Arena.Remote remote = new Arena.Remote();
 		remote.SendPlayerInfo("Remote", -1);
@@ -87,7 +76,7 @@ public class SessionTests : System.IDisposable
 		Arena.Remote remote = new Arena.Remote();
 		remote.SendPlayerInfo("Remote", 1);
 		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(remote.Id) != null, 1));
-		List<EventChatMessage> chat = Heard<EventChatMessage>(Global);
+		List<EventChatMessage> chat = Scene.Heard<EventChatMessage>(Global);
 
 		new EventChatMessage(local.playerId, "hello there", false);
 		Assert.True(Arena.RunUntil(() => remote.Got(108).Count > 0, 1));
@@ -117,8 +106,8 @@ public class SessionTests : System.IDisposable
 		remote.SendPlayerInfo("Remote", 1);
 		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(remote.Id) != null, 1));
 		NetworkPlayer other = PhotonHelper.GetPlayer(remote.Id);
-		List<EventPlayerDamage> damage = Heard<EventPlayerDamage>(Global);
-		List<EventSpawnPhysicsNade> nades = Heard<EventSpawnPhysicsNade>(Global);
+		List<EventPlayerDamage> damage = Scene.Heard<EventPlayerDamage>(Global);
+		List<EventSpawnPhysicsNade> nades = Scene.Heard<EventSpawnPhysicsNade>(Global);
 
 		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
 		hit.damage = 30;
@@ -153,8 +142,8 @@ public class SessionTests : System.IDisposable
 		Arena.Remote first = new Arena.Remote();
 		NetworkPlayer local = Arena.Joined();
 		Arena.Remote second = new Arena.Remote();
-		List<EventPlayerJoined> joined = Heard<EventPlayerJoined>(Global);
-		List<EventRoundWaiting> waiting = Heard<EventRoundWaiting>(Global);
+		List<EventPlayerJoined> joined = Scene.Heard<EventPlayerJoined>(Global);
+		List<EventRoundWaiting> waiting = Scene.Heard<EventRoundWaiting>(Global);
 
 		EventPlayerInfo info = Arena.Remote.Make<EventPlayerInfo>();
 		info.name = "First";
@@ -204,14 +193,6 @@ public class SessionTests : System.IDisposable
 		Assert.Equal("Your ping is too high for this server", GuiError.errorMessage);
 	}
 
-	static void Press(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Engine.Step();
-		Input.SetKey(key, false);
-		Engine.Step();
-	}
-
 	[Fact]
 	public void Team_choice_and_spawn()
 	{
@@ -219,8 +200,8 @@ public class SessionTests : System.IDisposable
 		NetworkPlayer local = Arena.Join("Spawn");
 		Arena.Remote remote = new Arena.Remote();
 		remote.SendPlayerInfo("Remote", 1);
-		List<LocalEventPlayerSpawned> spawned = Heard<LocalEventPlayerSpawned>(EventManagerFactory.GetEventManager(local.playerId));
-		if (!GuiPauseWindow.IsVisible()) Press(KeyCode.Escape);
+		List<LocalEventPlayerSpawned> spawned = Scene.Heard<LocalEventPlayerSpawned>(EventManagerFactory.GetEventManager(local.playerId));
+		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Militia - Green [1]"), 1));
 		Assert.Contains(" Dock", Engine.Drawn);
 		Engine.Click("SWAT - Blue [0]");
@@ -243,9 +224,9 @@ public class SessionTests : System.IDisposable
 		Assert.True(Arena.RunUntil(() => remote.Got(103).Count > 0, 1));
 
 		Assert.Contains("Press TAB for Scoreboard & Options", Engine.Drawn);
-		Press(KeyCode.Tab);
+		Scene.Press(KeyCode.Tab);
 		Assert.True(GuiPauseWindow.IsVisible());
-		Press(KeyCode.Tab);
+		Scene.Press(KeyCode.Tab);
 		Assert.False(GuiPauseWindow.IsVisible());
 		Assert.DoesNotContain("Press TAB for Scoreboard & Options", Engine.Drawn);
 		remote.Leave();
@@ -257,7 +238,7 @@ public class SessionTests : System.IDisposable
 		NetworkPlayer local = Arena.Join("Balance");
 		Arena.Remote remote = new Arena.Remote();
 		remote.SendPlayerInfo("Remote", 0);
-		if (!GuiPauseWindow.IsVisible()) Press(KeyCode.Escape);
+		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [1]"), 1));
 		Engine.Click("SWAT - Blue [1]");
 		Engine.Step();
@@ -267,7 +248,7 @@ public class SessionTests : System.IDisposable
 		Engine.Click("Militia - Green [0]");
 		Assert.True(Arena.RunUntil(() => local.teamId == 1 && remote.Got(112).Count > 0, 1));
 
-		Press(KeyCode.Escape);
+		Scene.Press(KeyCode.Escape);
 		Engine.Click("Back to Main Menu");
 		Assert.True(Arena.RunUntil(() => GameObject.Find("GuiPanels") != null, 1));
 		Assert.True(Arena.RunUntil(() => remote.Received.Exists(e => e.Code == 254), 1));
