@@ -10,11 +10,6 @@ namespace HutongGames.PlayMaker
 		public Fsm Fsm { get; set; }
 		public bool Finished { get; private set; }
 
-		public GameObject Owner
-		{
-			get { return Fsm == null ? null : Fsm.GameObject; }
-		}
-
 		public virtual void Reset() { }
 		public virtual void OnEnter() { }
 		public virtual void OnUpdate() { }

@@ -6,7 +6,6 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public float height = 2f;
 		public float radius = 0.5f;
-		public float slopeLimit = 45f;
 		public float stepOffset = 0.3f;
 
 		Vector3 _velocity;
@@ -15,8 +14,6 @@ namespace UnityEngine
 		float _fall;
 
 		public Vector3 velocity { get { return _velocity; } }
-		public bool isGrounded { get { return _grounded; } }
-		public CollisionFlags collisionFlags { get { return _flags; } }
 
 		internal override Bounds WorldBounds()
 		{
@@ -39,14 +36,6 @@ namespace UnityEngine
 			return _flags;
 		}
 
-		// Moves at speed along the ground, with gravity pulling down while in the air.
-		public bool SimpleMove(Vector3 speed)
-		{
-			float dt = Time.deltaTime;
-			_fall = (_grounded ? 0f : _fall) + Physics.gravity.y * dt;
-			Move(new Vector3(speed.x * dt, _fall * dt, speed.z * dt));
-			return _grounded;
-		}
 	}
 
 }

@@ -22,9 +22,5 @@ namespace UnityEngine
 			for (int i = 0; i < names.Length; i++) if (names[i] == layerName) return i;
 			return -1;
 		}
-		public static string LayerToName(int layer)
-		{
-			return layer >= 0 && layer < names.Length ? names[layer] : "";
-		}
 	}
 }

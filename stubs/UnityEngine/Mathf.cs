@@ -28,9 +28,7 @@ namespace UnityEngine
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Round(float f) { return (float)Math.Round(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
@@ -43,11 +41,6 @@ namespace UnityEngine
 			float d = Repeat(b - a, 360f);
 			if (d > 180f) d -= 360f;
 			return a + d * Clamp01(t);
-		}
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Math.Abs(target - current) <= maxDelta) return target;
-			return current + Sign(target - current) * maxDelta;
 		}
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
@@ -77,15 +70,6 @@ namespace UnityEngine
 		{
 			t = Repeat(t, length * 2f);
 			return length - Math.Abs(t - length);
-		}
-		public static float DeltaAngle(float current, float target)
-		{
-			float d = Repeat(target - current, 360f);
-			return d > 180f ? d - 360f : d;
-		}
-		public static bool Approximately(float a, float b)
-		{
-			return Math.Abs(b - a) < Max(1E-06f * Max(Math.Abs(a), Math.Abs(b)), 1.121039E-44f);
 		}
 	}
 }

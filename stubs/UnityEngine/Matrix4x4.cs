@@ -61,47 +61,9 @@ namespace UnityEngine
 			return m;
 		}
 
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			Vector3 p = MultiplyPoint3x4(v);
-			float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-			return w == 0f || w == 1f ? p : p / w;
-		}
 		public Vector3 MultiplyPoint3x4(Vector3 v)
 		{
 			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z + m03, m10 * v.x + m11 * v.y + m12 * v.z + m13, m20 * v.x + m21 * v.y + m22 * v.z + m23);
-		}
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
-		}
-
-		// Gauss-Jordan elimination with partial pivoting; a singular matrix gives zero.
-		public Matrix4x4 inverse
-		{
-			get
-			{
-				double[,] a = new double[4, 8];
-				for (int r = 0; r < 4; r++) { for (int c = 0; c < 4; c++) a[r, c] = this[r, c]; a[r, r + 4] = 1; }
-				for (int c = 0; c < 4; c++)
-				{
-					int p = c;
-					for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
-					if (Math.Abs(a[p, c]) < 1e-12) return zero;
-					for (int k = 0; k < 8; k++) { double t = a[c, k]; a[c, k] = a[p, k]; a[p, k] = t; }
-					double d = a[c, c];
-					for (int k = 0; k < 8; k++) a[c, k] /= d;
-					for (int r = 0; r < 4; r++)
-					{
-						if (r == c) continue;
-						double f = a[r, c];
-						if (f != 0) for (int k = 0; k < 8; k++) a[r, k] -= f * a[c, k];
-					}
-				}
-				Matrix4x4 m = new Matrix4x4();
-				for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) m[r, c] = (float)a[r, c + 4];
-				return m;
-			}
 		}
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public static class Physics
 	{
-		public const int kIgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Random (seedable pseudo-random numbers).
+// Stand-in for Unity's Random (pseudo-random numbers).
 using System;
 
 namespace UnityEngine
@@ -7,12 +7,6 @@ namespace UnityEngine
 	{
 		static int _seed = Environment.TickCount;
 		static System.Random _rng = new System.Random(_seed);
-
-		public static int seed
-		{
-			get { return _seed; }
-			set { _seed = value; _rng = new System.Random(value); }
-		}
 
 		// Both ends included.
 		public static float value { get { return (float)(_rng.Next(0, 16777217) / 16777216.0); } }
@@ -27,15 +21,6 @@ namespace UnityEngine
 			{
 				float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z);
 				return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z);
-			}
-		}
-		public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
-				return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a));
 			}
 		}
 	}
