@@ -269,6 +269,18 @@ public class EffectsTests
 		burner.transform.position = new Vector3(5, 0, 5);
 		burner.AddComponent<Firespot>().firespotPrefab = new GameObject("FireSpot");
 		burner.SetActive(true);
+		ProceduralMaterial rock = new ProceduralMaterial(), moss = new ProceduralMaterial();
+		new GameObject("Rocks").AddComponent<MeshRenderer>().sharedMaterials = new Material[] { rock, moss };
+		new GameObject("SubstanceLoader").AddComponent<SubstanceLoader>().indirectSubstances = new[] { moss };
+		UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+		for (int i = 1; i <= 3; i++) atlas.spriteList.Add(new UIAtlas.Sprite { name = "Loading_00" + i });
+		GameObject loading = new GameObject("Loading");
+		loading.SetActive(false);
+		loading.AddComponent<UISprite>();
+		AnimatedSprite spinner = loading.AddComponent<AnimatedSprite>();
+		spinner.atlas = atlas;
+		spinner.totalSprites = 3;
+		loading.SetActive(true);
 		Terrain terrain = new GameObject("Terrain").AddComponent<Terrain>();
 		terrain.gameObject.AddComponent<TerrainCollider>().terrainData = new TerrainData();
 		terrain.gameObject.AddComponent<TerrainFix>();
@@ -315,6 +327,8 @@ public class EffectsTests
 		Assert.Equal(1, sun.transform.position.z, 1);
 		Assert.Equal(0.4f, pulse.lensFlare.brightness, 1);
 		Assert.Equal(new Vector3(5, 0, 5), burner.transform.GetChild(0).position);
+		Assert.Equal(new[] { 1, 0 }, new[] { Field<int>(rock, "rebuilds"), Field<int>(moss, "rebuilds") });
+		Assert.Equal("Loading_002", loading.GetComponent<UISprite>().sprite.name);
 		Assert.Same(terrain.GetComponent<TerrainCollider>().terrainData, terrain.terrainData);
 		Assert.Equal(new Vector3(0, 3.5f, 0), decal.laserDecalT.position);
 		Assert.True(decal.laserDecalRenderer.enabled);

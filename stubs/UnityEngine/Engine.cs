@@ -98,8 +98,9 @@ namespace UnityEngine
 			foreach (MonoBehaviour m in Live())
 			{
 				Camera cam = m.GetComponent<Camera>();
+				if (cam == null || !cam.enabled || !m.started || !Alive(m)) continue;
 				MethodInfo mi = m.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (mi == null || cam == null || !cam.enabled || !m.started || !Alive(m)) continue;
+				if (mi == null) continue;
 				try { mi.Invoke(m, new object[] { new RenderTexture(), null }); }
 				catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			}
