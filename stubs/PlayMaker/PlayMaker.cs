@@ -117,15 +117,13 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActionCategoryAttribute : Attribute
 	{
-		public string Category { get; private set; }
-		public ActionCategoryAttribute(string category) { Category = category; }
-		public ActionCategoryAttribute(ActionCategory category) { Category = category.ToString(); }
+		public ActionCategoryAttribute(string category) { }
+		public ActionCategoryAttribute(ActionCategory category) { }
 	}
 
 	public sealed class TooltipAttribute : Attribute
 	{
-		public string Text { get; private set; }
-		public TooltipAttribute(string text) { Text = text; }
+		public TooltipAttribute(string text) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -134,8 +132,7 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class CheckForComponentAttribute : Attribute
 	{
-		public Type Type0 { get; private set; }
-		public CheckForComponentAttribute(Type type0) { Type0 = type0; }
+		public CheckForComponentAttribute(Type type0) { }
 	}
 }
 

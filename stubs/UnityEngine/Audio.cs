@@ -24,7 +24,6 @@ namespace UnityEngine
 		AudioClip m_Current;
 		float m_Start;
 		internal AudioClip lastOneShot;
-		internal float lastOneShotVolume;
 
 		// Playing until the clip's length has passed at its pitch, or for as long as it loops.
 		public bool isPlaying
@@ -48,7 +47,7 @@ namespace UnityEngine
 
 		// A one-shot does not change clip or isPlaying; the last one is kept as asked.
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; lastOneShotVolume = volumeScale; }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
 
 		// As Unity does: a "One shot audio" object at the point plays the clip and is destroyed when it ends.
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1); }

@@ -40,13 +40,6 @@ namespace UnityEngine
 				d[i] = p[i] < a[i] ? a[i] - p[i] : (p[i] > b[i] ? p[i] - b[i] : 0f);
 			return d.sqrMagnitude;
 		}
-		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
-		// Slab test; distance is 0 when the ray starts inside.
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			int axis;
-			return Slab(ray.origin, ray.direction, out distance, out axis);
-		}
 		// Entry distance along dir and the axis of the entry face (-1 when origin is inside).
 		internal bool Slab(Vector3 o, Vector3 dir, out float tmin, out int axis)
 		{

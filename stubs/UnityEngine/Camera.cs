@@ -5,8 +5,7 @@ namespace UnityEngine
 
 	public sealed class Camera : Behaviour
 	{
-		public float fieldOfView = 60;
-		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
+		public float fov = 60;
 		public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
 		internal Shader replacementShader;
 
@@ -29,7 +28,7 @@ namespace UnityEngine
 		{
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
 			float w = Screen.width, h = Screen.height;
-			float hh = local.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), hw = hh * (h > 0 ? w / h : 1);
+			float hh = local.z * Mathf.Tan(fov * 0.5f * Mathf.Deg2Rad), hw = hh * (h > 0 ? w / h : 1);
 			if (hh == 0) return new Vector3(w * 0.5f, h * 0.5f, local.z);
 			return new Vector3((0.5f + local.x / hw * 0.5f) * w, (0.5f + local.y / hh * 0.5f) * h, local.z);
 		}

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public static readonly float Epsilon = float.Epsilon;
 		internal static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
 		public static float Sin(float f) { return (float)Math.Sin(f); }
@@ -41,29 +40,6 @@ namespace UnityEngine
 			float d = Repeat(b - a, 360f);
 			if (d > 180f) d -= 360f;
 			return a + d * Clamp01(t);
-		}
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-		// Critically damped spring (the usual second-order approximation).
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime, x = omega * deltaTime;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float original = target, maxChange = maxSpeed * smoothTime;
-			float change = Clamp(current - target, -maxChange, maxChange);
-			target = current - change;
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float result = target + (change + temp) * exp;
-			if (original - current > 0f == result > original)
-			{
-				result = original;
-				currentVelocity = deltaTime > 0f ? (result - original) / deltaTime : 0f;
-			}
-			return result;
 		}
 		public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
 		public static float PingPong(float t, float length)

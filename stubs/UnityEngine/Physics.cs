@@ -32,14 +32,6 @@ namespace UnityEngine
 		{
 			return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
 		}
-		public static RaycastHit[] RaycastAll(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Cast(ray.origin, ray.direction, distance, layerMask).ToArray();
-		}
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Cast(origin, direction, distance, layerMask).ToArray();
-		}
 		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
 		{
 			RaycastHit hit;

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
 	}
 
 	public sealed class QualitySettings : Object

@@ -13,8 +13,6 @@ namespace UnityEngine
 		public float y { get { return _y; } set { _y = value; } }
 		public float width { get { return _w; } set { _w = value; } }
 		public float height { get { return _h; } set { _h = value; } }
-		public float xMin { get { return _x; } set { float r = xMax; _x = value; _w = r - _x; } }
-		public float yMin { get { return _y; } set { float b = yMax; _y = value; _h = b - _y; } }
 		public float xMax { get { return _x + _w; } set { _w = value - _x; } }
 		public float yMax { get { return _y + _h; } set { _h = value - _y; } }
 		public Vector2 center
@@ -25,7 +23,7 @@ namespace UnityEngine
 		public Vector2 position { get { return new Vector2(_x, _y); } set { _x = value.x; _y = value.y; } }
 		public Vector2 size { get { return new Vector2(_w, _h); } set { _w = value.x; _h = value.y; } }
 
-		public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
+		public bool Contains(Vector2 point) { return point.x >= _x && point.x < xMax && point.y >= _y && point.y < yMax; }
 		public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
 
 		public static bool operator ==(Rect a, Rect b) { return a._x == b._x && a._y == b._y && a._w == b._w && a._h == b._h; }

@@ -12,7 +12,7 @@ namespace UnityEngine
 
 		public static Resolution currentResolution
 		{
-			get { Resolution r = new Resolution(); r.width = w; r.height = h; r.refreshRate = 60; return r; }
+			get { Resolution r = new Resolution(); r.width = w; r.height = h; return r; }
 		}
 		public static Resolution[] resolutions { get { return new Resolution[] { currentResolution }; } }
 

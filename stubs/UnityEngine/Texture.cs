@@ -68,12 +68,6 @@ namespace UnityEngine
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-		{
-			m_Width = width; m_Height = height; m_Format = format; m_Pixels = null;
-			return true;
-		}
-
 		// A PNG: 8-bit RGBA, top row first (row 0 here is the bottom one), unfiltered, zlib-compressed.
 		public byte[] EncodeToPNG()
 		{

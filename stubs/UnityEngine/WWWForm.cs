@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		sealed class Part
 		{
-			public string field, fileName, mimeType;
+			public string field, fileName;
 			public byte[] data;
 		}
 
@@ -27,7 +27,7 @@ namespace UnityEngine
 		public void AddBinaryData(string fieldName, byte[] contents)
 		{
 			multipart = true;
-			parts.Add(new Part { field = fieldName, data = contents ?? new byte[0], fileName = fieldName + ".dat", mimeType = "application/octet-stream" });
+			parts.Add(new Part { field = fieldName, data = contents ?? new byte[0], fileName = fieldName + ".dat" });
 		}
 
 		internal string ContentType
@@ -53,7 +53,7 @@ namespace UnityEngine
 				foreach (Part p in parts)
 				{
 					string head = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + p.field + "\"";
-					if (p.fileName != null) head += "; filename=\"" + p.fileName + "\"\r\nContent-Type: " + p.mimeType;
+					if (p.fileName != null) head += "; filename=\"" + p.fileName + "\"\r\nContent-Type: application/octet-stream";
 					else head += "\r\nContent-Type: text/plain; charset=utf-8";
 					Write(ms, head + "\r\n\r\n");
 					ms.Write(p.data, 0, p.data.Length);

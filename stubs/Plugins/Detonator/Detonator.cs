@@ -1,4 +1,4 @@
-// Stand-in for the Detonator source package: the explosion component and the base its parts (the game's DetonatorSound/DetonatorSpray) extend; explosions are recorded, not drawn.
+// Stand-in for the Detonator source package: the explosion component and the base its parts (the game's DetonatorSound/DetonatorSpray) extend; nothing is drawn.
 using UnityEngine;
 
 public abstract class DetonatorComponent : MonoBehaviour
@@ -16,16 +16,13 @@ public abstract class DetonatorComponent : MonoBehaviour
 	public abstract void Explode();
 }
 
-// Starts its parts (Init) and, unless told otherwise, explodes on Start; each explosion hands
+// Starts its parts (Init) and explodes on Start; each explosion hands
 // size, detail and duration to the parts and calls their Explode.
 public class Detonator : MonoBehaviour
 {
 	public float size = 10f;
 	public float detail = 1f;
 	public float duration = 3f;
-	public bool explodeOnStart = true;
-	public int explosions;
-	public float lastExplosionTime = -1f;
 
 	void Start()
 	{
@@ -33,16 +30,11 @@ public class Detonator : MonoBehaviour
 		{
 			c.Init();
 		}
-		if (explodeOnStart)
-		{
-			Explode();
-		}
+		Explode();
 	}
 
 	public void Explode()
 	{
-		explosions++;
-		lastExplosionTime = Time.time;
 		foreach (DetonatorComponent c in GetComponents<DetonatorComponent>())
 		{
 			c.size = size;

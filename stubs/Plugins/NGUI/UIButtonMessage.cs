@@ -8,7 +8,6 @@ public class UIButtonMessage : MonoBehaviour
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren = false;
 
 	void OnHover(bool isOver)
 	{
@@ -34,7 +33,6 @@ public class UIButtonMessage : MonoBehaviour
 	{
 		if (!enabled || string.IsNullOrEmpty(functionName)) return;
 		GameObject go = (target != null) ? target : gameObject;
-		if (includeChildren) go.BroadcastMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		else go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -9,7 +9,6 @@ public class UICheckbox : MonoBehaviour
 	public string functionName = "OnActivate";
 	public bool startsChecked = true;
 	public Transform radioButtonRoot;
-	public bool optionCanBeNone = false;
 
 	bool mChecked = true;
 	bool mStarted = false;
@@ -18,7 +17,7 @@ public class UICheckbox : MonoBehaviour
 	public bool isChecked
 	{
 		get { return mChecked; }
-		set { if (radioButtonRoot == null || value || optionCanBeNone || !mStarted) Set(value); }
+		set { if (radioButtonRoot == null || value || !mStarted) Set(value); }
 	}
 
 	void Start()

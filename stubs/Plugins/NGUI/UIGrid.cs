@@ -7,40 +7,24 @@ public class UIGrid : MonoBehaviour
 	public enum Arrangement { Horizontal, Vertical }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool repositionNow = false;
 	public bool sorted = false;
-	public bool hideInactive = true;
 
 	void Start() { Reposition(); }
-
-	void Update()
-	{
-		if (repositionNow)
-		{
-			repositionNow = false;
-			Reposition();
-		}
-	}
 
 	public void Reposition()
 	{
 		List<Transform> list = NGUITools.Children(transform, sorted);
-		int x = 0, y = 0;
+		int x = 0;
 		foreach (Transform t in list)
 		{
-			if (hideInactive && !t.gameObject.activeSelf) continue;
+			if (!t.gameObject.activeSelf) continue;
 			float depth = t.localPosition.z;
 			t.localPosition = (arrangement == Arrangement.Horizontal) ?
-				new Vector3(cellWidth * x, -cellHeight * y, depth) :
-				new Vector3(cellWidth * y, -cellHeight * x, depth);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+				new Vector3(cellWidth * x, 0f, depth) :
+				new Vector3(0f, -cellHeight * x, depth);
+			++x;
 		}
 	}
 }
@@ -53,19 +37,8 @@ public class UITable : MonoBehaviour
 	public Direction direction = Direction.Down;
 	public Vector2 padding = Vector2.zero;
 	public bool sorted = false;
-	public bool hideInactive = true;
-	public bool repositionNow = false;
 
 	void Start() { Reposition(); }
-
-	void Update()
-	{
-		if (repositionNow)
-		{
-			repositionNow = false;
-			Reposition();
-		}
-	}
 
 	// Cells are laid out left to right, `columns` to a row; each column is as wide as its widest
 	// child and each row as tall as its tallest, plus padding on both sides.
@@ -73,7 +46,7 @@ public class UITable : MonoBehaviour
 	{
 		List<Transform> list = new List<Transform>();
 		foreach (Transform t in NGUITools.Children(transform, sorted))
-			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+			if (t.gameObject.activeSelf) list.Add(t);
 
 		int cols = (columns > 0) ? columns : list.Count;
 		int rows = (cols > 0) ? (list.Count + cols - 1) / cols : 0;

@@ -6,7 +6,6 @@ public class UIInput : MonoBehaviour
 	public static UIInput current;
 
 	public UILabel label;
-	public int maxChars = 0;
 	public GameObject eventReceiver;
 	public string functionName = "OnSubmit";
 
@@ -83,7 +82,7 @@ public class UIInput : MonoBehaviour
 				selected = false;
 				return;
 			}
-			else if (c >= ' ' && (maxChars <= 0 || mText.Length < maxChars))
+			else if (c >= ' ')
 			{
 				text = mText + c;
 				SendMessage("OnInputChanged", this, SendMessageOptions.DontRequireReceiver);

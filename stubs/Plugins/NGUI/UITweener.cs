@@ -6,19 +6,10 @@ public abstract class UITweener : MonoBehaviour
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
 	public enum Style { Once, Loop, PingPong }
 
-	public delegate void OnFinished(UITweener tween);
-
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
-	public float delay = 0f;
 	public float duration = 1f;
-	public GameObject eventReceiver;
-	public string callWhenFinished;
-	public OnFinished onFinished;
 
-	bool mStarted = false;
-	float mStartTime = 0f;
-	float mTime = 0f;
 	float mDuration = 0f;
 	float mAmountPerDelta = 1f;
 	float mFactor = 0f;
@@ -39,14 +30,6 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		float delta = Time.deltaTime;
-		mTime += delta;
-		if (!mStarted)
-		{
-			mStarted = true;
-			mStartTime = mTime + delay;
-		}
-		if (mTime < mStartTime) return;
-
 		mFactor += amountPerDelta * delta;
 
 		if (style == Style.Loop)
@@ -72,10 +55,6 @@ public abstract class UITweener : MonoBehaviour
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
-			if (onFinished != null) onFinished(this);
-			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-			// A callback may have restarted the tween the other way; only stop when still at the end.
 			if ((mFactor == 1f && mAmountPerDelta > 0f) || (mFactor == 0f && mAmountPerDelta < 0f)) enabled = false;
 		}
 		else Sample(mFactor, false);
@@ -105,7 +84,6 @@ public abstract class UITweener : MonoBehaviour
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
-		comp.mStarted = false;
 		comp.duration = duration;
 		comp.mFactor = 0f;
 		comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);

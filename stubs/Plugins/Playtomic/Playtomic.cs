@@ -4,16 +4,12 @@ using System.Collections.Generic;
 public static class Playtomic
 {
 	public static int GameId { get; private set; }
-	public static string GameGuid { get; private set; }
-	public static string ApiKey { get; private set; }
 
 	public static readonly Playtomic_Log Log = new Playtomic_Log();
 
 	public static void Initialise(int gameId, string gameGuid, string apiKey)
 	{
 		GameId = gameId;
-		GameGuid = gameGuid;
-		ApiKey = apiKey;
 	}
 }
 
