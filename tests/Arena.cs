@@ -24,17 +24,11 @@ public static class Arena
 
 	static Texture2D Blank() { return new Texture2D(32, 32, TextureFormat.RGBA32, false); }
 
-	static T Add<T>(Transform parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
+	static T Add<T>(Transform parent, string name) where T : Component { return Scene.Add<T>(parent, name); }
 
 	static Transform Child(Transform parent, string name, Vector3 position)
 	{
-		Transform t = new GameObject(name).transform;
-		t.parent = parent;
+		Transform t = Scene.Child(parent, name);
 		t.localPosition = position;
 		return t;
 	}

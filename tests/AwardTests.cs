@@ -1,5 +1,4 @@
 // Issue 10: end-of-round awards (RoundStatManager and the RoundStat* rules), sent by the master and shown as text.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -95,7 +94,7 @@ public class AwardTests
 		GuiRoundStatMessage[] lines = (GuiRoundStatMessage[])Object.FindObjectsOfType(typeof(GuiRoundStatMessage));
 		Assert.Equal(6, lines.Length);
 		Arena.RunUntil(() => false, 1);
-		Assert.Equal(new[] { 0f, 20f, 40f, 60f, 80f, 100f }, lines.Select(l => Field(l, "textOffset")).OrderBy(f => f).ToArray());
+		Assert.Equal(new[] { 0f, 20f, 40f, 60f, 80f, 100f }, lines.Select(l => Scene.Field<float>(l, "textOffset")).OrderBy(f => f).ToArray());
 		Assert.True(Arena.RunUntil(() => !Engine.Drawn.Contains("Kamikaze:"), 16));
 		Assert.Empty(Object.FindObjectsOfType(typeof(GuiRoundStatMessage)));
 		Leave(militia);
@@ -227,10 +226,5 @@ public class AwardTests
 		Arena.RunUntil(() => false, 1);
 		Assert.Empty(master.Got(124));
 		master.Leave();
-	}
-
-	static float Field(object o, string name)
-	{
-		return (float)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 	}
 }

@@ -42,24 +42,10 @@ public class EffectsTests
 		return AudioClip.Create(name, (int)(length * 1000), 1, 1000, false, false);
 	}
 
-	// What a stand-in recorded.
-	static T Field<T>(object o, string name)
-	{
-		System.Type t = o.GetType();
-		while (t.GetField(name, Hidden) == null) t = t.BaseType;
-		return (T)t.GetField(name, Hidden).GetValue(o);
-	}
+	static Dictionary<string, object> Props(Material m) { return Scene.Field<Dictionary<string, object>>(m, "m_Props"); }
 
-	static Dictionary<string, object> Props(Material m) { return Field<Dictionary<string, object>>(m, "m_Props"); }
+	static AudioClip Shot(AudioSource source) { return Scene.Field<AudioClip>(source, "lastOneShot"); }
 
-	static AudioClip Shot(AudioSource source) { return Field<AudioClip>(source, "lastOneShot"); }
-
-	static Transform Child(Transform parent, string name)
-	{
-		Transform t = new GameObject(name).transform;
-		t.parent = parent;
-		return t;
-	}
 
 	static RaycastHit Hit(Vector3 from, Vector3 to)
 	{
@@ -87,9 +73,9 @@ public class EffectsTests
 			anim.AddClip(Clip(name == "reload" ? 2 : 1), name);
 		anim["idle"].wrapMode = WrapMode.Loop;
 		AttachmentManager attachments = go.AddComponent<AttachmentManager>();
-		attachments.attachmentPointParent = Child(go.transform, "Points");
-		Child(attachments.attachmentPointParent, "SILENCER_ASSAULT");
-		Child(attachments.attachmentPointParent, "OPTIC_CCO");
+		attachments.attachmentPointParent = Scene.Child(go.transform, "Points");
+		Scene.Child(attachments.attachmentPointParent, "SILENCER_ASSAULT");
+		Scene.Child(attachments.attachmentPointParent, "OPTIC_CCO");
 		attachments.attachmentPrefabs = new GameObject[0];
 		attachments.ironSightsOn = attachments.ironSightsOff = new GameObject[0];
 		WeaponOffsets offsets = go.AddComponent<WeaponOffsets>();
@@ -176,13 +162,13 @@ public class EffectsTests
 			audio.putAwayAudio = Sound("putaway", 0.5f);
 			audio.fireDelayAudio = 0.05f;
 
-			GameObject muzzle = Child(gun.transform, "Muzzle").gameObject;
+			GameObject muzzle = Scene.Child(gun.transform, "Muzzle").gameObject;
 			muzzle.AddComponent<ParticleEmitter>();
 			flash = muzzle.AddComponent<BulletFiredParticles>();
 			flash.particleEmitCount = 3;
 			flash.muzzleflashLight = muzzle.AddComponent<Light>();
 			flash.muzzleflashLight.enabled = false;
-			GameObject tracer = Child(holder, "Tracer").gameObject;
+			GameObject tracer = Scene.Child(holder, "Tracer").gameObject;
 			tracer.AddComponent<LineRenderer>();
 			tracer.AddComponent<TracerParticle>();
 			muzzle.AddComponent<TracerParticles>().TracerLinePrefab = tracer;
@@ -198,16 +184,16 @@ public class EffectsTests
 			GameObject special = new GameObject("BulletImpactsAmmoEffects");
 			special.AddComponent<AudioSource>();
 			ammo = special.AddComponent<BulletImpactsAmmoEffects>();
-			ammo.incendiaryEmitter = Child(special.transform, "Fire").gameObject.AddComponent<ParticleEmitter>();
-			ammo.explosiveEmitter = Child(special.transform, "Blast").gameObject.AddComponent<ParticleEmitter>();
+			ammo.incendiaryEmitter = Scene.Child(special.transform, "Fire").gameObject.AddComponent<ParticleEmitter>();
+			ammo.explosiveEmitter = Scene.Child(special.transform, "Blast").gameObject.AddComponent<ParticleEmitter>();
 			ammo.incendiaryEmitter.maxEmission = 4;
 			ammo.explosiveEmitter.maxEmission = 6;
 			ammo.incendiaryAudio = new[] { Sound("burn", 0.5f) };
 			ammo.explosiveAudio = new[] { Sound("blast", 0.5f) };
 
 			decals = new GameObject("BulletDecalManager").AddComponent<BulletDecalManager>();
-			decals.bulletHoleDecal = Child(holder, "BulletHole");
-			Child(decals.bulletHoleDecal, "Sprite");
+			decals.bulletHoleDecal = Scene.Child(holder, "BulletHole");
+			Scene.Child(decals.bulletHoleDecal, "Sprite");
 		}
 	}
 
@@ -241,7 +227,7 @@ public class EffectsTests
 
 	static ParticleEmitter Emitter(Transform parent, string name, float count)
 	{
-		ParticleEmitter emitter = Child(parent, name).gameObject.AddComponent<ParticleEmitter>();
+		ParticleEmitter emitter = Scene.Child(parent, name).gameObject.AddComponent<ParticleEmitter>();
 		emitter.maxEmission = count;
 		return emitter;
 	}
@@ -301,20 +287,20 @@ public class EffectsTests
 		boom.closeDetonationSet = new[] { Sound("close", 1) };
 		boom.distanceDetonationSet = new[] { Sound("far", 1) };
 		Wall("Untagged", new Vector3(0, 4, 0));
-		Laser laser = Child(null, "Laser").gameObject.AddComponent<Laser>();
+		Laser laser = Scene.Child(null, "Laser").gameObject.AddComponent<Laser>();
 		laser.transform.position = new Vector3(0, 1, 0);
 		LaserDecal decal = laser.gameObject.AddComponent<LaserDecal>();
-		decal.laserDecalT = Child(null, "LaserDot");
+		decal.laserDecalT = Scene.Child(null, "LaserDot");
 		decal.laserDecalRenderer = decal.laserDecalT.gameObject.AddComponent<MeshRenderer>();
 
 		BoxCollider pool = Wall("Water", new Vector3(20, 0, 0));
 		pool.size = new Vector3(10, 2, 10);
 		pool.isTrigger = true;
 		WaterPlayerEffects water = pool.gameObject.AddComponent<WaterPlayerEffects>();
-		water.waterEffectsRoot = Child(pool.transform, "Effects").gameObject;
+		water.waterEffectsRoot = Scene.Child(pool.transform, "Effects").gameObject;
 		water.soldierImpactAudioSource = water.waterEffectsRoot.AddComponent<AudioSource>();
 		water.soldierImpactAudioSource.clip = Sound("splash", 1);
-		water.soldierInWaterAudioSource = Child(water.waterEffectsRoot.transform, "Wading").gameObject.AddComponent<AudioSource>();
+		water.soldierInWaterAudioSource = Scene.Child(water.waterEffectsRoot.transform, "Wading").gameObject.AddComponent<AudioSource>();
 		water.soldierInWaterAudioSource.clip = Sound("wade", 0.5f);
 		water.soldierImpactParticleEmitters = new[] { Emitter(water.waterEffectsRoot.transform, "Splash", 8) };
 		water.soldierStandingInWaterEmitters = new[] { Emitter(water.waterEffectsRoot.transform, "Ripples", 1) };
@@ -327,15 +313,15 @@ public class EffectsTests
 		Assert.Equal(1, sun.transform.position.z, 1);
 		Assert.Equal(0.4f, pulse.lensFlare.brightness, 1);
 		Assert.Equal(new Vector3(5, 0, 5), burner.transform.GetChild(0).position);
-		Assert.Equal(new[] { 1, 0 }, new[] { Field<int>(rock, "rebuilds"), Field<int>(moss, "rebuilds") });
+		Assert.Equal(new[] { 1, 0 }, new[] { Scene.Field<int>(rock, "rebuilds"), Scene.Field<int>(moss, "rebuilds") });
 		Assert.Equal("Loading_002", loading.GetComponent<UISprite>().sprite.name);
 		Assert.Same(terrain.GetComponent<TerrainCollider>().terrainData, terrain.terrainData);
 		Assert.Equal(new Vector3(0, 3.5f, 0), decal.laserDecalT.position);
 		Assert.True(decal.laserDecalRenderer.enabled);
 		Assert.Equal(0.9f, laser.GetComponent<LensFlare>().brightness, 3);
 		Assert.Equal("close", Shot(boom.audio).name);
-		Assert.Equal(new Vector4(0.3f, 0.3f, 0.3f, 0), Props(Field<Material>(brightness, "m_Material"))["_RampOffset"]);
-		Assert.Equal(new Vector4(0, 0, 2, 1), Props(Field<Material>(noise, "darkNoiseMaterial"))["_GrainOffsetScale"]);
+		Assert.Equal(new Vector4(0.3f, 0.3f, 0.3f, 0), Props(Scene.Field<Material>(brightness, "m_Material"))["_RampOffset"]);
+		Assert.Equal(new Vector4(0, 0, 2, 1), Props(Scene.Field<Material>(noise, "darkNoiseMaterial"))["_GrainOffsetScale"]);
 
 		Input.SetKey(KeyCode.L, true);
 		Input.SetKey(KeyCode.T, true);
@@ -345,7 +331,7 @@ public class EffectsTests
 		Input.SetKey(KeyCode.T, false);
 		Engine.Step();
 		Assert.Null(sun.light.cookie);
-		Assert.Same(thermal.thermalShader, Field<Shader>(lens.camera, "replacementShader"));
+		Assert.Same(thermal.thermalShader, Scene.Field<Shader>(lens.camera, "replacementShader"));
 		Assert.Equal(8, water.soldierImpactParticleEmitters[0].particles.Length);
 		Assert.True(water.soldierImpactAudioSource.isPlaying);
 		Assert.Equal(new Vector3(18, 0, 0), water.waterEffectsRoot.transform.position);
@@ -466,10 +452,10 @@ public class EffectsTests
 		Arena.Load("effects-arms");
 		// The player's body under Graphics with the clips CharacterAnimation lays out, the bones and the third-person weapon models beneath it.
 		Transform graphics = Arena.PlayerPrefab.Find("Graphics");
-		GameObject body = Child(graphics, "Body").gameObject;
+		GameObject body = Scene.Child(graphics, "Body").gameObject;
 		while (graphics.GetChild(0) != body.transform) graphics.GetChild(0).parent = body.transform;
-		Child(body.transform, "MP5").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.MP5;
-		Child(body.transform, "M9A1").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.M9A1;
+		Scene.Child(body.transform, "MP5").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.MP5;
+		Scene.Child(body.transform, "M9A1").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.M9A1;
 		Clips(body, "idle_0", "idle_2", "idle_3", "walk_0", "walk_2", "walk_3", "run_2", "run_3", "sprint", "climb", "jump", "reload", "throw",
 			"strafe_left_2", "strafe_left_3", "strafe_right_2", "strafe_right_3", "crouch_walk_0", "crouch_walk_2", "crouch_walk_3",
 			"crouch_idle_0", "crouch_idle_2", "crouch_idle_3", "recoil_2", "recoil_3", "punch_1", "punch_2");

@@ -1,6 +1,5 @@
 // Tests of the in-game HUD (issue 12): player bars, round HUD, avatars, kill feed, aim and hit feedback.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,16 +7,10 @@ public class HudTests
 {
 	static Texture2D Tex(int w, int h) { return new Texture2D(w, h, TextureFormat.RGBA32, false); }
 
-	static T Add<T>(Transform parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
 
 	static GUITexture Pic(Transform parent, string name, int w, int h)
 	{
-		GUITexture t = Add<GUITexture>(parent, name);
+		GUITexture t = Scene.Add<GUITexture>(parent, name);
 		t.texture = Tex(w, h);
 		t.pixelInset = new Rect(0, 0, w, h);
 		return t;
@@ -31,21 +24,21 @@ public class HudTests
 		Transform gui = Arena.RequiredEntities.Find("GUI");
 		Transform hud = new GameObject("HUD").transform;
 		hud.parent = gui;
-		if (Arena.RequiredEntities.Find("GameplayOptions") == null) Add<GuiGameplayOptionsTabController>(Arena.RequiredEntities, "GameplayOptions");
-		Add<GUIText>(hud, "GuiPing").gameObject.AddComponent<GuiPing>();
-		Add<GUIText>(hud, "GuiFrameRate").gameObject.AddComponent<GuiFrameRate>();
-		GuiPlayersAlive alive = Add<GuiPlayersAlive>(hud, "GuiPlayersAlive");
+		if (Arena.RequiredEntities.Find("GameplayOptions") == null) Scene.Add<GuiGameplayOptionsTabController>(Arena.RequiredEntities, "GameplayOptions");
+		Scene.Add<GUIText>(hud, "GuiPing").gameObject.AddComponent<GuiPing>();
+		Scene.Add<GUIText>(hud, "GuiFrameRate").gameObject.AddComponent<GuiFrameRate>();
+		GuiPlayersAlive alive = Scene.Add<GuiPlayersAlive>(hud, "GuiPlayersAlive");
 		alive.swatCounter = Counter(alive.transform, "SWAT");
 		alive.militiaCounter = Counter(alive.transform, "Militia");
-		GuiTopAvatarContainer top = Add<GuiTopAvatarContainer>(hud, "GuiTopAvatarContainer");
+		GuiTopAvatarContainer top = Scene.Add<GuiTopAvatarContainer>(hud, "GuiTopAvatarContainer");
 		top.avatarTopPrefab = AvatarPrefab();
 		top.guiScoreboardTab = gui.Find("GuiScoreboardTab").GetComponent<GuiScoreboardTab>();
-		GuiNotificationMessages feed = Add<GuiNotificationMessages>(hud, "GuiNotificationMessages");
+		GuiNotificationMessages feed = Scene.Add<GuiNotificationMessages>(hud, "GuiNotificationMessages");
 		feed.guiSkin = GameLevels.Skin;
 		feed.newNotificationAudio = new AudioClip();
 		for (int style = 1; style <= 2; style++)
 		{
-			Crosshair c = Add<Crosshair>(hud, "Crosshair " + style);
+			Crosshair c = Scene.Add<Crosshair>(hud, "Crosshair " + style);
 			c.crosshairStyle = style;
 			c.crosshair_top = Pic(c.transform, "Top", 2, 8);
 			c.crosshair_bottom = Pic(c.transform, "Bottom", 2, 8);
@@ -53,14 +46,14 @@ public class HudTests
 			c.crosshair_right = Pic(c.transform, "Right", 8, 2);
 			c.redDotGO = Pic(c.transform, "RedDot", 2, 2).gameObject;
 		}
-		Add<DamageIndicator>(hud, "DamageIndicator").damageIndicatorTexture = Tex(32, 64);
-		Add<GradientOverlay>(hud, "GradientOverlay").gradientTexture = Tex(4, 256);
-		ParticleEmitter numbers = Add<ParticleEmitter>(hud, "HealthParticles");
-		numbers.gameObject.AddComponent<HealthParticles>().criticalParticleEmitter = Add<ParticleEmitter>(numbers.transform, "Critical");
+		Scene.Add<DamageIndicator>(hud, "DamageIndicator").damageIndicatorTexture = Tex(32, 64);
+		Scene.Add<GradientOverlay>(hud, "GradientOverlay").gradientTexture = Tex(4, 256);
+		ParticleEmitter numbers = Scene.Add<ParticleEmitter>(hud, "HealthParticles");
+		numbers.gameObject.AddComponent<HealthParticles>().criticalParticleEmitter = Scene.Add<ParticleEmitter>(numbers.transform, "Critical");
 
 		GameObject player = Arena.PlayerPrefab.gameObject;
 		// The bars' owner on a child: copies on other players destroy their own object.
-		HUD bars = Add<HUD>(Arena.PlayerPrefab, "HUD");
+		HUD bars = Scene.Add<HUD>(Arena.PlayerPrefab, "HUD");
 		bars.iconHealth = Tex(32, 32);
 		bars.iconAmmo = Tex(32, 32);
 		bars.iconStaminaStanding = standing;
@@ -68,19 +61,19 @@ public class HudTests
 		bars.progressBarPrefab = BarPrefab();
 		bars.health = player.GetComponent<Health>();
 		bars.playerController = player.GetComponent<PlayerController>();
-		Add<NameDisplay>(Arena.PlayerPrefab, "NameDisplay").guiSkin = GameLevels.Skin;
+		Scene.Add<NameDisplay>(Arena.PlayerPrefab, "NameDisplay").guiSkin = GameLevels.Skin;
 		// The rifle's two-digit display, seven segments a digit.
-		AmmoCounter counter = Add<AmmoCounter>(Arena.PlayerPrefab.Find("Look/WeaponTarget/Weapons/MP5"), "AmmoCounter");
+		AmmoCounter counter = Scene.Add<AmmoCounter>(Arena.PlayerPrefab.Find("Look/WeaponTarget/Weapons/MP5"), "AmmoCounter");
 		counter.digitMaterial = new Material((Shader)null);
 		counter.digit1 = new Renderer[7];
 		counter.digit2 = new Renderer[7];
 		for (int i = 0; i < 7; i++)
 		{
-			counter.digit1[i] = Add<MeshRenderer>(counter.transform, "1." + i);
-			counter.digit2[i] = Add<MeshRenderer>(counter.transform, "2." + i);
+			counter.digit1[i] = Scene.Add<MeshRenderer>(counter.transform, "1." + i);
+			counter.digit2[i] = Scene.Add<MeshRenderer>(counter.transform, "2." + i);
 		}
 		// The main camera, looking along +z at both teams' spawns (SWAT at x = -40, Militia at +40).
-		Camera view = Add<Camera>(Arena.RequiredEntities, "MainCamera");
+		Camera view = Scene.Add<Camera>(Arena.RequiredEntities, "MainCamera");
 		view.gameObject.tag = "MainCamera";
 		view.transform.position = new Vector3(0, 10, -60);
 	}
@@ -88,19 +81,19 @@ public class HudTests
 	static GuiPlayersAlive.GuiCounter Counter(Transform parent, string name)
 	{
 		GuiPlayersAlive.GuiCounter c = new GuiPlayersAlive.GuiCounter();
-		c.headerText = Add<GUIText>(parent, name);
+		c.headerText = Scene.Add<GUIText>(parent, name);
 		c.headerText.text = name;
-		c.numberText = Add<GUIText>(parent, name + " Number");
-		c.numberTextShadow = Add<GUIText>(parent, name + " Shadow");
+		c.numberText = Scene.Add<GUIText>(parent, name + " Number");
+		c.numberTextShadow = Scene.Add<GUIText>(parent, name + " Shadow");
 		return c;
 	}
 
 	static GameObject BarPrefab()
 	{
-		GuiProgressBar bar = Add<GuiProgressBar>(Arena.Assets, "ProgressBar");
+		GuiProgressBar bar = Scene.Add<GuiProgressBar>(Arena.Assets, "ProgressBar");
 		bar.iconGuiTexture = Pic(bar.transform, "Icon", 32, 32);
-		bar.messageGuiText = Add<GUIText>(bar.transform, "Message");
-		bar.messageGuiTextShadow = Add<GUIText>(bar.transform, "Shadow");
+		bar.messageGuiText = Scene.Add<GUIText>(bar.transform, "Message");
+		bar.messageGuiTextShadow = Scene.Add<GUIText>(bar.transform, "Shadow");
 		bar.progressCoverGuiTexture = Pic(bar.transform, "Cover", 91, 9);
 		bar.backgroundGuiTexture = Pic(bar.transform, "Background", 140, 40);
 		return bar.gameObject;
@@ -108,7 +101,7 @@ public class HudTests
 
 	static Transform AvatarPrefab()
 	{
-		GuiAvatarTop a = Add<GuiAvatarTop>(Arena.Assets, "AvatarTop");
+		GuiAvatarTop a = Scene.Add<GuiAvatarTop>(Arena.Assets, "AvatarTop");
 		a.iconGuiTexture = Pic(a.transform, "Icon", 33, 33);
 		a.progressCoverGuiTexture = Pic(a.transform, "Cover", 31, 3);
 		a.backgroundGuiTexture = Pic(a.transform, "Background", 35, 40);
@@ -117,8 +110,8 @@ public class HudTests
 		a.spectateTexture = Pic(a.transform, "Spectate", 35, 40);
 		a.confirmedKillTexture = Pic(a.transform, "ConfirmedKill", 33, 33);
 		a.targetHitTexture = Pic(a.transform, "TargetHit", 33, 33);
-		a.damageGoodText = Add<GUIText>(a.transform, "Damage");
-		a.damageGoodShadowText = Add<GUIText>(a.transform, "DamageShadow");
+		a.damageGoodText = Scene.Add<GUIText>(a.transform, "Damage");
+		a.damageGoodShadowText = Scene.Add<GUIText>(a.transform, "DamageShadow");
 		return a.transform;
 	}
 
@@ -264,7 +257,7 @@ public class HudTests
 	static GuiAvatarTop Avatar(int playerId)
 	{
 		foreach (Object o in Object.FindObjectsOfType(typeof(GuiAvatarTop)))
-			if ((int)typeof(GuiAvatarTop).GetField("playerId", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o) == playerId) return (GuiAvatarTop)o;
+			if (Scene.Field<int>(o, "playerId") == playerId) return (GuiAvatarTop)o;
 		return null;
 	}
 
@@ -318,8 +311,6 @@ public class HudTests
 		remote.Leave();
 	}
 
-	static object Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
-
 	[Fact]
 	public void Kill_feed()
 	{
@@ -335,7 +326,7 @@ public class HudTests
 		GuiNotificationMessage first = (GuiNotificationMessage)Object.FindObjectOfType(typeof(GuiNotificationMessage));
 		Assert.Equal(new[] { 1, 0 }, new[] { first.attackerTeamId, first.victimTeamId });
 		Engine.Run(0.5f);
-		Assert.Equal(1f, (float)Field(first, "textAlpha"), 3);
+		Assert.Equal(1f, Scene.Field<float>(first, "textAlpha"), 3);
 
 		// A second line; the first moves a row (20 px) down.
 		EventDeath death = Arena.Remote.Make<EventDeath>();
@@ -345,7 +336,7 @@ public class HudTests
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains(" - HEADSHOT!"), 1));
 		Assert.Contains(" [ABC] Remote", Engine.Drawn);
 		Engine.Run(0.5f);
-		Assert.Equal(-20f, (float)Field(first, "textOffset"), 3);
+		Assert.Equal(-20f, Scene.Field<float>(first, "textOffset"), 3);
 
 		// Each line fades out after 15 s and is gone half a second later.
 		Engine.Run(14.6f);
@@ -414,7 +405,7 @@ public class HudTests
 		Hurt(remote, 10);
 		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
 		Engine.Step();
-		Assert.Equal(90f, (float)Field(arrow, "dir"), 1);
+		Assert.Equal(90f, Scene.Field<float>(arrow, "dir"), 1);
 		Engine.Run(2.6f);
 		Assert.False(arrow.enabled);
 

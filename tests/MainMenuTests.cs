@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -20,15 +19,11 @@ public class MainMenuTests : IDisposable
 	// Leaves the brand undetected again, as at the player's start, for the tests that follow.
 	public void Dispose()
 	{
-		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
-		SetStatic(typeof(BrandManager), "brand", string.Empty);
+		Scene.SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
+		Scene.SetStatic(typeof(BrandManager), "brand", string.Empty);
 		Globals.isRegistered = Globals.hasClans = false;
 	}
 
-	static void SetStatic(Type type, string field, object value)
-	{
-		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
-	}
 
 	// A fresh player (no prefs but those given) whose page is the given URL: boot's Console and BrandManager, then
 	// the main menu level.
@@ -36,8 +31,6 @@ public class MainMenuTests : IDisposable
 	{
 		Scene.Fresh();
 		EventManagerFactory.Reset();
-		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
-		SetStatic(typeof(BrandManager), "brand", string.Empty);
 		GuiError.errorMessage = string.Empty;
 		Globals.isRegistered = false;
 		if (url != null) Environment.SetEnvironmentVariable("UNITY_ABSOLUTE_URL", url);
@@ -228,14 +221,6 @@ public class MainMenuTests : IDisposable
 		Assert.Equal(2, capture.screenshotIndex);
 	}
 
-	// Components added to an inactive object, wired, then woken, as a scene load does.
-	static GameObject Inactive(string name, Transform parent = null)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent;
-		go.SetActive(false);
-		return go;
-	}
 
 	static UILabel Label(string name, string text, Transform parent)
 	{
@@ -255,14 +240,14 @@ public class MainMenuTests : IDisposable
 		PlayerPrefs.SetInt("WaterMode", (int)Water.WaterMode.Reflective);
 		PlayerPrefs.SetInt("RenderingPath", (int)RenderingPath.Forward);
 		PlayerPrefs.SetInt("LOD", 300);
-		GameObject cam = Inactive("Main Camera");
+		GameObject cam = Scene.Inactive("Main Camera");
 		cam.AddComponent<Camera>();
 		BloomAndFlares bloom = cam.AddComponent<BloomAndFlares>();
 		bloom.enabled = false;
 		cam.AddComponent<ImageEffectsToggle>();
 		Light sun = new GameObject("Sun").AddComponent<Light>();
 		sun.type = LightType.Directional;
-		GameObject pond = Inactive("Water");
+		GameObject pond = Scene.Inactive("Water");
 		WaterLOD waterLOD = pond.AddComponent<WaterLOD>();
 		waterLOD.water = pond.AddComponent<Water>();
 		AddConsole();
@@ -284,7 +269,7 @@ public class MainMenuTests : IDisposable
 	{
 		Scene.Fresh();
 		PlayerPrefs.SetInt("Options.CrosshairStyle", 2);
-		GameObject root = Inactive("Options");
+		GameObject root = Scene.Inactive("Options");
 		root.AddComponent<OptionManager>();
 		GameObject box = new GameObject("ShowPing");
 		box.transform.parent = root.transform;
@@ -323,7 +308,7 @@ public class MainMenuTests : IDisposable
 		Globals.isRegistered = true;
 		Globals.nickname = "Registered1";
 		Globals.loadedClanInfo = new List<ClanInfo> { new ClanInfo { id = 7, title = "[ABC] Wolves" } };
-		GameObject root = Inactive("ProfileWindow");
+		GameObject root = Scene.Inactive("ProfileWindow");
 		ProfileWindow window = root.AddComponent<ProfileWindow>();
 		window.isRegisteredGroup = new GameObject("Registered");
 		window.isNotRegisteredGroup = new GameObject("NotRegistered");
@@ -350,7 +335,7 @@ public class MainMenuTests : IDisposable
 		Menu(Portal, "Shooter123");
 		PlayerPrefs.SetFloat("AudioVolume", 0);
 		CustomInput.ResetToDefaults();
-		GameObject taskbar = Inactive("GuiTaskbar");
+		GameObject taskbar = Scene.Inactive("GuiTaskbar");
 		GuiTaskbar bar = taskbar.AddComponent<GuiTaskbar>();
 		bar.guiSkin = GameLevels.Skin;
 		bar.iconEnterFullscreen = bar.iconExitFullscreen = bar.iconSfxOn = bar.iconSfxOff = bar.tooltipIcon = new Texture2D(32, 32, TextureFormat.RGBA32, false);
@@ -360,7 +345,7 @@ public class MainMenuTests : IDisposable
 		Scene.Press(KeyCode.F);
 		Assert.True(Screen.fullScreen);
 
-		GameObject field = Inactive("ChatInput");
+		GameObject field = Scene.Inactive("ChatInput");
 		field.AddComponent<UIInput>().selected = true;
 		field.AddComponent<DisableFullscreen>();
 		field.SetActive(true);
@@ -378,7 +363,7 @@ public class MainMenuTests : IDisposable
 	public void NGUI_panels_follow_the_slide_with_version_label_tips_and_fading_notice()
 	{
 		Menu(Portal, "Shooter123");
-		GameObject panel = Inactive("OptionsPanel");
+		GameObject panel = Scene.Inactive("OptionsPanel");
 		panel.AddComponent<UIPanel>();
 		panel.AddComponent<UIMenuPanel>().panel = GuiPanels.Panel.Options;
 		TransitionFade fade = panel.AddComponent<TransitionFade>();
@@ -390,12 +375,12 @@ public class MainMenuTests : IDisposable
 		button.AddComponent<BoxCollider>();
 		button.AddComponent<UISetActivePanel>().activatePanel = GuiPanels.Panel.Options;
 		UIButtonControlledObject shows = button.AddComponent<UIButtonControlledObject>();
-		shows.target = Inactive("Tips");
+		shows.target = Scene.Inactive("Tips");
 		Label("Caption", "Settings", button.transform);
 		TipsWindow tips = shows.target.AddComponent<TipsWindow>();
 		tips.tipsLabel = Label("Tip", "", shows.target.transform);
 		tips.enabledColor = Color.white;
-		GameObject notice = Inactive("InvalidPassword");
+		GameObject notice = Scene.Inactive("InvalidPassword");
 		notice.AddComponent<InvalidPasswordWindow>().fadeOutElements = new[] { Label("Message", "Invalid password", notice.transform).gameObject };
 		panel.SetActive(true);
 		notice.SetActive(true);

@@ -33,31 +33,25 @@ public class RoundTests
 	static GuiEndOfRound endOfRound;
 	static QuickFlash flash;
 
-	static T Add<T>(Transform parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
 
 	// The round HUD among the arena's entities: timer texts with ticking and buzzer, the end-of-match scoreboard and the quick flash.
 	static void Hud()
 	{
 		Transform gui = Arena.RequiredEntities.Find("GUI");
-		GuiTimer timer = Add<GuiTimer>(gui, "GuiTimer");
+		GuiTimer timer = Scene.Add<GuiTimer>(gui, "GuiTimer");
 		timer.guiSkin = GameLevels.Skin;
-		timer.timerHeaderText = Add<GUIText>(timer.transform, "Header");
-		timer.timerNumberText = Add<GUIText>(timer.transform, "Number");
-		timer.timerNumberTextShadow = Add<GUIText>(timer.transform, "Shadow");
+		timer.timerHeaderText = Scene.Add<GUIText>(timer.transform, "Header");
+		timer.timerNumberText = Scene.Add<GUIText>(timer.transform, "Number");
+		timer.timerNumberTextShadow = Scene.Add<GUIText>(timer.transform, "Shadow");
 		timer.buzzerAudio = AudioClip.Create("Buzzer", 88200, 1, 44100, false, false);
 		timer.tickingAudioSource = timer.gameObject.AddComponent<AudioSource>();
 		timer.tickingAudioSource.clip = AudioClip.Create("Ticking", 44100 * 10, 1, 44100, false, false);
-		GuiEndOfRound endOfRound = Add<GuiEndOfRound>(gui, "GuiEndOfRound");
+		GuiEndOfRound endOfRound = Scene.Add<GuiEndOfRound>(gui, "GuiEndOfRound");
 		endOfRound.guiSkin = GameLevels.Skin;
 		endOfRound.scoreboardTab = gui.Find("GuiScoreboardTab").GetComponent<GuiScoreboardTab>();
-		QuickFlash flash = Add<QuickFlash>(gui, "QuickFlash");
-		flash.normal = Add<MeshRenderer>(flash.transform, "Normal");
-		flash.flash = Add<MeshRenderer>(flash.transform, "Flash");
+		QuickFlash flash = Scene.Add<QuickFlash>(gui, "QuickFlash");
+		flash.normal = Scene.Add<MeshRenderer>(flash.transform, "Normal");
+		flash.flash = Scene.Add<MeshRenderer>(flash.transform, "Flash");
 	}
 
 	// A remote player joined on the team; it is spawned.

@@ -19,8 +19,42 @@ public static class Scene
 		GameLevels.SetPaths(Root, null);
 		GameLevels.RegisterLevels();
 		// The brand is undetected again, as at the player's start.
-		typeof(BrandManager).GetField("playerDomain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, BrandManager.PlayerDomain.Uninitialized);
-		typeof(BrandManager).GetField("brand", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
+		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
+		SetStatic(typeof(BrandManager), "brand", string.Empty);
+	}
+
+	public static void SetStatic(System.Type type, string field, object value)
+	{
+		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+	}
+
+	// A non-public instance field, declared on the object's class or a base.
+	public static T Field<T>(object o, string name)
+	{
+		System.Type t = o.GetType();
+		while (t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance) == null) t = t.BaseType;
+		return (T)t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+	}
+
+	public static Transform Child(Transform parent, string name)
+	{
+		Transform t = new GameObject(name).transform;
+		t.parent = parent;
+		return t;
+	}
+
+	public static T Add<T>(Transform parent, string name) where T : Component
+	{
+		return Child(parent, name).gameObject.AddComponent<T>();
+	}
+
+	// An object made inactive, to be set up and then woken, as a scene load does.
+	public static GameObject Inactive(string name, Transform parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent;
+		go.SetActive(false);
+		return go;
 	}
 
 	// Holds a key for one frame, then releases it for one.
@@ -49,6 +83,14 @@ public static class Scene
 	public static bool RunUntil(System.Func<bool> done, float seconds)
 	{
 		for (float t = 0; t < seconds && !done(); t += 1f / 60f) Engine.Step();
+		return done();
+	}
+
+	// Runs frames in real time until the condition holds (HTTP replies come from another thread).
+	public static bool Wait(System.Func<bool> done, double seconds = 10)
+	{
+		System.DateTime end = System.DateTime.UtcNow.AddSeconds(seconds);
+		while (!done() && System.DateTime.UtcNow < end) { Engine.Step(); System.Threading.Thread.Sleep(1); }
 		return done();
 	}
 }

@@ -5,18 +5,10 @@ using Xunit;
 
 public class ScenesTests
 {
-	// Objects made inactive, set up, then woken together as a scene load does.
-	static GameObject Make(string name, Transform parent = null)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent;
-		go.SetActive(false);
-		return go;
-	}
 
 	static GuiFpsTestButton Button(GuiFpsTest test, string name)
 	{
-		GameObject go = Make(name, test.transform);
+		GameObject go = Scene.Inactive(name, test.transform);
 		go.SetActive(true);
 		go.AddComponent<GUIText>();
 		return go.AddComponent<GuiFpsTestButton>();
@@ -26,11 +18,11 @@ public class ScenesTests
 	public void GuiFpsTest_each_button_cycles_its_setting()
 	{
 		Scene.Fresh();
-		GameObject camera = Make("Main Camera");
+		GameObject camera = Scene.Inactive("Main Camera");
 		camera.tag = "MainCamera";
 		AntialiasingAsPostEffect aa = camera.AddComponent<AntialiasingAsPostEffect>();
 		BloomAndLensFlares bloom = camera.AddComponent<BloomAndLensFlares>();
-		GameObject root = Make("GuiFpsTest");
+		GameObject root = Scene.Inactive("GuiFpsTest");
 		GuiFpsTest test = root.AddComponent<GuiFpsTest>();
 		test.cam = camera.AddComponent<Camera>();
 		test.buttonRendering = Button(test, "Rendering");
@@ -80,7 +72,7 @@ public class ScenesTests
 	public void RenderTextureTest_shows_the_device_capabilities()
 	{
 		Scene.Fresh();
-		GameObject go = Make("Info");
+		GameObject go = Scene.Inactive("Info");
 		RenderTextureTest test = go.AddComponent<RenderTextureTest>();
 		test.infoText = go.AddComponent<GUIText>();
 		go.SetActive(true);
@@ -92,7 +84,7 @@ public class ScenesTests
 	public void AudioTest_fires_the_clip_while_its_key_is_held()
 	{
 		Scene.Fresh();
-		GameObject go = Make("Gun");
+		GameObject go = Scene.Inactive("Gun");
 		AudioSource source = go.AddComponent<AudioSource>();
 		AudioTest test = go.AddComponent<AudioTest>();
 		test.gunAudioClip = new AudioClip();
@@ -159,11 +151,11 @@ public class ScenesTests
 	public void NGUI_samples_equip_items_and_swap_them_between_slots()
 	{
 		Scene.Fresh();
-		GameObject dbObject = Make("Database");
+		GameObject dbObject = Scene.Inactive("Database");
 		InvDatabase db = dbObject.AddComponent<InvDatabase>();
 		db.items.Add(new InvBaseItem { id16 = 1, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 5 });
 		db.items.Add(new InvBaseItem { id16 = 2, name = "Shield", slot = InvBaseItem.Slot.Shield });
-		GameObject player = Make("Player");
+		GameObject player = Scene.Inactive("Player");
 		EquipItems equip = player.AddComponent<EquipItems>();
 		equip.itemIDs = new[] { 1, 2, 99 };
 		dbObject.SetActive(true);
@@ -203,7 +195,7 @@ public class ScenesTests
 		prefab.AddComponent<UILabel>();
 		prefab.AddComponent<UIDragObject>();
 		prefab.transform.localScale = new Vector3(2, 2, 1);
-		GameObject gridObject = Make("Grid");
+		GameObject gridObject = Scene.Inactive("Grid");
 		gridObject.transform.localScale = new Vector3(0.5f, 0.5f, 1);
 		UIGrid grid = gridObject.AddComponent<UIGrid>();
 		grid.cellWidth = 50;

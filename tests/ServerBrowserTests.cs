@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.Lite;
 using UnityEngine;
@@ -74,21 +73,10 @@ public class ServerBrowserTests : IDisposable
 		BootToMenu();
 		GuiPanels.SetActivePanel(GuiPanels.Panel.ServerBrowser);
 		Assert.True(CreateRooms.isRefreshing);
-		Assert.True(Until(() => !CreateRooms.isRefreshing));
+		Assert.True(Scene.Wait(() => !CreateRooms.isRefreshing));
 		Engine.Step();
 	}
 
-	// The server list comes over HTTP in real time: frames go on with a pause while it is awaited.
-	static bool Until(Func<bool> done)
-	{
-		DateTime end = DateTime.UtcNow.AddSeconds(10);
-		while (!done() && DateTime.UtcNow < end)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-		return done();
-	}
 
 	static GameObject Grid { get { return GameObject.Find("ServerBrowser/RoomList/Grid"); } }
 
@@ -143,7 +131,7 @@ public class ServerBrowserTests : IDisposable
 		Players(Warehouse, "Eliminate_3_Warehouse", 1);
 
 		new LocalEventRefreshServer(Warehouse);
-		Assert.True(Until(() => !CreateRooms.isRefreshing));
+		Assert.True(Scene.Wait(() => !CreateRooms.isRefreshing));
 		Assert.Equal("3/24", Labels(Row("Warehouse Rumble"))[1]);
 		Assert.Contains("Players Online: 2", Engine.Drawn);
 
@@ -278,20 +266,20 @@ public class ServerBrowserTests : IDisposable
 		InitializeArena init = (InitializeArena)UnityEngine.Object.FindObjectOfType(typeof(InitializeArena));
 		GameObject assets = new GameObject("Assets");
 		assets.SetActive(false);
-		init.requiredEntitiesPrefab = Child(assets.transform, "RequiredEntities");
-		init.sabotageSpotUsagePrefab = Child(assets.transform, "SabotageSpotUsage");
-		init.sabotageSpotExplosionPrefab = Child(assets.transform, "SabotageSpotExplosion");
+		init.requiredEntitiesPrefab = Scene.Child(assets.transform, "RequiredEntities");
+		init.sabotageSpotUsagePrefab = Scene.Child(assets.transform, "SabotageSpotUsage");
+		init.sabotageSpotExplosionPrefab = Scene.Child(assets.transform, "SabotageSpotExplosion");
 		UnityEngine.Object.DontDestroyOnLoad(assets);
 		Engine.Levels["TestArena"] = delegate
 		{
 			Transform elements = new GameObject("__RequiredGameElements").transform;
-			Child(Child(elements, "BuyZones"), "BuyZone Militia");
-			Child(elements.Find("BuyZones"), "BuyZone SWAT");
+			Scene.Child(Scene.Child(elements, "BuyZones"), "BuyZone Militia");
+			Scene.Child(elements.Find("BuyZones"), "BuyZone SWAT");
 			foreach (string group in new[] { "AmmoSupplies/Supply", "SabotageSpots/Spot A", "SabotageSpots/Spot B" })
 			{
 				string[] path = group.Split('/');
-				Transform spot = Child(elements.Find(path[0]) ?? Child(elements, path[0]), path[1]);
-				foreach (string part in new[] { "TriggerArea", "ToolTipLocation", "SabotageSpotUsageLocation" }) Child(spot, part);
+				Transform spot = Scene.Child(elements.Find(path[0]) ?? Scene.Child(elements, path[0]), path[1]);
+				foreach (string part in new[] { "TriggerArea", "ToolTipLocation", "SabotageSpotUsageLocation" }) Scene.Child(spot, part);
 			}
 		};
 		Application.LoadLevel("TestArena");
@@ -310,12 +298,6 @@ public class ServerBrowserTests : IDisposable
 		Assert.NotNull(GameObject.Find("RequiredEntities(Clone)"));
 	}
 
-	static Transform Child(Transform parent, string name)
-	{
-		Transform t = new GameObject(name).transform;
-		t.parent = parent;
-		return t;
-	}
 
 	[Fact]
 	public void The_catalogue_keeps_arenas_of_this_domain_and_reads_platforms_and_cycles()

@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -32,14 +30,14 @@ public class WebTests : IDisposable
 	// A page load starts the player's statics afresh: no brand yet, nobody signed in, no listeners.
 	static void NewPage()
 	{
-		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
-		SetStatic(typeof(BrandManager), "brand", string.Empty);
-		SetStatic(typeof(BrandManager), "isFramed", false);
-		SetStatic(typeof(BrandManager), "brandSettings", null);
-		SetStatic(typeof(BrandManager), "brandLogo", null);
-		SetStatic(typeof(NPlayWeb), "userID", -1);
-		SetStatic(typeof(Kongregate), "username", string.Empty);
-		SetStatic(typeof(Kongregate), "initialized", false);
+		Scene.SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
+		Scene.SetStatic(typeof(BrandManager), "brand", string.Empty);
+		Scene.SetStatic(typeof(BrandManager), "isFramed", false);
+		Scene.SetStatic(typeof(BrandManager), "brandSettings", null);
+		Scene.SetStatic(typeof(BrandManager), "brandLogo", null);
+		Scene.SetStatic(typeof(NPlayWeb), "userID", -1);
+		Scene.SetStatic(typeof(Kongregate), "username", string.Empty);
+		Scene.SetStatic(typeof(Kongregate), "initialized", false);
 		NPlayWeb.authed = false;
 		Globals.nickname = Globals.avatarUrl = Globals.KongregateUserName = string.Empty;
 		Globals.isRegistered = Globals.hasClans = Globals.KongregateValid = false;
@@ -48,18 +46,7 @@ public class WebTests : IDisposable
 		EventManagerFactory.Reset();
 	}
 
-	static void SetStatic(Type type, string field, object value)
-	{
-		type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
-	}
 
-	// Runs frames in real time until the condition holds (replies come from another thread).
-	static bool Wait(Func<bool> done, double seconds = 10)
-	{
-		DateTime end = DateTime.Now.AddSeconds(seconds);
-		while (!done() && DateTime.Now < end) { Engine.Step(); Thread.Sleep(2); }
-		return done();
-	}
 
 	static T Wake<T>(string name) where T : MonoBehaviour
 	{
@@ -84,7 +71,7 @@ public class WebTests : IDisposable
 	{
 		Assert.True(Scene.RunUntil(() => Asked("NPlayUnitySupport.initAPI('NPlayWeb', 'OnNPlayAPILoaded')"), 1));
 		Answer("NPlayWeb", "OnNPlayAPILoaded", "1001|token-1001");
-		Assert.True(Wait(() => NPlayWeb.authed));
+		Assert.True(Scene.Wait(() => NPlayWeb.authed));
 	}
 
 	[Fact]
@@ -108,14 +95,14 @@ public class WebTests : IDisposable
 		Wake<NPlayWeb>("NPlayWeb");
 		Engine.Step();
 		Answer("NPlayWeb", "OnNPlayAPILoaded", "1001|stolen-token");
-		Wait(() => false, 1);
+		Scene.Wait(() => false, 1);
 		Assert.False(NPlayWeb.authed);
 		Assert.False(Globals.isRegistered);
 		Assert.Equal(string.Empty, Globals.nickname);
 
 		Answer("NPlayWeb", "OnNPlayAPILoaded", "1001");
 		Answer("NPlayWeb", "OnNPlayAPILoaded", "x|token-1001");
-		Wait(() => false, 1);
+		Scene.Wait(() => false, 1);
 		Assert.False(NPlayWeb.authed);
 
 		// A guest has nothing to sign in: the account counts as loaded, unregistered.
@@ -143,7 +130,7 @@ public class WebTests : IDisposable
 	Dictionary<string, int> SentStats()
 	{
 		Application.LoadLevel("Menu");
-		Wait(() => services.Stats.ContainsKey("1001"), 3);
+		Scene.Wait(() => services.Stats.ContainsKey("1001"), 3);
 		return services.Stats.ContainsKey("1001") ? services.Stats["1001"] : new Dictionary<string, int>();
 	}
 
@@ -219,7 +206,7 @@ public class WebTests : IDisposable
 		Assert.True(Scene.RunUntil(() => Asked("SendMessage(\"BrandManager\", \"OnIFrameLoaded\", document.URL)"), 0.1f));
 		Answer("BrandManager", "OnIFrameLoaded", "http://www.portal.example/BeGone/Kongregate/LastStand/");
 
-		Assert.True(Wait(() => BrandManager.GetBrandSettings() != null && BrandManager.GetBrandLogo() != null));
+		Assert.True(Scene.Wait(() => BrandManager.GetBrandSettings() != null && BrandManager.GetBrandLogo() != null));
 		Assert.Equal("Kongregate - LastStand", BrandManager.GetBrandName());
 		Assert.Equal("LastStand", BrandManager.GetBrandSettings().brandId);
 		Assert.False(BrandManager.GetBrandSettings().HasMapFilter);
@@ -332,7 +319,7 @@ public class WebTests : IDisposable
 	{
 		bool done = false;
 		service.StartCoroutine(Caller(service, send, () => done = true));
-		Assert.True(Wait(() => done));
+		Assert.True(Scene.Wait(() => done));
 	}
 
 	static IEnumerator Caller(MonoBehaviour service, IEnumerator send, Action done)
