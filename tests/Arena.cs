@@ -45,7 +45,7 @@ public static class Arena
 	// Remotes left, a fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
 	public static void Setup()
 	{
-		foreach (Remote r in Remote.Live.ToArray()) r.Leave();
+		Remote.LeaveAll();
 		Scene.Fresh();
 		// The boot scene's console: the level load destroys it, its static instance stays (issue 11).
 		GameObject boot = new GameObject("Console");
@@ -408,6 +408,27 @@ public static class Arena
 			Send(112, e);
 		}
 
+		// Its own death (EventDeath, 104), as the victim's Health reports it.
+		public void SendDeath(int attackerId, EventPlayerDamage.DamageTypes type = EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType weapon = WeaponModel.WeaponType.None)
+		{
+			EventDeath death = Make<EventDeath>();
+			death.attackerId = attackerId;
+			death.damageType = type;
+			death.weaponType = weapon;
+			Send(104, death);
+		}
+
+		// Its own hit on a victim (EventPlayerDamage, 107), as its weapon sends it.
+		public void SendDamage(int victimId, int damage, EventPlayerDamage.DamageTypes type = EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType weapon = WeaponModel.WeaponType.None)
+		{
+			EventPlayerDamage hit = Make<EventPlayerDamage>();
+			hit.damage = damage;
+			hit.victimId = victimId;
+			hit.damageType = type;
+			hit.weaponType = weapon;
+			Send(107, hit);
+		}
+
 		// The received events with this code, their data Hashtables in order.
 		public List<Hashtable> Got(byte code)
 		{
@@ -423,6 +444,11 @@ public static class Arena
 			Live.Remove(this);
 			Peer.Disconnect();
 			Peer.Service();
+		}
+
+		public static void LeaveAll()
+		{
+			foreach (Remote r in Live.ToArray()) r.Leave();
 		}
 
 		public void DebugReturn(DebugLevel level, string message) { }

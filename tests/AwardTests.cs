@@ -27,32 +27,6 @@ public class AwardTests
 		return local;
 	}
 
-	static void Leave(Arena.Remote[] remotes)
-	{
-		foreach (Arena.Remote r in remotes) r.Leave();
-	}
-
-	// A remote reports its own death, as the victim's Health does.
-	static void Dies(Arena.Remote victim, int attackerId, EventPlayerDamage.DamageTypes type, WeaponModel.WeaponType weapon)
-	{
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = attackerId;
-		death.damageType = type;
-		death.weaponType = weapon;
-		victim.Send(104, death);
-	}
-
-	// A remote's own damage event (the attacker is the sender).
-	static void Hits(Arena.Remote attacker, int victimId, int damage, EventPlayerDamage.DamageTypes type)
-	{
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = damage;
-		hit.victimId = victimId;
-		hit.damageType = type;
-		hit.weaponType = WeaponModel.WeaponType.None;
-		attacker.Send(107, hit);
-	}
-
 	// The awards a remote received: (player, award, value).
 	static List<string> Sent(Arena.Remote remote)
 	{
@@ -72,11 +46,11 @@ public class AwardTests
 
 		// The local player shoots Alpha and Bravo dead in the first seconds; Charlie falls to death.
 		new EventPlayerDamage(100, alpha.Id, local.playerId, Body, M4A1);
-		Dies(alpha, local.playerId, Body, M4A1);
+		alpha.SendDeath(local.playerId, Body, M4A1);
 		new EventPlayerDamage(100, bravo.Id, local.playerId, Body, M4A1);
-		Dies(bravo, local.playerId, Body, M4A1);
-		Hits(charlie, charlie.Id, 100, EventPlayerDamage.DamageTypes.Fall);
-		Dies(charlie, charlie.Id, EventPlayerDamage.DamageTypes.Fall, WeaponModel.WeaponType.None);
+		bravo.SendDeath(local.playerId, Body, M4A1);
+		charlie.SendDamage(charlie.Id, 100, EventPlayerDamage.DamageTypes.Fall);
+		charlie.SendDeath(charlie.Id, EventPlayerDamage.DamageTypes.Fall, WeaponModel.WeaponType.None);
 
 		// Militia is wiped out: the master ends the round and sends the awards.
 		Assert.True(Arena.RunUntil(() => alpha.Got(124).Count == 6, 2));
@@ -97,7 +71,7 @@ public class AwardTests
 		Assert.Equal(new[] { 0f, 20f, 40f, 60f, 80f, 100f }, lines.Select(l => Scene.Field<float>(l, "textOffset")).OrderBy(f => f).ToArray());
 		Assert.True(Arena.RunUntil(() => !Engine.Drawn.Contains("Kamikaze:"), 16));
 		Assert.Empty(Object.FindObjectsOfType(typeof(GuiRoundStatMessage)));
-		Leave(militia);
+		Arena.Remote.LeaveAll();
 	}
 
 	// The event manager keeps its listeners weakly: these stay referenced.
@@ -152,7 +126,7 @@ public class AwardTests
 		Assert.DoesNotContain("RoundStat", log);
 		Engine.Step();
 		Assert.Contains("had the best accuracy of the round (0.6 of shots hit)", Engine.Drawn);
-		Leave(militia);
+		Arena.Remote.LeaveAll();
 	}
 
 	[Fact]
@@ -175,7 +149,7 @@ public class AwardTests
 		Assert.DoesNotContain("RoundStat", log);
 		Engine.Step();
 		foreach (string line in new[] { "Bunny:", "Bunny Hopper:", "Unlucky:", "Damage Dealer:", "Kamikaze:" }) Assert.Contains(line, Engine.Drawn);
-		Leave(militia);
+		Arena.Remote.LeaveAll();
 	}
 
 	[Fact]
@@ -194,7 +168,7 @@ public class AwardTests
 		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 10));
 		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetTimer() <= 8, 120));
 		Assert.Contains(me + " TieBreaker 0", Over(local, out log, () => new EventDeath(alpha, me, Body, M4A1)));
-		Leave(militia);
+		Arena.Remote.LeaveAll();
 	}
 
 	[Fact]

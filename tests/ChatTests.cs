@@ -32,11 +32,6 @@ public class ChatTests
 		return remotes;
 	}
 
-	static void Leave(Arena.Remote[] remotes)
-	{
-		foreach (Arena.Remote r in remotes) r.Leave();
-	}
-
 	static EventChatMessage Line(string text, bool team)
 	{
 		EventChatMessage m = Arena.Remote.Make<EventChatMessage>();
@@ -86,7 +81,7 @@ public class ChatTests
 
 		Engine.Run(15);
 		Assert.Equal(0f, (float)alpha.GetValue(line));
-		Leave(r);
+		Arena.Remote.LeaveAll();
 	}
 	static EventVoteKick Vote(int id)
 	{
@@ -121,7 +116,7 @@ public class ChatTests
 		Assert.True(Arena.RunUntil(() => GameObject.Find("GuiPanels") != null, 4));
 		Assert.True(System.DateTime.Parse(PlayerPrefs.GetString("ban_" + PhotonClient.roomName)) > System.DateTime.UtcNow.AddMinutes(9));
 		Assert.Equal("You got kicked from the room", GuiError.errorMessage);
-		Leave(r);
+		Arena.Remote.LeaveAll();
 	}
 
 	[Fact]
@@ -136,18 +131,15 @@ public class ChatTests
 		Assert.Equal(2, board.GetTeamPlayerCount(1));
 
 		// First kills Second, twice: First ranks first.
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = r[0].Id;
-		death.damageType = EventPlayerDamage.DamageTypes.Body;
-		r[1].Send(104, death);
-		r[1].Send(104, death);
+		r[1].SendDeath(r[0].Id);
+		r[1].SendDeath(r[0].Id);
 		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(r[0].Id).kills == 2, 1));
 		Engine.Step();
 		Assert.True(Engine.Drawn.IndexOf("First") < Engine.Drawn.IndexOf("Second"));
 		Assert.Equal(0, board.GetPlayerTeamRank(r[0].Id, 1));
 		Assert.Equal(2, PhotonHelper.GetPlayer(r[1].Id).deaths);
 		Assert.NotEmpty(changed);
-		Leave(r);
+		Arena.Remote.LeaveAll();
 	}
 	static EventChatTyping Typing(bool team)
 	{
@@ -177,7 +169,7 @@ public class ChatTests
 		Assert.True(Arena.RunUntil(() => r[0].Got(108).Count == 3, 1));
 		Assert.Equal(new string('x', 75), r[0].Got(108)[2][(byte)0]);
 		Assert.Equal(true, r[0].Got(108)[2][(byte)1]);
-		Leave(r);
+		Arena.Remote.LeaveAll();
 	}
 
 	[Fact]
@@ -203,9 +195,7 @@ public class ChatTests
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("mate team"), 1));
 		Assert.Contains("*TEAM*", Engine.Drawn);
 		Assert.Contains("Local joined Militia", Engine.Drawn);
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.damageType = EventPlayerDamage.DamageTypes.Suicide;
-		r[1].Send(104, death);
+		r[1].SendDeath(0, EventPlayerDamage.DamageTypes.Suicide);
 		Engine.Run(1.6f);
 		r[1].Send(108, Line("from the dead", false));
 		Arena.RunUntil(() => false, 0.5f);
@@ -217,7 +207,7 @@ public class ChatTests
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Late has connected"), 1));
 		late.Leave();
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Late has left"), 1));
-		Leave(r);
+		Arena.Remote.LeaveAll();
 	}
 	[Fact]
 	public void Vote_kick_needs_three_players_enough_votes_one_vote_a_minute()
@@ -227,7 +217,7 @@ public class ChatTests
 		Engine.Run(1);
 		new LocalEventVoteKick(PhotonHelper.LocalPlayerId, r[0].Id);
 		Assert.Equal("You cannot vote kick when there are 2 players in the game", said[said.Count - 1].message);
-		Leave(r);
+		Arena.Remote.LeaveAll();
 
 		r = Room("Votes", "First", 0, "Second", 1, "Third", 0);
 		int local = PhotonHelper.LocalPlayerId;
@@ -255,7 +245,7 @@ public class ChatTests
 		Assert.True(Arena.RunUntil(() => r[1].Got(125).Count > 0, 1));
 		Arena.RunUntil(() => false, 0.5f);
 		Assert.Single(r[1].Received, e => e.Code == 125 && (int)e[ExitGames.Client.Photon.Lite.LiteOpKey.ActorNr] == local);
-		Leave(r);
+		Arena.Remote.LeaveAll();
 	}
 
 	[Fact]
@@ -285,12 +275,8 @@ public class ChatTests
 		Assert.True(Arena.RunUntil(() => board.GetTeamWins(1) == 0, 1));
 
 		// A fall counts a death, a suicide nothing.
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = master.Id;
-		death.damageType = EventPlayerDamage.DamageTypes.Suicide;
-		other.Send(104, death);
-		death.damageType = EventPlayerDamage.DamageTypes.Fall;
-		other.Send(104, death);
+		other.SendDeath(master.Id, EventPlayerDamage.DamageTypes.Suicide);
+		other.SendDeath(master.Id, EventPlayerDamage.DamageTypes.Fall);
 		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(other.Id).deaths == 1, 1));
 		Arena.RunUntil(() => false, 0.2f);
 		Assert.Equal(0, PhotonHelper.GetPlayer(master.Id).kills);

@@ -216,12 +216,7 @@ public class CombatTests
 		NetworkPlayer local = Spawn("combat-death");
 		NetworkPlayer enemy;
 		Arena.Remote remote = Fight(local, out enemy);
-		EventPlayerDamage shot = Arena.Remote.Make<EventPlayerDamage>();
-		shot.damage = 100;
-		shot.victimId = local.playerId;
-		shot.damageType = EventPlayerDamage.DamageTypes.Head;
-		shot.weaponType = WeaponModel.WeaponType.MP5;
-		remote.Send(107, shot);
+		remote.SendDamage(local.playerId, 100, EventPlayerDamage.DamageTypes.Head, WeaponModel.WeaponType.MP5);
 		Assert.True(Arena.RunUntil(() => remote.Got(104).Count > 0, 2));
 		Transform death = Arena.Entities.Find("DeathCamera"), spectator = Arena.Entities.Find("SpectatorCamera");
 		Assert.Equal(0f, Part<Health>(local).GetHealth());

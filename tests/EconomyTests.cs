@@ -81,16 +81,6 @@ public class EconomyTests
 		Engine.Step();
 	}
 
-	// The victim reports its own death at the attacker's hand (EventDeath, 104).
-	static void Kill(Arena.Remote victim, NetworkPlayer attacker, EventPlayerDamage.DamageTypes type)
-	{
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = attacker.playerId;
-		death.damageType = type;
-		death.weaponType = WeaponModel.WeaponType.MP5;
-		victim.Send(104, death);
-	}
-
 	// The local player's achievements from now on, as "message cash" (the event manager keeps its listeners weakly: a static one here).
 	static readonly List<string> paid = new List<string>();
 	static List<string> Achievements()
@@ -288,7 +278,7 @@ public class EconomyTests
 		CashHud();
 		Arena.Remote remote = Enemy(local);
 		Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 6);
-		Kill(remote, local, EventPlayerDamage.DamageTypes.Body);
+		remote.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
 		// The last enemy down also ends the round: Team Win and Still Alive.
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("+$200 Still Alive"), 1));
 		foreach (string line in new[] { "+$500 Killed Enemy", "+$300 First Kill", "+$300 Decisive Kill", "+$500 Team Win", "$1,800" })
@@ -305,11 +295,11 @@ public class EconomyTests
 		List<string> paid = Achievements();
 		for (int i = 0; i < 5; i++)
 		{
-			Kill(remote, local, i == 4 ? EventPlayerDamage.DamageTypes.Melee : EventPlayerDamage.DamageTypes.Body);
+			remote.SendDeath(local.playerId, i == 4 ? EventPlayerDamage.DamageTypes.Melee : EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
 			Arena.RunUntil(() => false, 1);
 		}
 		Engine.Run(4);
-		Kill(remote, local, EventPlayerDamage.DamageTypes.Nade);
+		remote.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.MP5);
 		Arena.RunUntil(() => false, 0.5f);
 		Assert.Equal(new[] { "Multi-Kill (x2) 600", "Multi-Kill (x3) 900", "Multi-Kill (x4) 1200", "Multi-Kill (x5) 1500" }, paid.FindAll(p => p.StartsWith("Multi-Kill")));
 		Assert.Equal(new[] { "Kill Streak (x5) 500" }, paid.FindAll(p => p.StartsWith("Kill Streak")));
@@ -328,12 +318,12 @@ public class EconomyTests
 		other.SendJoinTeam(1);
 		Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 6);
 		List<string> paid = Achievements();
-		Kill(remote, local, EventPlayerDamage.DamageTypes.Body);
+		remote.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
 		Arena.RunUntil(() => false, 0.3f);
 		// Killed by the player it had killed (its grenade), then its own grenade kills another: one Cross Kill.
 		new EventDeath(local.playerId, remote.Id, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.Nade);
 		Arena.RunUntil(() => false, 0.3f);
-		Kill(other, local, EventPlayerDamage.DamageTypes.Nade);
+		other.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.MP5);
 		Arena.RunUntil(() => false, 0.3f);
 		Assert.Equal(new[] { "Cross Kill 100" }, paid.FindAll(p => p.StartsWith("Cross Kill")));
 		Assert.Contains("Grenade Kill 600", paid);

@@ -142,16 +142,6 @@ public class HudTests
 		return local;
 	}
 
-	// The remote hits the local player, as its weapon would.
-	static void Hurt(Arena.Remote remote, int damage, EventPlayerDamage.DamageTypes type = EventPlayerDamage.DamageTypes.Body)
-	{
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = damage;
-		hit.victimId = PhotonHelper.LocalPlayerId;
-		hit.damageType = type;
-		remote.Send(107, hit);
-	}
-
 	static List<GuiProgressBar> Bars()
 	{
 		List<GuiProgressBar> bars = new List<GuiProgressBar>();
@@ -174,7 +164,7 @@ public class HudTests
 		Assert.Contains("30 | 120", Engine.Drawn);
 		Assert.NotEqual(Color.red, ammo.backgroundGuiTexture.color);
 		// Hit for 30: the health bar's cover hides 30 % of its 91 px.
-		Hurt(remote, 30);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 30);
 		Assert.True(Arena.RunUntil(() => health.messageGuiText.text == "70", 1));
 		Assert.Equal(0.3f * 91, health.progressCoverGuiTexture.pixelInset.width, 3);
 
@@ -225,9 +215,7 @@ public class HudTests
 		Assert.Equal(new[] { "1", "1" }, new[] { alive.swatCounter.numberText.text, alive.militiaCounter.numberText.text });
 		Assert.Equal(ColorHelper.blue, alive.swatCounter.numberText.material.color);
 		// The remote dies: no Militia left alive.
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = local.playerId;
-		remote.Send(104, death);
+		remote.SendDeath(local.playerId);
 		Assert.True(Arena.RunUntil(() => !enemy.IsAlive, 1));
 		Assert.Equal("0", alive.militiaCounter.numberTextShadow.text);
 
@@ -285,7 +273,7 @@ public class HudTests
 		Assert.Equal(1f, other.targetHitTexture.color.a);
 
 		// Killed by the remote: its avatar marked as the killer, the own one dead, every health shown.
-		Hurt(remote, 100);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Assert.True(Arena.RunUntil(() => !local.IsAlive, 1));
 		Engine.Step();
 		Assert.True(own.deadTexture.enabled);
@@ -318,7 +306,7 @@ public class HudTests
 		NetworkPlayer enemy;
 		NetworkPlayer local = Play("hud-feed", out remote, out enemy);
 		// Killed with the remote's knife: a line with the names, clan tag and damage type.
-		Hurt(remote, 100, EventPlayerDamage.DamageTypes.Melee);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100, EventPlayerDamage.DamageTypes.Melee);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains(" - MELEE!"), 1));
 		List<string> drawn = Engine.Drawn;
 		int at = drawn.IndexOf(" killed") - 1;
@@ -329,10 +317,7 @@ public class HudTests
 		Assert.Equal(1f, Scene.Field<float>(first, "textAlpha"), 3);
 
 		// A second line; the first moves a row (20 px) down.
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = local.playerId;
-		death.damageType = EventPlayerDamage.DamageTypes.Head;
-		remote.Send(104, death);
+		remote.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Head);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains(" - HEADSHOT!"), 1));
 		Assert.Contains(" [ABC] Remote", Engine.Drawn);
 		Engine.Run(0.5f);
@@ -402,7 +387,7 @@ public class HudTests
 		// A hit taken: an arrow towards the attacker (to the right), fading out in 2.5 s.
 		DamageIndicator arrow = Find<DamageIndicator>();
 		Assert.False(arrow.enabled);
-		Hurt(remote, 10);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 10);
 		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
 		Engine.Step();
 		Assert.Equal(90f, Scene.Field<float>(arrow, "dir"), 1);
@@ -412,7 +397,7 @@ public class HudTests
 		// Death: the gradient on, the crosshair off, every name shown; binoculars toggle the gradient.
 		GradientOverlay gradient = Find<GradientOverlay>();
 		Assert.False(gradient.enabled);
-		Hurt(remote, 100);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Assert.True(Arena.RunUntil(() => !local.IsAlive, 1));
 		Engine.Step();
 		Assert.True(gradient.enabled);
@@ -436,7 +421,7 @@ public class HudTests
 		Options().SetShowPlayerNames("Disabled");
 		Engine.Step();
 		Assert.DoesNotContain("Mate", Engine.Drawn);
-		Hurt(remote, 100);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Mate") && Engine.Drawn.Contains("[ABC] Remote"), 1));
 		mate.Leave();
 		remote.Leave();
@@ -449,16 +434,16 @@ public class HudTests
 		NetworkPlayer enemy;
 		NetworkPlayer local = Play("hud-arrow", out remote, out enemy);
 		DamageIndicator arrow = Find<DamageIndicator>();
-		Hurt(remote, 1, EventPlayerDamage.DamageTypes.Nade);
-		Hurt(remote, 1, EventPlayerDamage.DamageTypes.Fall);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 1, EventPlayerDamage.DamageTypes.Nade);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 1, EventPlayerDamage.DamageTypes.Fall);
 		new EventPlayerDamage(1, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
 		GuiGameplayOptionsTab.showDamageIndicator = false;
-		Hurt(remote, 1);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 1);
 		Arena.RunUntil(() => false, 0.3f);
 		GuiGameplayOptionsTab.showDamageIndicator = true;
 		Assert.Equal(97f, local.physicalPlayer.GetComponent<Health>().GetHealth());
 		Assert.False(arrow.enabled);
-		Hurt(remote, 1);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 1);
 		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
 		remote.Leave();
 	}

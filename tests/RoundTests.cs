@@ -89,24 +89,6 @@ public class RoundTests
 		return remote;
 	}
 
-	// The remote dies, killed by the local player, as its client reports it.
-	static void Die(Arena.Remote remote)
-	{
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = PhotonHelper.LocalPlayerId;
-		remote.Send(104, death);
-	}
-
-	// The remote shoots the local player dead.
-	static void Kill(Arena.Remote remote)
-	{
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = 100;
-		hit.victimId = PhotonHelper.LocalPlayerId;
-		hit.attackerId = remote.Id;
-		remote.Send(107, hit);
-	}
-
 	static object Last(Arena.Remote remote, byte code, byte key)
 	{
 		List<Hashtable> got = remote.Got(code);
@@ -127,7 +109,7 @@ public class RoundTests
 		for (int round = 1; round <= 2; round++)
 		{
 			Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 11));
-			Die(remote);
+			remote.SendDeath(PhotonHelper.LocalPlayerId);
 			Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 			Assert.Equal((byte)0, Last(remote, 111, 0));
 			Assert.Equal(0, BaseRoundMode.GetLastWinningTeam());
@@ -152,12 +134,12 @@ public class RoundTests
 		Arena.Remote second = Player("Second", 1);
 		JoinTeam(0);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 6));
-		Die(first);
+		first.SendDeath(PhotonHelper.LocalPlayerId);
 		Arena.RunUntil(() => false, 0.5f);
 		Assert.Equal(BaseRoundMode.RoundState.InProgress, State);
 
 		// The second Militia player shoots the last SWAT player dead: Militia wins the round.
-		Kill(second);
+		second.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 		Assert.False(local.IsAlive);
 		Assert.Equal((byte)1, Last(first, 111, 0));
@@ -279,7 +261,7 @@ public class RoundTests
 		Arena.RunUntil(() => Buzzing(buzzes) < 0, 2.5f);
 		Assert.Equal(4, buzzes.Count);
 
-		Die(remote);
+		remote.SendDeath(PhotonHelper.LocalPlayerId);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 		Engine.Step();
 		Assert.Equal("Restarting", Header);
@@ -374,18 +356,18 @@ public class RoundTests
 		// The last attacker dead with the bomb planted: the round goes on; the last defender dead: the bomb explodes and the attackers win.
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 11));
 		UseBombSite(GameSettingsManager.bombPlantTime);
-		Kill(remote);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Arena.RunUntil(() => false, 0.5f);
 		Assert.False(PhotonHelper.LocalPlayer.IsAlive);
 		Assert.Equal(BaseRoundMode.RoundState.InProgress, State);
-		Die(remote);
+		remote.SendDeath(PhotonHelper.LocalPlayerId);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 		Assert.Equal(new object[] { (byte)SabotageMode.BombEventType.Explode, 5f }, new object[] { Last(remote, 121, 0), Last(remote, 121, 3) });
 		Assert.Equal((byte)1, Last(remote, 111, 0));
 
 		// The last attacker dead with no bomb: the defenders win.
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 11));
-		Kill(remote);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 		Assert.Equal((byte)0, Last(remote, 111, 0));
 		Assert.Equal(new[] { 2, 1 }, new[] { Scoreboard.GetTeamWins(0), Scoreboard.GetTeamWins(1) });

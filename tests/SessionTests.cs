@@ -8,7 +8,7 @@ public class SessionTests : System.IDisposable
 	public void Dispose()
 	{
 		GuiError.errorMessage = string.Empty;
-		foreach (Arena.Remote r in Arena.Remote.Live.ToArray()) r.Leave();
+		Arena.Remote.LeaveAll();
 	}
 
 
@@ -109,13 +109,10 @@ public class SessionTests : System.IDisposable
 		List<EventPlayerDamage> damage = Scene.Heard<EventPlayerDamage>(Global);
 		List<EventSpawnPhysicsNade> nades = Scene.Heard<EventSpawnPhysicsNade>(Global);
 
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = 30;
-		hit.victimId = local.playerId;
-		remote.Send(107, hit);
+		remote.SendDamage(local.playerId, 30);
 		remote.SendPlayerInfo("Remote", 1, true);
 		Assert.True(Arena.RunUntil(() => other.physicalPlayer != null, 1));
-		remote.Send(107, hit);
+		remote.SendDamage(local.playerId, 30);
 		remote.Send(120, Arena.Remote.Make<EventSpawnPhysicsNade>());
 		remote.Send(120, Arena.Remote.Make<EventSpawnPhysicsNade>());
 		Arena.RunUntil(() => false, 0.5f);
