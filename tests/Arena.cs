@@ -341,6 +341,22 @@ public static class Arena
 		return Joined();
 	}
 
+	// Opens the pause window (Escape) unless it shows.
+	public static void Pause()
+	{
+		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
+	}
+
+	// The local player picks its team with the team window's button.
+	public static void JoinTeam(byte team)
+	{
+		string button = team == 0 ? "SWAT - Blue [" : "Militia - Green [";
+		Pause();
+		Xunit.Assert.True(RunUntil(() => GuiPauseWindow.IsVisible() && Engine.Drawn.Exists(t => t.StartsWith(button)), 1));
+		Engine.Click(Engine.Drawn.Find(t => t.StartsWith(button)));
+		Xunit.Assert.True(RunUntil(() => PhotonHelper.LocalPlayer.teamId == team, 1));
+	}
+
 	// Runs frames, servicing the live remotes, until the condition holds or the game time runs out.
 	public static bool RunUntil(System.Func<bool> done, float seconds)
 	{

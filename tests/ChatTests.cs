@@ -95,7 +95,7 @@ public class ChatTests
 	{
 		Arena.Remote[] r = Room("Kick", "First", 0, "Second", 1);
 		int local = PhotonHelper.LocalPlayerId;
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
+		Arena.Pause();
 		Engine.Click("Vote Kick");
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Kick First"), 1));
 
@@ -125,7 +125,7 @@ public class ChatTests
 		Arena.Remote[] r = Room("Scoreboard", "First", 1, "Second", 1);
 		GuiScoreboardTab board = Arena.Entities.GetComponentInChildren<GuiScoreboardTab>();
 		List<LocalEventScoreboardChanged> changed = Scene.Heard<LocalEventScoreboardChanged>();
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
+		Arena.Pause();
 		Engine.Step();
 		Assert.True(Engine.Drawn.IndexOf("Second") < Engine.Drawn.IndexOf("First"));
 		Assert.Equal(2, board.GetTeamPlayerCount(1));
@@ -268,7 +268,7 @@ public class ChatTests
 		over.winningTeam = 2;
 		master.Send(111, over);
 		master.Send(115, Arena.Remote.Make<EventMatchOver>());
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
+		Arena.Pause();
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Militia (1/10 Wins)"), 1));
 		Assert.Equal(1, board.GetTeamWins(1));
 		master.Send(110, Arena.Remote.Make<EventRoundStart>());

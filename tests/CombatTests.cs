@@ -8,9 +8,7 @@ public class CombatTests
 	static NetworkPlayer Spawn(string name)
 	{
 		NetworkPlayer local = Arena.Join(name);
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
-		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1));
-		Engine.Click("SWAT - Blue [0]");
+		Arena.JoinTeam(0);
 		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null, 2));
 		Engine.Run(1f);
 		return local;

@@ -42,9 +42,7 @@ public class EconomyTests
 		NetworkPlayer local = Arena.Join(room);
 		Equip();
 		GuiGameplayOptionsTab.cameraView = FirstPersonCamera.PreferenceName;
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
-		Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1);
-		Engine.Click("SWAT - Blue [0]");
+		Arena.JoinTeam(0);
 		Arena.RunUntil(() => local.physicalPlayer != null, 2);
 		Engine.Run(0.5f);
 		return local;

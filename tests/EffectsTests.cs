@@ -476,9 +476,7 @@ public class EffectsTests
 		arms.SetActive(true);
 		Engine.Step();
 
-		if (!GuiPauseWindow.IsVisible()) { Input.SetKey(KeyCode.Escape, true); Engine.Step(); Input.SetKey(KeyCode.Escape, false); Engine.Step(); }
-		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1));
-		Engine.Click("SWAT - Blue [0]");
+		Arena.JoinTeam(0);
 		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null && arms.activeSelf, 3));
 		Engine.Run(0.1f);
 		Animation bodyAnim = local.physicalPlayer.Find("Graphics/Body").animation;

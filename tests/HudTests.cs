@@ -122,9 +122,7 @@ public class HudTests
 		Arena.Load(room);
 		Build();
 		NetworkPlayer local = Arena.Joined();
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
-		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1));
-		Engine.Click("SWAT - Blue [0]");
+		Arena.JoinTeam(0);
 		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null, 2));
 		remote = new Arena.Remote();
 		// The remote's info, with its clan.

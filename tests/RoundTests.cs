@@ -65,25 +65,10 @@ public class RoundTests
 		return remote;
 	}
 
-	// The local player picks its team with the team window's button.
-	static void JoinTeam(byte team)
-	{
-		string button = team == 0 ? "SWAT - Blue [" : "Militia - Green [";
-		if (!GuiPauseWindow.IsVisible())
-		{
-			Input.SetKey(KeyCode.Escape, true);
-			Engine.Step();
-			Input.SetKey(KeyCode.Escape, false);
-		}
-		Assert.True(Arena.RunUntil(() => GuiPauseWindow.IsVisible() && Engine.Drawn.Exists(t => t.StartsWith(button)), 1));
-		Engine.Click(Engine.Drawn.Find(t => t.StartsWith(button)));
-		Assert.True(Arena.RunUntil(() => PhotonHelper.LocalPlayer.teamId == team, 1));
-	}
-
 	// The local player (master) on its team and one remote on the other: the round starts.
 	static Arena.Remote Match(byte localTeam)
 	{
-		JoinTeam(localTeam);
+		Arena.JoinTeam(localTeam);
 		Arena.Remote remote = Player("Remote", (byte)(1 - localTeam));
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 6));
 		return remote;
@@ -132,7 +117,7 @@ public class RoundTests
 		NetworkPlayer local = Join("elimination", GameModeManager.GameMode.Eliminate, 10, 120);
 		Arena.Remote first = Player("First", 1);
 		Arena.Remote second = Player("Second", 1);
-		JoinTeam(0);
+		Arena.JoinTeam(0);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 6));
 		first.SendDeath(PhotonHelper.LocalPlayerId);
 		Arena.RunUntil(() => false, 0.5f);
@@ -239,7 +224,7 @@ public class RoundTests
 		Assert.Equal(new[] { "Waiting", "-- : --" }, new[] { Header, timer.timerNumberText.text });
 		Assert.False(endOfRound.gameObject.activeSelf);
 
-		JoinTeam(0);
+		Arena.JoinTeam(0);
 		Arena.Remote remote = Player("Remote", 1);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundStart, 1));
 		Engine.Step();

@@ -198,7 +198,7 @@ public class SessionTests : System.IDisposable
 		Arena.Remote remote = new Arena.Remote();
 		remote.SendPlayerInfo("Remote", 1);
 		List<LocalEventPlayerSpawned> spawned = Scene.Heard<LocalEventPlayerSpawned>(EventManagerFactory.GetEventManager(local.playerId));
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
+		Arena.Pause();
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Militia - Green [1]"), 1));
 		Assert.Contains(" Dock", Engine.Drawn);
 		Engine.Click("SWAT - Blue [0]");
@@ -235,7 +235,7 @@ public class SessionTests : System.IDisposable
 		NetworkPlayer local = Arena.Join("Balance");
 		Arena.Remote remote = new Arena.Remote();
 		remote.SendPlayerInfo("Remote", 0);
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
+		Arena.Pause();
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [1]"), 1));
 		Engine.Click("SWAT - Blue [1]");
 		Engine.Step();
