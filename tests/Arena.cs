@@ -393,6 +393,15 @@ public static class Arena
 
 		public void Service() { Peer.Service(); }
 
+		// A remote in the local player's room that sent its info; returns once the game knows it by name.
+		public static Remote Player(string name, int teamId)
+		{
+			Remote remote = new Remote();
+			remote.SendPlayerInfo(name, teamId);
+			Xunit.Assert.True(RunUntil(() => PhotonHelper.GetPlayer(remote.Id) != null && PhotonHelper.GetPlayer(remote.Id).playerName == name, 2));
+			return remote;
+		}
+
 		// An event of type T with no local dispatch: set its fields, then Send it.
 		public static T Make<T>() where T : NetworkEvent
 		{

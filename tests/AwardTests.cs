@@ -15,13 +15,7 @@ public class AwardTests
 		Globals.nickname = "Local";
 		NetworkPlayer local = Arena.Join(room);
 		remotes = new Arena.Remote[names.Length];
-		for (int i = 0; i < names.Length; i++)
-		{
-			remotes[i] = new Arena.Remote();
-			remotes[i].SendPlayerInfo(names[i], 1);
-		}
-		Arena.Remote[] all = remotes;
-		Assert.True(Arena.RunUntil(() => all.All(r => PhotonHelper.GetPlayer(r.Id) != null), 2));
+		for (int i = 0; i < names.Length; i++) remotes[i] = Arena.Remote.Player(names[i], 1);
 		new EventJoinTeam(local.playerId, 0);
 		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 8));
 		return local;

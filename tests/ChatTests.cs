@@ -23,12 +23,7 @@ public class ChatTests
 		Globals.nickname = "Local";
 		Arena.Join(room);
 		Arena.Remote[] remotes = new Arena.Remote[players.Length / 2];
-		for (int i = 0; i < remotes.Length; i++)
-		{
-			remotes[i] = new Arena.Remote();
-			remotes[i].SendPlayerInfo((string)players[2 * i], (int)players[2 * i + 1]);
-		}
-		Assert.True(Arena.RunUntil(() => System.Array.TrueForAll(remotes, r => PhotonHelper.GetPlayer(r.Id) != null && PhotonHelper.GetPlayer(r.Id).playerName != null), 1));
+		for (int i = 0; i < remotes.Length; i++) remotes[i] = Arena.Remote.Player((string)players[2 * i], (int)players[2 * i + 1]);
 		return remotes;
 	}
 

@@ -57,9 +57,7 @@ public class RoundTests
 	// A remote player joined on the team; it is spawned.
 	static Arena.Remote Player(string name, byte team)
 	{
-		Arena.Remote remote = new Arena.Remote();
-		remote.SendPlayerInfo(name, -1);
-		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(remote.Id) != null, 2));
+		Arena.Remote remote = Arena.Remote.Player(name, -1);
 		remote.SendJoinTeam(team);
 		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(remote.Id).teamId == team, 2));
 		return remote;

@@ -73,9 +73,7 @@ public class SessionTests : System.IDisposable
 	public void Events_both_ways()
 	{
 		NetworkPlayer local = Arena.Join("Events");
-		Arena.Remote remote = new Arena.Remote();
-		remote.SendPlayerInfo("Remote", 1);
-		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(remote.Id) != null, 1));
+		Arena.Remote remote = Arena.Remote.Player("Remote", 1);
 		List<EventChatMessage> chat = Scene.Heard<EventChatMessage>(Global);
 
 		new EventChatMessage(local.playerId, "hello there", false);
@@ -102,9 +100,7 @@ public class SessionTests : System.IDisposable
 	public void Photon_cache_drops_damage_from_the_dead_extra_grenades_and_floods()
 	{
 		NetworkPlayer local = Arena.Join("Cache");
-		Arena.Remote remote = new Arena.Remote();
-		remote.SendPlayerInfo("Remote", 1);
-		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(remote.Id) != null, 1));
+		Arena.Remote remote = Arena.Remote.Player("Remote", 1);
 		NetworkPlayer other = PhotonHelper.GetPlayer(remote.Id);
 		List<EventPlayerDamage> damage = Scene.Heard<EventPlayerDamage>(Global);
 		List<EventSpawnPhysicsNade> nades = Scene.Heard<EventSpawnPhysicsNade>(Global);

@@ -111,19 +111,20 @@ public class WebTests : IDisposable
 		Assert.False(Globals.isRegistered);
 	}
 
-	// A game level: NPlayWeb listens only where __RequiredGameElements stands.
-	static void Arena()
+	// Signed in, the local player (id 1, SWAT) enters a game level: NPlayWeb listens only where __RequiredGameElements stands.
+	NetworkPlayer InArena()
 	{
-		new GameObject("__RequiredGameElements");
-	}
-
-	static NetworkPlayer LocalPlayer(int team)
-	{
+		Engine.Levels["Arena"] = () => new GameObject("__RequiredGameElements");
+		Engine.Levels["Menu"] = () => { };
+		Wake<NPlayWeb>("NPlayWeb");
+		SignIn();
 		NetworkPlayer local = new NetworkPlayer();
 		local.playerId = 1;
-		local.teamId = team;
+		local.teamId = 0;
 		PhotonHelper.LocalPlayerId = 1;
 		PhotonHelper.LocalPlayer = local;
+		Application.LoadLevel("Arena");
+		Engine.Run(0.1f);
 		return local;
 	}
 
@@ -137,13 +138,7 @@ public class WebTests : IDisposable
 	[Fact]
 	public void Stats_of_a_match_reach_the_services()
 	{
-		Engine.Levels["Arena"] = Arena;
-		Engine.Levels["Menu"] = () => { };
-		Wake<NPlayWeb>("NPlayWeb");
-		SignIn();
-		LocalPlayer(0);
-		Application.LoadLevel("Arena");
-		Engine.Run(0.1f);
+		InArena();
 
 		new EventDeath(2, 1, EventPlayerDamage.DamageTypes.Head, WeaponModel.WeaponType.M4A1);
 		new EventDeath(1, 2, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
@@ -177,13 +172,7 @@ public class WebTests : IDisposable
 	[Fact]
 	public void Stats_skip_suicides_self_hits_and_teamless_results()
 	{
-		Engine.Levels["Arena"] = Arena;
-		Engine.Levels["Menu"] = () => { };
-		Wake<NPlayWeb>("NPlayWeb");
-		SignIn();
-		NetworkPlayer local = LocalPlayer(0);
-		Application.LoadLevel("Arena");
-		Engine.Run(0.1f);
+		NetworkPlayer local = InArena();
 
 		new EventDeath(1, 1, EventPlayerDamage.DamageTypes.Suicide, WeaponModel.WeaponType.Nade);
 		new EventDeath(1, 1, EventPlayerDamage.DamageTypes.SwappedTeams, WeaponModel.WeaponType.None);
