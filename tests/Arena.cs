@@ -70,13 +70,11 @@ public static class Arena
 		GameLevels.InitializeArena();
 		InitializeArena init = (InitializeArena)Object.FindObjectOfType(typeof(InitializeArena));
 		init.requiredEntitiesPrefab = RequiredEntities;
-		init.sabotageSpotUsagePrefab = new GameObject("SabotageSpotUsage").transform;
-		init.sabotageSpotUsagePrefab.parent = Assets;
+		init.sabotageSpotUsagePrefab = Scene.Child(Assets, "SabotageSpotUsage");
 		// The plant/defuse usage's script and its arm/disarm sound (issue 8).
 		init.sabotageSpotUsagePrefab.gameObject.AddComponent<AudioSource>();
 		init.sabotageSpotUsagePrefab.gameObject.AddComponent<SabotageSpotUsage>();
-		init.sabotageSpotExplosionPrefab = new GameObject("SabotageSpotExplosion").transform;
-		init.sabotageSpotExplosionPrefab.parent = Assets;
+		init.sabotageSpotExplosionPrefab = Scene.Child(Assets, "SabotageSpotExplosion");
 	}
 
 	// The arena scene: floor, __RequiredGameElements (buy zones, ammo supply, sabotage spots, spawns), the welcome camera's position and the SingletonContainer.
@@ -113,8 +111,7 @@ public static class Arena
 	// The scripts every arena runs, as one prefab: event reset, Photon client, ping check, builders, game logic, welcome camera, pause GUI and shop.
 	public static Transform BuildRequiredEntities(Transform parent)
 	{
-		Transform root = new GameObject("RequiredEntities").transform;
-		root.parent = parent;
+		Transform root = Scene.Child(parent, "RequiredEntities");
 		Add<EventManagerReset>(root, "EventManagerReset");
 
 		PhotonClient client = Add<PhotonClient>(root, "PhotonClient");
@@ -210,8 +207,7 @@ public static class Arena
 	// The player: CharacterController with its motor and controller, ground check, health and a "Graphics" child.
 	public static Transform BuildPlayerPrefab(Transform parent)
 	{
-		Transform root = new GameObject("Player").transform;
-		root.parent = parent;
+		Transform root = Scene.Child(parent, "Player");
 		GameObject go = root.gameObject;
 		CharacterController controller = go.AddComponent<CharacterController>();
 		NormalCharacterMotor motor = go.AddComponent<NormalCharacterMotor>();
@@ -266,8 +262,7 @@ public static class Arena
 		melee.meleeTarget = Child(melee.transform, "MeleeTarget", Vector3.forward);
 		Nade nade = Weapon<Nade>(weapons, aim, WeaponModel.WeaponType.Nade);
 		nade.nadeTarget = Child(nade.transform, "NadeTarget", Vector3.forward * 0.5f);
-		Transform thrown = new GameObject("PhysicsNade").transform;
-		thrown.parent = root.parent;
+		Transform thrown = Scene.Child(root.parent, "PhysicsNade");
 		thrown.gameObject.AddComponent<Rigidbody>();
 		thrown.gameObject.AddComponent<AudioSource>();
 		thrown.gameObject.AddComponent<PhysicsNade>().explosionPrefab = Child(root.parent, "Explosion", Vector3.zero);

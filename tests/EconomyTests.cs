@@ -14,13 +14,11 @@ public class EconomyTests
 		view.AddComponent<Camera>();
 		view.transform.parent = prefab.Find("Look");
 		view.transform.localPosition = Vector3.zero;
-		GameObject gun = new GameObject("MP5");
-		gun.transform.parent = prefab;
+		GameObject gun = Scene.Child(prefab, "MP5").gameObject;
 		BaseWeapon weapon = gun.AddComponent<BaseWeapon>();
 		weapon.weaponType = WeaponModel.WeaponType.MP5;
 		weapon.restockAmmoAudioSource = gun.AddComponent<AudioSource>();
-		GameObject model = new GameObject("MP5 Model");
-		model.transform.parent = prefab.Find("Graphics");
+		GameObject model = Scene.Child(prefab.Find("Graphics"), "MP5 Model").gameObject;
 		AttachmentManager attachments = model.AddComponent<AttachmentManager>();
 		attachments.attachmentPointParent = model.transform;
 		attachments.ironSightsOn = attachments.ironSightsOff = new GameObject[0];
@@ -28,8 +26,7 @@ public class EconomyTests
 		foreach (string name in new[] { "OPTIC_CCO", "OPTIC_CMOR" })
 		{
 			new GameObject(name).transform.parent = model.transform;
-			GameObject part = new GameObject(name);
-			part.transform.parent = Arena.Assets;
+			GameObject part = Scene.Child(Arena.Assets, name).gameObject;
 			parts.Add(part);
 		}
 		attachments.attachmentPrefabs = parts.ToArray();
@@ -64,13 +61,9 @@ public class EconomyTests
 	static void CashHud()
 	{
 		Transform gui = Arena.Entities.Find("GUI");
-		Transform texts = new GameObject("CashTexts").transform;
-		texts.parent = gui;
-		GUIText text = new GameObject("Cash").AddComponent<GUIText>();
-		GUIText shadow = new GameObject("CashShadow").AddComponent<GUIText>();
-		text.transform.parent = shadow.transform.parent = texts;
-		GameObject go = new GameObject("GuiCash");
-		go.transform.parent = gui;
+		Transform texts = Scene.Child(gui, "CashTexts");
+		GUIText text = Scene.Add<GUIText>(texts, "Cash"), shadow = Scene.Add<GUIText>(texts, "CashShadow");
+		GameObject go = Scene.Child(gui, "GuiCash").gameObject;
 		go.AddComponent<AudioSource>();
 		GuiCash cash = go.AddComponent<GuiCash>();
 		cash.guiSkin = GameLevels.Skin;

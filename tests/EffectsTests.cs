@@ -463,8 +463,7 @@ public class EffectsTests
 		NetworkPlayer local = Arena.Joined();
 		GuiGameplayOptionsTab.cameraView = FirstPersonCamera.PreferenceName;
 		WeaponBobbing bobbing = new GameObject("Bobbing").AddComponent<WeaponBobbing>();
-		GameObject arms = new GameObject("MP5_ARMS");
-		arms.transform.parent = bobbing.transform;
+		GameObject arms = Scene.Child(bobbing.transform, "MP5_ARMS").gameObject;
 		arms.SetActive(false);
 		Clips(arms, "select", "putaway", "idle", "move", "sprint", "zoom_idle", "fire", "zoom_fire", "reload");
 		FirstPersonHud1 hud = arms.AddComponent<FirstPersonHud1>();

@@ -22,8 +22,7 @@ public class HudTests
 	static void Build()
 	{
 		Transform gui = Arena.RequiredEntities.Find("GUI");
-		Transform hud = new GameObject("HUD").transform;
-		hud.parent = gui;
+		Transform hud = Scene.Child(gui, "HUD");
 		if (Arena.RequiredEntities.Find("GameplayOptions") == null) Scene.Add<GuiGameplayOptionsTabController>(Arena.RequiredEntities, "GameplayOptions");
 		Scene.Add<GUIText>(hud, "GuiPing").gameObject.AddComponent<GuiPing>();
 		Scene.Add<GUIText>(hud, "GuiFrameRate").gameObject.AddComponent<GuiFrameRate>();

@@ -224,8 +224,7 @@ public class MainMenuTests : IDisposable
 
 	static UILabel Label(string name, string text, Transform parent)
 	{
-		UILabel label = new GameObject(name).AddComponent<UILabel>();
-		label.transform.parent = parent;
+		UILabel label = Scene.Add<UILabel>(parent, name);
 		label.text = text;
 		return label;
 	}
@@ -271,8 +270,7 @@ public class MainMenuTests : IDisposable
 		PlayerPrefs.SetInt("Options.CrosshairStyle", 2);
 		GameObject root = Scene.Inactive("Options");
 		root.AddComponent<OptionManager>();
-		GameObject box = new GameObject("ShowPing");
-		box.transform.parent = root.transform;
+		GameObject box = Scene.Child(root.transform, "ShowPing").gameObject;
 		box.AddComponent<BoxCollider>();
 		box.AddComponent<UICheckbox>();
 		box.AddComponent<NBindCheckbox>().optionName = "ShowPing";
@@ -280,8 +278,7 @@ public class MainMenuTests : IDisposable
 		NBindLabel pingLabel = Label("Ping", "", root.transform).gameObject.AddComponent<NBindLabel>();
 		pingLabel.optionName = "ShowPing";
 		pingLabel.format = "Ping shown: {0}";
-		GameObject cross = new GameObject("Crosshair");
-		cross.transform.parent = root.transform;
+		GameObject cross = Scene.Child(root.transform, "Crosshair").gameObject;
 		cross.AddComponent<UIMultiOptionButton>().options = new List<string> { "Small", "Big", "Static", "Stay" };
 		cross.AddComponent<NBindMultiOption>().optionName = "CrosshairStyle";
 		Label("Value", "", cross.transform);
@@ -315,8 +312,7 @@ public class MainMenuTests : IDisposable
 		window.nicknameLabel = Label("Nickname", "", root.transform);
 		window.avatarTexture = new GameObject("Avatar").AddComponent<UITexture>();
 		window.avatarTexture.material = new Material((Shader)null);
-		GameObject clan = new GameObject("ActiveClan");
-		clan.transform.parent = root.transform;
+		GameObject clan = Scene.Child(root.transform, "ActiveClan").gameObject;
 		window.activeClan = clan.AddComponent<UIMultiOptionButton>();
 		Label("Value", "", clan.transform);
 		root.SetActive(true);
@@ -370,8 +366,7 @@ public class MainMenuTests : IDisposable
 		fade.to = 1;
 		UILabel version = Label("Version", "v[Globals.Version]", panel.transform);
 		version.gameObject.AddComponent<LabelProcessor>();
-		GameObject button = new GameObject("SettingsButton");
-		button.transform.parent = panel.transform;
+		GameObject button = Scene.Child(panel.transform, "SettingsButton").gameObject;
 		button.AddComponent<BoxCollider>();
 		button.AddComponent<UISetActivePanel>().activatePanel = GuiPanels.Panel.Options;
 		UIButtonControlledObject shows = button.AddComponent<UIButtonControlledObject>();
