@@ -68,16 +68,10 @@ public class AwardTests
 		Arena.Remote.LeaveAll();
 	}
 
-	// The event manager keeps its listeners weakly: these stay referenced.
-	static readonly List<object> listeners = new List<object>();
-
 	// Plays the events, ends the round as the master does if they did not, and returns the awards sent, (player, award, value), with what the game logged meanwhile.
 	static List<string> Over(NetworkPlayer local, out string log, System.Action play)
 	{
-		List<string> sent = new List<string>();
-		EventManager.CallbackFunction<EventRoundStat> heard = e => sent.Add(e.playerA + " " + e.roundStatEnum + " " + e.stat);
-		listeners.Add(heard);
-		EventManagerFactory.GetEventManager().AddListener<EventRoundStat>(heard);
+		List<EventRoundStat> sent = Scene.Heard<EventRoundStat>();
 		System.IO.TextWriter console = System.Console.Out;
 		System.IO.StringWriter writer = new System.IO.StringWriter();
 		System.Console.SetOut(writer);
@@ -88,7 +82,7 @@ public class AwardTests
 		}
 		finally { System.Console.SetOut(console); }
 		log = writer.ToString();
-		return sent.OrderBy(x => x).ToList();
+		return sent.Select(e => e.playerA + " " + e.roundStatEnum + " " + e.stat).OrderBy(x => x).ToList();
 	}
 
 	static void Jumps(int playerId, int times)

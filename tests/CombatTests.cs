@@ -273,9 +273,7 @@ public class CombatTests
 	public void Fall_damage_above_the_safe_speed()
 	{
 		NetworkPlayer local = Spawn("combat-fall");
-		System.Collections.Generic.List<EventPlayerDamage> hurt = new System.Collections.Generic.List<EventPlayerDamage>();
-		EventManager.CallbackFunction<EventPlayerDamage> listen = hurt.Add;
-		EventManagerFactory.GetEventManager().AddListener(listen);
+		System.Collections.Generic.List<EventPlayerDamage> hurt = Scene.Heard<EventPlayerDamage>();
 		local.physicalPlayer.position += Vector3.up * 10;
 		Engine.Run(2f);
 		Assert.Empty(hurt);
@@ -284,7 +282,6 @@ public class CombatTests
 		EventPlayerDamage fall = Assert.Single(hurt);
 		Assert.Equal(new object[] { EventPlayerDamage.DamageTypes.Fall, local.playerId, local.playerId }, new object[] { fall.damageType, fall.victimId, fall.attackerId });
 		Assert.InRange(fall.damage, 10, 13);
-		System.GC.KeepAlive(listen);
 	}
 
 	[Fact]

@@ -9,13 +9,6 @@ public class MainMenuTests : IDisposable
 	// The portal's own page, a listed site: the page never answers, so after a second the brand is NPlay/Guerra.
 	const string Portal = "http://www.portal.example/BeGone/Game.unity3d";
 
-	class Seen
-	{
-		public List<string> events = new List<string>();
-		public void Panel(EventPanels e) { events.Add(e.panel.ToString()); }
-		public void Option(EventGameplayOption e) { events.Add(e.key + "=" + e.value); }
-	}
-
 	// Leaves the brand undetected again, as at the player's start, for the tests that follow.
 	public void Dispose()
 	{
@@ -63,8 +56,7 @@ public class MainMenuTests : IDisposable
 	public void Menu_navigation()
 	{
 		Menu(Portal, "Shooter123");
-		Seen seen = new Seen();
-		EventManagerFactory.GetEventManager().AddListener<EventPanels>(seen.Panel);
+		List<EventPanels> panels = Scene.Heard<EventPanels>();
 
 		Assert.Equal(BrandManager.PlayerDomain.NPlay, BrandManager.GetPlayerDomain());
 		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.MainMenu));
@@ -80,10 +72,9 @@ public class MainMenuTests : IDisposable
 		Click("Continue to Main Menu");
 		Click("Find an Online Game");
 
-		Assert.Equal(new[] { "Options", "MainMenu", "Profile", "MainMenu", "ServerBrowser" }, seen.events);
+		Assert.Equal(new[] { "Options", "MainMenu", "Profile", "MainMenu", "ServerBrowser" }, panels.ConvertAll(e => e.panel.ToString()));
 		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.ServerBrowser));
 		Assert.True(GuiPanels.GetNormalizedPanelOffset(GuiPanels.Panel.ServerBrowser).magnitude < 0.01f);
-		GC.KeepAlive(seen);
 	}
 
 	[Fact]
@@ -119,17 +110,15 @@ public class MainMenuTests : IDisposable
 	public void Options()
 	{
 		Menu(Portal, "Shooter123");
-		Seen seen = new Seen();
-		EventManagerFactory.GetEventManager().AddListener<EventGameplayOption>(seen.Option);
+		List<EventGameplayOption> options = Scene.Heard<EventGameplayOption>();
 
 		Click("Options");
 		Click("Big");
 		Click("Third Person");
 		Assert.Equal(2, PlayerPrefs.GetInt("CrosshairStyle"));
 		Assert.Equal(ThirdPersonCamera.PreferenceName, PlayerPrefs.GetString("CameraView"));
-		Assert.Contains("CrosshairStyle=2", seen.events);
-		Assert.Contains("CameraView=" + ThirdPersonCamera.PreferenceName, seen.events);
-		GC.KeepAlive(seen);
+		Assert.Contains(options, e => e.key + "=" + e.value == "CrosshairStyle=2");
+		Assert.Contains(options, e => e.key + "=" + e.value == "CameraView=" + ThirdPersonCamera.PreferenceName);
 	}
 
 	[Fact]
