@@ -29,8 +29,7 @@ public class AntiCheatTests : IDisposable
 	// The scene's watchdog: DoorManager detects, SpeedCheck reacts.
 	static void Watchdog()
 	{
-		GameObject go = new GameObject("Door");
-		go.SetActive(false);
+		GameObject go = Scene.Inactive("Door");
 		go.AddComponent<SpeedCheck>();
 		go.AddComponent<DoorManager>();
 		go.SetActive(true);

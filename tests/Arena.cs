@@ -48,12 +48,10 @@ public static class Arena
 		Remote.LeaveAll();
 		Scene.Fresh();
 		// The boot scene's console: the level load destroys it, its static instance stays (issue 11).
-		GameObject boot = new GameObject("Console");
-		boot.SetActive(false);
+		GameObject boot = Scene.Inactive("Console");
 		boot.AddComponent<Console>().guiSkin = GameLevels.Skin;
 		boot.SetActive(true);
-		GameObject holder = new GameObject("Assets");
-		holder.SetActive(false);
+		GameObject holder = Scene.Inactive("Assets");
 		Object.DontDestroyOnLoad(holder);
 		Assets = holder.transform;
 		PlayerPrefab = BuildPlayerPrefab(Assets);

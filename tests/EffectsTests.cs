@@ -66,8 +66,7 @@ public class EffectsTests
 	// A first-person view model as the scene holds it: its clips (2 s reload, 1 s others, idle looping), attachment points and aim offsets.
 	static FirstPersonHud View(WeaponModel.WeaponType type)
 	{
-		GameObject go = new GameObject(type + "_HUD");
-		go.SetActive(false);
+		GameObject go = Scene.Inactive(type + "_HUD");
 		Animation anim = go.AddComponent<Animation>();
 		foreach (string name in new[] { "select", "putaway", "idle", "fire", "reload" })
 			anim.AddClip(Clip(name == "reload" ? 2 : 1), name);
@@ -250,8 +249,7 @@ public class EffectsTests
 		pulse.lensFlare = pulse.gameObject.AddComponent<LensFlare>();
 		pulse.minBrightness = 0.2f;
 		pulse.pulseDurationSeconds = 2;
-		GameObject burner = new GameObject("Burner");
-		burner.SetActive(false);
+		GameObject burner = Scene.Inactive("Burner");
 		burner.transform.position = new Vector3(5, 0, 5);
 		burner.AddComponent<Firespot>().firespotPrefab = new GameObject("FireSpot");
 		burner.SetActive(true);
@@ -260,8 +258,7 @@ public class EffectsTests
 		new GameObject("SubstanceLoader").AddComponent<SubstanceLoader>().indirectSubstances = new[] { moss };
 		UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
 		for (int i = 1; i <= 3; i++) atlas.spriteList.Add(new UIAtlas.Sprite { name = "Loading_00" + i });
-		GameObject loading = new GameObject("Loading");
-		loading.SetActive(false);
+		GameObject loading = Scene.Inactive("Loading");
 		loading.AddComponent<UISprite>();
 		AnimatedSprite spinner = loading.AddComponent<AnimatedSprite>();
 		spinner.atlas = atlas;
@@ -463,8 +460,7 @@ public class EffectsTests
 		NetworkPlayer local = Arena.Joined();
 		GuiGameplayOptionsTab.cameraView = FirstPersonCamera.PreferenceName;
 		WeaponBobbing bobbing = new GameObject("Bobbing").AddComponent<WeaponBobbing>();
-		GameObject arms = Scene.Child(bobbing.transform, "MP5_ARMS").gameObject;
-		arms.SetActive(false);
+		GameObject arms = Scene.Inactive("MP5_ARMS", bobbing.transform);
 		Clips(arms, "select", "putaway", "idle", "move", "sprint", "zoom_idle", "fire", "zoom_fire", "reload");
 		FirstPersonHud1 hud = arms.AddComponent<FirstPersonHud1>();
 		hud.weaponType = WeaponModel.WeaponType.MP5;

@@ -37,8 +37,7 @@ public class MainMenuTests : IDisposable
 
 	static Console AddConsole()
 	{
-		GameObject go = new GameObject("Console");
-		go.SetActive(false);
+		GameObject go = Scene.Inactive("Console");
 		Console console = go.AddComponent<Console>();
 		console.guiSkin = GameLevels.Skin;
 		console.whiteBox = new Texture2D(4, 4, TextureFormat.RGBA32, false);

@@ -264,8 +264,7 @@ public class ServerBrowserTests : IDisposable
 		// The arena level's required elements, and the prefabs InitializeArena spawns into it.
 		Globals.curGameMode = GameModeManager.GameMode.Sabotage;
 		InitializeArena init = (InitializeArena)UnityEngine.Object.FindObjectOfType(typeof(InitializeArena));
-		GameObject assets = new GameObject("Assets");
-		assets.SetActive(false);
+		GameObject assets = Scene.Inactive("Assets");
 		init.requiredEntitiesPrefab = Scene.Child(assets.transform, "RequiredEntities");
 		init.sabotageSpotUsagePrefab = Scene.Child(assets.transform, "SabotageSpotUsage");
 		init.sabotageSpotExplosionPrefab = Scene.Child(assets.transform, "SabotageSpotExplosion");

@@ -50,8 +50,7 @@ public class WebTests : IDisposable
 
 	static T Wake<T>(string name) where T : MonoBehaviour
 	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
+		GameObject go = Scene.Inactive(name);
 		T t = go.AddComponent<T>();
 		go.SetActive(true);
 		return t;
