@@ -39,7 +39,6 @@ namespace ExitGames.Client.Photon
 		public object this[byte key]
 		{
 			get { object v; Parameters.TryGetValue(key, out v); return v; }
-			set { Parameters[key] = value; }
 		}
 
 		public string ToStringFull()
@@ -56,7 +55,6 @@ namespace ExitGames.Client.Photon
 		public object this[byte key]
 		{
 			get { object v; Parameters.TryGetValue(key, out v); return v; }
-			set { Parameters[key] = value; }
 		}
 
 		public override string ToString()

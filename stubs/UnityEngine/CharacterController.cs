@@ -11,7 +11,6 @@ namespace UnityEngine
 		Vector3 _velocity;
 		bool _grounded;
 		CollisionFlags _flags;
-		float _fall;
 
 		public Vector3 velocity { get { return _velocity; } }
 

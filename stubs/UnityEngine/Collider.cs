@@ -11,19 +11,6 @@ namespace UnityEngine
 		// World-space box the physics queries test against.
 		public Bounds bounds { get { return WorldBounds(); } }
 
-		public Rigidbody attachedRigidbody
-		{
-			get
-			{
-				for (Transform t = transform; t != null; t = t.parent)
-				{
-					Rigidbody rb = t.GetComponent<Rigidbody>();
-					if (rb != null) return rb;
-				}
-				return null;
-			}
-		}
-
 		// Mesh and terrain colliders: the unit box scaled and turned by the transform.
 		internal virtual Bounds WorldBounds() { return LocalBox(Vector3.zero, Vector3.one); }
 

@@ -21,11 +21,7 @@ namespace UnityEngine
 			set { s_Skin = value; }
 		}
 
-		public static string tooltip
-		{
-			get { return s_Tooltip; }
-			set { s_Tooltip = value ?? string.Empty; }
-		}
+		public static string tooltip { get { return s_Tooltip; } }
 
 		// Unity starts every OnGUI with these settings.
 		internal static void ResetState()

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public Material material
 		{
 			get { if (m_Material == null) m_Material = new Material((Shader)null); return m_Material; }
-			set { m_Material = value; }
 		}
 	}
 

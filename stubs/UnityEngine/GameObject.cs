@@ -177,13 +177,10 @@ namespace UnityEngine
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
 }

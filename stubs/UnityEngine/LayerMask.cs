@@ -11,8 +11,6 @@ namespace UnityEngine
 
 		int _mask;
 
-		public int value { get { return _mask; } set { _mask = value; } }
-
 		public static implicit operator int(LayerMask mask) { return mask._mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask m; m._mask = intVal; return m; }
 

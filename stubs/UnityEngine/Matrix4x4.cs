@@ -35,7 +35,6 @@ namespace UnityEngine
 		}
 		public float this[int row, int column] { get { return this[row + column * 4]; } set { this[row + column * 4] = value; } }
 
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 		public static Matrix4x4 identity
 		{
 			get { Matrix4x4 m = new Matrix4x4(); m.m00 = m.m11 = m.m22 = m.m33 = 1f; return m; }
@@ -44,12 +43,6 @@ namespace UnityEngine
 		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
 		public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
 
-		public static Matrix4x4 Scale(Vector3 v)
-		{
-			Matrix4x4 m = identity;
-			m.m00 = v.x; m.m11 = v.y; m.m22 = v.z;
-			return m;
-		}
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Vector3 r = q * new Vector3(s.x, 0f, 0f), u = q * new Vector3(0f, s.y, 0f), f = q * new Vector3(0f, 0f, s.z);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's MonoBehaviour: the script base, with coroutines and Invoke.
+// Stand-in for Unity's MonoBehaviour: the script base, with coroutines and InvokeRepeating.
 using System.Collections;
 
 namespace UnityEngine
@@ -18,9 +18,7 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
-		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation(this, methodName, time, -1f)); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation(this, methodName, time, repeatRate)); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

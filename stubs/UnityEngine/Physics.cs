@@ -9,8 +9,7 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 
-		static Vector3 _gravity = new Vector3(0f, -9.81f, 0f);
-		public static Vector3 gravity { get { return _gravity; } set { _gravity = value; } }
+		public static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -31,16 +30,6 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
-		}
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Linecast(start, end, out hit, layerMask);
-		}
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
-		{
-			Vector3 d = end - start;
-			return Raycast(start, d, out hitInfo, d.magnitude, layerMask);
 		}
 
 		// Colliders (triggers included) whose bounds reach within radius of position.

@@ -7,8 +7,8 @@ namespace UnityEngine
 
 		public Ray(Vector3 origin, Vector3 direction) { _origin = origin; _direction = direction.normalized; }
 
-		public Vector3 origin { get { return _origin; } set { _origin = value; } }
-		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
+		public Vector3 origin { get { return _origin; } }
+		public Vector3 direction { get { return _direction; } }
 		public override string ToString() { return "Origin: " + _origin + ", Dir: " + _direction; }
 	}
 }

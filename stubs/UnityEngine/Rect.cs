@@ -13,15 +13,13 @@ namespace UnityEngine
 		public float y { get { return _y; } set { _y = value; } }
 		public float width { get { return _w; } set { _w = value; } }
 		public float height { get { return _h; } set { _h = value; } }
-		public float xMax { get { return _x + _w; } set { _w = value - _x; } }
-		public float yMax { get { return _y + _h; } set { _h = value - _y; } }
+		public float xMax { get { return _x + _w; } }
+		public float yMax { get { return _y + _h; } }
 		public Vector2 center
 		{
 			get { return new Vector2(_x + _w / 2f, _y + _h / 2f); }
 			set { _x = value.x - _w / 2f; _y = value.y - _h / 2f; }
 		}
-		public Vector2 position { get { return new Vector2(_x, _y); } set { _x = value.x; _y = value.y; } }
-		public Vector2 size { get { return new Vector2(_w, _h); } set { _w = value.x; _h = value.y; } }
 
 		public bool Contains(Vector2 point) { return point.x >= _x && point.x < xMax && point.y >= _y && point.y < yMax; }
 		public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }

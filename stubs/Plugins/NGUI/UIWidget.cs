@@ -6,28 +6,25 @@ public abstract class UIWidget : MonoBehaviour
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
 	[SerializeField] Color mColor = Color.white;
-	[SerializeField] Pivot mPivot = Pivot.Center;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
 
-	public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
+	public Pivot pivot = Pivot.Center;
 }
 
 public class UILabel : UIWidget
 {
 	public enum Effect { None, Shadow, Outline }
 
-	[SerializeField] UIFont mFont;
 	[SerializeField] string mText = "";
-	[SerializeField] Effect mEffectStyle = Effect.None;
 
-	public UIFont font { get { return mFont; } set { mFont = value; } }
+	public UIFont font;
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 
-	public Effect effectStyle { get { return mEffectStyle; } set { mEffectStyle = value; } }
+	public Effect effectStyle = Effect.None;
 }
 
 public class UISprite : UIWidget

@@ -3,14 +3,9 @@ using System.Collections.Generic;
 
 public static class Playtomic
 {
-	public static int GameId { get; private set; }
-
 	public static readonly Playtomic_Log Log = new Playtomic_Log();
 
-	public static void Initialise(int gameId, string gameGuid, string apiKey)
-	{
-		GameId = gameId;
-	}
+	public static void Initialise(int gameId, string gameGuid, string apiKey) { }
 }
 
 public class Playtomic_Log
