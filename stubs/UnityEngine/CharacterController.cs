@@ -9,7 +9,6 @@ namespace UnityEngine
 		public float stepOffset = 0.3f;
 
 		Vector3 _velocity;
-		bool _grounded;
 		CollisionFlags _flags;
 
 		public Vector3 velocity { get { return _velocity; } }
@@ -29,7 +28,6 @@ namespace UnityEngine
 			_flags = CollisionFlags.None;
 			if (motion.y < 0f && Physics.Land(transform, b, ref motion.y, Mathf.Max(stepOffset, 0.001f))) _flags = CollisionFlags.Below;
 			transform.position = start + motion;
-			_grounded = _flags == CollisionFlags.Below;
 			float dt = Time.deltaTime;
 			_velocity = dt > 0f ? (transform.position - start) / dt : Vector3.zero;
 			return _flags;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Collider and its kinds (Box, Sphere, Capsule, Mesh, Terrain): world bounds for the physics queries.
+// Stand-in for Unity's Collider and its kinds (Box, Mesh, Terrain): world bounds for the physics queries.
 using System;
 
 namespace UnityEngine
@@ -44,34 +44,6 @@ namespace UnityEngine
 		public Vector3 size = Vector3.one;
 
 		internal override Bounds WorldBounds() { return LocalBox(center, size); }
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-
-		internal override Bounds WorldBounds()
-		{
-			Vector3 s = transform.lossyScale;
-			float r = radius * Mathf.Max(Math.Abs(s.x), Mathf.Max(Math.Abs(s.y), Math.Abs(s.z)));
-			return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2f);
-		}
-	}
-
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-		public float height = 2f;
-		public int direction = 1;
-
-		internal override Bounds WorldBounds()
-		{
-			Vector3 size = new Vector3(radius, radius, radius) * 2f;
-			size[direction] = Mathf.Max(height, radius * 2f);
-			return LocalBox(center, size);
-		}
 	}
 
 	// Its mesh is held, not used: bounds stay the transformed unit box.
