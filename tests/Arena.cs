@@ -22,8 +22,6 @@ public static class Arena
 	// The player prefab PhysicalPlayerBuilder instantiates.
 	public static Transform PlayerPrefab;
 
-	static Texture2D Blank() { return new Texture2D(32, 32, TextureFormat.RGBA32, false); }
-
 	static T Add<T>(Transform parent, string name) where T : Component { return Scene.Add<T>(parent, name); }
 
 	static Transform Child(Transform parent, string name, Vector3 position)
@@ -93,7 +91,7 @@ public static class Arena
 		Child(supply, "ToolTipLocation", Vector3.up * 2);
 		Transform spot = Child(Child(elements, "SabotageSpots", Vector3.zero), "A", new Vector3(0, 2, -30));
 		Trigger(Child(spot, "TriggerArea", Vector3.zero), new Vector3(4, 3, 4));
-		spot.Find("TriggerArea").gameObject.AddComponent<AudioSource>().clip = AudioClip.Create("Beep", 4410, 1, 44100, false, false); // the planted bomb's beep (issue 8)
+		spot.Find("TriggerArea").gameObject.AddComponent<AudioSource>().clip = Scene.Sound("Beep", 0.1f); // the planted bomb's beep (issue 8)
 		Child(spot, "ToolTipLocation", Vector3.up * 2);
 		Child(spot, "SabotageSpotUsageLocation", Vector3.zero);
 		Transform spawns = Child(elements, "Spawns", Vector3.zero);
@@ -124,7 +122,7 @@ public static class Arena
 
 		Transform gui = Child(root, "GUI", Vector3.zero);
 		GuiScoreboardTab scoreboard = Add<GuiScoreboardTab>(gui, "GuiScoreboardTab");
-		scoreboard.avatarUnknown = scoreboard.avatarKongregate = scoreboard.avatarClan = scoreboard.avatarPremium = scoreboard.avatarAdmin = scoreboard.addFriend = scoreboard.deadIcon = Blank();
+		scoreboard.avatarUnknown = scoreboard.avatarKongregate = scoreboard.avatarClan = scoreboard.avatarPremium = scoreboard.avatarAdmin = scoreboard.addFriend = scoreboard.deadIcon = Scene.Tex(32, 32);
 		GuiTabWindow tabWindow = Add<GuiTabWindow>(gui, "GuiTabWindow");
 		tabWindow.guiSkin = GameLevels.Skin;
 		tabWindow.tabWindows = new List<BaseTabWindow> { scoreboard };
@@ -138,14 +136,14 @@ public static class Arena
 		GuiCustomize customize = Add<GuiCustomize>(gui, "GuiCustomize");
 		GuiShop shop = Add<GuiShop>(gui, "GuiShop");
 		customize.guiSkin = shop.guiSkin = GameLevels.Skin;
-		customize.weaponMP5 = customize.weaponM4A1 = customize.weaponM1014 = customize.weaponM110 = customize.weaponM249 = customize.weaponMP7 = customize.weaponNade = customize.weaponM9A1 = Blank();
-		shop.weaponMP5 = shop.weaponM4A1 = shop.weaponM1014 = shop.weaponM110 = shop.weaponM249 = shop.weaponMP7 = shop.weaponNade = shop.weaponM9A1 = shop.customizeIcon = Blank();
+		customize.weaponMP5 = customize.weaponM4A1 = customize.weaponM1014 = customize.weaponM110 = customize.weaponM249 = customize.weaponMP7 = customize.weaponNade = customize.weaponM9A1 = Scene.Tex(32, 32);
+		shop.weaponMP5 = shop.weaponM4A1 = shop.weaponM1014 = shop.weaponM110 = shop.weaponM249 = shop.weaponMP7 = shop.weaponNade = shop.weaponM9A1 = shop.customizeIcon = Scene.Tex(32, 32);
 		shop.guiCustomize = customize;
 		customize.enabled = shop.enabled = false;
 		// Chat input and the chat lines (issue 11).
 		GuiChat chat = Add<GuiChat>(gui, "GuiChat");
 		chat.guiSkin = GameLevels.Skin;
-		chat.iconTyping = Blank();
+		chat.iconTyping = Scene.Tex(32, 32);
 		GuiChatMessages lines = Add<GuiChatMessages>(gui, "GuiChatMessages");
 		lines.guiSkin = GameLevels.Skin;
 		lines.chatAudioClip = lines.serverAudioClip = new AudioClip();

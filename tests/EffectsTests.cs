@@ -37,11 +37,6 @@ public class EffectsTests
 		return clip;
 	}
 
-	static AudioClip Sound(string name, float length)
-	{
-		return AudioClip.Create(name, (int)(length * 1000), 1, 1000, false, false);
-	}
-
 	static Dictionary<string, object> Props(Material m) { return Scene.Field<Dictionary<string, object>>(m, "m_Props"); }
 
 	static AudioClip Shot(AudioSource source) { return Scene.Field<AudioClip>(source, "lastOneShot"); }
@@ -154,11 +149,11 @@ public class EffectsTests
 			GameObject gun = new GameObject("MP5_HUD");
 			audio = gun.AddComponent<GunAudio>();
 			gun.AddComponent<AudioSource>();
-			audio.singleShotAudio = Sound("shot", 0.3f);
-			audio.silencedShotAudio = Sound("silenced", 0.3f);
-			audio.reloadAudio = Sound("reload", 3);
-			audio.selectAudio = Sound("select", 0.5f);
-			audio.putAwayAudio = Sound("putaway", 0.5f);
+			audio.singleShotAudio = Scene.Sound("shot", 0.3f);
+			audio.silencedShotAudio = Scene.Sound("silenced", 0.3f);
+			audio.reloadAudio = Scene.Sound("reload", 3);
+			audio.selectAudio = Scene.Sound("select", 0.5f);
+			audio.putAwayAudio = Scene.Sound("putaway", 0.5f);
 			audio.fireDelayAudio = 0.05f;
 
 			GameObject muzzle = Scene.Child(gun.transform, "Muzzle").gameObject;
@@ -178,7 +173,7 @@ public class EffectsTests
 			impacts.AddComponent<AudioSource>();
 			metal = impacts.AddComponent<BulletImpacts>();
 			metal.particleEmitters = new[] { impacts.particleEmitter };
-			metal.bulletImpactAudioClips = new[] { Sound("ricochet", 0.2f) };
+			metal.bulletImpactAudioClips = new[] { Scene.Sound("ricochet", 0.2f) };
 
 			GameObject special = new GameObject("BulletImpactsAmmoEffects");
 			special.AddComponent<AudioSource>();
@@ -187,8 +182,8 @@ public class EffectsTests
 			ammo.explosiveEmitter = Scene.Child(special.transform, "Blast").gameObject.AddComponent<ParticleEmitter>();
 			ammo.incendiaryEmitter.maxEmission = 4;
 			ammo.explosiveEmitter.maxEmission = 6;
-			ammo.incendiaryAudio = new[] { Sound("burn", 0.5f) };
-			ammo.explosiveAudio = new[] { Sound("blast", 0.5f) };
+			ammo.incendiaryAudio = new[] { Scene.Sound("burn", 0.5f) };
+			ammo.explosiveAudio = new[] { Scene.Sound("blast", 0.5f) };
 
 			decals = new GameObject("BulletDecalManager").AddComponent<BulletDecalManager>();
 			decals.bulletHoleDecal = Scene.Child(holder, "BulletHole");
@@ -241,7 +236,7 @@ public class EffectsTests
 		screen.speed = 4;
 		screen.material = new Material((Shader)null);
 		screen.textures = new Texture[3];
-		for (int i = 0; i < 3; i++) screen.textures[i] = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+		for (int i = 0; i < 3; i++) screen.textures[i] = Scene.Tex(1, 1);
 		SunMovement sun = new GameObject("Sun").AddComponent<SunMovement>();
 		sun.moveSpeed = new Vector3(0, 0, 2);
 		sun.gameObject.AddComponent<Light>().cookie = screen.textures[0];
@@ -277,12 +272,12 @@ public class EffectsTests
 		brightness.rampOffset = 0.3f;
 		DarkNoise noise = lens.AddComponent<DarkNoise>();
 		noise.darkNoiseShader = new Shader();
-		noise.grainTexture = new Texture2D(Screen.width / 4, Screen.height / 2, TextureFormat.RGBA32, false);
+		noise.grainTexture = Scene.Tex(Screen.width / 4, Screen.height / 2);
 		noise.grainSize = 2;
 		Detonator blast = new GameObject("Explosion").AddComponent<Detonator>();
 		DetonatorSound boom = blast.gameObject.AddComponent<DetonatorSound>();
-		boom.closeDetonationSet = new[] { Sound("close", 1) };
-		boom.distanceDetonationSet = new[] { Sound("far", 1) };
+		boom.closeDetonationSet = new[] { Scene.Sound("close", 1) };
+		boom.distanceDetonationSet = new[] { Scene.Sound("far", 1) };
 		Wall("Untagged", new Vector3(0, 4, 0));
 		Laser laser = Scene.Child(null, "Laser").gameObject.AddComponent<Laser>();
 		laser.transform.position = new Vector3(0, 1, 0);
@@ -296,9 +291,9 @@ public class EffectsTests
 		WaterPlayerEffects water = pool.gameObject.AddComponent<WaterPlayerEffects>();
 		water.waterEffectsRoot = Scene.Child(pool.transform, "Effects").gameObject;
 		water.soldierImpactAudioSource = water.waterEffectsRoot.AddComponent<AudioSource>();
-		water.soldierImpactAudioSource.clip = Sound("splash", 1);
+		water.soldierImpactAudioSource.clip = Scene.Sound("splash", 1);
 		water.soldierInWaterAudioSource = Scene.Child(water.waterEffectsRoot.transform, "Wading").gameObject.AddComponent<AudioSource>();
-		water.soldierInWaterAudioSource.clip = Sound("wade", 0.5f);
+		water.soldierInWaterAudioSource.clip = Scene.Sound("wade", 0.5f);
 		water.soldierImpactParticleEmitters = new[] { Emitter(water.waterEffectsRoot.transform, "Splash", 8) };
 		water.soldierStandingInWaterEmitters = new[] { Emitter(water.waterEffectsRoot.transform, "Ripples", 1) };
 		water.soldierWalkingInWaterEmitters = new[] { Emitter(water.waterEffectsRoot.transform, "Wake", 2) };
@@ -424,7 +419,7 @@ public class EffectsTests
 	public void Texture_atlas_scales_each_texture_into_its_slot()
 	{
 		TextureAtlas atlas = new TextureAtlas(2, 2, 2, 2);
-		Texture2D red = new Texture2D(4, 4, TextureFormat.RGBA32, false);
+		Texture2D red = Scene.Tex(4, 4);
 		red.SetPixels(Enumerable.Repeat(Color.red, 16).ToArray(), 0);
 		Assert.Equal(0, atlas.AddTexture(red));
 		Assert.Equal(1, atlas.AddTexture(red));

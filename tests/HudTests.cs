@@ -5,18 +5,17 @@ using Xunit;
 
 public class HudTests
 {
-	static Texture2D Tex(int w, int h) { return new Texture2D(w, h, TextureFormat.RGBA32, false); }
 
 
 	static GUITexture Pic(Transform parent, string name, int w, int h)
 	{
 		GUITexture t = Scene.Add<GUITexture>(parent, name);
-		t.texture = Tex(w, h);
+		t.texture = Scene.Tex(w, h);
 		t.pixelInset = new Rect(0, 0, w, h);
 		return t;
 	}
 
-	static readonly Texture2D standing = Tex(32, 32), crouching = Tex(32, 24);
+	static readonly Texture2D standing = Scene.Tex(32, 32), crouching = Scene.Tex(32, 24);
 
 	// The HUD as the arena's and the player's prefabs hold it: after Arena.Load, before the level is built.
 	static void Build()
@@ -45,16 +44,16 @@ public class HudTests
 			c.crosshair_right = Pic(c.transform, "Right", 8, 2);
 			c.redDotGO = Pic(c.transform, "RedDot", 2, 2).gameObject;
 		}
-		Scene.Add<DamageIndicator>(hud, "DamageIndicator").damageIndicatorTexture = Tex(32, 64);
-		Scene.Add<GradientOverlay>(hud, "GradientOverlay").gradientTexture = Tex(4, 256);
+		Scene.Add<DamageIndicator>(hud, "DamageIndicator").damageIndicatorTexture = Scene.Tex(32, 64);
+		Scene.Add<GradientOverlay>(hud, "GradientOverlay").gradientTexture = Scene.Tex(4, 256);
 		ParticleEmitter numbers = Scene.Add<ParticleEmitter>(hud, "HealthParticles");
 		numbers.gameObject.AddComponent<HealthParticles>().criticalParticleEmitter = Scene.Add<ParticleEmitter>(numbers.transform, "Critical");
 
 		GameObject player = Arena.PlayerPrefab.gameObject;
 		// The bars' owner on a child: copies on other players destroy their own object.
 		HUD bars = Scene.Add<HUD>(Arena.PlayerPrefab, "HUD");
-		bars.iconHealth = Tex(32, 32);
-		bars.iconAmmo = Tex(32, 32);
+		bars.iconHealth = Scene.Tex(32, 32);
+		bars.iconAmmo = Scene.Tex(32, 32);
 		bars.iconStaminaStanding = standing;
 		bars.iconStaminaCrouching = crouching;
 		bars.progressBarPrefab = BarPrefab();
@@ -447,6 +446,6 @@ public class HudTests
 
 	class StatusBox : MonoBehaviour
 	{
-		void OnGUI() { GuiStatusBox.DrawStatusBox(10, 10, Tex(32, 32), "3 | 9", 0.1f, Tex(95, 9), true); }
+		void OnGUI() { GuiStatusBox.DrawStatusBox(10, 10, Scene.Tex(32, 32), "3 | 9", 0.1f, Scene.Tex(95, 9), true); }
 	}
 }

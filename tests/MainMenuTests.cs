@@ -40,7 +40,7 @@ public class MainMenuTests : IDisposable
 		GameObject go = Scene.Inactive("Console");
 		Console console = go.AddComponent<Console>();
 		console.guiSkin = GameLevels.Skin;
-		console.whiteBox = new Texture2D(4, 4, TextureFormat.RGBA32, false);
+		console.whiteBox = Scene.Tex(4, 4);
 		go.SetActive(true);
 		return console;
 	}
@@ -322,7 +322,7 @@ public class MainMenuTests : IDisposable
 		GameObject taskbar = Scene.Inactive("GuiTaskbar");
 		GuiTaskbar bar = taskbar.AddComponent<GuiTaskbar>();
 		bar.guiSkin = GameLevels.Skin;
-		bar.iconEnterFullscreen = bar.iconExitFullscreen = bar.iconSfxOn = bar.iconSfxOff = bar.tooltipIcon = new Texture2D(32, 32, TextureFormat.RGBA32, false);
+		bar.iconEnterFullscreen = bar.iconExitFullscreen = bar.iconSfxOn = bar.iconSfxOff = bar.tooltipIcon = Scene.Tex(32, 32);
 		taskbar.SetActive(true);
 		Assert.Equal(0, AudioListener.volume);
 

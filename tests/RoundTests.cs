@@ -43,9 +43,9 @@ public class RoundTests
 		timer.timerHeaderText = Scene.Add<GUIText>(timer.transform, "Header");
 		timer.timerNumberText = Scene.Add<GUIText>(timer.transform, "Number");
 		timer.timerNumberTextShadow = Scene.Add<GUIText>(timer.transform, "Shadow");
-		timer.buzzerAudio = AudioClip.Create("Buzzer", 88200, 1, 44100, false, false);
+		timer.buzzerAudio = Scene.Sound("Buzzer", 2);
 		timer.tickingAudioSource = timer.gameObject.AddComponent<AudioSource>();
-		timer.tickingAudioSource.clip = AudioClip.Create("Ticking", 44100 * 10, 1, 44100, false, false);
+		timer.tickingAudioSource.clip = Scene.Sound("Ticking", 10);
 		GuiEndOfRound endOfRound = Scene.Add<GuiEndOfRound>(gui, "GuiEndOfRound");
 		endOfRound.guiSkin = GameLevels.Skin;
 		endOfRound.scoreboardTab = gui.Find("GuiScoreboardTab").GetComponent<GuiScoreboardTab>();

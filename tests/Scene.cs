@@ -48,6 +48,11 @@ public static class Scene
 		return Child(parent, name).gameObject.AddComponent<T>();
 	}
 
+	// Blank art: a texture of this size, a silent clip this long.
+	public static Texture2D Tex(int w, int h) { return new Texture2D(w, h, TextureFormat.RGBA32, false); }
+
+	public static AudioClip Sound(string name, float seconds) { return AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false, false); }
+
 	// An object made inactive, to be set up and then woken, as a scene load does.
 	public static GameObject Inactive(string name, Transform parent = null)
 	{

@@ -336,7 +336,7 @@ public class WebTests : IDisposable
 	public void Service_posts_fields_encrypted_and_the_texture_as_png()
 	{
 		Upload upload = Wake<Upload>("Upload");
-		Texture2D tex = new Texture2D(2, 1, TextureFormat.RGBA32, false);
+		Texture2D tex = Scene.Tex(2, 1);
 		tex.SetPixels(0, 0, 2, 1, new[] { Color.red, Color.blue });
 
 		// No fields: a plain GET, the picture dropped.
