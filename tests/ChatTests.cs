@@ -54,9 +54,8 @@ public class ChatTests
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("hi all"), 1));
 		Assert.Contains("Remote:", Engine.Drawn);
 		GuiChatMessage line = (GuiChatMessage)Object.FindObjectOfType(typeof(GuiChatMessage));
-		FieldInfo alpha = typeof(GuiChatMessage).GetField("textAlpha", BindingFlags.NonPublic | BindingFlags.Instance);
 		Engine.Run(1);
-		Assert.Equal(1f, (float)alpha.GetValue(line));
+		Assert.Equal(1f, Scene.Field<float>(line, "textAlpha"));
 
 		// Return opens the chat (the others see the typing), Return sends.
 		Scene.Press(KeyCode.Return);
@@ -75,7 +74,7 @@ public class ChatTests
 		Assert.Single(remote.Got(108));
 
 		Engine.Run(15);
-		Assert.Equal(0f, (float)alpha.GetValue(line));
+		Assert.Equal(0f, Scene.Field<float>(line, "textAlpha"));
 		Arena.Remote.LeaveAll();
 	}
 	static EventVoteKick Vote(int id)
