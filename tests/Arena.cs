@@ -348,6 +348,9 @@ public static class Arena
 		Xunit.Assert.True(RunUntil(() => PhotonHelper.LocalPlayer.teamId == team, 1));
 	}
 
+	// Runs frames for this long, servicing the live remotes.
+	public static void Run(float seconds) { RunUntil(() => false, seconds); }
+
 	// Runs frames, servicing the live remotes, until the condition holds or the game time runs out.
 	public static bool RunUntil(System.Func<bool> done, float seconds)
 	{

@@ -61,7 +61,7 @@ public class AwardTests
 			Assert.Contains(line, drawn);
 		GuiRoundStatMessage[] lines = (GuiRoundStatMessage[])Object.FindObjectsOfType(typeof(GuiRoundStatMessage));
 		Assert.Equal(6, lines.Length);
-		Arena.RunUntil(() => false, 1);
+		Arena.Run(1);
 		Assert.Equal(new[] { 0f, 20f, 40f, 60f, 80f, 100f }, lines.Select(l => Scene.Field<float>(l, "textOffset")).OrderBy(f => f).ToArray());
 		Assert.True(Arena.RunUntil(() => !Engine.Drawn.Contains("Kamikaze:"), 16));
 		Assert.Empty(Object.FindObjectsOfType(typeof(GuiRoundStatMessage)));
@@ -185,7 +185,7 @@ public class AwardTests
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Massacre:"), 1));
 		Assert.Contains("got 5 kills", Engine.Drawn);
 		Assert.Single(Object.FindObjectsOfType(typeof(GuiRoundStatMessage)));
-		Arena.RunUntil(() => false, 1);
+		Arena.Run(1);
 		Assert.Empty(master.Got(124));
 		master.Leave();
 	}

@@ -39,7 +39,7 @@ public class ChatTests
 	{
 		Scene.Press(key);
 		Engine.Type(text + "\n");
-		Arena.RunUntil(() => false, 0.1f);
+		Arena.Run(0.1f);
 	}
 
 	[Fact]
@@ -70,7 +70,7 @@ public class ChatTests
 		// A profane line is not sent.
 		Engine.Run(2.1f);
 		Say("oh shit");
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		Assert.Single(remote.Got(108));
 
 		Engine.Run(15);
@@ -192,7 +192,7 @@ public class ChatTests
 		r[1].SendDeath(0, EventPlayerDamage.DamageTypes.Suicide);
 		Engine.Run(1.6f);
 		r[1].Send(108, Line("from the dead", false));
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		Assert.DoesNotContain("foe team", Engine.Drawn);
 		Assert.DoesNotContain("from the dead", Engine.Drawn);
 
@@ -227,7 +227,7 @@ public class ChatTests
 		Assert.Equal(1, r[1].Got(126)[1][(byte)2]);
 		r[2].Send(125, Vote(local));
 		Assert.True(Arena.RunUntil(() => r[1].Got(126).Count == 3, 1));
-		Arena.RunUntil(() => false, 1);
+		Arena.Run(1);
 		Assert.Equal(2, r[1].Got(126)[2][(byte)2]);
 		Assert.DoesNotContain(r[1].Got(126), h => (byte)h[(byte)0] == (byte)VoteKickStatus.Kicked);
 
@@ -237,7 +237,7 @@ public class ChatTests
 		new LocalEventVoteKick(local, r[2].Id);
 		Assert.StartsWith("You have to wait 60.0 seconds", said[said.Count - 1].message);
 		Assert.True(Arena.RunUntil(() => r[1].Got(125).Count > 0, 1));
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		Assert.Single(r[1].Received, e => e.Code == 125 && (int)e[ExitGames.Client.Photon.Lite.LiteOpKey.ActorNr] == local);
 		Arena.Remote.LeaveAll();
 	}
@@ -272,7 +272,7 @@ public class ChatTests
 		other.SendDeath(master.Id, EventPlayerDamage.DamageTypes.Suicide);
 		other.SendDeath(master.Id, EventPlayerDamage.DamageTypes.Fall);
 		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(other.Id).deaths == 1, 1));
-		Arena.RunUntil(() => false, 0.2f);
+		Arena.Run(0.2f);
 		Assert.Equal(0, PhotonHelper.GetPlayer(master.Id).kills);
 		Assert.Equal(0, board.GetAliveTeamPlayerCount(1));
 

@@ -24,7 +24,7 @@ public class CombatTests
 		enemy = PhotonHelper.GetPlayer(remote.Id);
 		Assert.True(enemy.physicalPlayer != null);
 		local.physicalPlayer.position = Vector3.zero;
-		Arena.RunUntil(() => false, 0.7f);
+		Arena.Run(0.7f);
 		enemy.physicalPlayer.position = Ahead(local, 3);
 		return remote;
 	}
@@ -58,7 +58,7 @@ public class CombatTests
 		Input.SetKey(KeyCode.LeftShift, false);
 		Input.SetKey(KeyCode.W, false);
 		Assert.InRange(controller.playerCurrentStamina, 70f, 80f);
-		Arena.RunUntil(() => false, 0.6f);
+		Arena.Run(0.6f);
 		Hashtable moved = Last(remote, 103);
 		remote.Leave();
 		Assert.Equal(local.physicalPlayer.position, new Vector3((float)moved[(byte)0], (float)moved[(byte)1], (float)moved[(byte)2]));
@@ -73,7 +73,7 @@ public class CombatTests
 
 	static Hashtable Last(Arena.Remote remote, byte code)
 	{
-		Arena.RunUntil(() => false, 0.1f);
+		Arena.Run(0.1f);
 		System.Collections.Generic.List<Hashtable> got = remote.Got(code);
 		return got.Count > 0 ? got[got.Count - 1] : null;
 	}
@@ -307,14 +307,14 @@ public class CombatTests
 		Vector3 start = enemy.physicalPlayer.position;
 		moved.position = start + Vector3.forward * 2;
 		remote.Send(103, moved);
-		Arena.RunUntil(() => false, 0.1f);
+		Arena.Run(0.1f);
 		float z = enemy.physicalPlayer.position.z;
 		Assert.InRange(z, start.z + 0.1f, start.z + 1.9f);
-		Arena.RunUntil(() => false, 1.5f);
+		Arena.Run(1.5f);
 		Assert.InRange(enemy.physicalPlayer.position.z, start.z + 1.9f, start.z + 2.1f);
 		moved.position = start + Vector3.forward * 30;
 		remote.Send(103, moved);
-		Arena.RunUntil(() => false, 0.1f);
+		Arena.Run(0.1f);
 		remote.Leave();
 		Assert.Equal(moved.position.z, enemy.physicalPlayer.position.z, 3);
 	}

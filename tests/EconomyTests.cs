@@ -287,11 +287,11 @@ public class EconomyTests
 		for (int i = 0; i < 5; i++)
 		{
 			remote.SendDeath(local.playerId, i == 4 ? EventPlayerDamage.DamageTypes.Melee : EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
-			Arena.RunUntil(() => false, 1);
+			Arena.Run(1);
 		}
 		Engine.Run(4);
 		remote.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.MP5);
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		Assert.Equal(new[] { "Multi-Kill (x2) 600", "Multi-Kill (x3) 900", "Multi-Kill (x4) 1200", "Multi-Kill (x5) 1500" }, paid.FindAll(p => p.StartsWith("Multi-Kill")));
 		Assert.Equal(new[] { "Kill Streak (x5) 500" }, paid.FindAll(p => p.StartsWith("Kill Streak")));
 		Assert.Contains("Melee Kill 600", paid);
@@ -310,12 +310,12 @@ public class EconomyTests
 		Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 6);
 		List<string> paid = Achievements();
 		remote.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
-		Arena.RunUntil(() => false, 0.3f);
+		Arena.Run(0.3f);
 		// Killed by the player it had killed (its grenade), then its own grenade kills another: one Cross Kill.
 		new EventDeath(local.playerId, remote.Id, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.Nade);
-		Arena.RunUntil(() => false, 0.3f);
+		Arena.Run(0.3f);
 		other.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.MP5);
-		Arena.RunUntil(() => false, 0.3f);
+		Arena.Run(0.3f);
 		Assert.Equal(new[] { "Cross Kill 100" }, paid.FindAll(p => p.StartsWith("Cross Kill")));
 		Assert.Contains("Grenade Kill 600", paid);
 		remote.Leave();

@@ -134,7 +134,7 @@ public class HudTests
 		remote.SendJoinTeam(1);
 		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 10));
 		enemy = PhotonHelper.GetPlayer(remote.Id);
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		return local;
 	}
 
@@ -171,14 +171,14 @@ public class HudTests
 		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Crouching, false);
 		Assert.Same(standing, stamina.iconGuiTexture.texture);
 		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Slot_1, true);
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		Assert.Equal("-- | --", ammo.messageGuiText.text);
 		// A warning while all the ammo left fits one magazine: the knife has none.
 		Assert.Equal(Color.red, ammo.backgroundGuiTexture.color);
 		Assert.Equal(Color.red, ammo.messageGuiText.material.color);
 		new EventPurchaseWeapon(local.playerId, (int)PlayerConstants.eWeaponSlot.PROJECTILE, WeaponModel.WeaponType.Nade, 0);
 		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Slot_4, true);
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		WeaponModel nade = local.GetWeaponManager().GetCurrentWeapon();
 		Assert.Equal(nade.GetMagazineAmmoRemaining().ToString(), ammo.messageGuiText.text);
 		Assert.Equal(Color.white, ammo.backgroundGuiTexture.color);
@@ -221,7 +221,7 @@ public class HudTests
 		Assert.False(fps.gameObject.activeSelf);
 		Options().SetShowPing(true);
 		Options().SetShowFramerate(true);
-		Arena.RunUntil(() => false, 0.6f);
+		Arena.Run(0.6f);
 		Assert.Contains((PhotonHelper.GetPing() / 2f).ToString("0") + " ms", Engine.Drawn);
 		Assert.Contains("60 fps", Engine.Drawn);
 		Options().SetShowPing(false);
@@ -283,11 +283,11 @@ public class HudTests
 		Arena.Remote mate = new Arena.Remote();
 		mate.SendPlayerInfo("Mate", 0, true);
 		Assert.True(Arena.RunUntil(() => Avatar(mate.Id) != null, 1));
-		Arena.RunUntil(() => false, 0.7f);
+		Arena.Run(0.7f);
 		Assert.Equal(new[] { -136f / Screen.width, -103f / Screen.width }, new[] { own.transform.localPosition.x, Avatar(mate.Id).transform.localPosition.x });
 		mate.Leave();
 		Assert.True(Arena.RunUntil(() => Avatar(mate.Id) == null, 1));
-		Arena.RunUntil(() => false, 0.7f);
+		Arena.Run(0.7f);
 		Assert.Equal(-103f / Screen.width, own.transform.localPosition.x, 4);
 
 		Options().SetShowHud(false);
@@ -435,7 +435,7 @@ public class HudTests
 		new EventPlayerDamage(1, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
 		GuiGameplayOptionsTab.showDamageIndicator = false;
 		remote.SendDamage(PhotonHelper.LocalPlayerId, 1);
-		Arena.RunUntil(() => false, 0.3f);
+		Arena.Run(0.3f);
 		GuiGameplayOptionsTab.showDamageIndicator = true;
 		Assert.Equal(97f, local.physicalPlayer.GetComponent<Health>().GetHealth());
 		Assert.False(arrow.enabled);

@@ -118,7 +118,7 @@ public class RoundTests
 		Arena.JoinTeam(0);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 6));
 		first.SendDeath(PhotonHelper.LocalPlayerId);
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		Assert.Equal(BaseRoundMode.RoundState.InProgress, State);
 
 		// The second Militia player shoots the last SWAT player dead: Militia wins the round.
@@ -141,9 +141,9 @@ public class RoundTests
 		use.circle = progress.AddComponent<BuildCircleMesh>();
 		Transform site = GameObject.Find("SabotageSpots").transform.Find("A");
 		PhotonHelper.LocalPlayer.physicalPlayer.position = site.position;
-		Arena.RunUntil(() => false, 0.2f);
+		Arena.Run(0.2f);
 		Input.SetKey(KeyCode.E, true);
-		Arena.RunUntil(() => false, seconds / 2);
+		Arena.Run(seconds / 2);
 		Assert.InRange(use.circle.endAngle, 150f, 210f);
 		Assert.NotNull(Object.FindObjectOfType(typeof(SabotageSpotUsage)));
 		Arena.RunUntil(() => Object.FindObjectOfType(typeof(SabotageSpotUsage)) == null, seconds / 2 + 0.2f);
@@ -187,7 +187,7 @@ public class RoundTests
 		bomb.sabotageSpotID = 1;
 		remote.Send(121, bomb);
 		Assert.True(Arena.RunUntil(() => Object.FindObjectOfType(typeof(SabotageSpotUsage)) != null, 1));
-		Arena.RunUntil(() => false, GameSettingsManager.bombPlantTime);
+		Arena.Run(GameSettingsManager.bombPlantTime);
 		bomb.eventType = SabotageMode.BombEventType.Activate;
 		bomb.isBombPlanted = true;
 		remote.Send(121, bomb);
@@ -307,7 +307,7 @@ public class RoundTests
 		Join("late", GameModeManager.GameMode.Sabotage, 10, 120);
 		Arena.Remote remote = Match(1);
 		UseBombSite(GameSettingsManager.bombPlantTime);
-		Arena.RunUntil(() => false, 1);
+		Arena.Run(1);
 		Arena.Remote late = new Arena.Remote();
 		late.SendPlayerInfo("Late", -1);
 		Assert.True(Arena.RunUntil(() => late.Got(113).Count > 0 && late.Got(121).Count > 0, 1));
@@ -329,7 +329,7 @@ public class RoundTests
 		bomb.eventType = SabotageMode.BombEventType.StartUsage;
 		bomb.sabotageSpotID = 1;
 		remote.Send(121, bomb);
-		Arena.RunUntil(() => false, GameSettingsManager.neutralizationTime);
+		Arena.Run(GameSettingsManager.neutralizationTime);
 		bomb.eventType = SabotageMode.BombEventType.Deactivate;
 		remote.Send(121, bomb);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
@@ -340,7 +340,7 @@ public class RoundTests
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 11));
 		UseBombSite(GameSettingsManager.bombPlantTime);
 		remote.SendDamage(PhotonHelper.LocalPlayerId, 100);
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		Assert.False(PhotonHelper.LocalPlayer.IsAlive);
 		Assert.Equal(BaseRoundMode.RoundState.InProgress, State);
 		remote.SendDeath(PhotonHelper.LocalPlayerId);

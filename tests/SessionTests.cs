@@ -89,7 +89,7 @@ public class SessionTests : System.IDisposable
 		remote.Send(108, message);
 		message.message = "flood";
 		remote.Send(108, message);
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		Assert.Equal(2, chat.Count);
 		Assert.Equal("hi", chat[1].message);
 		Assert.Equal(remote.Id, chat[1].playerId);
@@ -111,7 +111,7 @@ public class SessionTests : System.IDisposable
 		remote.SendDamage(local.playerId, 30);
 		remote.Send(120, Arena.Remote.Make<EventSpawnPhysicsNade>());
 		remote.Send(120, Arena.Remote.Make<EventSpawnPhysicsNade>());
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		Assert.Single(damage);
 		Assert.Single(nades);
 
@@ -119,11 +119,11 @@ public class SessionTests : System.IDisposable
 		EventPlayerPing ping = Arena.Remote.Make<EventPlayerPing>();
 		ping.ping = 5;
 		for (int i = 0; i < 101; i++) remote.Send(116, ping);
-		Arena.RunUntil(() => false, 1.5f);
+		Arena.Run(1.5f);
 		Assert.Equal(5, other.ping);
 		ping.ping = 7;
 		remote.Send(116, ping);
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		Assert.Equal(5, other.ping);
 		remote.Leave();
 	}
@@ -161,7 +161,7 @@ public class SessionTests : System.IDisposable
 		Assert.False(PhotonHelper.IsMasterPlayer());
 		second.Send(114, Arena.Remote.Make<EventRoundWaiting>());
 		first.Send(114, Arena.Remote.Make<EventRoundWaiting>());
-		Arena.RunUntil(() => false, 0.5f);
+		Arena.Run(0.5f);
 		Assert.Single(waiting);
 		Assert.Equal(first.Id, waiting[0].playerId);
 
