@@ -156,8 +156,6 @@ namespace UnityEngine
 		public AnimationState CrossFadeQueued(string animation) { m_Queued.Add(animation); return this[animation]; }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation); }
 
-		public void Blend(string animation) { Blend(animation, 1, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
 		public void Blend(string animation, float targetWeight, float fadeLength)
 		{
 			AnimationState s = this[animation];

@@ -71,7 +71,6 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image) { }
 
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, new GUIContent(text)); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return Window(id, clientRect, func, new GUIContent(text)); }
 		static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content)
 		{
 			Draw(clientRect, content, false);

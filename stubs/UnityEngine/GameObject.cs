@@ -154,7 +154,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { Engine.Message(this, methodName, value, SendMessageOptions.RequireReceiver, 0); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Message(this, methodName, value, options, 0); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Engine.Message(this, methodName, null, options, 0); }
-		public void BroadcastMessage(string methodName) { Engine.Message(this, methodName, null, SendMessageOptions.RequireReceiver, 1); }
 		public void BroadcastMessage(string methodName, object parameter) { Engine.Message(this, methodName, parameter, SendMessageOptions.RequireReceiver, 1); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Engine.Message(this, methodName, parameter, options, 1); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { Engine.Message(this, methodName, null, options, 1); }

@@ -68,7 +68,6 @@ namespace UnityEngine
 			Vector3 u = Vector3.Cross(f, r);
 			return FromBasis(r, u, f);
 		}
-		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
 		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
 		// Rotation whose matrix has the columns r, u, f.
