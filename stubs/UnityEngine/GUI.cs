@@ -63,7 +63,6 @@ namespace UnityEngine
 		public static void Box(Rect position, GUIContent content, GUIStyle style) { Draw(position, content, false); }
 
 		public static bool Button(Rect position, string text) { return Draw(position, new GUIContent(text), true); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Draw(position, new GUIContent(text), true); }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Draw(position, content, true); }
 
 		public static string TextField(Rect position, string text) { return GuiFrame.Field(position, text, TakeName()); }

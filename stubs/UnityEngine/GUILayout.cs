@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Label(Place(content, style, options), content, style); }
 
 		public static void Box(string text, params GUILayoutOption[] options) { Box(new GUIContent(text), GUI.skin.box, options); }
-		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { Box(new GUIContent(text), style, options); }
 		static void Box(GUIContent content, GUIStyle style, GUILayoutOption[] options) { GUI.Box(Place(content, style, options), content, style); }
 
 		public static bool Button(string text, params GUILayoutOption[] options) { return Button(new GUIContent(text), GUI.skin.button, options); }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		int _mask;
 
 		public static implicit operator int(LayerMask mask) { return mask._mask; }
-		public static implicit operator LayerMask(int intVal) { LayerMask m; m._mask = intVal; return m; }
 
 		public static int NameToLayer(string layerName)
 		{

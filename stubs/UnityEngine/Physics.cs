@@ -27,10 +27,6 @@ namespace UnityEngine
 			RaycastHit hit;
 			return Raycast(ray.origin, ray.direction, out hit, distance, layerMask);
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
-		}
 
 		// Colliders (triggers included) whose bounds reach within radius of position.
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)

@@ -22,7 +22,6 @@ namespace UnityEngine
 		}
 
 		public bool Contains(Vector2 point) { return point.x >= _x && point.x < xMax && point.y >= _y && point.y < yMax; }
-		public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
 
 		public static bool operator ==(Rect a, Rect b) { return a._x == b._x && a._y == b._y && a._w == b._w && a._h == b._h; }
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
