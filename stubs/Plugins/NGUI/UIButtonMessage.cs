@@ -3,21 +3,11 @@ using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+	public enum Trigger { OnClick, OnDoubleClick }
 
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-
-	void OnHover(bool isOver)
-	{
-		if ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut)) Send();
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)) Send();
-	}
 
 	void OnClick()
 	{
