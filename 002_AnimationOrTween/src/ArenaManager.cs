@@ -133,9 +133,9 @@ public class ArenaManager : MonoBehaviour
 				JSONObject field = arenaJson.GetField("domains");
 				if (field.type != JSONObject.Type.NULL)
 				{
-					if (!field.list.Exists(d => d.str == "all"))
+					if (!field.list.Contains(new JSONObject("all")))
 					{
-						if (!field.list.Exists(d => d.str == domain))
+						if (!field.list.Contains(new JSONObject(domain)))
 						{
 							continue;
 						}
@@ -147,7 +147,7 @@ public class ArenaManager : MonoBehaviour
 				JSONObject field2 = arenaJson.GetField("brands");
 				if (field2.type != JSONObject.Type.NULL)
 				{
-					if (!field2.list.Exists(b => b.str == brandSettings.brandId))
+					if (!field2.list.Contains(new JSONObject(brandSettings.brandId)))
 					{
 						continue;
 					}

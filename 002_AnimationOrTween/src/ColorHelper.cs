@@ -14,8 +14,7 @@ public class ColorHelper
 	public static Color malibu = new Color(96f / 255f, 162f / 255f, 56f / 255f, 255f / 255f);
 	public static Color holly = new Color(162f / 255f, 56f / 255f, 56f / 255f, 255f / 255f);
 
-	// Selected buttons and rows, caption backgrounds, and the damage the local player dealt.
+	// Selected buttons and rows, and caption backgrounds.
 	public static Color yellow = new Color(255f/255f, 204f/255f, 0f/255f, 255f/255f);
 	public static Color hilight = new Color(60f/255f, 60f/255f, 60f/255f, 255f/255f);
-	public static Color damageGood = new Color(146f/255f, 189f/255f, 137f/255f, 255f/255f);
 }

@@ -79,9 +79,9 @@ public class GameSettingsManager : MonoBehaviour
 				JSONObject field = setting.GetField("domainFilters");
 				if (field.type != JSONObject.Type.NULL)
 				{
-					if (!field.list.Exists(d => d.str == "all"))
+					if (!field.list.Contains(new JSONObject("all")))
 					{
-						if (!field.list.Exists(d => d.str == DomainHelper.GetDomain(Application.absoluteURL)))
+						if (!field.list.Contains(new JSONObject(DomainHelper.GetDomain(Application.absoluteURL))))
 						{
 							continue;
 						}

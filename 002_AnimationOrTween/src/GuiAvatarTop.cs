@@ -71,7 +71,7 @@ public class GuiAvatarTop : MonoBehaviour
             SetDead();
         }
         SetIsSpecated(false );
-        damageGoodText.material.color = ColorHelper.damageGood;
+        damageGoodText.material.color = ColorHelper.green;
         damageGoodShadowText.material.color = Color.black;
         SetDamageValue(0, false );
         targetHitTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.0f);

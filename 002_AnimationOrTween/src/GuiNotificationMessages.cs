@@ -38,8 +38,8 @@ public class GuiNotificationMessages : MonoBehaviour
 		// colour.
 		if (attackerTeamId != 0 && attackerTeamId != 1)
 		{
-			Debug.Log("TeamId: " + attackerTeamId);
 			attackerTeamId = 0;
+			Debug.Log("TeamId: " + attackerTeamId);
 		}
 		
 		notificationMessage.attackerTeamId = attackerTeamId;
@@ -51,8 +51,8 @@ public class GuiNotificationMessages : MonoBehaviour
 		
 		if (victimTeamId != 0 && victimTeamId != 1)
 		{
-			Debug.Log("TeamId: " + victimTeamId);
 			victimTeamId = 0;
+			Debug.Log("TeamId: " + victimTeamId);
 		}
 		
 		notificationMessage.victimTeamId = victimTeamId;

@@ -28,8 +28,7 @@ public class PlayerModel : MonoBehaviour {
     private string clanTag = null;
     private string clanNameWithoutTag = null;
 
-    // Host of the avatar and clan pictures; a setting the host and tests may point elsewhere.
-    public static string baseUrl = "http://www.playerservice.example";
+    private static readonly string baseUrl = "http://www.playerservice.example";
 
     public static bool HasLocalSavedProfile() {
         return PlayerPrefs.HasKey("PlayerModel.nickname");

@@ -50,7 +50,7 @@ public class ThirdPersonGraphics : MonoBehaviour
 	
 	void OnEventGameplayOption(EventGameplayOption e)
 	{
-		if(e.key == "CameraView")
+		if(e.key == GuiGameplayOptionsTab.Keys.CameraView)
 			UpdateThirdPersonVisibility();
 	}
 	
