@@ -60,7 +60,7 @@ public class RoundStatSurvivor : BaseRoundStat
 				this.roundStatManager.Add(this.lastPlayer, RoundStatEnum.Survivor, this.playersLeft);
 			}
 		}
-		else if(timePassed >= 30 && this.playersLeft >= 2 && PhotonHelper.GetPlayer(this.lastPlayer).IsAlive)
+		else if(timePassed >= 30 && this.playersLeft >= 2)
 		{
 			this.roundStatManager.Add(this.lastPlayer, RoundStatEnum.Survivor, (int)timePassed);
 		}

@@ -36,7 +36,7 @@ public static class RoundStatUtil
 	}
 
     /// <summary>
-    /// Same rule for float values: nothing at or below 0 can win.
+    /// Unlike the int version, a tie keeps the first id enumerated; nothing at or below 0 can win.
     /// </summary>
     public static int GetBestPlayer(Dictionary<int, float> playerDictionary, out float max)
     {
