@@ -18,11 +18,12 @@ public class UIButtonControlledObject : MonoBehaviour
 	public Action action;
 	
 	/// <summary>
-	/// Acts on the press only, so a click applies the action once.
+	/// Acts on both press and release, so a click applies the action twice. For ToggleActive this
+	/// cancels out.
 	/// </summary>
 	void OnPress( bool isPressed )
 	{
-		if ( enabled && isPressed )
+		if ( enabled )
 		{
             if (action == Action.SetActive)
             {
