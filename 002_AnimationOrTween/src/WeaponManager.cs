@@ -213,7 +213,7 @@ public class WeaponManager : MonoBehaviour {
 		playerAttachments.ToggleAttachment(e.weaponType, e.attachmentType);
 	
 		//Re-issue the weapon in the slot that holds the toggled weapon type so the attachments are applied
-		for(int i=0; i<=(int)PlayerConstants.eWeaponSlot.PROJECTILE; i++) {
+		for(int i=0; i<=3; i++) {
 			WeaponModel weaponModel = GetSlot(i);
 			
 			if(weaponModel.weaponType == e.weaponType) {
