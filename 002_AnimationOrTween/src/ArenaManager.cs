@@ -384,7 +384,6 @@ public class ArenaManager : MonoBehaviour
 		{
 			Debug.LogError("AssetCache Error: " + arena.ARENA.error);
 			arena.ARENA.Dispose();
-			arena.ARENA = null;
 		}
 	}
 

@@ -151,7 +151,6 @@ public class AssetCache : MonoBehaviour
         {
             Debug.LogError("AssetCache Error: " + assetBundleContainer.req.error);
             assetBundleContainer.req.Dispose();
-            assetBundleContainer.req = null;
         }
     }
 
