@@ -183,7 +183,7 @@ public class NPlayWeb : MonoBehaviour
 		NetworkPlayer localPlayer = PhotonHelper.LocalPlayer;
 		if (localPlayer == null)
 			return;
-        // A teamColor of -1 means no team, so the round result is not recorded.
+        // A teamId of -1 means no team, so the round result is not recorded.
         if (localPlayer.teamId == -1)
             return;
 		// Team value 2 stands for a draw here, checked before comparing with the player's team.

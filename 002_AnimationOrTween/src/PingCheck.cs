@@ -44,7 +44,7 @@ public class PingCheck : MonoBehaviour
                     {
                         avg += time;
                     }
-                    // The dequeue leaves exactly 30 samples. Example: with serverPing 50, an
+                    // The dequeue leaves exactly 30 samples. Example: with pingLimit 50, an
                     // average above 100 sends the player to the menu.
                     avg = avg / pingQueueLimit;
                     if (avg > Globals.pingLimit * 2)

@@ -300,7 +300,7 @@ public class PlayerInput : MonoBehaviour
 		}
 		
 		// Weapon slot keys only work in these round states. ShouldProcessInput also blocks
-		// RoundStart, so in effect only InProgress and WaitForPlayers get here.
+		// RoundStart, so in effect only InProgress and Waiting get here.
 		if(BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress || 
 			BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.Waiting ||
 			BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.RoundStart)

@@ -17,7 +17,7 @@ public class Ragdoll : MonoBehaviour {
 		myRenderer.sharedMesh = customMesh;
 		myRenderer.material = customMaterial;
 		
-		// Only during WaitForPlayers is the ragdoll removed after 10 seconds.
+		// Only during Waiting is the ragdoll removed after 10 seconds.
 		if (BaseRoundMode.GetRoundState () == BaseRoundMode.RoundState.Waiting)
 		{
 			yield return new WaitForSeconds (10.0f);
