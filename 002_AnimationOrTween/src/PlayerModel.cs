@@ -103,8 +103,6 @@ public class PlayerModel : MonoBehaviour {
     }
     
     void Start() {
-        StartCoroutine(DownloadAvatar());
-        StartCoroutine(DownloadClanPhoto());
     }
 
     public Texture2D GetAvatarTexture() {
