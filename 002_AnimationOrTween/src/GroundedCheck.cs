@@ -112,7 +112,7 @@ public class GroundedCheck : MonoBehaviour
 			// both attacker and victim.
 			if (maxFall > 23f)
 			{
-                new EventPlayerDamage(((int)maxFall) - 22, playerId, playerId, EventPlayerDamage.DamageTypes.Fall, WeaponModel.WeaponType.None);
+                new EventPlayerDamage(((int)maxFall) - 22, playerId, playerId, EventPlayerDamage.DamageTypes.Fall, WeaponModel.WeaponType.Melee);
 			}
 			
 			maxFall = 0f;
