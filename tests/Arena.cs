@@ -22,19 +22,11 @@ public static class Arena
 	// The player prefab PhysicalPlayerBuilder instantiates.
 	public static Transform PlayerPrefab;
 
-	static Texture2D Blank() { return new Texture2D(32, 32, TextureFormat.RGBA32, false); }
-
-	static T Add<T>(Transform parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
+	static T Add<T>(Transform parent, string name) where T : Component { return Scene.Add<T>(parent, name); }
 
 	static Transform Child(Transform parent, string name, Vector3 position)
 	{
-		Transform t = new GameObject(name).transform;
-		t.parent = parent;
+		Transform t = Scene.Child(parent, name);
 		t.localPosition = position;
 		return t;
 	}
@@ -51,15 +43,13 @@ public static class Arena
 	// Remotes left, a fresh scene with the host's levels, the persistent InitializeArena holding the arena prefabs, and the arena level registered.
 	public static void Setup()
 	{
-		foreach (Remote r in Remote.Live.ToArray()) r.Leave();
+		Remote.LeaveAll();
 		Scene.Fresh();
 		// The boot scene's console: the level load destroys it, its static instance stays (issue 11).
-		GameObject boot = new GameObject("Console");
-		boot.SetActive(false);
+		GameObject boot = Scene.Inactive("Console");
 		boot.AddComponent<Console>().guiSkin = GameLevels.Skin;
 		boot.SetActive(true);
-		GameObject holder = new GameObject("Assets");
-		holder.SetActive(false);
+		GameObject holder = Scene.Inactive("Assets");
 		Object.DontDestroyOnLoad(holder);
 		Assets = holder.transform;
 		PlayerPrefab = BuildPlayerPrefab(Assets);
@@ -76,13 +66,11 @@ public static class Arena
 		GameLevels.InitializeArena();
 		InitializeArena init = (InitializeArena)Object.FindObjectOfType(typeof(InitializeArena));
 		init.requiredEntitiesPrefab = RequiredEntities;
-		init.sabotageSpotUsagePrefab = new GameObject("SabotageSpotUsage").transform;
-		init.sabotageSpotUsagePrefab.parent = Assets;
+		init.sabotageSpotUsagePrefab = Scene.Child(Assets, "SabotageSpotUsage");
 		// The plant/defuse usage's script and its arm/disarm sound (issue 8).
 		init.sabotageSpotUsagePrefab.gameObject.AddComponent<AudioSource>();
 		init.sabotageSpotUsagePrefab.gameObject.AddComponent<SabotageSpotUsage>();
-		init.sabotageSpotExplosionPrefab = new GameObject("SabotageSpotExplosion").transform;
-		init.sabotageSpotExplosionPrefab.parent = Assets;
+		init.sabotageSpotExplosionPrefab = Scene.Child(Assets, "SabotageSpotExplosion");
 	}
 
 	// The arena scene: floor, __RequiredGameElements (buy zones, ammo supply, sabotage spots, spawns), the welcome camera's position and the SingletonContainer.
@@ -103,7 +91,7 @@ public static class Arena
 		Child(supply, "ToolTipLocation", Vector3.up * 2);
 		Transform spot = Child(Child(elements, "SabotageSpots", Vector3.zero), "A", new Vector3(0, 2, -30));
 		Trigger(Child(spot, "TriggerArea", Vector3.zero), new Vector3(4, 3, 4));
-		spot.Find("TriggerArea").gameObject.AddComponent<AudioSource>().clip = AudioClip.Create("Beep", 4410, 1, 44100, false, false); // the planted bomb's beep (issue 8)
+		spot.Find("TriggerArea").gameObject.AddComponent<AudioSource>().clip = Scene.Sound("Beep", 0.1f); // the planted bomb's beep (issue 8)
 		Child(spot, "ToolTipLocation", Vector3.up * 2);
 		Child(spot, "SabotageSpotUsageLocation", Vector3.zero);
 		Transform spawns = Child(elements, "Spawns", Vector3.zero);
@@ -119,8 +107,7 @@ public static class Arena
 	// The scripts every arena runs, as one prefab: event reset, Photon client, ping check, builders, game logic, welcome camera, pause GUI and shop.
 	public static Transform BuildRequiredEntities(Transform parent)
 	{
-		Transform root = new GameObject("RequiredEntities").transform;
-		root.parent = parent;
+		Transform root = Scene.Child(parent, "RequiredEntities");
 		Add<EventManagerReset>(root, "EventManagerReset");
 
 		PhotonClient client = Add<PhotonClient>(root, "PhotonClient");
@@ -135,7 +122,7 @@ public static class Arena
 
 		Transform gui = Child(root, "GUI", Vector3.zero);
 		GuiScoreboardTab scoreboard = Add<GuiScoreboardTab>(gui, "GuiScoreboardTab");
-		scoreboard.avatarUnknown = scoreboard.avatarKongregate = scoreboard.avatarClan = scoreboard.avatarPremium = scoreboard.avatarAdmin = scoreboard.addFriend = scoreboard.deadIcon = Blank();
+		scoreboard.avatarUnknown = scoreboard.avatarKongregate = scoreboard.avatarClan = scoreboard.avatarPremium = scoreboard.avatarAdmin = scoreboard.addFriend = scoreboard.deadIcon = Scene.Tex(32, 32);
 		GuiTabWindow tabWindow = Add<GuiTabWindow>(gui, "GuiTabWindow");
 		tabWindow.guiSkin = GameLevels.Skin;
 		tabWindow.tabWindows = new List<BaseTabWindow> { scoreboard };
@@ -149,14 +136,14 @@ public static class Arena
 		GuiCustomize customize = Add<GuiCustomize>(gui, "GuiCustomize");
 		GuiShop shop = Add<GuiShop>(gui, "GuiShop");
 		customize.guiSkin = shop.guiSkin = GameLevels.Skin;
-		customize.weaponMP5 = customize.weaponM4A1 = customize.weaponM1014 = customize.weaponM110 = customize.weaponM249 = customize.weaponMP7 = customize.weaponNade = customize.weaponM9A1 = Blank();
-		shop.weaponMP5 = shop.weaponM4A1 = shop.weaponM1014 = shop.weaponM110 = shop.weaponM249 = shop.weaponMP7 = shop.weaponNade = shop.weaponM9A1 = shop.customizeIcon = Blank();
+		customize.weaponMP5 = customize.weaponM4A1 = customize.weaponM1014 = customize.weaponM110 = customize.weaponM249 = customize.weaponMP7 = customize.weaponNade = customize.weaponM9A1 = Scene.Tex(32, 32);
+		shop.weaponMP5 = shop.weaponM4A1 = shop.weaponM1014 = shop.weaponM110 = shop.weaponM249 = shop.weaponMP7 = shop.weaponNade = shop.weaponM9A1 = shop.customizeIcon = Scene.Tex(32, 32);
 		shop.guiCustomize = customize;
 		customize.enabled = shop.enabled = false;
 		// Chat input and the chat lines (issue 11).
 		GuiChat chat = Add<GuiChat>(gui, "GuiChat");
 		chat.guiSkin = GameLevels.Skin;
-		chat.iconTyping = Blank();
+		chat.iconTyping = Scene.Tex(32, 32);
 		GuiChatMessages lines = Add<GuiChatMessages>(gui, "GuiChatMessages");
 		lines.guiSkin = GameLevels.Skin;
 		lines.chatAudioClip = lines.serverAudioClip = new AudioClip();
@@ -216,8 +203,7 @@ public static class Arena
 	// The player: CharacterController with its motor and controller, ground check, health and a "Graphics" child.
 	public static Transform BuildPlayerPrefab(Transform parent)
 	{
-		Transform root = new GameObject("Player").transform;
-		root.parent = parent;
+		Transform root = Scene.Child(parent, "Player");
 		GameObject go = root.gameObject;
 		CharacterController controller = go.AddComponent<CharacterController>();
 		NormalCharacterMotor motor = go.AddComponent<NormalCharacterMotor>();
@@ -272,8 +258,7 @@ public static class Arena
 		melee.meleeTarget = Child(melee.transform, "MeleeTarget", Vector3.forward);
 		Nade nade = Weapon<Nade>(weapons, aim, WeaponModel.WeaponType.Nade);
 		nade.nadeTarget = Child(nade.transform, "NadeTarget", Vector3.forward * 0.5f);
-		Transform thrown = new GameObject("PhysicsNade").transform;
-		thrown.parent = root.parent;
+		Transform thrown = Scene.Child(root.parent, "PhysicsNade");
 		thrown.gameObject.AddComponent<Rigidbody>();
 		thrown.gameObject.AddComponent<AudioSource>();
 		thrown.gameObject.AddComponent<PhysicsNade>().explosionPrefab = Child(root.parent, "Explosion", Vector3.zero);
@@ -347,6 +332,22 @@ public static class Arena
 		return Joined();
 	}
 
+	// Opens the pause window (Escape) unless it shows.
+	public static void Pause()
+	{
+		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
+	}
+
+	// The local player picks its team with the team window's button.
+	public static void JoinTeam(byte team)
+	{
+		string button = team == 0 ? "SWAT - Blue [" : "Militia - Green [";
+		Pause();
+		Xunit.Assert.True(RunUntil(() => GuiPauseWindow.IsVisible() && Engine.Drawn.Exists(t => t.StartsWith(button)), 1));
+		Engine.Click(Engine.Drawn.Find(t => t.StartsWith(button)));
+		Xunit.Assert.True(RunUntil(() => PhotonHelper.LocalPlayer.teamId == team, 1));
+	}
+
 	// Runs frames, servicing the live remotes, until the condition holds or the game time runs out.
 	public static bool RunUntil(System.Func<bool> done, float seconds)
 	{
@@ -383,6 +384,15 @@ public static class Arena
 
 		public void Service() { Peer.Service(); }
 
+		// A remote in the local player's room that sent its info; returns once the game knows it by name.
+		public static Remote Player(string name, int teamId)
+		{
+			Remote remote = new Remote();
+			remote.SendPlayerInfo(name, teamId);
+			Xunit.Assert.True(RunUntil(() => PhotonHelper.GetPlayer(remote.Id) != null && PhotonHelper.GetPlayer(remote.Id).playerName == name, 2));
+			return remote;
+		}
+
 		// An event of type T with no local dispatch: set its fields, then Send it.
 		public static T Make<T>() where T : NetworkEvent
 		{
@@ -414,6 +424,27 @@ public static class Arena
 			Send(112, e);
 		}
 
+		// Its own death (EventDeath, 104), as the victim's Health reports it.
+		public void SendDeath(int attackerId, EventPlayerDamage.DamageTypes type = EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType weapon = WeaponModel.WeaponType.None)
+		{
+			EventDeath death = Make<EventDeath>();
+			death.attackerId = attackerId;
+			death.damageType = type;
+			death.weaponType = weapon;
+			Send(104, death);
+		}
+
+		// Its own hit on a victim (EventPlayerDamage, 107), as its weapon sends it.
+		public void SendDamage(int victimId, int damage, EventPlayerDamage.DamageTypes type = EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType weapon = WeaponModel.WeaponType.None)
+		{
+			EventPlayerDamage hit = Make<EventPlayerDamage>();
+			hit.damage = damage;
+			hit.victimId = victimId;
+			hit.damageType = type;
+			hit.weaponType = weapon;
+			Send(107, hit);
+		}
+
 		// The received events with this code, their data Hashtables in order.
 		public List<Hashtable> Got(byte code)
 		{
@@ -429,6 +460,11 @@ public static class Arena
 			Live.Remove(this);
 			Peer.Disconnect();
 			Peer.Service();
+		}
+
+		public static void LeaveAll()
+		{
+			foreach (Remote r in Live.ToArray()) r.Leave();
 		}
 
 		public void DebugReturn(DebugLevel level, string message) { }

@@ -1,5 +1,4 @@
 // Issue 10: end-of-round awards (RoundStatManager and the RoundStat* rules), sent by the master and shown as text.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -16,42 +15,10 @@ public class AwardTests
 		Globals.nickname = "Local";
 		NetworkPlayer local = Arena.Join(room);
 		remotes = new Arena.Remote[names.Length];
-		for (int i = 0; i < names.Length; i++)
-		{
-			remotes[i] = new Arena.Remote();
-			remotes[i].SendPlayerInfo(names[i], 1);
-		}
-		Arena.Remote[] all = remotes;
-		Assert.True(Arena.RunUntil(() => all.All(r => PhotonHelper.GetPlayer(r.Id) != null), 2));
+		for (int i = 0; i < names.Length; i++) remotes[i] = Arena.Remote.Player(names[i], 1);
 		new EventJoinTeam(local.playerId, 0);
 		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 8));
 		return local;
-	}
-
-	static void Leave(Arena.Remote[] remotes)
-	{
-		foreach (Arena.Remote r in remotes) r.Leave();
-	}
-
-	// A remote reports its own death, as the victim's Health does.
-	static void Dies(Arena.Remote victim, int attackerId, EventPlayerDamage.DamageTypes type, WeaponModel.WeaponType weapon)
-	{
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = attackerId;
-		death.damageType = type;
-		death.weaponType = weapon;
-		victim.Send(104, death);
-	}
-
-	// A remote's own damage event (the attacker is the sender).
-	static void Hits(Arena.Remote attacker, int victimId, int damage, EventPlayerDamage.DamageTypes type)
-	{
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = damage;
-		hit.victimId = victimId;
-		hit.damageType = type;
-		hit.weaponType = WeaponModel.WeaponType.None;
-		attacker.Send(107, hit);
 	}
 
 	// The awards a remote received: (player, award, value).
@@ -73,11 +40,11 @@ public class AwardTests
 
 		// The local player shoots Alpha and Bravo dead in the first seconds; Charlie falls to death.
 		new EventPlayerDamage(100, alpha.Id, local.playerId, Body, M4A1);
-		Dies(alpha, local.playerId, Body, M4A1);
+		alpha.SendDeath(local.playerId, Body, M4A1);
 		new EventPlayerDamage(100, bravo.Id, local.playerId, Body, M4A1);
-		Dies(bravo, local.playerId, Body, M4A1);
-		Hits(charlie, charlie.Id, 100, EventPlayerDamage.DamageTypes.Fall);
-		Dies(charlie, charlie.Id, EventPlayerDamage.DamageTypes.Fall, WeaponModel.WeaponType.None);
+		bravo.SendDeath(local.playerId, Body, M4A1);
+		charlie.SendDamage(charlie.Id, 100, EventPlayerDamage.DamageTypes.Fall);
+		charlie.SendDeath(charlie.Id, EventPlayerDamage.DamageTypes.Fall, WeaponModel.WeaponType.None);
 
 		// Militia is wiped out: the master ends the round and sends the awards.
 		Assert.True(Arena.RunUntil(() => alpha.Got(124).Count == 6, 2));
@@ -95,22 +62,16 @@ public class AwardTests
 		GuiRoundStatMessage[] lines = (GuiRoundStatMessage[])Object.FindObjectsOfType(typeof(GuiRoundStatMessage));
 		Assert.Equal(6, lines.Length);
 		Arena.RunUntil(() => false, 1);
-		Assert.Equal(new[] { 0f, 20f, 40f, 60f, 80f, 100f }, lines.Select(l => Field(l, "textOffset")).OrderBy(f => f).ToArray());
+		Assert.Equal(new[] { 0f, 20f, 40f, 60f, 80f, 100f }, lines.Select(l => Scene.Field<float>(l, "textOffset")).OrderBy(f => f).ToArray());
 		Assert.True(Arena.RunUntil(() => !Engine.Drawn.Contains("Kamikaze:"), 16));
 		Assert.Empty(Object.FindObjectsOfType(typeof(GuiRoundStatMessage)));
-		Leave(militia);
+		Arena.Remote.LeaveAll();
 	}
-
-	// The event manager keeps its listeners weakly: these stay referenced.
-	static readonly List<object> listeners = new List<object>();
 
 	// Plays the events, ends the round as the master does if they did not, and returns the awards sent, (player, award, value), with what the game logged meanwhile.
 	static List<string> Over(NetworkPlayer local, out string log, System.Action play)
 	{
-		List<string> sent = new List<string>();
-		EventManager.CallbackFunction<EventRoundStat> heard = e => sent.Add(e.playerA + " " + e.roundStatEnum + " " + e.stat);
-		listeners.Add(heard);
-		EventManagerFactory.GetEventManager().AddListener<EventRoundStat>(heard);
+		List<EventRoundStat> sent = Scene.Heard<EventRoundStat>();
 		System.IO.TextWriter console = System.Console.Out;
 		System.IO.StringWriter writer = new System.IO.StringWriter();
 		System.Console.SetOut(writer);
@@ -121,7 +82,7 @@ public class AwardTests
 		}
 		finally { System.Console.SetOut(console); }
 		log = writer.ToString();
-		return sent.OrderBy(x => x).ToList();
+		return sent.Select(e => e.playerA + " " + e.roundStatEnum + " " + e.stat).OrderBy(x => x).ToList();
 	}
 
 	static void Jumps(int playerId, int times)
@@ -153,7 +114,7 @@ public class AwardTests
 		Assert.DoesNotContain("RoundStat", log);
 		Engine.Step();
 		Assert.Contains("had the best accuracy of the round (0.6 of shots hit)", Engine.Drawn);
-		Leave(militia);
+		Arena.Remote.LeaveAll();
 	}
 
 	[Fact]
@@ -176,7 +137,7 @@ public class AwardTests
 		Assert.DoesNotContain("RoundStat", log);
 		Engine.Step();
 		foreach (string line in new[] { "Bunny:", "Bunny Hopper:", "Unlucky:", "Damage Dealer:", "Kamikaze:" }) Assert.Contains(line, Engine.Drawn);
-		Leave(militia);
+		Arena.Remote.LeaveAll();
 	}
 
 	[Fact]
@@ -195,7 +156,7 @@ public class AwardTests
 		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 10));
 		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetTimer() <= 8, 120));
 		Assert.Contains(me + " TieBreaker 0", Over(local, out log, () => new EventDeath(alpha, me, Body, M4A1)));
-		Leave(militia);
+		Arena.Remote.LeaveAll();
 	}
 
 	[Fact]
@@ -227,10 +188,5 @@ public class AwardTests
 		Arena.RunUntil(() => false, 1);
 		Assert.Empty(master.Got(124));
 		master.Leave();
-	}
-
-	static float Field(object o, string name)
-	{
-		return (float)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 	}
 }

@@ -8,9 +8,7 @@ public class CombatTests
 	static NetworkPlayer Spawn(string name)
 	{
 		NetworkPlayer local = Arena.Join(name);
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
-		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1));
-		Engine.Click("SWAT - Blue [0]");
+		Arena.JoinTeam(0);
 		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null, 2));
 		Engine.Run(1f);
 		return local;
@@ -216,12 +214,7 @@ public class CombatTests
 		NetworkPlayer local = Spawn("combat-death");
 		NetworkPlayer enemy;
 		Arena.Remote remote = Fight(local, out enemy);
-		EventPlayerDamage shot = Arena.Remote.Make<EventPlayerDamage>();
-		shot.damage = 100;
-		shot.victimId = local.playerId;
-		shot.damageType = EventPlayerDamage.DamageTypes.Head;
-		shot.weaponType = WeaponModel.WeaponType.MP5;
-		remote.Send(107, shot);
+		remote.SendDamage(local.playerId, 100, EventPlayerDamage.DamageTypes.Head, WeaponModel.WeaponType.MP5);
 		Assert.True(Arena.RunUntil(() => remote.Got(104).Count > 0, 2));
 		Transform death = Arena.Entities.Find("DeathCamera"), spectator = Arena.Entities.Find("SpectatorCamera");
 		Assert.Equal(0f, Part<Health>(local).GetHealth());
@@ -280,9 +273,7 @@ public class CombatTests
 	public void Fall_damage_above_the_safe_speed()
 	{
 		NetworkPlayer local = Spawn("combat-fall");
-		System.Collections.Generic.List<EventPlayerDamage> hurt = new System.Collections.Generic.List<EventPlayerDamage>();
-		EventManager.CallbackFunction<EventPlayerDamage> listen = hurt.Add;
-		EventManagerFactory.GetEventManager().AddListener(listen);
+		System.Collections.Generic.List<EventPlayerDamage> hurt = Scene.Heard<EventPlayerDamage>();
 		local.physicalPlayer.position += Vector3.up * 10;
 		Engine.Run(2f);
 		Assert.Empty(hurt);
@@ -291,7 +282,6 @@ public class CombatTests
 		EventPlayerDamage fall = Assert.Single(hurt);
 		Assert.Equal(new object[] { EventPlayerDamage.DamageTypes.Fall, local.playerId, local.playerId }, new object[] { fall.damageType, fall.victimId, fall.attackerId });
 		Assert.InRange(fall.damage, 10, 13);
-		System.GC.KeepAlive(listen);
 	}
 
 	[Fact]

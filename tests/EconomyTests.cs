@@ -14,13 +14,11 @@ public class EconomyTests
 		view.AddComponent<Camera>();
 		view.transform.parent = prefab.Find("Look");
 		view.transform.localPosition = Vector3.zero;
-		GameObject gun = new GameObject("MP5");
-		gun.transform.parent = prefab;
+		GameObject gun = Scene.Child(prefab, "MP5").gameObject;
 		BaseWeapon weapon = gun.AddComponent<BaseWeapon>();
 		weapon.weaponType = WeaponModel.WeaponType.MP5;
 		weapon.restockAmmoAudioSource = gun.AddComponent<AudioSource>();
-		GameObject model = new GameObject("MP5 Model");
-		model.transform.parent = prefab.Find("Graphics");
+		GameObject model = Scene.Child(prefab.Find("Graphics"), "MP5 Model").gameObject;
 		AttachmentManager attachments = model.AddComponent<AttachmentManager>();
 		attachments.attachmentPointParent = model.transform;
 		attachments.ironSightsOn = attachments.ironSightsOff = new GameObject[0];
@@ -28,8 +26,7 @@ public class EconomyTests
 		foreach (string name in new[] { "OPTIC_CCO", "OPTIC_CMOR" })
 		{
 			new GameObject(name).transform.parent = model.transform;
-			GameObject part = new GameObject(name);
-			part.transform.parent = Arena.Assets;
+			GameObject part = Scene.Child(Arena.Assets, name).gameObject;
 			parts.Add(part);
 		}
 		attachments.attachmentPrefabs = parts.ToArray();
@@ -42,9 +39,7 @@ public class EconomyTests
 		NetworkPlayer local = Arena.Join(room);
 		Equip();
 		GuiGameplayOptionsTab.cameraView = FirstPersonCamera.PreferenceName;
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
-		Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1);
-		Engine.Click("SWAT - Blue [0]");
+		Arena.JoinTeam(0);
 		Arena.RunUntil(() => local.physicalPlayer != null, 2);
 		Engine.Run(0.5f);
 		return local;
@@ -66,29 +61,15 @@ public class EconomyTests
 	static void CashHud()
 	{
 		Transform gui = Arena.Entities.Find("GUI");
-		Transform texts = new GameObject("CashTexts").transform;
-		texts.parent = gui;
-		GUIText text = new GameObject("Cash").AddComponent<GUIText>();
-		GUIText shadow = new GameObject("CashShadow").AddComponent<GUIText>();
-		text.transform.parent = shadow.transform.parent = texts;
-		GameObject go = new GameObject("GuiCash");
-		go.transform.parent = gui;
+		Transform texts = Scene.Child(gui, "CashTexts");
+		GUIText text = Scene.Add<GUIText>(texts, "Cash"), shadow = Scene.Add<GUIText>(texts, "CashShadow");
+		GameObject go = Scene.Child(gui, "GuiCash").gameObject;
 		go.AddComponent<AudioSource>();
 		GuiCash cash = go.AddComponent<GuiCash>();
 		cash.guiSkin = GameLevels.Skin;
 		cash.cashGuiText = text;
 		cash.cashGuiTextShadow = shadow;
 		Engine.Step();
-	}
-
-	// The victim reports its own death at the attacker's hand (EventDeath, 104).
-	static void Kill(Arena.Remote victim, NetworkPlayer attacker, EventPlayerDamage.DamageTypes type)
-	{
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = attacker.playerId;
-		death.damageType = type;
-		death.weaponType = WeaponModel.WeaponType.MP5;
-		victim.Send(104, death);
 	}
 
 	// The local player's achievements from now on, as "message cash" (the event manager keeps its listeners weakly: a static one here).
@@ -288,7 +269,7 @@ public class EconomyTests
 		CashHud();
 		Arena.Remote remote = Enemy(local);
 		Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 6);
-		Kill(remote, local, EventPlayerDamage.DamageTypes.Body);
+		remote.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
 		// The last enemy down also ends the round: Team Win and Still Alive.
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("+$200 Still Alive"), 1));
 		foreach (string line in new[] { "+$500 Killed Enemy", "+$300 First Kill", "+$300 Decisive Kill", "+$500 Team Win", "$1,800" })
@@ -305,11 +286,11 @@ public class EconomyTests
 		List<string> paid = Achievements();
 		for (int i = 0; i < 5; i++)
 		{
-			Kill(remote, local, i == 4 ? EventPlayerDamage.DamageTypes.Melee : EventPlayerDamage.DamageTypes.Body);
+			remote.SendDeath(local.playerId, i == 4 ? EventPlayerDamage.DamageTypes.Melee : EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
 			Arena.RunUntil(() => false, 1);
 		}
 		Engine.Run(4);
-		Kill(remote, local, EventPlayerDamage.DamageTypes.Nade);
+		remote.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.MP5);
 		Arena.RunUntil(() => false, 0.5f);
 		Assert.Equal(new[] { "Multi-Kill (x2) 600", "Multi-Kill (x3) 900", "Multi-Kill (x4) 1200", "Multi-Kill (x5) 1500" }, paid.FindAll(p => p.StartsWith("Multi-Kill")));
 		Assert.Equal(new[] { "Kill Streak (x5) 500" }, paid.FindAll(p => p.StartsWith("Kill Streak")));
@@ -328,12 +309,12 @@ public class EconomyTests
 		other.SendJoinTeam(1);
 		Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 6);
 		List<string> paid = Achievements();
-		Kill(remote, local, EventPlayerDamage.DamageTypes.Body);
+		remote.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
 		Arena.RunUntil(() => false, 0.3f);
 		// Killed by the player it had killed (its grenade), then its own grenade kills another: one Cross Kill.
 		new EventDeath(local.playerId, remote.Id, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.Nade);
 		Arena.RunUntil(() => false, 0.3f);
-		Kill(other, local, EventPlayerDamage.DamageTypes.Nade);
+		other.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Nade, WeaponModel.WeaponType.MP5);
 		Arena.RunUntil(() => false, 0.3f);
 		Assert.Equal(new[] { "Cross Kill 100" }, paid.FindAll(p => p.StartsWith("Cross Kill")));
 		Assert.Contains("Grenade Kill 600", paid);

@@ -37,29 +37,10 @@ public class EffectsTests
 		return clip;
 	}
 
-	static AudioClip Sound(string name, float length)
-	{
-		return AudioClip.Create(name, (int)(length * 1000), 1, 1000, false, false);
-	}
+	static Dictionary<string, object> Props(Material m) { return Scene.Field<Dictionary<string, object>>(m, "m_Props"); }
 
-	// What a stand-in recorded.
-	static T Field<T>(object o, string name)
-	{
-		System.Type t = o.GetType();
-		while (t.GetField(name, Hidden) == null) t = t.BaseType;
-		return (T)t.GetField(name, Hidden).GetValue(o);
-	}
+	static AudioClip Shot(AudioSource source) { return Scene.Field<AudioClip>(source, "lastOneShot"); }
 
-	static Dictionary<string, object> Props(Material m) { return Field<Dictionary<string, object>>(m, "m_Props"); }
-
-	static AudioClip Shot(AudioSource source) { return Field<AudioClip>(source, "lastOneShot"); }
-
-	static Transform Child(Transform parent, string name)
-	{
-		Transform t = new GameObject(name).transform;
-		t.parent = parent;
-		return t;
-	}
 
 	static RaycastHit Hit(Vector3 from, Vector3 to)
 	{
@@ -80,16 +61,15 @@ public class EffectsTests
 	// A first-person view model as the scene holds it: its clips (2 s reload, 1 s others, idle looping), attachment points and aim offsets.
 	static FirstPersonHud View(WeaponModel.WeaponType type)
 	{
-		GameObject go = new GameObject(type + "_HUD");
-		go.SetActive(false);
+		GameObject go = Scene.Inactive(type + "_HUD");
 		Animation anim = go.AddComponent<Animation>();
 		foreach (string name in new[] { "select", "putaway", "idle", "fire", "reload" })
 			anim.AddClip(Clip(name == "reload" ? 2 : 1), name);
 		anim["idle"].wrapMode = WrapMode.Loop;
 		AttachmentManager attachments = go.AddComponent<AttachmentManager>();
-		attachments.attachmentPointParent = Child(go.transform, "Points");
-		Child(attachments.attachmentPointParent, "SILENCER_ASSAULT");
-		Child(attachments.attachmentPointParent, "OPTIC_CCO");
+		attachments.attachmentPointParent = Scene.Child(go.transform, "Points");
+		Scene.Child(attachments.attachmentPointParent, "SILENCER_ASSAULT");
+		Scene.Child(attachments.attachmentPointParent, "OPTIC_CCO");
 		attachments.attachmentPrefabs = new GameObject[0];
 		attachments.ironSightsOn = attachments.ironSightsOff = new GameObject[0];
 		WeaponOffsets offsets = go.AddComponent<WeaponOffsets>();
@@ -169,20 +149,20 @@ public class EffectsTests
 			GameObject gun = new GameObject("MP5_HUD");
 			audio = gun.AddComponent<GunAudio>();
 			gun.AddComponent<AudioSource>();
-			audio.singleShotAudio = Sound("shot", 0.3f);
-			audio.silencedShotAudio = Sound("silenced", 0.3f);
-			audio.reloadAudio = Sound("reload", 3);
-			audio.selectAudio = Sound("select", 0.5f);
-			audio.putAwayAudio = Sound("putaway", 0.5f);
+			audio.singleShotAudio = Scene.Sound("shot", 0.3f);
+			audio.silencedShotAudio = Scene.Sound("silenced", 0.3f);
+			audio.reloadAudio = Scene.Sound("reload", 3);
+			audio.selectAudio = Scene.Sound("select", 0.5f);
+			audio.putAwayAudio = Scene.Sound("putaway", 0.5f);
 			audio.fireDelayAudio = 0.05f;
 
-			GameObject muzzle = Child(gun.transform, "Muzzle").gameObject;
+			GameObject muzzle = Scene.Child(gun.transform, "Muzzle").gameObject;
 			muzzle.AddComponent<ParticleEmitter>();
 			flash = muzzle.AddComponent<BulletFiredParticles>();
 			flash.particleEmitCount = 3;
 			flash.muzzleflashLight = muzzle.AddComponent<Light>();
 			flash.muzzleflashLight.enabled = false;
-			GameObject tracer = Child(holder, "Tracer").gameObject;
+			GameObject tracer = Scene.Child(holder, "Tracer").gameObject;
 			tracer.AddComponent<LineRenderer>();
 			tracer.AddComponent<TracerParticle>();
 			muzzle.AddComponent<TracerParticles>().TracerLinePrefab = tracer;
@@ -193,21 +173,21 @@ public class EffectsTests
 			impacts.AddComponent<AudioSource>();
 			metal = impacts.AddComponent<BulletImpacts>();
 			metal.particleEmitters = new[] { impacts.particleEmitter };
-			metal.bulletImpactAudioClips = new[] { Sound("ricochet", 0.2f) };
+			metal.bulletImpactAudioClips = new[] { Scene.Sound("ricochet", 0.2f) };
 
 			GameObject special = new GameObject("BulletImpactsAmmoEffects");
 			special.AddComponent<AudioSource>();
 			ammo = special.AddComponent<BulletImpactsAmmoEffects>();
-			ammo.incendiaryEmitter = Child(special.transform, "Fire").gameObject.AddComponent<ParticleEmitter>();
-			ammo.explosiveEmitter = Child(special.transform, "Blast").gameObject.AddComponent<ParticleEmitter>();
+			ammo.incendiaryEmitter = Scene.Child(special.transform, "Fire").gameObject.AddComponent<ParticleEmitter>();
+			ammo.explosiveEmitter = Scene.Child(special.transform, "Blast").gameObject.AddComponent<ParticleEmitter>();
 			ammo.incendiaryEmitter.maxEmission = 4;
 			ammo.explosiveEmitter.maxEmission = 6;
-			ammo.incendiaryAudio = new[] { Sound("burn", 0.5f) };
-			ammo.explosiveAudio = new[] { Sound("blast", 0.5f) };
+			ammo.incendiaryAudio = new[] { Scene.Sound("burn", 0.5f) };
+			ammo.explosiveAudio = new[] { Scene.Sound("blast", 0.5f) };
 
 			decals = new GameObject("BulletDecalManager").AddComponent<BulletDecalManager>();
-			decals.bulletHoleDecal = Child(holder, "BulletHole");
-			Child(decals.bulletHoleDecal, "Sprite");
+			decals.bulletHoleDecal = Scene.Child(holder, "BulletHole");
+			Scene.Child(decals.bulletHoleDecal, "Sprite");
 		}
 	}
 
@@ -241,7 +221,7 @@ public class EffectsTests
 
 	static ParticleEmitter Emitter(Transform parent, string name, float count)
 	{
-		ParticleEmitter emitter = Child(parent, name).gameObject.AddComponent<ParticleEmitter>();
+		ParticleEmitter emitter = Scene.Child(parent, name).gameObject.AddComponent<ParticleEmitter>();
 		emitter.maxEmission = count;
 		return emitter;
 	}
@@ -256,7 +236,7 @@ public class EffectsTests
 		screen.speed = 4;
 		screen.material = new Material((Shader)null);
 		screen.textures = new Texture[3];
-		for (int i = 0; i < 3; i++) screen.textures[i] = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+		for (int i = 0; i < 3; i++) screen.textures[i] = Scene.Tex(1, 1);
 		SunMovement sun = new GameObject("Sun").AddComponent<SunMovement>();
 		sun.moveSpeed = new Vector3(0, 0, 2);
 		sun.gameObject.AddComponent<Light>().cookie = screen.textures[0];
@@ -264,8 +244,7 @@ public class EffectsTests
 		pulse.lensFlare = pulse.gameObject.AddComponent<LensFlare>();
 		pulse.minBrightness = 0.2f;
 		pulse.pulseDurationSeconds = 2;
-		GameObject burner = new GameObject("Burner");
-		burner.SetActive(false);
+		GameObject burner = Scene.Inactive("Burner");
 		burner.transform.position = new Vector3(5, 0, 5);
 		burner.AddComponent<Firespot>().firespotPrefab = new GameObject("FireSpot");
 		burner.SetActive(true);
@@ -274,8 +253,7 @@ public class EffectsTests
 		new GameObject("SubstanceLoader").AddComponent<SubstanceLoader>().indirectSubstances = new[] { moss };
 		UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
 		for (int i = 1; i <= 3; i++) atlas.spriteList.Add(new UIAtlas.Sprite { name = "Loading_00" + i });
-		GameObject loading = new GameObject("Loading");
-		loading.SetActive(false);
+		GameObject loading = Scene.Inactive("Loading");
 		loading.AddComponent<UISprite>();
 		AnimatedSprite spinner = loading.AddComponent<AnimatedSprite>();
 		spinner.atlas = atlas;
@@ -294,28 +272,28 @@ public class EffectsTests
 		brightness.rampOffset = 0.3f;
 		DarkNoise noise = lens.AddComponent<DarkNoise>();
 		noise.darkNoiseShader = new Shader();
-		noise.grainTexture = new Texture2D(Screen.width / 4, Screen.height / 2, TextureFormat.RGBA32, false);
+		noise.grainTexture = Scene.Tex(Screen.width / 4, Screen.height / 2);
 		noise.grainSize = 2;
 		Detonator blast = new GameObject("Explosion").AddComponent<Detonator>();
 		DetonatorSound boom = blast.gameObject.AddComponent<DetonatorSound>();
-		boom.closeDetonationSet = new[] { Sound("close", 1) };
-		boom.distanceDetonationSet = new[] { Sound("far", 1) };
+		boom.closeDetonationSet = new[] { Scene.Sound("close", 1) };
+		boom.distanceDetonationSet = new[] { Scene.Sound("far", 1) };
 		Wall("Untagged", new Vector3(0, 4, 0));
-		Laser laser = Child(null, "Laser").gameObject.AddComponent<Laser>();
+		Laser laser = Scene.Child(null, "Laser").gameObject.AddComponent<Laser>();
 		laser.transform.position = new Vector3(0, 1, 0);
 		LaserDecal decal = laser.gameObject.AddComponent<LaserDecal>();
-		decal.laserDecalT = Child(null, "LaserDot");
+		decal.laserDecalT = Scene.Child(null, "LaserDot");
 		decal.laserDecalRenderer = decal.laserDecalT.gameObject.AddComponent<MeshRenderer>();
 
 		BoxCollider pool = Wall("Water", new Vector3(20, 0, 0));
 		pool.size = new Vector3(10, 2, 10);
 		pool.isTrigger = true;
 		WaterPlayerEffects water = pool.gameObject.AddComponent<WaterPlayerEffects>();
-		water.waterEffectsRoot = Child(pool.transform, "Effects").gameObject;
+		water.waterEffectsRoot = Scene.Child(pool.transform, "Effects").gameObject;
 		water.soldierImpactAudioSource = water.waterEffectsRoot.AddComponent<AudioSource>();
-		water.soldierImpactAudioSource.clip = Sound("splash", 1);
-		water.soldierInWaterAudioSource = Child(water.waterEffectsRoot.transform, "Wading").gameObject.AddComponent<AudioSource>();
-		water.soldierInWaterAudioSource.clip = Sound("wade", 0.5f);
+		water.soldierImpactAudioSource.clip = Scene.Sound("splash", 1);
+		water.soldierInWaterAudioSource = Scene.Child(water.waterEffectsRoot.transform, "Wading").gameObject.AddComponent<AudioSource>();
+		water.soldierInWaterAudioSource.clip = Scene.Sound("wade", 0.5f);
 		water.soldierImpactParticleEmitters = new[] { Emitter(water.waterEffectsRoot.transform, "Splash", 8) };
 		water.soldierStandingInWaterEmitters = new[] { Emitter(water.waterEffectsRoot.transform, "Ripples", 1) };
 		water.soldierWalkingInWaterEmitters = new[] { Emitter(water.waterEffectsRoot.transform, "Wake", 2) };
@@ -327,15 +305,15 @@ public class EffectsTests
 		Assert.Equal(1, sun.transform.position.z, 1);
 		Assert.Equal(0.4f, pulse.lensFlare.brightness, 1);
 		Assert.Equal(new Vector3(5, 0, 5), burner.transform.GetChild(0).position);
-		Assert.Equal(new[] { 1, 0 }, new[] { Field<int>(rock, "rebuilds"), Field<int>(moss, "rebuilds") });
+		Assert.Equal(new[] { 1, 0 }, new[] { Scene.Field<int>(rock, "rebuilds"), Scene.Field<int>(moss, "rebuilds") });
 		Assert.Equal("Loading_002", loading.GetComponent<UISprite>().sprite.name);
 		Assert.Same(terrain.GetComponent<TerrainCollider>().terrainData, terrain.terrainData);
 		Assert.Equal(new Vector3(0, 3.5f, 0), decal.laserDecalT.position);
 		Assert.True(decal.laserDecalRenderer.enabled);
 		Assert.Equal(0.9f, laser.GetComponent<LensFlare>().brightness, 3);
 		Assert.Equal("close", Shot(boom.audio).name);
-		Assert.Equal(new Vector4(0.3f, 0.3f, 0.3f, 0), Props(Field<Material>(brightness, "m_Material"))["_RampOffset"]);
-		Assert.Equal(new Vector4(0, 0, 2, 1), Props(Field<Material>(noise, "darkNoiseMaterial"))["_GrainOffsetScale"]);
+		Assert.Equal(new Vector4(0.3f, 0.3f, 0.3f, 0), Props(Scene.Field<Material>(brightness, "m_Material"))["_RampOffset"]);
+		Assert.Equal(new Vector4(0, 0, 2, 1), Props(Scene.Field<Material>(noise, "darkNoiseMaterial"))["_GrainOffsetScale"]);
 
 		Input.SetKey(KeyCode.L, true);
 		Input.SetKey(KeyCode.T, true);
@@ -345,7 +323,7 @@ public class EffectsTests
 		Input.SetKey(KeyCode.T, false);
 		Engine.Step();
 		Assert.Null(sun.light.cookie);
-		Assert.Same(thermal.thermalShader, Field<Shader>(lens.camera, "replacementShader"));
+		Assert.Same(thermal.thermalShader, Scene.Field<Shader>(lens.camera, "replacementShader"));
 		Assert.Equal(8, water.soldierImpactParticleEmitters[0].particles.Length);
 		Assert.True(water.soldierImpactAudioSource.isPlaying);
 		Assert.Equal(new Vector3(18, 0, 0), water.waterEffectsRoot.transform.position);
@@ -441,7 +419,7 @@ public class EffectsTests
 	public void Texture_atlas_scales_each_texture_into_its_slot()
 	{
 		TextureAtlas atlas = new TextureAtlas(2, 2, 2, 2);
-		Texture2D red = new Texture2D(4, 4, TextureFormat.RGBA32, false);
+		Texture2D red = Scene.Tex(4, 4);
 		red.SetPixels(Enumerable.Repeat(Color.red, 16).ToArray(), 0);
 		Assert.Equal(0, atlas.AddTexture(red));
 		Assert.Equal(1, atlas.AddTexture(red));
@@ -466,10 +444,10 @@ public class EffectsTests
 		Arena.Load("effects-arms");
 		// The player's body under Graphics with the clips CharacterAnimation lays out, the bones and the third-person weapon models beneath it.
 		Transform graphics = Arena.PlayerPrefab.Find("Graphics");
-		GameObject body = Child(graphics, "Body").gameObject;
+		GameObject body = Scene.Child(graphics, "Body").gameObject;
 		while (graphics.GetChild(0) != body.transform) graphics.GetChild(0).parent = body.transform;
-		Child(body.transform, "MP5").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.MP5;
-		Child(body.transform, "M9A1").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.M9A1;
+		Scene.Child(body.transform, "MP5").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.MP5;
+		Scene.Child(body.transform, "M9A1").gameObject.AddComponent<WeaponModelThirdPerson>().weaponType = WeaponModel.WeaponType.M9A1;
 		Clips(body, "idle_0", "idle_2", "idle_3", "walk_0", "walk_2", "walk_3", "run_2", "run_3", "sprint", "climb", "jump", "reload", "throw",
 			"strafe_left_2", "strafe_left_3", "strafe_right_2", "strafe_right_3", "crouch_walk_0", "crouch_walk_2", "crouch_walk_3",
 			"crouch_idle_0", "crouch_idle_2", "crouch_idle_3", "recoil_2", "recoil_3", "punch_1", "punch_2");
@@ -477,9 +455,7 @@ public class EffectsTests
 		NetworkPlayer local = Arena.Joined();
 		GuiGameplayOptionsTab.cameraView = FirstPersonCamera.PreferenceName;
 		WeaponBobbing bobbing = new GameObject("Bobbing").AddComponent<WeaponBobbing>();
-		GameObject arms = new GameObject("MP5_ARMS");
-		arms.transform.parent = bobbing.transform;
-		arms.SetActive(false);
+		GameObject arms = Scene.Inactive("MP5_ARMS", bobbing.transform);
 		Clips(arms, "select", "putaway", "idle", "move", "sprint", "zoom_idle", "fire", "zoom_fire", "reload");
 		FirstPersonHud1 hud = arms.AddComponent<FirstPersonHud1>();
 		hud.weaponType = WeaponModel.WeaponType.MP5;
@@ -490,9 +466,7 @@ public class EffectsTests
 		arms.SetActive(true);
 		Engine.Step();
 
-		if (!GuiPauseWindow.IsVisible()) { Input.SetKey(KeyCode.Escape, true); Engine.Step(); Input.SetKey(KeyCode.Escape, false); Engine.Step(); }
-		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1));
-		Engine.Click("SWAT - Blue [0]");
+		Arena.JoinTeam(0);
 		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null && arms.activeSelf, 3));
 		Engine.Run(0.1f);
 		Animation bodyAnim = local.physicalPlayer.Find("Graphics/Body").animation;

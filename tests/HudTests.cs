@@ -1,51 +1,42 @@
 // Tests of the in-game HUD (issue 12): player bars, round HUD, avatars, kill feed, aim and hit feedback.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class HudTests
 {
-	static Texture2D Tex(int w, int h) { return new Texture2D(w, h, TextureFormat.RGBA32, false); }
 
-	static T Add<T>(Transform parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
 
 	static GUITexture Pic(Transform parent, string name, int w, int h)
 	{
-		GUITexture t = Add<GUITexture>(parent, name);
-		t.texture = Tex(w, h);
+		GUITexture t = Scene.Add<GUITexture>(parent, name);
+		t.texture = Scene.Tex(w, h);
 		t.pixelInset = new Rect(0, 0, w, h);
 		return t;
 	}
 
-	static readonly Texture2D standing = Tex(32, 32), crouching = Tex(32, 24);
+	static readonly Texture2D standing = Scene.Tex(32, 32), crouching = Scene.Tex(32, 24);
 
 	// The HUD as the arena's and the player's prefabs hold it: after Arena.Load, before the level is built.
 	static void Build()
 	{
 		Transform gui = Arena.RequiredEntities.Find("GUI");
-		Transform hud = new GameObject("HUD").transform;
-		hud.parent = gui;
-		if (Arena.RequiredEntities.Find("GameplayOptions") == null) Add<GuiGameplayOptionsTabController>(Arena.RequiredEntities, "GameplayOptions");
-		Add<GUIText>(hud, "GuiPing").gameObject.AddComponent<GuiPing>();
-		Add<GUIText>(hud, "GuiFrameRate").gameObject.AddComponent<GuiFrameRate>();
-		GuiPlayersAlive alive = Add<GuiPlayersAlive>(hud, "GuiPlayersAlive");
+		Transform hud = Scene.Child(gui, "HUD");
+		if (Arena.RequiredEntities.Find("GameplayOptions") == null) Scene.Add<GuiGameplayOptionsTabController>(Arena.RequiredEntities, "GameplayOptions");
+		Scene.Add<GUIText>(hud, "GuiPing").gameObject.AddComponent<GuiPing>();
+		Scene.Add<GUIText>(hud, "GuiFrameRate").gameObject.AddComponent<GuiFrameRate>();
+		GuiPlayersAlive alive = Scene.Add<GuiPlayersAlive>(hud, "GuiPlayersAlive");
 		alive.swatCounter = Counter(alive.transform, "SWAT");
 		alive.militiaCounter = Counter(alive.transform, "Militia");
-		GuiTopAvatarContainer top = Add<GuiTopAvatarContainer>(hud, "GuiTopAvatarContainer");
+		GuiTopAvatarContainer top = Scene.Add<GuiTopAvatarContainer>(hud, "GuiTopAvatarContainer");
 		top.avatarTopPrefab = AvatarPrefab();
 		top.guiScoreboardTab = gui.Find("GuiScoreboardTab").GetComponent<GuiScoreboardTab>();
-		GuiNotificationMessages feed = Add<GuiNotificationMessages>(hud, "GuiNotificationMessages");
+		GuiNotificationMessages feed = Scene.Add<GuiNotificationMessages>(hud, "GuiNotificationMessages");
 		feed.guiSkin = GameLevels.Skin;
 		feed.newNotificationAudio = new AudioClip();
 		for (int style = 1; style <= 2; style++)
 		{
-			Crosshair c = Add<Crosshair>(hud, "Crosshair " + style);
+			Crosshair c = Scene.Add<Crosshair>(hud, "Crosshair " + style);
 			c.crosshairStyle = style;
 			c.crosshair_top = Pic(c.transform, "Top", 2, 8);
 			c.crosshair_bottom = Pic(c.transform, "Bottom", 2, 8);
@@ -53,34 +44,34 @@ public class HudTests
 			c.crosshair_right = Pic(c.transform, "Right", 8, 2);
 			c.redDotGO = Pic(c.transform, "RedDot", 2, 2).gameObject;
 		}
-		Add<DamageIndicator>(hud, "DamageIndicator").damageIndicatorTexture = Tex(32, 64);
-		Add<GradientOverlay>(hud, "GradientOverlay").gradientTexture = Tex(4, 256);
-		ParticleEmitter numbers = Add<ParticleEmitter>(hud, "HealthParticles");
-		numbers.gameObject.AddComponent<HealthParticles>().criticalParticleEmitter = Add<ParticleEmitter>(numbers.transform, "Critical");
+		Scene.Add<DamageIndicator>(hud, "DamageIndicator").damageIndicatorTexture = Scene.Tex(32, 64);
+		Scene.Add<GradientOverlay>(hud, "GradientOverlay").gradientTexture = Scene.Tex(4, 256);
+		ParticleEmitter numbers = Scene.Add<ParticleEmitter>(hud, "HealthParticles");
+		numbers.gameObject.AddComponent<HealthParticles>().criticalParticleEmitter = Scene.Add<ParticleEmitter>(numbers.transform, "Critical");
 
 		GameObject player = Arena.PlayerPrefab.gameObject;
 		// The bars' owner on a child: copies on other players destroy their own object.
-		HUD bars = Add<HUD>(Arena.PlayerPrefab, "HUD");
-		bars.iconHealth = Tex(32, 32);
-		bars.iconAmmo = Tex(32, 32);
+		HUD bars = Scene.Add<HUD>(Arena.PlayerPrefab, "HUD");
+		bars.iconHealth = Scene.Tex(32, 32);
+		bars.iconAmmo = Scene.Tex(32, 32);
 		bars.iconStaminaStanding = standing;
 		bars.iconStaminaCrouching = crouching;
 		bars.progressBarPrefab = BarPrefab();
 		bars.health = player.GetComponent<Health>();
 		bars.playerController = player.GetComponent<PlayerController>();
-		Add<NameDisplay>(Arena.PlayerPrefab, "NameDisplay").guiSkin = GameLevels.Skin;
+		Scene.Add<NameDisplay>(Arena.PlayerPrefab, "NameDisplay").guiSkin = GameLevels.Skin;
 		// The rifle's two-digit display, seven segments a digit.
-		AmmoCounter counter = Add<AmmoCounter>(Arena.PlayerPrefab.Find("Look/WeaponTarget/Weapons/MP5"), "AmmoCounter");
+		AmmoCounter counter = Scene.Add<AmmoCounter>(Arena.PlayerPrefab.Find("Look/WeaponTarget/Weapons/MP5"), "AmmoCounter");
 		counter.digitMaterial = new Material((Shader)null);
 		counter.digit1 = new Renderer[7];
 		counter.digit2 = new Renderer[7];
 		for (int i = 0; i < 7; i++)
 		{
-			counter.digit1[i] = Add<MeshRenderer>(counter.transform, "1." + i);
-			counter.digit2[i] = Add<MeshRenderer>(counter.transform, "2." + i);
+			counter.digit1[i] = Scene.Add<MeshRenderer>(counter.transform, "1." + i);
+			counter.digit2[i] = Scene.Add<MeshRenderer>(counter.transform, "2." + i);
 		}
 		// The main camera, looking along +z at both teams' spawns (SWAT at x = -40, Militia at +40).
-		Camera view = Add<Camera>(Arena.RequiredEntities, "MainCamera");
+		Camera view = Scene.Add<Camera>(Arena.RequiredEntities, "MainCamera");
 		view.gameObject.tag = "MainCamera";
 		view.transform.position = new Vector3(0, 10, -60);
 	}
@@ -88,19 +79,19 @@ public class HudTests
 	static GuiPlayersAlive.GuiCounter Counter(Transform parent, string name)
 	{
 		GuiPlayersAlive.GuiCounter c = new GuiPlayersAlive.GuiCounter();
-		c.headerText = Add<GUIText>(parent, name);
+		c.headerText = Scene.Add<GUIText>(parent, name);
 		c.headerText.text = name;
-		c.numberText = Add<GUIText>(parent, name + " Number");
-		c.numberTextShadow = Add<GUIText>(parent, name + " Shadow");
+		c.numberText = Scene.Add<GUIText>(parent, name + " Number");
+		c.numberTextShadow = Scene.Add<GUIText>(parent, name + " Shadow");
 		return c;
 	}
 
 	static GameObject BarPrefab()
 	{
-		GuiProgressBar bar = Add<GuiProgressBar>(Arena.Assets, "ProgressBar");
+		GuiProgressBar bar = Scene.Add<GuiProgressBar>(Arena.Assets, "ProgressBar");
 		bar.iconGuiTexture = Pic(bar.transform, "Icon", 32, 32);
-		bar.messageGuiText = Add<GUIText>(bar.transform, "Message");
-		bar.messageGuiTextShadow = Add<GUIText>(bar.transform, "Shadow");
+		bar.messageGuiText = Scene.Add<GUIText>(bar.transform, "Message");
+		bar.messageGuiTextShadow = Scene.Add<GUIText>(bar.transform, "Shadow");
 		bar.progressCoverGuiTexture = Pic(bar.transform, "Cover", 91, 9);
 		bar.backgroundGuiTexture = Pic(bar.transform, "Background", 140, 40);
 		return bar.gameObject;
@@ -108,7 +99,7 @@ public class HudTests
 
 	static Transform AvatarPrefab()
 	{
-		GuiAvatarTop a = Add<GuiAvatarTop>(Arena.Assets, "AvatarTop");
+		GuiAvatarTop a = Scene.Add<GuiAvatarTop>(Arena.Assets, "AvatarTop");
 		a.iconGuiTexture = Pic(a.transform, "Icon", 33, 33);
 		a.progressCoverGuiTexture = Pic(a.transform, "Cover", 31, 3);
 		a.backgroundGuiTexture = Pic(a.transform, "Background", 35, 40);
@@ -117,8 +108,8 @@ public class HudTests
 		a.spectateTexture = Pic(a.transform, "Spectate", 35, 40);
 		a.confirmedKillTexture = Pic(a.transform, "ConfirmedKill", 33, 33);
 		a.targetHitTexture = Pic(a.transform, "TargetHit", 33, 33);
-		a.damageGoodText = Add<GUIText>(a.transform, "Damage");
-		a.damageGoodShadowText = Add<GUIText>(a.transform, "DamageShadow");
+		a.damageGoodText = Scene.Add<GUIText>(a.transform, "Damage");
+		a.damageGoodShadowText = Scene.Add<GUIText>(a.transform, "DamageShadow");
 		return a.transform;
 	}
 
@@ -129,9 +120,7 @@ public class HudTests
 		Arena.Load(room);
 		Build();
 		NetworkPlayer local = Arena.Joined();
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
-		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [0]"), 1));
-		Engine.Click("SWAT - Blue [0]");
+		Arena.JoinTeam(0);
 		Assert.True(Arena.RunUntil(() => local.physicalPlayer != null, 2));
 		remote = new Arena.Remote();
 		// The remote's info, with its clan.
@@ -147,16 +136,6 @@ public class HudTests
 		enemy = PhotonHelper.GetPlayer(remote.Id);
 		Arena.RunUntil(() => false, 0.5f);
 		return local;
-	}
-
-	// The remote hits the local player, as its weapon would.
-	static void Hurt(Arena.Remote remote, int damage, EventPlayerDamage.DamageTypes type = EventPlayerDamage.DamageTypes.Body)
-	{
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = damage;
-		hit.victimId = PhotonHelper.LocalPlayerId;
-		hit.damageType = type;
-		remote.Send(107, hit);
 	}
 
 	static List<GuiProgressBar> Bars()
@@ -181,7 +160,7 @@ public class HudTests
 		Assert.Contains("30 | 120", Engine.Drawn);
 		Assert.NotEqual(Color.red, ammo.backgroundGuiTexture.color);
 		// Hit for 30: the health bar's cover hides 30 % of its 91 px.
-		Hurt(remote, 30);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 30);
 		Assert.True(Arena.RunUntil(() => health.messageGuiText.text == "70", 1));
 		Assert.Equal(0.3f * 91, health.progressCoverGuiTexture.pixelInset.width, 3);
 
@@ -232,9 +211,7 @@ public class HudTests
 		Assert.Equal(new[] { "1", "1" }, new[] { alive.swatCounter.numberText.text, alive.militiaCounter.numberText.text });
 		Assert.Equal(ColorHelper.blue, alive.swatCounter.numberText.material.color);
 		// The remote dies: no Militia left alive.
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = local.playerId;
-		remote.Send(104, death);
+		remote.SendDeath(local.playerId);
 		Assert.True(Arena.RunUntil(() => !enemy.IsAlive, 1));
 		Assert.Equal("0", alive.militiaCounter.numberTextShadow.text);
 
@@ -264,7 +241,7 @@ public class HudTests
 	static GuiAvatarTop Avatar(int playerId)
 	{
 		foreach (Object o in Object.FindObjectsOfType(typeof(GuiAvatarTop)))
-			if ((int)typeof(GuiAvatarTop).GetField("playerId", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o) == playerId) return (GuiAvatarTop)o;
+			if (Scene.Field<int>(o, "playerId") == playerId) return (GuiAvatarTop)o;
 		return null;
 	}
 
@@ -292,7 +269,7 @@ public class HudTests
 		Assert.Equal(1f, other.targetHitTexture.color.a);
 
 		// Killed by the remote: its avatar marked as the killer, the own one dead, every health shown.
-		Hurt(remote, 100);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Assert.True(Arena.RunUntil(() => !local.IsAlive, 1));
 		Engine.Step();
 		Assert.True(own.deadTexture.enabled);
@@ -318,8 +295,6 @@ public class HudTests
 		remote.Leave();
 	}
 
-	static object Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
-
 	[Fact]
 	public void Kill_feed()
 	{
@@ -327,7 +302,7 @@ public class HudTests
 		NetworkPlayer enemy;
 		NetworkPlayer local = Play("hud-feed", out remote, out enemy);
 		// Killed with the remote's knife: a line with the names, clan tag and damage type.
-		Hurt(remote, 100, EventPlayerDamage.DamageTypes.Melee);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100, EventPlayerDamage.DamageTypes.Melee);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains(" - MELEE!"), 1));
 		List<string> drawn = Engine.Drawn;
 		int at = drawn.IndexOf(" killed") - 1;
@@ -335,17 +310,14 @@ public class HudTests
 		GuiNotificationMessage first = (GuiNotificationMessage)Object.FindObjectOfType(typeof(GuiNotificationMessage));
 		Assert.Equal(new[] { 1, 0 }, new[] { first.attackerTeamId, first.victimTeamId });
 		Engine.Run(0.5f);
-		Assert.Equal(1f, (float)Field(first, "textAlpha"), 3);
+		Assert.Equal(1f, Scene.Field<float>(first, "textAlpha"), 3);
 
 		// A second line; the first moves a row (20 px) down.
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = local.playerId;
-		death.damageType = EventPlayerDamage.DamageTypes.Head;
-		remote.Send(104, death);
+		remote.SendDeath(local.playerId, EventPlayerDamage.DamageTypes.Head);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains(" - HEADSHOT!"), 1));
 		Assert.Contains(" [ABC] Remote", Engine.Drawn);
 		Engine.Run(0.5f);
-		Assert.Equal(-20f, (float)Field(first, "textOffset"), 3);
+		Assert.Equal(-20f, Scene.Field<float>(first, "textOffset"), 3);
 
 		// Each line fades out after 15 s and is gone half a second later.
 		Engine.Run(14.6f);
@@ -411,17 +383,17 @@ public class HudTests
 		// A hit taken: an arrow towards the attacker (to the right), fading out in 2.5 s.
 		DamageIndicator arrow = Find<DamageIndicator>();
 		Assert.False(arrow.enabled);
-		Hurt(remote, 10);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 10);
 		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
 		Engine.Step();
-		Assert.Equal(90f, (float)Field(arrow, "dir"), 1);
+		Assert.Equal(90f, Scene.Field<float>(arrow, "dir"), 1);
 		Engine.Run(2.6f);
 		Assert.False(arrow.enabled);
 
 		// Death: the gradient on, the crosshair off, every name shown; binoculars toggle the gradient.
 		GradientOverlay gradient = Find<GradientOverlay>();
 		Assert.False(gradient.enabled);
-		Hurt(remote, 100);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Assert.True(Arena.RunUntil(() => !local.IsAlive, 1));
 		Engine.Step();
 		Assert.True(gradient.enabled);
@@ -445,7 +417,7 @@ public class HudTests
 		Options().SetShowPlayerNames("Disabled");
 		Engine.Step();
 		Assert.DoesNotContain("Mate", Engine.Drawn);
-		Hurt(remote, 100);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Mate") && Engine.Drawn.Contains("[ABC] Remote"), 1));
 		mate.Leave();
 		remote.Leave();
@@ -458,22 +430,22 @@ public class HudTests
 		NetworkPlayer enemy;
 		NetworkPlayer local = Play("hud-arrow", out remote, out enemy);
 		DamageIndicator arrow = Find<DamageIndicator>();
-		Hurt(remote, 1, EventPlayerDamage.DamageTypes.Nade);
-		Hurt(remote, 1, EventPlayerDamage.DamageTypes.Fall);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 1, EventPlayerDamage.DamageTypes.Nade);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 1, EventPlayerDamage.DamageTypes.Fall);
 		new EventPlayerDamage(1, enemy.playerId, local.playerId, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
 		GuiGameplayOptionsTab.showDamageIndicator = false;
-		Hurt(remote, 1);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 1);
 		Arena.RunUntil(() => false, 0.3f);
 		GuiGameplayOptionsTab.showDamageIndicator = true;
 		Assert.Equal(97f, local.physicalPlayer.GetComponent<Health>().GetHealth());
 		Assert.False(arrow.enabled);
-		Hurt(remote, 1);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 1);
 		Assert.True(Arena.RunUntil(() => arrow.enabled, 1));
 		remote.Leave();
 	}
 
 	class StatusBox : MonoBehaviour
 	{
-		void OnGUI() { GuiStatusBox.DrawStatusBox(10, 10, Tex(32, 32), "3 | 9", 0.1f, Tex(95, 9), true); }
+		void OnGUI() { GuiStatusBox.DrawStatusBox(10, 10, Scene.Tex(32, 32), "3 | 9", 0.1f, Scene.Tex(95, 9), true); }
 	}
 }

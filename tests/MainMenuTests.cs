@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,25 +9,14 @@ public class MainMenuTests : IDisposable
 	// The portal's own page, a listed site: the page never answers, so after a second the brand is NPlay/Guerra.
 	const string Portal = "http://www.portal.example/BeGone/Game.unity3d";
 
-	class Seen
-	{
-		public List<string> events = new List<string>();
-		public void Panel(EventPanels e) { events.Add(e.panel.ToString()); }
-		public void Option(EventGameplayOption e) { events.Add(e.key + "=" + e.value); }
-	}
-
 	// Leaves the brand undetected again, as at the player's start, for the tests that follow.
 	public void Dispose()
 	{
-		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
-		SetStatic(typeof(BrandManager), "brand", string.Empty);
+		Scene.SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
+		Scene.SetStatic(typeof(BrandManager), "brand", string.Empty);
 		Globals.isRegistered = Globals.hasClans = false;
 	}
 
-	static void SetStatic(Type type, string field, object value)
-	{
-		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
-	}
 
 	// A fresh player (no prefs but those given) whose page is the given URL: boot's Console and BrandManager, then
 	// the main menu level.
@@ -36,8 +24,6 @@ public class MainMenuTests : IDisposable
 	{
 		Scene.Fresh();
 		EventManagerFactory.Reset();
-		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
-		SetStatic(typeof(BrandManager), "brand", string.Empty);
 		GuiError.errorMessage = string.Empty;
 		Globals.isRegistered = false;
 		if (url != null) Environment.SetEnvironmentVariable("UNITY_ABSOLUTE_URL", url);
@@ -51,11 +37,10 @@ public class MainMenuTests : IDisposable
 
 	static Console AddConsole()
 	{
-		GameObject go = new GameObject("Console");
-		go.SetActive(false);
+		GameObject go = Scene.Inactive("Console");
 		Console console = go.AddComponent<Console>();
 		console.guiSkin = GameLevels.Skin;
-		console.whiteBox = new Texture2D(4, 4, TextureFormat.RGBA32, false);
+		console.whiteBox = Scene.Tex(4, 4);
 		go.SetActive(true);
 		return console;
 	}
@@ -70,8 +55,7 @@ public class MainMenuTests : IDisposable
 	public void Menu_navigation()
 	{
 		Menu(Portal, "Shooter123");
-		Seen seen = new Seen();
-		EventManagerFactory.GetEventManager().AddListener<EventPanels>(seen.Panel);
+		List<EventPanels> panels = Scene.Heard<EventPanels>();
 
 		Assert.Equal(BrandManager.PlayerDomain.NPlay, BrandManager.GetPlayerDomain());
 		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.MainMenu));
@@ -87,10 +71,9 @@ public class MainMenuTests : IDisposable
 		Click("Continue to Main Menu");
 		Click("Find an Online Game");
 
-		Assert.Equal(new[] { "Options", "MainMenu", "Profile", "MainMenu", "ServerBrowser" }, seen.events);
+		Assert.Equal(new[] { "Options", "MainMenu", "Profile", "MainMenu", "ServerBrowser" }, panels.ConvertAll(e => e.panel.ToString()));
 		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.ServerBrowser));
 		Assert.True(GuiPanels.GetNormalizedPanelOffset(GuiPanels.Panel.ServerBrowser).magnitude < 0.01f);
-		GC.KeepAlive(seen);
 	}
 
 	[Fact]
@@ -126,17 +109,15 @@ public class MainMenuTests : IDisposable
 	public void Options()
 	{
 		Menu(Portal, "Shooter123");
-		Seen seen = new Seen();
-		EventManagerFactory.GetEventManager().AddListener<EventGameplayOption>(seen.Option);
+		List<EventGameplayOption> options = Scene.Heard<EventGameplayOption>();
 
 		Click("Options");
 		Click("Big");
 		Click("Third Person");
 		Assert.Equal(2, PlayerPrefs.GetInt("CrosshairStyle"));
 		Assert.Equal(ThirdPersonCamera.PreferenceName, PlayerPrefs.GetString("CameraView"));
-		Assert.Contains("CrosshairStyle=2", seen.events);
-		Assert.Contains("CameraView=" + ThirdPersonCamera.PreferenceName, seen.events);
-		GC.KeepAlive(seen);
+		Assert.Contains(options, e => e.key + "=" + e.value == "CrosshairStyle=2");
+		Assert.Contains(options, e => e.key + "=" + e.value == "CameraView=" + ThirdPersonCamera.PreferenceName);
 	}
 
 	[Fact]
@@ -228,19 +209,10 @@ public class MainMenuTests : IDisposable
 		Assert.Equal(2, capture.screenshotIndex);
 	}
 
-	// Components added to an inactive object, wired, then woken, as a scene load does.
-	static GameObject Inactive(string name, Transform parent = null)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent;
-		go.SetActive(false);
-		return go;
-	}
 
 	static UILabel Label(string name, string text, Transform parent)
 	{
-		UILabel label = new GameObject(name).AddComponent<UILabel>();
-		label.transform.parent = parent;
+		UILabel label = Scene.Add<UILabel>(parent, name);
 		label.text = text;
 		return label;
 	}
@@ -255,14 +227,14 @@ public class MainMenuTests : IDisposable
 		PlayerPrefs.SetInt("WaterMode", (int)Water.WaterMode.Reflective);
 		PlayerPrefs.SetInt("RenderingPath", (int)RenderingPath.Forward);
 		PlayerPrefs.SetInt("LOD", 300);
-		GameObject cam = Inactive("Main Camera");
+		GameObject cam = Scene.Inactive("Main Camera");
 		cam.AddComponent<Camera>();
 		BloomAndFlares bloom = cam.AddComponent<BloomAndFlares>();
 		bloom.enabled = false;
 		cam.AddComponent<ImageEffectsToggle>();
 		Light sun = new GameObject("Sun").AddComponent<Light>();
 		sun.type = LightType.Directional;
-		GameObject pond = Inactive("Water");
+		GameObject pond = Scene.Inactive("Water");
 		WaterLOD waterLOD = pond.AddComponent<WaterLOD>();
 		waterLOD.water = pond.AddComponent<Water>();
 		AddConsole();
@@ -284,10 +256,9 @@ public class MainMenuTests : IDisposable
 	{
 		Scene.Fresh();
 		PlayerPrefs.SetInt("Options.CrosshairStyle", 2);
-		GameObject root = Inactive("Options");
+		GameObject root = Scene.Inactive("Options");
 		root.AddComponent<OptionManager>();
-		GameObject box = new GameObject("ShowPing");
-		box.transform.parent = root.transform;
+		GameObject box = Scene.Child(root.transform, "ShowPing").gameObject;
 		box.AddComponent<BoxCollider>();
 		box.AddComponent<UICheckbox>();
 		box.AddComponent<NBindCheckbox>().optionName = "ShowPing";
@@ -295,8 +266,7 @@ public class MainMenuTests : IDisposable
 		NBindLabel pingLabel = Label("Ping", "", root.transform).gameObject.AddComponent<NBindLabel>();
 		pingLabel.optionName = "ShowPing";
 		pingLabel.format = "Ping shown: {0}";
-		GameObject cross = new GameObject("Crosshair");
-		cross.transform.parent = root.transform;
+		GameObject cross = Scene.Child(root.transform, "Crosshair").gameObject;
 		cross.AddComponent<UIMultiOptionButton>().options = new List<string> { "Small", "Big", "Static", "Stay" };
 		cross.AddComponent<NBindMultiOption>().optionName = "CrosshairStyle";
 		Label("Value", "", cross.transform);
@@ -323,15 +293,14 @@ public class MainMenuTests : IDisposable
 		Globals.isRegistered = true;
 		Globals.nickname = "Registered1";
 		Globals.loadedClanInfo = new List<ClanInfo> { new ClanInfo { id = 7, title = "[ABC] Wolves" } };
-		GameObject root = Inactive("ProfileWindow");
+		GameObject root = Scene.Inactive("ProfileWindow");
 		ProfileWindow window = root.AddComponent<ProfileWindow>();
 		window.isRegisteredGroup = new GameObject("Registered");
 		window.isNotRegisteredGroup = new GameObject("NotRegistered");
 		window.nicknameLabel = Label("Nickname", "", root.transform);
 		window.avatarTexture = new GameObject("Avatar").AddComponent<UITexture>();
 		window.avatarTexture.material = new Material((Shader)null);
-		GameObject clan = new GameObject("ActiveClan");
-		clan.transform.parent = root.transform;
+		GameObject clan = Scene.Child(root.transform, "ActiveClan").gameObject;
 		window.activeClan = clan.AddComponent<UIMultiOptionButton>();
 		Label("Value", "", clan.transform);
 		root.SetActive(true);
@@ -350,17 +319,17 @@ public class MainMenuTests : IDisposable
 		Menu(Portal, "Shooter123");
 		PlayerPrefs.SetFloat("AudioVolume", 0);
 		CustomInput.ResetToDefaults();
-		GameObject taskbar = Inactive("GuiTaskbar");
+		GameObject taskbar = Scene.Inactive("GuiTaskbar");
 		GuiTaskbar bar = taskbar.AddComponent<GuiTaskbar>();
 		bar.guiSkin = GameLevels.Skin;
-		bar.iconEnterFullscreen = bar.iconExitFullscreen = bar.iconSfxOn = bar.iconSfxOff = bar.tooltipIcon = new Texture2D(32, 32, TextureFormat.RGBA32, false);
+		bar.iconEnterFullscreen = bar.iconExitFullscreen = bar.iconSfxOn = bar.iconSfxOff = bar.tooltipIcon = Scene.Tex(32, 32);
 		taskbar.SetActive(true);
 		Assert.Equal(0, AudioListener.volume);
 
 		Scene.Press(KeyCode.F);
 		Assert.True(Screen.fullScreen);
 
-		GameObject field = Inactive("ChatInput");
+		GameObject field = Scene.Inactive("ChatInput");
 		field.AddComponent<UIInput>().selected = true;
 		field.AddComponent<DisableFullscreen>();
 		field.SetActive(true);
@@ -378,24 +347,23 @@ public class MainMenuTests : IDisposable
 	public void NGUI_panels_follow_the_slide_with_version_label_tips_and_fading_notice()
 	{
 		Menu(Portal, "Shooter123");
-		GameObject panel = Inactive("OptionsPanel");
+		GameObject panel = Scene.Inactive("OptionsPanel");
 		panel.AddComponent<UIPanel>();
 		panel.AddComponent<UIMenuPanel>().panel = GuiPanels.Panel.Options;
 		TransitionFade fade = panel.AddComponent<TransitionFade>();
 		fade.to = 1;
 		UILabel version = Label("Version", "v[Globals.Version]", panel.transform);
 		version.gameObject.AddComponent<LabelProcessor>();
-		GameObject button = new GameObject("SettingsButton");
-		button.transform.parent = panel.transform;
+		GameObject button = Scene.Child(panel.transform, "SettingsButton").gameObject;
 		button.AddComponent<BoxCollider>();
 		button.AddComponent<UISetActivePanel>().activatePanel = GuiPanels.Panel.Options;
 		UIButtonControlledObject shows = button.AddComponent<UIButtonControlledObject>();
-		shows.target = Inactive("Tips");
+		shows.target = Scene.Inactive("Tips");
 		Label("Caption", "Settings", button.transform);
 		TipsWindow tips = shows.target.AddComponent<TipsWindow>();
 		tips.tipsLabel = Label("Tip", "", shows.target.transform);
 		tips.enabledColor = Color.white;
-		GameObject notice = Inactive("InvalidPassword");
+		GameObject notice = Scene.Inactive("InvalidPassword");
 		notice.AddComponent<InvalidPasswordWindow>().fadeOutElements = new[] { Label("Message", "Invalid password", notice.transform).gameObject };
 		panel.SetActive(true);
 		notice.SetActive(true);

@@ -33,84 +33,43 @@ public class RoundTests
 	static GuiEndOfRound endOfRound;
 	static QuickFlash flash;
 
-	static T Add<T>(Transform parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
 
 	// The round HUD among the arena's entities: timer texts with ticking and buzzer, the end-of-match scoreboard and the quick flash.
 	static void Hud()
 	{
 		Transform gui = Arena.RequiredEntities.Find("GUI");
-		GuiTimer timer = Add<GuiTimer>(gui, "GuiTimer");
+		GuiTimer timer = Scene.Add<GuiTimer>(gui, "GuiTimer");
 		timer.guiSkin = GameLevels.Skin;
-		timer.timerHeaderText = Add<GUIText>(timer.transform, "Header");
-		timer.timerNumberText = Add<GUIText>(timer.transform, "Number");
-		timer.timerNumberTextShadow = Add<GUIText>(timer.transform, "Shadow");
-		timer.buzzerAudio = AudioClip.Create("Buzzer", 88200, 1, 44100, false, false);
+		timer.timerHeaderText = Scene.Add<GUIText>(timer.transform, "Header");
+		timer.timerNumberText = Scene.Add<GUIText>(timer.transform, "Number");
+		timer.timerNumberTextShadow = Scene.Add<GUIText>(timer.transform, "Shadow");
+		timer.buzzerAudio = Scene.Sound("Buzzer", 2);
 		timer.tickingAudioSource = timer.gameObject.AddComponent<AudioSource>();
-		timer.tickingAudioSource.clip = AudioClip.Create("Ticking", 44100 * 10, 1, 44100, false, false);
-		GuiEndOfRound endOfRound = Add<GuiEndOfRound>(gui, "GuiEndOfRound");
+		timer.tickingAudioSource.clip = Scene.Sound("Ticking", 10);
+		GuiEndOfRound endOfRound = Scene.Add<GuiEndOfRound>(gui, "GuiEndOfRound");
 		endOfRound.guiSkin = GameLevels.Skin;
 		endOfRound.scoreboardTab = gui.Find("GuiScoreboardTab").GetComponent<GuiScoreboardTab>();
-		QuickFlash flash = Add<QuickFlash>(gui, "QuickFlash");
-		flash.normal = Add<MeshRenderer>(flash.transform, "Normal");
-		flash.flash = Add<MeshRenderer>(flash.transform, "Flash");
+		QuickFlash flash = Scene.Add<QuickFlash>(gui, "QuickFlash");
+		flash.normal = Scene.Add<MeshRenderer>(flash.transform, "Normal");
+		flash.flash = Scene.Add<MeshRenderer>(flash.transform, "Flash");
 	}
 
 	// A remote player joined on the team; it is spawned.
 	static Arena.Remote Player(string name, byte team)
 	{
-		Arena.Remote remote = new Arena.Remote();
-		remote.SendPlayerInfo(name, -1);
-		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(remote.Id) != null, 2));
+		Arena.Remote remote = Arena.Remote.Player(name, -1);
 		remote.SendJoinTeam(team);
 		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(remote.Id).teamId == team, 2));
 		return remote;
 	}
 
-	// The local player picks its team with the team window's button.
-	static void JoinTeam(byte team)
-	{
-		string button = team == 0 ? "SWAT - Blue [" : "Militia - Green [";
-		if (!GuiPauseWindow.IsVisible())
-		{
-			Input.SetKey(KeyCode.Escape, true);
-			Engine.Step();
-			Input.SetKey(KeyCode.Escape, false);
-		}
-		Assert.True(Arena.RunUntil(() => GuiPauseWindow.IsVisible() && Engine.Drawn.Exists(t => t.StartsWith(button)), 1));
-		Engine.Click(Engine.Drawn.Find(t => t.StartsWith(button)));
-		Assert.True(Arena.RunUntil(() => PhotonHelper.LocalPlayer.teamId == team, 1));
-	}
-
 	// The local player (master) on its team and one remote on the other: the round starts.
 	static Arena.Remote Match(byte localTeam)
 	{
-		JoinTeam(localTeam);
+		Arena.JoinTeam(localTeam);
 		Arena.Remote remote = Player("Remote", (byte)(1 - localTeam));
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 6));
 		return remote;
-	}
-
-	// The remote dies, killed by the local player, as its client reports it.
-	static void Die(Arena.Remote remote)
-	{
-		EventDeath death = Arena.Remote.Make<EventDeath>();
-		death.attackerId = PhotonHelper.LocalPlayerId;
-		remote.Send(104, death);
-	}
-
-	// The remote shoots the local player dead.
-	static void Kill(Arena.Remote remote)
-	{
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = 100;
-		hit.victimId = PhotonHelper.LocalPlayerId;
-		hit.attackerId = remote.Id;
-		remote.Send(107, hit);
 	}
 
 	static object Last(Arena.Remote remote, byte code, byte key)
@@ -133,7 +92,7 @@ public class RoundTests
 		for (int round = 1; round <= 2; round++)
 		{
 			Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 11));
-			Die(remote);
+			remote.SendDeath(PhotonHelper.LocalPlayerId);
 			Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 			Assert.Equal((byte)0, Last(remote, 111, 0));
 			Assert.Equal(0, BaseRoundMode.GetLastWinningTeam());
@@ -156,14 +115,14 @@ public class RoundTests
 		NetworkPlayer local = Join("elimination", GameModeManager.GameMode.Eliminate, 10, 120);
 		Arena.Remote first = Player("First", 1);
 		Arena.Remote second = Player("Second", 1);
-		JoinTeam(0);
+		Arena.JoinTeam(0);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 6));
-		Die(first);
+		first.SendDeath(PhotonHelper.LocalPlayerId);
 		Arena.RunUntil(() => false, 0.5f);
 		Assert.Equal(BaseRoundMode.RoundState.InProgress, State);
 
 		// The second Militia player shoots the last SWAT player dead: Militia wins the round.
-		Kill(second);
+		second.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 		Assert.False(local.IsAlive);
 		Assert.Equal((byte)1, Last(first, 111, 0));
@@ -263,7 +222,7 @@ public class RoundTests
 		Assert.Equal(new[] { "Waiting", "-- : --" }, new[] { Header, timer.timerNumberText.text });
 		Assert.False(endOfRound.gameObject.activeSelf);
 
-		JoinTeam(0);
+		Arena.JoinTeam(0);
 		Arena.Remote remote = Player("Remote", 1);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundStart, 1));
 		Engine.Step();
@@ -285,7 +244,7 @@ public class RoundTests
 		Arena.RunUntil(() => Buzzing(buzzes) < 0, 2.5f);
 		Assert.Equal(4, buzzes.Count);
 
-		Die(remote);
+		remote.SendDeath(PhotonHelper.LocalPlayerId);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 		Engine.Step();
 		Assert.Equal("Restarting", Header);
@@ -380,18 +339,18 @@ public class RoundTests
 		// The last attacker dead with the bomb planted: the round goes on; the last defender dead: the bomb explodes and the attackers win.
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 11));
 		UseBombSite(GameSettingsManager.bombPlantTime);
-		Kill(remote);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Arena.RunUntil(() => false, 0.5f);
 		Assert.False(PhotonHelper.LocalPlayer.IsAlive);
 		Assert.Equal(BaseRoundMode.RoundState.InProgress, State);
-		Die(remote);
+		remote.SendDeath(PhotonHelper.LocalPlayerId);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 		Assert.Equal(new object[] { (byte)SabotageMode.BombEventType.Explode, 5f }, new object[] { Last(remote, 121, 0), Last(remote, 121, 3) });
 		Assert.Equal((byte)1, Last(remote, 111, 0));
 
 		// The last attacker dead with no bomb: the defenders win.
 		Assert.True(RunUntil(BaseRoundMode.RoundState.InProgress, 11));
-		Kill(remote);
+		remote.SendDamage(PhotonHelper.LocalPlayerId, 100);
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundOver, 1));
 		Assert.Equal((byte)0, Last(remote, 111, 0));
 		Assert.Equal(new[] { 2, 1 }, new[] { Scoreboard.GetTeamWins(0), Scoreboard.GetTeamWins(1) });

@@ -8,7 +8,7 @@ public class SessionTests : System.IDisposable
 	public void Dispose()
 	{
 		GuiError.errorMessage = string.Empty;
-		foreach (Arena.Remote r in Arena.Remote.Live.ToArray()) r.Leave();
+		Arena.Remote.LeaveAll();
 	}
 
 
@@ -73,9 +73,7 @@ public class SessionTests : System.IDisposable
 	public void Events_both_ways()
 	{
 		NetworkPlayer local = Arena.Join("Events");
-		Arena.Remote remote = new Arena.Remote();
-		remote.SendPlayerInfo("Remote", 1);
-		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(remote.Id) != null, 1));
+		Arena.Remote remote = Arena.Remote.Player("Remote", 1);
 		List<EventChatMessage> chat = Scene.Heard<EventChatMessage>(Global);
 
 		new EventChatMessage(local.playerId, "hello there", false);
@@ -102,20 +100,15 @@ public class SessionTests : System.IDisposable
 	public void Photon_cache_drops_damage_from_the_dead_extra_grenades_and_floods()
 	{
 		NetworkPlayer local = Arena.Join("Cache");
-		Arena.Remote remote = new Arena.Remote();
-		remote.SendPlayerInfo("Remote", 1);
-		Assert.True(Arena.RunUntil(() => PhotonHelper.GetPlayer(remote.Id) != null, 1));
+		Arena.Remote remote = Arena.Remote.Player("Remote", 1);
 		NetworkPlayer other = PhotonHelper.GetPlayer(remote.Id);
 		List<EventPlayerDamage> damage = Scene.Heard<EventPlayerDamage>(Global);
 		List<EventSpawnPhysicsNade> nades = Scene.Heard<EventSpawnPhysicsNade>(Global);
 
-		EventPlayerDamage hit = Arena.Remote.Make<EventPlayerDamage>();
-		hit.damage = 30;
-		hit.victimId = local.playerId;
-		remote.Send(107, hit);
+		remote.SendDamage(local.playerId, 30);
 		remote.SendPlayerInfo("Remote", 1, true);
 		Assert.True(Arena.RunUntil(() => other.physicalPlayer != null, 1));
-		remote.Send(107, hit);
+		remote.SendDamage(local.playerId, 30);
 		remote.Send(120, Arena.Remote.Make<EventSpawnPhysicsNade>());
 		remote.Send(120, Arena.Remote.Make<EventSpawnPhysicsNade>());
 		Arena.RunUntil(() => false, 0.5f);
@@ -201,7 +194,7 @@ public class SessionTests : System.IDisposable
 		Arena.Remote remote = new Arena.Remote();
 		remote.SendPlayerInfo("Remote", 1);
 		List<LocalEventPlayerSpawned> spawned = Scene.Heard<LocalEventPlayerSpawned>(EventManagerFactory.GetEventManager(local.playerId));
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
+		Arena.Pause();
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("Militia - Green [1]"), 1));
 		Assert.Contains(" Dock", Engine.Drawn);
 		Engine.Click("SWAT - Blue [0]");
@@ -238,7 +231,7 @@ public class SessionTests : System.IDisposable
 		NetworkPlayer local = Arena.Join("Balance");
 		Arena.Remote remote = new Arena.Remote();
 		remote.SendPlayerInfo("Remote", 0);
-		if (!GuiPauseWindow.IsVisible()) Scene.Press(KeyCode.Escape);
+		Arena.Pause();
 		Assert.True(Arena.RunUntil(() => Engine.Drawn.Contains("SWAT - Blue [1]"), 1));
 		Engine.Click("SWAT - Blue [1]");
 		Engine.Step();

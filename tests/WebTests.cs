@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -32,14 +30,14 @@ public class WebTests : IDisposable
 	// A page load starts the player's statics afresh: no brand yet, nobody signed in, no listeners.
 	static void NewPage()
 	{
-		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
-		SetStatic(typeof(BrandManager), "brand", string.Empty);
-		SetStatic(typeof(BrandManager), "isFramed", false);
-		SetStatic(typeof(BrandManager), "brandSettings", null);
-		SetStatic(typeof(BrandManager), "brandLogo", null);
-		SetStatic(typeof(NPlayWeb), "userID", -1);
-		SetStatic(typeof(Kongregate), "username", string.Empty);
-		SetStatic(typeof(Kongregate), "initialized", false);
+		Scene.SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
+		Scene.SetStatic(typeof(BrandManager), "brand", string.Empty);
+		Scene.SetStatic(typeof(BrandManager), "isFramed", false);
+		Scene.SetStatic(typeof(BrandManager), "brandSettings", null);
+		Scene.SetStatic(typeof(BrandManager), "brandLogo", null);
+		Scene.SetStatic(typeof(NPlayWeb), "userID", -1);
+		Scene.SetStatic(typeof(Kongregate), "username", string.Empty);
+		Scene.SetStatic(typeof(Kongregate), "initialized", false);
 		NPlayWeb.authed = false;
 		Globals.nickname = Globals.avatarUrl = Globals.KongregateUserName = string.Empty;
 		Globals.isRegistered = Globals.hasClans = Globals.KongregateValid = false;
@@ -48,23 +46,11 @@ public class WebTests : IDisposable
 		EventManagerFactory.Reset();
 	}
 
-	static void SetStatic(Type type, string field, object value)
-	{
-		type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
-	}
 
-	// Runs frames in real time until the condition holds (replies come from another thread).
-	static bool Wait(Func<bool> done, double seconds = 10)
-	{
-		DateTime end = DateTime.Now.AddSeconds(seconds);
-		while (!done() && DateTime.Now < end) { Engine.Step(); Thread.Sleep(2); }
-		return done();
-	}
 
 	static T Wake<T>(string name) where T : MonoBehaviour
 	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
+		GameObject go = Scene.Inactive(name);
 		T t = go.AddComponent<T>();
 		go.SetActive(true);
 		return t;
@@ -84,7 +70,7 @@ public class WebTests : IDisposable
 	{
 		Assert.True(Scene.RunUntil(() => Asked("NPlayUnitySupport.initAPI('NPlayWeb', 'OnNPlayAPILoaded')"), 1));
 		Answer("NPlayWeb", "OnNPlayAPILoaded", "1001|token-1001");
-		Assert.True(Wait(() => NPlayWeb.authed));
+		Assert.True(Scene.Wait(() => NPlayWeb.authed));
 	}
 
 	[Fact]
@@ -108,14 +94,14 @@ public class WebTests : IDisposable
 		Wake<NPlayWeb>("NPlayWeb");
 		Engine.Step();
 		Answer("NPlayWeb", "OnNPlayAPILoaded", "1001|stolen-token");
-		Wait(() => false, 1);
+		Scene.Wait(() => false, 1);
 		Assert.False(NPlayWeb.authed);
 		Assert.False(Globals.isRegistered);
 		Assert.Equal(string.Empty, Globals.nickname);
 
 		Answer("NPlayWeb", "OnNPlayAPILoaded", "1001");
 		Answer("NPlayWeb", "OnNPlayAPILoaded", "x|token-1001");
-		Wait(() => false, 1);
+		Scene.Wait(() => false, 1);
 		Assert.False(NPlayWeb.authed);
 
 		// A guest has nothing to sign in: the account counts as loaded, unregistered.
@@ -124,39 +110,34 @@ public class WebTests : IDisposable
 		Assert.False(Globals.isRegistered);
 	}
 
-	// A game level: NPlayWeb listens only where __RequiredGameElements stands.
-	static void Arena()
+	// Signed in, the local player (id 1, SWAT) enters a game level: NPlayWeb listens only where __RequiredGameElements stands.
+	NetworkPlayer InArena()
 	{
-		new GameObject("__RequiredGameElements");
-	}
-
-	static NetworkPlayer LocalPlayer(int team)
-	{
+		Engine.Levels["Arena"] = () => new GameObject("__RequiredGameElements");
+		Engine.Levels["Menu"] = () => { };
+		Wake<NPlayWeb>("NPlayWeb");
+		SignIn();
 		NetworkPlayer local = new NetworkPlayer();
 		local.playerId = 1;
-		local.teamId = team;
+		local.teamId = 0;
 		PhotonHelper.LocalPlayerId = 1;
 		PhotonHelper.LocalPlayer = local;
+		Application.LoadLevel("Arena");
+		Engine.Run(0.1f);
 		return local;
 	}
 
 	Dictionary<string, int> SentStats()
 	{
 		Application.LoadLevel("Menu");
-		Wait(() => services.Stats.ContainsKey("1001"), 3);
+		Scene.Wait(() => services.Stats.ContainsKey("1001"), 3);
 		return services.Stats.ContainsKey("1001") ? services.Stats["1001"] : new Dictionary<string, int>();
 	}
 
 	[Fact]
 	public void Stats_of_a_match_reach_the_services()
 	{
-		Engine.Levels["Arena"] = Arena;
-		Engine.Levels["Menu"] = () => { };
-		Wake<NPlayWeb>("NPlayWeb");
-		SignIn();
-		LocalPlayer(0);
-		Application.LoadLevel("Arena");
-		Engine.Run(0.1f);
+		InArena();
 
 		new EventDeath(2, 1, EventPlayerDamage.DamageTypes.Head, WeaponModel.WeaponType.M4A1);
 		new EventDeath(1, 2, EventPlayerDamage.DamageTypes.Body, WeaponModel.WeaponType.MP5);
@@ -190,13 +171,7 @@ public class WebTests : IDisposable
 	[Fact]
 	public void Stats_skip_suicides_self_hits_and_teamless_results()
 	{
-		Engine.Levels["Arena"] = Arena;
-		Engine.Levels["Menu"] = () => { };
-		Wake<NPlayWeb>("NPlayWeb");
-		SignIn();
-		NetworkPlayer local = LocalPlayer(0);
-		Application.LoadLevel("Arena");
-		Engine.Run(0.1f);
+		NetworkPlayer local = InArena();
 
 		new EventDeath(1, 1, EventPlayerDamage.DamageTypes.Suicide, WeaponModel.WeaponType.Nade);
 		new EventDeath(1, 1, EventPlayerDamage.DamageTypes.SwappedTeams, WeaponModel.WeaponType.None);
@@ -219,7 +194,7 @@ public class WebTests : IDisposable
 		Assert.True(Scene.RunUntil(() => Asked("SendMessage(\"BrandManager\", \"OnIFrameLoaded\", document.URL)"), 0.1f));
 		Answer("BrandManager", "OnIFrameLoaded", "http://www.portal.example/BeGone/Kongregate/LastStand/");
 
-		Assert.True(Wait(() => BrandManager.GetBrandSettings() != null && BrandManager.GetBrandLogo() != null));
+		Assert.True(Scene.Wait(() => BrandManager.GetBrandSettings() != null && BrandManager.GetBrandLogo() != null));
 		Assert.Equal("Kongregate - LastStand", BrandManager.GetBrandName());
 		Assert.Equal("LastStand", BrandManager.GetBrandSettings().brandId);
 		Assert.False(BrandManager.GetBrandSettings().HasMapFilter);
@@ -332,7 +307,7 @@ public class WebTests : IDisposable
 	{
 		bool done = false;
 		service.StartCoroutine(Caller(service, send, () => done = true));
-		Assert.True(Wait(() => done));
+		Assert.True(Scene.Wait(() => done));
 	}
 
 	static IEnumerator Caller(MonoBehaviour service, IEnumerator send, Action done)
@@ -361,7 +336,7 @@ public class WebTests : IDisposable
 	public void Service_posts_fields_encrypted_and_the_texture_as_png()
 	{
 		Upload upload = Wake<Upload>("Upload");
-		Texture2D tex = new Texture2D(2, 1, TextureFormat.RGBA32, false);
+		Texture2D tex = Scene.Tex(2, 1);
 		tex.SetPixels(0, 0, 2, 1, new[] { Color.red, Color.blue });
 
 		// No fields: a plain GET, the picture dropped.

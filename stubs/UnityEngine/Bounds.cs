@@ -10,10 +10,8 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { _center = center; _extents = size * 0.5f; }
 
 		public Vector3 center { get { return _center; } set { _center = value; } }
-		public Vector3 extents { get { return _extents; } set { _extents = value; } }
-		public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
-		public Vector3 min { get { return _center - _extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return _center + _extents; } set { SetMinMax(min, value); } }
+		public Vector3 min { get { return _center - _extents; } }
+		public Vector3 max { get { return _center + _extents; } }
 
 		public void SetMinMax(Vector3 min, Vector3 max)
 		{
@@ -39,13 +37,6 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++)
 				d[i] = p[i] < a[i] ? a[i] - p[i] : (p[i] > b[i] ? p[i] - b[i] : 0f);
 			return d.sqrMagnitude;
-		}
-		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
-		// Slab test; distance is 0 when the ray starts inside.
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			int axis;
-			return Slab(ray.origin, ray.direction, out distance, out axis);
 		}
 		// Entry distance along dir and the axis of the entry face (-1 when origin is inside).
 		internal bool Slab(Vector3 o, Vector3 dir, out float tmin, out int axis)
