@@ -341,6 +341,11 @@ public class MainMenuTests : IDisposable
 		GuiTaskbar.canEnterFullscreen = true;
 		Scene.Press(KeyCode.F);
 		Assert.False(Screen.fullScreen);
+		// Held over several frames, the key toggles once.
+		Input.SetKey(KeyCode.F, true);
+		Engine.Run(0.2f);
+		Input.SetKey(KeyCode.F, false);
+		Assert.True(Screen.fullScreen);
 	}
 
 	[Fact]
@@ -383,5 +388,10 @@ public class MainMenuTests : IDisposable
 		Assert.True(shows.target.activeSelf);
 		Assert.Contains(tips.tipsLabel.text, File.ReadAllLines(Path.Combine(Scene.Data, "Properties", "Tips.txt")));
 		Assert.False(notice.activeSelf);
+		// A toggling button flips its target once a click.
+		shows.action = UIButtonControlledObject.Action.ToggleActive;
+		Engine.Click("Settings");
+		Engine.Step();
+		Assert.False(shows.target.activeSelf);
 	}
 }

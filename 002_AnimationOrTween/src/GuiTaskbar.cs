@@ -23,9 +23,9 @@ public class GuiTaskbar : MonoBehaviour {
 	}
 
 	void Update() {
-		// The held check is skipped when fullscreen is bound to the left mouse button, so clicks
+		// The press check is skipped when fullscreen is bound to the left mouse button, so clicks
 		// do not toggle it.
-		if (CustomInput.GetKey(CustomInput.Action.Fullscreen) && CustomInput.GetKeyForAction(CustomInput.Action.Fullscreen) != KeyCode.Mouse0 && canEnterFullscreen) {
+		if (CustomInput.GetKeyDown(CustomInput.Action.Fullscreen) && CustomInput.GetKeyForAction(CustomInput.Action.Fullscreen) != KeyCode.Mouse0 && canEnterFullscreen) {
 			ToggleFullscreen();
 		}
 	}

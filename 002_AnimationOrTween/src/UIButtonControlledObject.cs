@@ -18,12 +18,11 @@ public class UIButtonControlledObject : MonoBehaviour
 	public Action action;
 	
 	/// <summary>
-	/// Acts on both press and release, so a click applies the action twice. For ToggleActive this
-	/// cancels out.
+	/// Acts on the press only, so a click applies the action once.
 	/// </summary>
 	void OnPress( bool isPressed )
 	{
-		if ( enabled )
+		if ( enabled && isPressed )
 		{
             if (action == Action.SetActive)
             {
