@@ -1,4 +1,4 @@
-// Stand-in engine part for the IMGUI pass: what was drawn each frame, and the host's clicks and typing.
+// Stand-in for the Unity player's IMGUI pass: what was drawn each frame, and the host's clicks and typing.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
