@@ -5,7 +5,7 @@ using Xunit;
 public class EconomyTests
 {
 
-	// The player prefab's parts the economy reaches: the view camera, the MP5 with its restock sound, and the MP5's model with CCO and CMOR points.
+	// The player prefab's parts the economy reaches: the view camera and the MP5's model with CCO and CMOR points.
 	static void Equip()
 	{
 		Transform prefab = Arena.PlayerPrefab;
@@ -14,10 +14,6 @@ public class EconomyTests
 		view.AddComponent<Camera>();
 		view.transform.parent = prefab.Find("Look");
 		view.transform.localPosition = Vector3.zero;
-		GameObject gun = Scene.Child(prefab, "MP5").gameObject;
-		BaseWeapon weapon = gun.AddComponent<BaseWeapon>();
-		weapon.weaponType = WeaponModel.WeaponType.MP5;
-		weapon.restockAmmoAudioSource = gun.AddComponent<AudioSource>();
 		GameObject model = Scene.Child(prefab.Find("Graphics"), "MP5 Model").gameObject;
 		AttachmentManager attachments = model.AddComponent<AttachmentManager>();
 		attachments.attachmentPointParent = model.transform;
@@ -242,6 +238,7 @@ public class EconomyTests
 	public void Ammo_restock()
 	{
 		NetworkPlayer local = Spawn("economy-restock");
+		Transform old = local.physicalPlayer; // the body the round start destroys: its MP5 must not restock too
 		Arena.Remote remote = Enemy(local);
 		CashManager cash = local.GetCashManager();
 		cash.SetCash(1000);
@@ -251,7 +248,9 @@ public class EconomyTests
 		Engine.Run(0.2f);
 		Assert.Contains("Hold 'E' to Restock Ammo", Engine.Drawn);
 		Input.SetKey(KeyCode.E, true);
-		Engine.Run(1.2f);
+		Engine.Run(0.5f);
+		Assert.Equal(60, mp5.GetReserveAmmoRemaining());
+		Engine.Run(0.7f);
 		Input.SetKey(KeyCode.E, false);
 		Engine.Step();
 		Assert.Equal(120, mp5.GetReserveAmmoRemaining());
@@ -259,6 +258,7 @@ public class EconomyTests
 		local.physicalPlayer.position = new Vector3(0, 1, 20);
 		Engine.Run(0.2f);
 		Assert.DoesNotContain("Hold 'E' to Restock Ammo", Engine.Drawn);
+		System.GC.KeepAlive(old);
 		remote.Leave();
 	}
 
