@@ -439,7 +439,7 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void Arms_and_body_follow_spawn_movement_and_aim()
+	public void Arms_and_body_follow_spawn_movement_aim_and_switches()
 	{
 		Arena.Load("effects-arms");
 		// The player's body under Graphics with the clips CharacterAnimation lays out, the bones and the third-person weapon models beneath it.
@@ -495,5 +495,22 @@ public class EffectsTests
 		new LocalEventWeaponFire(local.playerId, local.GetWeaponManager().GetCurrentWeapon(), Vector3.zero, Vector3.forward, new RaycastHit());
 		Assert.True(arms.animation.IsPlaying("zoom_fire") && bodyAnim.IsPlaying("recoil_3"));
 		Assert.Equal(0.1f, arms.animation["zoom_fire"].weight);
+
+		// A teammate's switch to the knife shows on its body here: the MP5 model gone, the knife stance.
+		Arena.Remote remote = new Arena.Remote();
+		remote.SendPlayerInfo("Mate", -1);
+		remote.SendJoinTeam(0);
+		NetworkPlayer mate = null;
+		Assert.True(Arena.RunUntil(() => (mate = PhotonHelper.GetPlayer(remote.Id)) != null && mate.physicalPlayer != null, 3));
+		Transform mateBody = mate.physicalPlayer.Find("Graphics/Body");
+		Assert.True(mateBody.Find("MP5").gameObject.activeSelf);
+		EventPlayerAction knife = Arena.Remote.Make<EventPlayerAction>();
+		knife.actionId = EventPlayerAction.ActionTypes.Slot_1;
+		knife.isKeyDown = true;
+		remote.Send(102, knife);
+		Arena.Run(0.5f);
+		Assert.False(mateBody.Find("MP5").gameObject.activeSelf);
+		Assert.True(mateBody.animation.IsPlaying("idle_0"));
+		remote.Leave();
 	}
 }

@@ -339,10 +339,12 @@ public class WeaponManager : MonoBehaviour {
 	
 		//Deactivate old weapon
 		//Only the local player waits for the deactivation, and not when leaving the NOTHING slot
-		if (this.currentSlot != (int)PlayerConstants.eWeaponSlot.NOTHING && player == PhotonHelper.LocalPlayer) {
+		if (this.currentSlot != (int)PlayerConstants.eWeaponSlot.NOTHING) {
 			new LocalEventWeaponSwitch(this.playerId, this.GetCurrentWeapon(), false);
-			yield return new WaitForSeconds(this.GetCurrentWeapon().GetDeactivateTime());
-			yield return 0;
+			if (player == PhotonHelper.LocalPlayer) {
+				yield return new WaitForSeconds(this.GetCurrentWeapon().GetDeactivateTime());
+				yield return 0;
+			}
 		}
 
 		//Switch
@@ -350,9 +352,10 @@ public class WeaponManager : MonoBehaviour {
 
 		//Activate new weapon
 		//Only the local player waits for the activation, and not when the NOTHING slot is chosen
-		if (this.currentSlot != (int)PlayerConstants.eWeaponSlot.NOTHING && player == PhotonHelper.LocalPlayer) {
+		if (this.currentSlot != (int)PlayerConstants.eWeaponSlot.NOTHING) {
 			new LocalEventWeaponSwitch(this.playerId, this.GetCurrentWeapon(), true);
-			yield return new WaitForSeconds(this.GetCurrentWeapon().GetActivateTime());
+			if (player == PhotonHelper.LocalPlayer)
+				yield return new WaitForSeconds(this.GetCurrentWeapon().GetActivateTime());
 		}
 		
 		//Finish
