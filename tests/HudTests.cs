@@ -215,14 +215,18 @@ public class HudTests
 		Assert.True(Arena.RunUntil(() => !enemy.IsAlive, 1));
 		Assert.Equal("0", alive.militiaCounter.numberTextShadow.text);
 
-		// Ping and frame rate show with their options.
+		// Ping and frame rate show with their options: the ping is half the room's average, here of the local 0 and the remote's 400.
 		GUIText ping = Find<GuiPing>().guiText, fps = Find<GuiFrameRate>().guiText;
 		Assert.False(ping.gameObject.activeSelf);
 		Assert.False(fps.gameObject.activeSelf);
+		new EventPlayerPing(local.playerId, 0);
+		EventPlayerPing far = Arena.Remote.Make<EventPlayerPing>();
+		far.ping = 400;
+		remote.Send(116, far);
 		Options().SetShowPing(true);
 		Options().SetShowFramerate(true);
 		Arena.Run(0.6f);
-		Assert.Contains((PhotonHelper.GetPing() / 2f).ToString("0") + " ms", Engine.Drawn);
+		Assert.Contains("100 ms", Engine.Drawn);
 		Assert.Contains("60 fps", Engine.Drawn);
 		Options().SetShowPing(false);
 		Engine.Step();

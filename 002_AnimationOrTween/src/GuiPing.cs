@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Linq;
 
 public class GuiPing : MonoBehaviour
 {
@@ -46,9 +47,9 @@ public class GuiPing : MonoBehaviour
 		while (true)
 		{
 			// Outside a room the last text stays shown.
-			if (PhotonHelper.HasLocalPlayer)
+			if (PhotonHelper.GetPlayers().Count > 0)
 			{
-				float ping = PhotonHelper.GetPing();
+				float ping = (float)PhotonHelper.GetPlayers().Values.Average(player => player.ping);
 
 				// Half the average ping is displayed, e.g. 80 gives "40 ms".
 				guiText.text = (ping / 2.0f).ToString("0") + " ms";
