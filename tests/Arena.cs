@@ -185,6 +185,7 @@ public static class Arena
 	static GameObject Lens(Transform parent)
 	{
 		Camera lens = Add<Camera>(parent, "Camera");
+		lens.gameObject.tag = "MainCamera";
 		lens.gameObject.AddComponent<AudioListener>();
 		return lens.gameObject;
 	}

@@ -249,6 +249,12 @@ public class CombatTests
 		Input.SetAxis("Mouse Y", 0f);
 		Engine.Run(0.2f);
 		Assert.Equal(352.5f, aim.localEulerAngles.x, 2);
+		// A shot in third person aims through the view camera and stays in the arena; at the ammo supply its prompt shows.
+		Scene.Press(KeyCode.Mouse0);
+		local.physicalPlayer.position = new Vector3(0, 1, 29);
+		Arena.Run(0.2f);
+		Assert.NotNull(GameObject.Find("__RequiredGameElements"));
+		Assert.Contains("Hold 'E' to Restock Ammo", Engine.Drawn);
 	}
 
 	[Fact]

@@ -70,7 +70,8 @@ public class HudTests
 			counter.digit1[i] = Scene.Add<MeshRenderer>(counter.transform, "1." + i);
 			counter.digit2[i] = Scene.Add<MeshRenderer>(counter.transform, "2." + i);
 		}
-		// The main camera, looking along +z at both teams' spawns (SWAT at x = -40, Militia at +40).
+		// The main camera in place of the views' lenses, looking along +z at both teams' spawns (SWAT at x = -40, Militia at +40).
+		foreach (Camera lens in Arena.RequiredEntities.GetComponentsInChildren<Camera>(true)) lens.tag = "Untagged";
 		Camera view = Scene.Add<Camera>(Arena.RequiredEntities, "MainCamera");
 		view.gameObject.tag = "MainCamera";
 		view.transform.position = new Vector3(0, 10, -60);
