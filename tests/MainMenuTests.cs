@@ -6,9 +6,6 @@ using Xunit;
 
 public class MainMenuTests : IDisposable
 {
-	// The portal's own page, a listed site: the page never answers, so after a second the brand is NPlay/Guerra.
-	const string Portal = "http://www.portal.example/BeGone/Game.unity3d";
-
 	// Leaves the brand undetected again, as at the player's start, for the tests that follow.
 	public void Dispose()
 	{
@@ -54,7 +51,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Menu_navigation()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		List<EventPanels> panels = Scene.Heard<EventPanels>();
 
 		Assert.Equal(BrandManager.PlayerDomain.NPlay, BrandManager.GetPlayerDomain());
@@ -88,7 +85,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Start_panel_is_profile_without_a_profile_else_error_with_a_message()
 	{
-		Menu(Portal, null);
+		Menu(Scene.Portal, null);
 		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.Profile));
 
 		Scene.Fresh();
@@ -108,7 +105,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Options()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		List<EventGameplayOption> options = Scene.Heard<EventGameplayOption>();
 
 		Click("Options");
@@ -123,7 +120,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Options_are_loaded_back_when_the_menu_is_built_again()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		Click("Options");
 		Click("Stay");
 		Click("Enabled");
@@ -140,7 +137,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Controls_tab_rebinds_a_key_and_resets_to_defaults()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		CustomInput.ResetToDefaults();
 		Click("Options");
 		Click("Controls");
@@ -164,7 +161,7 @@ public class MainMenuTests : IDisposable
 		Globals.loadedClanInfo = new List<ClanInfo> { new ClanInfo { id = 7, title = "[ABC] Wolves" } };
 		Globals.hasClans = true;
 		Globals.MyClan = null;
-		Menu(Portal, null);
+		Menu(Scene.Portal, null);
 		string generated = PlayerPrefs.GetString("PlayerModel.nickname");
 		Assert.Matches("^Shooter[1-9][0-9][0-9]$", generated);
 		Assert.Contains(generated, Engine.Drawn);
@@ -316,7 +313,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Taskbar_restores_the_saved_volume_and_the_fullscreen_key_toggles_unless_typing()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		PlayerPrefs.SetFloat("AudioVolume", 0);
 		CustomInput.ResetToDefaults();
 		GameObject taskbar = Scene.Inactive("GuiTaskbar");
@@ -351,7 +348,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void NGUI_panels_follow_the_slide_with_version_label_tips_and_fading_notice()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		GameObject panel = Scene.Inactive("OptionsPanel");
 		panel.AddComponent<UIPanel>();
 		panel.AddComponent<UIMenuPanel>().panel = GuiPanels.Panel.Options;

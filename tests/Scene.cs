@@ -1,4 +1,5 @@
 // Shared set-up of the tests: a fresh engine, the player's paths and the host's levels.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -21,6 +22,19 @@ public static class Scene
 		// The brand is undetected again, as at the player's start.
 		SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
 		SetStatic(typeof(BrandManager), "brand", string.Empty);
+	}
+
+	// The portal's own page, a listed site: the page never answers, so after a second the brand is NPlay/Guerra.
+	public const string Portal = "http://www.portal.example/BeGone/Game.unity3d";
+
+	// A player with a nickname boots on the portal's page until the main menu is up with its arenas.
+	public static void BootOnPortal()
+	{
+		Environment.SetEnvironmentVariable("UNITY_ABSOLUTE_URL", Portal);
+		PlayerPrefs.SetString("PlayerModel.nickname", "Shooter123");
+		GameLevels.Boot();
+		Assert.True(RunUntil(() => GameObject.Find("ServerBrowser") != null && ArenaManager.thumbnailsDownloaded, 20));
+		Engine.Step();
 	}
 
 	public static void SetStatic(System.Type type, string field, object value)

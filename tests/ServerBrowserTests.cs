@@ -24,6 +24,7 @@ public class ServerBrowserTests : IDisposable
 		ArenaManager.initialized = ArenaManager.thumbnailsDownloaded = false;
 		ArenaFilter.currentArenaModel = null;
 		CreateRooms.isRefreshing = false;
+		GuiError.errorMessage = string.Empty;
 		// Room names unique to this test, so the process-wide relay holds no room of another's.
 		Globals.roomNamePrefix = "browser" + (++run);
 		services = GameLevels.StartServices();
@@ -60,18 +61,12 @@ public class ServerBrowserTests : IDisposable
 		}
 	}
 
-	static void BootToMenu()
-	{
-		GameLevels.Boot();
-		Assert.True(Scene.RunUntil(() => GameObject.Find("ServerBrowser") != null && ArenaManager.thumbnailsDownloaded, 20));
-		Engine.Step();
-	}
-
-	// As the main menu's "Find an Online Game" button does; returns once the refresh is over.
+	// Through the main menu's "Find an Online Game" button; returns once the refresh is over.
 	static void OpenBrowser()
 	{
-		BootToMenu();
-		GuiPanels.SetActivePanel(GuiPanels.Panel.ServerBrowser);
+		Scene.BootOnPortal();
+		Engine.Click("Find an Online Game");
+		Engine.Step();
 		Assert.True(CreateRooms.isRefreshing);
 		Assert.True(Scene.Wait(() => !CreateRooms.isRefreshing));
 		Engine.Step();
@@ -249,7 +244,7 @@ public class ServerBrowserTests : IDisposable
 	[Fact]
 	public void Arena_catalogue_and_arena_setup()
 	{
-		BootToMenu();
+		Scene.BootOnPortal();
 		Assert.True(Scene.RunUntil(() => ArenaManager.GetArenas().TrueForAll(a => a.isLoaded), 10));
 		List<ArenaModel> arenas = ArenaManager.GetArenas();
 		Assert.Equal(new[] { "Dock", "Warehouse", "Village" }, arenas.Select(a => a.name));
