@@ -115,9 +115,14 @@ public static class GameLevels
 		Wake();
 	}
 
-	// The main menu: the panels and the IMGUI windows on them.
+	// The main menu: its console and screenshot key, the panels and the IMGUI windows on them.
 	public static void MainMenu()
 	{
+		Console console = Make("Console").AddComponent<Console>();
+		console.guiSkin = Skin;
+		console.whiteBox = Blank(4, 4);
+		console.gameObject.AddComponent<CaptureScreenshot>();
+
 		Make("GuiPanels").AddComponent<GuiPanels>();
 		Add<CameraForGuiPanels>("Main Camera").gameObject.AddComponent<Camera>().tag = "MainCamera";
 		Add<GuiBackground>("GuiBackground").backgroundImage = Blank(1024, 768);

@@ -6,12 +6,15 @@ using Xunit;
 
 public class MainMenuTests : IDisposable
 {
+	readonly string version = Globals.gameStartedAt;
+
 	// Leaves the brand undetected again, as at the player's start, for the tests that follow.
 	public void Dispose()
 	{
 		Scene.SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
 		Scene.SetStatic(typeof(BrandManager), "brand", string.Empty);
 		Globals.isRegistered = Globals.hasClans = false;
+		Globals.gameStartedAt = version;
 	}
 
 
@@ -183,27 +186,25 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Debug_console_and_screenshot()
 	{
+		// This build is older than the site's: the main menu's version check warns on the menu's console.
 		Scene.Fresh();
-		Console console = AddConsole();
-		CaptureScreenshot capture = console.gameObject.AddComponent<CaptureScreenshot>();
-		Console.Log("plain");
-		Console.Warning("careful");
-		Console.Error("broken");
-		Engine.Step();
-		Assert.DoesNotContain("plain", Engine.Drawn);
+		Globals.gameStartedAt = "1.8.3.8";
+		Scene.BootOnPortal();
+		Engine.Run(1);
+		Assert.DoesNotContain("New Version Available!", Engine.Drawn);
 
 		Scene.Press(KeyCode.BackQuote);
 		Assert.True(Console.IsEnabled());
-		Assert.Equal(new[] { "plain", "careful", "broken" }, Engine.Drawn);
+		Assert.Contains("New Version Available!", Engine.Drawn);
 
 		StringWriter output = new StringWriter();
 		TextWriter stdout = System.Console.Out;
 		System.Console.SetOut(output);
 		try { Scene.Press(KeyCode.C); }
 		finally { System.Console.SetOut(stdout); }
-		Assert.Empty(Engine.Drawn);
+		Assert.DoesNotContain("New Version Available!", Engine.Drawn);
 		Assert.Contains("CaptureScreenshot: Screenshot_1.png", output.ToString());
-		Assert.Equal(2, capture.screenshotIndex);
+		Assert.Equal(2, ((CaptureScreenshot)UnityEngine.Object.FindObjectOfType(typeof(CaptureScreenshot))).screenshotIndex);
 	}
 
 
