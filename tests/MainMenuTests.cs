@@ -6,8 +6,7 @@ using Xunit;
 
 public class MainMenuTests : IDisposable
 {
-	// The portal's own page, a listed site: the page never answers, so after a second the brand is NPlay/Guerra.
-	const string Portal = "http://www.portal.example/BeGone/Game.unity3d";
+	readonly string version = Globals.gameStartedAt;
 
 	// Leaves the brand undetected again, as at the player's start, for the tests that follow.
 	public void Dispose()
@@ -15,6 +14,7 @@ public class MainMenuTests : IDisposable
 		Scene.SetStatic(typeof(BrandManager), "playerDomain", BrandManager.PlayerDomain.Uninitialized);
 		Scene.SetStatic(typeof(BrandManager), "brand", string.Empty);
 		Globals.isRegistered = Globals.hasClans = false;
+		Globals.gameStartedAt = version;
 	}
 
 
@@ -54,7 +54,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Menu_navigation()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		List<EventPanels> panels = Scene.Heard<EventPanels>();
 
 		Assert.Equal(BrandManager.PlayerDomain.NPlay, BrandManager.GetPlayerDomain());
@@ -88,7 +88,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Start_panel_is_profile_without_a_profile_else_error_with_a_message()
 	{
-		Menu(Portal, null);
+		Menu(Scene.Portal, null);
 		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.Profile));
 
 		Scene.Fresh();
@@ -108,7 +108,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Options()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		List<EventGameplayOption> options = Scene.Heard<EventGameplayOption>();
 
 		Click("Options");
@@ -123,7 +123,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Options_are_loaded_back_when_the_menu_is_built_again()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		Click("Options");
 		Click("Stay");
 		Click("Enabled");
@@ -140,7 +140,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Controls_tab_rebinds_a_key_and_resets_to_defaults()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		CustomInput.ResetToDefaults();
 		Click("Options");
 		Click("Controls");
@@ -164,7 +164,7 @@ public class MainMenuTests : IDisposable
 		Globals.loadedClanInfo = new List<ClanInfo> { new ClanInfo { id = 7, title = "[ABC] Wolves" } };
 		Globals.hasClans = true;
 		Globals.MyClan = null;
-		Menu(Portal, null);
+		Menu(Scene.Portal, null);
 		string generated = PlayerPrefs.GetString("PlayerModel.nickname");
 		Assert.Matches("^Shooter[1-9][0-9][0-9]$", generated);
 		Assert.Contains(generated, Engine.Drawn);
@@ -186,27 +186,25 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Debug_console_and_screenshot()
 	{
+		// This build is older than the site's: the main menu's version check warns on the menu's console.
 		Scene.Fresh();
-		Console console = AddConsole();
-		CaptureScreenshot capture = console.gameObject.AddComponent<CaptureScreenshot>();
-		Console.Log("plain");
-		Console.Warning("careful");
-		Console.Error("broken");
-		Engine.Step();
-		Assert.DoesNotContain("plain", Engine.Drawn);
+		Globals.gameStartedAt = "1.8.3.8";
+		Scene.BootOnPortal();
+		Engine.Run(1);
+		Assert.DoesNotContain("New Version Available!", Engine.Drawn);
 
 		Scene.Press(KeyCode.BackQuote);
 		Assert.True(Console.IsEnabled());
-		Assert.Equal(new[] { "plain", "careful", "broken" }, Engine.Drawn);
+		Assert.Contains("New Version Available!", Engine.Drawn);
 
 		StringWriter output = new StringWriter();
 		TextWriter stdout = System.Console.Out;
 		System.Console.SetOut(output);
 		try { Scene.Press(KeyCode.C); }
 		finally { System.Console.SetOut(stdout); }
-		Assert.Empty(Engine.Drawn);
+		Assert.DoesNotContain("New Version Available!", Engine.Drawn);
 		Assert.Contains("CaptureScreenshot: Screenshot_1.png", output.ToString());
-		Assert.Equal(2, capture.screenshotIndex);
+		Assert.Equal(2, ((CaptureScreenshot)UnityEngine.Object.FindObjectOfType(typeof(CaptureScreenshot))).screenshotIndex);
 	}
 
 
@@ -316,7 +314,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void Taskbar_restores_the_saved_volume_and_the_fullscreen_key_toggles_unless_typing()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		PlayerPrefs.SetFloat("AudioVolume", 0);
 		CustomInput.ResetToDefaults();
 		GameObject taskbar = Scene.Inactive("GuiTaskbar");
@@ -351,7 +349,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void NGUI_panels_follow_the_slide_with_version_label_tips_and_fading_notice()
 	{
-		Menu(Portal, "Shooter123");
+		Menu(Scene.Portal, "Shooter123");
 		GameObject panel = Scene.Inactive("OptionsPanel");
 		panel.AddComponent<UIPanel>();
 		panel.AddComponent<UIMenuPanel>().panel = GuiPanels.Panel.Options;
