@@ -28,21 +28,10 @@ public class MainMenuTests : IDisposable
 		Globals.isRegistered = false;
 		if (url != null) Environment.SetEnvironmentVariable("UNITY_ABSOLUTE_URL", url);
 		if (nickname != null) PlayerPrefs.SetString("PlayerModel.nickname", nickname);
-		AddConsole();
 		new GameObject("BrandManager").AddComponent<BrandManager>();
 		Engine.Run(1.1f);
 		GameLevels.MainMenu();
 		Engine.Run(0.5f);
-	}
-
-	static Console AddConsole()
-	{
-		GameObject go = Scene.Inactive("Console");
-		Console console = go.AddComponent<Console>();
-		console.guiSkin = GameLevels.Skin;
-		console.whiteBox = Scene.Tex(4, 4);
-		go.SetActive(true);
-		return console;
 	}
 
 	static void Click(string text)
@@ -94,7 +83,6 @@ public class MainMenuTests : IDisposable
 		Scene.Fresh();
 		PlayerPrefs.SetString("PlayerModel.nickname", "Shooter123");
 		GuiError.errorMessage = "Lost connection";
-		AddConsole();
 		GameLevels.MainMenu();
 		Engine.Run(0.5f);
 		Assert.True(GuiPanels.isPanelActive(GuiPanels.Panel.Error));
@@ -235,7 +223,6 @@ public class MainMenuTests : IDisposable
 		GameObject pond = Scene.Inactive("Water");
 		WaterLOD waterLOD = pond.AddComponent<WaterLOD>();
 		waterLOD.water = pond.AddComponent<Water>();
-		AddConsole();
 		GameLevels.MainMenu();
 		cam.SetActive(true);
 		pond.SetActive(true);

@@ -203,7 +203,7 @@ public class EventManager
                 continue;
 
             //check if callback is still valid
-            if (info != null && info.instance.IsAlive && !info.instance.Target.Equals(null))
+            if (info != null && info.instance.IsAlive && info.instance.Target != null && !info.instance.Target.Equals(null))
             {
                 MethodInfo methodInfo = info.methodInfo;
                 object[] callbackParams = new object[] { eventToDispatch };
