@@ -73,7 +73,7 @@ public static class Program
 				else System.Console.WriteLine("unknown key: " + arg);
 				break;
 			case "": break;
-			default: System.Console.WriteLine("commands: key <KeyCode>, click <text>, type <text>, wait <seconds>, quit"); break;
+			default: System.Console.WriteLine("commands: key <KeyCode>, click <text>[#n], type <text>, wait <seconds>, quit"); break;
 		}
 		return true;
 	}

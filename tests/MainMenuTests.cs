@@ -114,6 +114,11 @@ public class MainMenuTests : IDisposable
 		Click("Options");
 		Click("Big");
 		Click("Third Person");
+		// A repeated caption is clicked at its n-th button: Accuracy's Hold, Show Ping's Enabled.
+		Click("Hold#2");
+		Click("Enabled#3");
+		Assert.Equal(0, PlayerPrefs.GetInt("AccuracyToggle"));
+		Assert.Contains(options, e => e.key + "=" + e.value == "ShowPing=True");
 		Assert.Equal(2, PlayerPrefs.GetInt("CrosshairStyle"));
 		Assert.Equal(ThirdPersonCamera.PreferenceName, PlayerPrefs.GetString("CameraView"));
 		Assert.Contains(options, e => e.key + "=" + e.value == "CrosshairStyle=2");

@@ -13,6 +13,7 @@ namespace UnityEngine
 
 		// The next frame's Button/Toggle showing this text (or a blank button under it) returns true;
 		// an NGUI label with this text gets its button clicked if no IMGUI control took the click.
+		// "text#n" names the n-th of the controls showing that text.
 		public static void Click(string text) { GuiFrame.pendingClicks.Add(text); }
 
 		// Text goes, in order, into the first (or focused) text field drawn in the coming frames;
@@ -52,7 +53,7 @@ namespace UnityEngine
 
 	internal static class GuiFrame
 	{
-		class Pending { public string text; public int target = -1; public Rect targetRect; public bool used; }
+		class Pending { public string text; public int target = -1, skip; public Rect targetRect; public bool used; }
 		struct Group { public Vector2 offset; public int layoutDepth, floor; }
 		class LGroup { public Rect rect; public bool horiz; public float cx, cy, usedW, usedH; }
 
@@ -185,7 +186,7 @@ namespace UnityEngine
 				if (gt == null) labels.Add(c);
 			}
 			foreach (Pending p in clicks)
-				if (!p.used) ClickLabel(labels, p.text);
+				if (!p.used) ClickLabel(labels, p.text, p.skip);
 			clicks.Clear();
 			ResetGroups();
 			return drawn;
@@ -212,11 +213,11 @@ namespace UnityEngine
 
 		// A click on an NGUI label reaches the nearest object with a collider at or above it, as the UI camera's
 		// click does: press, selection, release, click.
-		static void ClickLabel(List<Component> labels, string text)
+		static void ClickLabel(List<Component> labels, string text, int skip)
 		{
 			foreach (Component c in labels)
 			{
-				if (LabelText(c) != text) continue;
+				if (LabelText(c) != text || skip-- > 0) continue;
 				for (Transform t = c.transform; t != null; t = t.parent)
 				{
 					if (t.GetComponent(typeof(Collider)) == null) continue;
@@ -259,7 +260,10 @@ namespace UnityEngine
 		static Pending Target(string text)
 		{
 			Pending p = new Pending { text = text };
-			int i = lastTexts.IndexOf(text);
+			Match m = Regex.Match(text, @"^(.+)#([1-9][0-9]*)$");
+			if (m.Success && !lastTexts.Contains(text)) { p.text = m.Groups[1].Value; p.skip = int.Parse(m.Groups[2].Value) - 1; }
+			int i = lastTexts.IndexOf(p.text);
+			for (int n = p.skip; n > 0 && i >= 0; n--) i = lastTexts.IndexOf(p.text, i + 1);
 			if (i < 0) return p;
 			Rect l = lastRects[i];
 			int prev = lastBefore[i] - 1;
@@ -295,7 +299,7 @@ namespace UnityEngine
 			foreach (Pending p in clicks)
 			{
 				if (p.used) continue;
-				if ((!blank && p.text == text) || (blank && p.target >= 0 && Same(abs, p.targetRect) && (p.target == seq || !TargetAhead(p, seq))))
+				if ((!blank && p.text == text && p.skip-- <= 0) || (blank && p.target >= 0 && Same(abs, p.targetRect) && (p.target == seq || !TargetAhead(p, seq))))
 				{
 					p.used = true;
 					return true;
