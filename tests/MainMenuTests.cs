@@ -330,6 +330,11 @@ public class MainMenuTests : IDisposable
 		bar.iconEnterFullscreen = bar.iconExitFullscreen = bar.iconSfxOn = bar.iconSfxOff = bar.tooltipIcon = Scene.Tex(32, 32);
 		taskbar.SetActive(true);
 		Assert.Equal(0, AudioListener.volume);
+		// The sound icon (drawn while the pause window shows, as at the start), clicked by its tooltip, turns the sound on and saves it.
+		Scene.SetStatic(typeof(GuiPauseWindow), "isVisible", true);
+		Engine.Click("Sound Is Off");
+		Engine.Step();
+		Assert.Equal(1, PlayerPrefs.GetFloat("AudioVolume"));
 
 		Scene.Press(KeyCode.F);
 		Assert.True(Screen.fullScreen);

@@ -11,7 +11,7 @@ namespace UnityEngine
 		// Texts drawn in the last frame: IMGUI controls, then enabled GUITexts and NGUI labels on active objects.
 		public static List<string> Drawn { get; private set; } = new List<string>();
 
-		// The next frame's Button/Toggle showing this text (or a blank button under it) returns true;
+		// The next frame's Button/Toggle showing this text or tooltip (or a blank button under it) returns true;
 		// an NGUI label with this text gets its button clicked if no IMGUI control took the click.
 		// "text#n" names the n-th of the controls showing that text.
 		public static void Click(string text) { GuiFrame.pendingClicks.Add(text); }
@@ -289,7 +289,7 @@ namespace UnityEngine
 
 		static bool Same(Rect a, Rect b) { return Mathf.Abs(a.x - b.x) < 1 && Mathf.Abs(a.y - b.y) < 1 && Mathf.Abs(a.width - b.width) < 1 && Mathf.Abs(a.height - b.height) < 1; }
 
-		internal static bool Clicked(Rect r, string text)
+		internal static bool Clicked(Rect r, string text, string tooltip)
 		{
 			bool blank = text == null || text.Trim().Length == 0;
 			Rect abs = new Rect(r.x + Offset.x, r.y + Offset.y, r.width, r.height);
@@ -299,7 +299,8 @@ namespace UnityEngine
 			foreach (Pending p in clicks)
 			{
 				if (p.used) continue;
-				if ((!blank && p.text == text && p.skip-- <= 0) || (blank && p.target >= 0 && Same(abs, p.targetRect) && (p.target == seq || !TargetAhead(p, seq))))
+				bool named = (!blank && p.text == text) || (!string.IsNullOrEmpty(tooltip) && p.text == tooltip);
+				if ((named && p.skip-- <= 0) || (blank && p.target >= 0 && Same(abs, p.targetRect) && (p.target == seq || !TargetAhead(p, seq))))
 				{
 					p.used = true;
 					return true;

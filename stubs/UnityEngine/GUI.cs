@@ -50,7 +50,7 @@ namespace UnityEngine
 			TakeName();
 			GuiFrame.Record(r, c);
 			// A click on a disabled control is taken and does nothing.
-			return clickable && GuiFrame.Clicked(r, Text(c)) && enabled;
+			return clickable && GuiFrame.Clicked(r, Text(c), c == null ? null : c.tooltip) && enabled;
 		}
 
 		public static void Label(Rect position, string text) { Draw(position, new GUIContent(text), false); }
