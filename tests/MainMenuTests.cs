@@ -177,10 +177,14 @@ public class MainMenuTests : IDisposable
 
 		Engine.Type("[Ace]_of_the_squad");
 		Engine.Run(0.2f);
+		// A typed backspace and the Backspace key each erase the character before them.
+		Engine.Type("\b");
+		Scene.Press(KeyCode.Backspace);
 		Click(">");
 		Click("Continue to Main Menu");
 
-		string expected = (generated + "[Ace]_of_the_squad").Substring(0, 20).Replace("[", "").Replace("]", "");
+		// Cut to 20 characters, brackets dropped, the last two erased.
+		string expected = generated + "Ace_of";
 		Assert.Equal(expected, PlayerPrefs.GetString("PlayerModel.nickname"));
 		Assert.Equal(expected, Globals.nickname);
 		Assert.Equal(7, PlayerPrefs.GetInt("SelectedClanId"));

@@ -316,9 +316,11 @@ namespace UnityEngine
 		{
 			string t = text ?? string.Empty;
 			fieldNames.Add(name ?? string.Empty);
-			if (typingNow != null && !typed && GUI.enabled && (focusName == null || focusName == name))
+			string input = typingNow + (Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Backspace ? "\b" : null);
+			if (input.Length > 0 && !typed && GUI.enabled && (focusName == null || focusName == name))
 			{
-				t += typingNow;
+				// A backspace erases the character before it.
+				foreach (char ch in input) t = ch != '\b' ? t + ch : t.Substring(0, Math.Max(0, t.Length - 1));
 				typed = true;
 			}
 			Record(r, new GUIContent(t));
