@@ -128,6 +128,10 @@ public class ScenesTests
 		Input.SetKey(KeyCode.Mouse0, true);
 		Engine.Step();
 		Assert.NotEqual(0, GUIUtility.hotControl);
+		// Dragged, the button follows the mouse: it is under it again.
+		Input.mousePosition = new Vector3(400, Screen.height - 300, 0);
+		Engine.Run(2 / 60f);
+		Assert.Contains("Mouse\nis Over", Engine.Drawn);
 		Input.mousePosition = Vector3.zero;
 		Input.SetKey(KeyCode.Mouse0, false);
 		Engine.Step();

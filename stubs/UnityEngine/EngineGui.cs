@@ -75,6 +75,7 @@ namespace UnityEngine
 		static string typingNow;
 		static bool typed;
 		static KeyCode[] s_Keys;
+		static Vector3 lastMouse;
 		static readonly Dictionary<Type, MemberInfo> labelText = new Dictionary<Type, MemberInfo>();
 
 		internal static void ResetAll()
@@ -133,7 +134,8 @@ namespace UnityEngine
 		static Event MakeEvent(bool enter)
 		{
 			Event e = new Event();
-			Vector3 mp = Input.mousePosition;
+			Vector3 mp = Input.mousePosition, last = lastMouse;
+			lastMouse = mp;
 			e.mousePosition = new Vector2(mp.x, Screen.height - mp.y);
 			if (enter) { e.type = EventType.KeyDown; e.keyCode = KeyCode.Return; e.character = '\n'; return e; }
 			if (s_Keys == null)
@@ -161,6 +163,7 @@ namespace UnityEngine
 			{
 				if (Input.GetMouseButtonDown(b)) { e.type = EventType.MouseDown; e.button = b; return e; }
 				if (Input.GetKeyUp(KeyCode.Mouse0 + b)) { e.type = EventType.MouseUp; e.button = b; return e; }
+				if (Input.GetMouseButton(b) && mp != last) { e.type = EventType.MouseDrag; e.button = b; return e; }
 			}
 			e.type = EventType.Repaint;
 			return e;
