@@ -143,12 +143,12 @@ public class ScenesTests
 	public void FPSCap_holds_frames_to_its_rate()
 	{
 		Scene.Fresh();
-		new GameObject("Cap").AddComponent<FPSCap>().frameRate = 20;
+		new GameObject("Cap").AddComponent<FPSCap>().frameRate = 25;
 		Engine.Step();
 		Stopwatch clock = Stopwatch.StartNew();
 		Engine.Run(0.5f);
-		// 30 frames of 1/60 s each wait out the rest of 1/20 s.
-		Assert.True(clock.ElapsedMilliseconds >= 900, clock.ElapsedMilliseconds + " ms");
+		// 30 frames take at least 29/25 s on the wall clock.
+		Assert.True(clock.ElapsedMilliseconds >= 1160, clock.ElapsedMilliseconds + " ms");
 	}
 
 	[Fact]

@@ -1,25 +1,27 @@
-// Stand-in for Unity's Time: simulated frame clock advanced by Engine.Step.
+// Stand-in for Unity's Time: simulated frame clock advanced by Engine.Step; realtimeSinceStartup is the wall clock.
+using System.Diagnostics;
+
 namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static float frameTime, frameDelta, fixedTime, nextFixed, realtime, smoothDelta;
+		internal static float frameTime, frameDelta, fixedTime, nextFixed, smoothDelta;
 		internal static bool inFixed;
 		static int frames;
 		static float scale = 1f, fixedDelta = 0.02f;
+		static readonly Stopwatch clock = Stopwatch.StartNew();
 
 		public static float time { get { return inFixed ? fixedTime : frameTime; } }
 		public static float deltaTime { get { return inFixed ? fixedDelta : frameDelta; } }
 		public static float smoothDeltaTime { get { return smoothDelta; } }
 		public static float fixedDeltaTime { get { return fixedDelta; } }
 		public static int frameCount { get { return frames; } }
-		public static float realtimeSinceStartup { get { return realtime; } }
+		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 		public static float timeScale { get { return scale; } }
 
 		internal static void BeginFrame(float dt)
 		{
 			frames++;
-			realtime += dt;
 			frameDelta = dt * scale;
 			frameTime += frameDelta;
 			smoothDelta = smoothDelta == 0f ? frameDelta : smoothDelta + (frameDelta - smoothDelta) * 0.2f;
@@ -30,7 +32,8 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			frameTime = frameDelta = fixedTime = nextFixed = realtime = smoothDelta = 0f;
+			frameTime = frameDelta = fixedTime = nextFixed = smoothDelta = 0f;
+			clock.Restart();
 			frames = 0;
 			scale = 1f;
 			fixedDelta = 0.02f;
