@@ -42,10 +42,10 @@ public class PlayMakerTests
 		Assert.Equal("ACHIEVED", Assert.Single(fsm.SentEvents).Name);
 		Assert.True(action.Finished);
 
-		// Leaving the state stops the listening.
-		fsm.Stop();
-		new LocalEventAchievement(1, AchievementManager.Achievement.Kill, 75, "Kill", 1);
+		// The event is the state's transition: the state is left, so the kill's next achievement is not taken.
+		new LocalEventAchievement(1, AchievementManager.Achievement.KillStreak, 75, "Kill Streak (x2)", 2);
 		Assert.Equal(50, action.cashValue.Value);
+		Assert.Null(fsm.ActiveAction);
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// Stand-in for PlayMaker 1 (HutongGames.PlayMaker): the action base, a minimal Fsm that runs one action and records the events it sends, variables and attributes.
+// Stand-in for PlayMaker 1 (HutongGames.PlayMaker): the action base, a minimal Fsm that runs one action, records the events it sends and leaves the state on them, variables and attributes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,7 +29,8 @@ namespace HutongGames.PlayMaker
 	}
 
 	// Runs one action as the active state: Start enters it, Update (once a frame, from
-	// PlayMakerFSM) updates it until it finishes, Stop exits it. Sent events are recorded.
+	// PlayMakerFSM) updates it until it finishes, Stop exits it. A sent event is recorded and is the
+	// state's transition: the action exits.
 	public class Fsm
 	{
 		public GameObject GameObject { get; set; }
@@ -63,7 +64,9 @@ namespace HutongGames.PlayMaker
 
 		public void Event(FsmEvent fsmEvent)
 		{
-			if (fsmEvent != null) SentEvents.Add(fsmEvent);
+			if (fsmEvent == null) return;
+			SentEvents.Add(fsmEvent);
+			Stop();
 		}
 
 		public GameObject GetOwnerDefaultTarget(FsmOwnerDefault ownerDefault)
