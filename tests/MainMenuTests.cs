@@ -102,6 +102,11 @@ public class MainMenuTests : IDisposable
 		Click("Options");
 		Click("Big");
 		Click("Third Person");
+		// A repeated caption is clicked at its n-th button: Accuracy's Hold, Show Ping's Enabled.
+		Click("Hold#2");
+		Click("Enabled#3");
+		Assert.Equal(0, PlayerPrefs.GetInt("AccuracyToggle"));
+		Assert.Contains(options, e => e.key + "=" + e.value == "ShowPing=True");
 		Assert.Equal(2, PlayerPrefs.GetInt("CrosshairStyle"));
 		Assert.Equal(ThirdPersonCamera.PreferenceName, PlayerPrefs.GetString("CameraView"));
 		Assert.Contains(options, e => e.key + "=" + e.value == "CrosshairStyle=2");
@@ -160,10 +165,14 @@ public class MainMenuTests : IDisposable
 
 		Engine.Type("[Ace]_of_the_squad");
 		Engine.Run(0.2f);
+		// A typed backspace and the Backspace key each erase the character before them.
+		Engine.Type("\b");
+		Scene.Press(KeyCode.Backspace);
 		Click(">");
 		Click("Continue to Main Menu");
 
-		string expected = (generated + "[Ace]_of_the_squad").Substring(0, 20).Replace("[", "").Replace("]", "");
+		// Cut to 20 characters, brackets dropped, the last two erased.
+		string expected = generated + "Ace_of";
 		Assert.Equal(expected, PlayerPrefs.GetString("PlayerModel.nickname"));
 		Assert.Equal(expected, Globals.nickname);
 		Assert.Equal(7, PlayerPrefs.GetInt("SelectedClanId"));
@@ -310,6 +319,11 @@ public class MainMenuTests : IDisposable
 		bar.iconEnterFullscreen = bar.iconExitFullscreen = bar.iconSfxOn = bar.iconSfxOff = bar.tooltipIcon = Scene.Tex(32, 32);
 		taskbar.SetActive(true);
 		Assert.Equal(0, AudioListener.volume);
+		// The sound icon (drawn while the pause window shows, as at the start), clicked by its tooltip, turns the sound on and saves it.
+		Scene.SetStatic(typeof(GuiPauseWindow), "isVisible", true);
+		Engine.Click("Sound Is Off");
+		Engine.Step();
+		Assert.Equal(1, PlayerPrefs.GetFloat("AudioVolume"));
 
 		Scene.Press(KeyCode.F);
 		Assert.True(Screen.fullScreen);

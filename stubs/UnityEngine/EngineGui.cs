@@ -11,8 +11,9 @@ namespace UnityEngine
 		// Texts drawn in the last frame: IMGUI controls, then enabled GUITexts and NGUI labels on active objects.
 		public static List<string> Drawn { get; private set; } = new List<string>();
 
-		// The next frame's Button/Toggle showing this text (or a blank button under it) returns true;
+		// The next frame's Button/Toggle showing this text or tooltip (or a blank button under it) returns true;
 		// an NGUI label with this text gets its button clicked if no IMGUI control took the click.
+		// "text#n" names the n-th of the controls showing that text.
 		public static void Click(string text) { GuiFrame.pendingClicks.Add(text); }
 
 		// Text goes, in order, into the first (or focused) text field drawn in the coming frames;
@@ -52,7 +53,7 @@ namespace UnityEngine
 
 	internal static class GuiFrame
 	{
-		class Pending { public string text; public int target = -1; public Rect targetRect; public bool used; }
+		class Pending { public string text; public int target = -1, skip; public Rect targetRect; public bool used; }
 		struct Group { public Vector2 offset; public int layoutDepth, floor; }
 		class LGroup { public Rect rect; public bool horiz; public float cx, cy, usedW, usedH; }
 
@@ -74,6 +75,7 @@ namespace UnityEngine
 		static string typingNow;
 		static bool typed;
 		static KeyCode[] s_Keys;
+		static Vector3 lastMouse;
 		static readonly Dictionary<Type, MemberInfo> labelText = new Dictionary<Type, MemberInfo>();
 
 		internal static void ResetAll()
@@ -132,7 +134,8 @@ namespace UnityEngine
 		static Event MakeEvent(bool enter)
 		{
 			Event e = new Event();
-			Vector3 mp = Input.mousePosition;
+			Vector3 mp = Input.mousePosition, last = lastMouse;
+			lastMouse = mp;
 			e.mousePosition = new Vector2(mp.x, Screen.height - mp.y);
 			if (enter) { e.type = EventType.KeyDown; e.keyCode = KeyCode.Return; e.character = '\n'; return e; }
 			if (s_Keys == null)
@@ -160,6 +163,7 @@ namespace UnityEngine
 			{
 				if (Input.GetMouseButtonDown(b)) { e.type = EventType.MouseDown; e.button = b; return e; }
 				if (Input.GetKeyUp(KeyCode.Mouse0 + b)) { e.type = EventType.MouseUp; e.button = b; return e; }
+				if (Input.GetMouseButton(b) && mp != last) { e.type = EventType.MouseDrag; e.button = b; return e; }
 			}
 			e.type = EventType.Repaint;
 			return e;
@@ -185,7 +189,7 @@ namespace UnityEngine
 				if (gt == null) labels.Add(c);
 			}
 			foreach (Pending p in clicks)
-				if (!p.used) ClickLabel(labels, p.text);
+				if (!p.used) ClickLabel(labels, p.text, p.skip);
 			clicks.Clear();
 			ResetGroups();
 			return drawn;
@@ -212,11 +216,11 @@ namespace UnityEngine
 
 		// A click on an NGUI label reaches the nearest object with a collider at or above it, as the UI camera's
 		// click does: press, selection, release, click.
-		static void ClickLabel(List<Component> labels, string text)
+		static void ClickLabel(List<Component> labels, string text, int skip)
 		{
 			foreach (Component c in labels)
 			{
-				if (LabelText(c) != text) continue;
+				if (LabelText(c) != text || skip-- > 0) continue;
 				for (Transform t = c.transform; t != null; t = t.parent)
 				{
 					if (t.GetComponent(typeof(Collider)) == null) continue;
@@ -259,7 +263,10 @@ namespace UnityEngine
 		static Pending Target(string text)
 		{
 			Pending p = new Pending { text = text };
-			int i = lastTexts.IndexOf(text);
+			Match m = Regex.Match(text, @"^(.+)#([1-9][0-9]*)$");
+			if (m.Success && !lastTexts.Contains(text)) { p.text = m.Groups[1].Value; p.skip = int.Parse(m.Groups[2].Value) - 1; }
+			int i = lastTexts.IndexOf(p.text);
+			for (int n = p.skip; n > 0 && i >= 0; n--) i = lastTexts.IndexOf(p.text, i + 1);
 			if (i < 0) return p;
 			Rect l = lastRects[i];
 			int prev = lastBefore[i] - 1;
@@ -285,7 +292,7 @@ namespace UnityEngine
 
 		static bool Same(Rect a, Rect b) { return Mathf.Abs(a.x - b.x) < 1 && Mathf.Abs(a.y - b.y) < 1 && Mathf.Abs(a.width - b.width) < 1 && Mathf.Abs(a.height - b.height) < 1; }
 
-		internal static bool Clicked(Rect r, string text)
+		internal static bool Clicked(Rect r, string text, string tooltip)
 		{
 			bool blank = text == null || text.Trim().Length == 0;
 			Rect abs = new Rect(r.x + Offset.x, r.y + Offset.y, r.width, r.height);
@@ -295,7 +302,8 @@ namespace UnityEngine
 			foreach (Pending p in clicks)
 			{
 				if (p.used) continue;
-				if ((!blank && p.text == text) || (blank && p.target >= 0 && Same(abs, p.targetRect) && (p.target == seq || !TargetAhead(p, seq))))
+				bool named = (!blank && p.text == text) || (!string.IsNullOrEmpty(tooltip) && p.text == tooltip);
+				if ((named && p.skip-- <= 0) || (blank && p.target >= 0 && Same(abs, p.targetRect) && (p.target == seq || !TargetAhead(p, seq))))
 				{
 					p.used = true;
 					return true;
@@ -311,9 +319,11 @@ namespace UnityEngine
 		{
 			string t = text ?? string.Empty;
 			fieldNames.Add(name ?? string.Empty);
-			if (typingNow != null && !typed && GUI.enabled && (focusName == null || focusName == name))
+			string input = typingNow + (Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Backspace ? "\b" : null);
+			if (input.Length > 0 && !typed && GUI.enabled && (focusName == null || focusName == name))
 			{
-				t += typingNow;
+				// A backspace erases the character before it.
+				foreach (char ch in input) t = ch != '\b' ? t + ch : t.Substring(0, Math.Max(0, t.Length - 1));
 				typed = true;
 			}
 			Record(r, new GUIContent(t));
