@@ -105,11 +105,12 @@ public static class Scene
 		return done();
 	}
 
-	// Runs frames in real time until the condition holds (HTTP replies come from another thread).
-	public static bool Wait(System.Func<bool> done, double seconds = 10)
+	// Runs frames in real time until the condition holds (HTTP replies come from another thread);
+	// a pause of 16 ms a frame keeps game time at the wall clock's pace.
+	public static bool Wait(System.Func<bool> done, double seconds = 10, int pause = 1)
 	{
 		System.DateTime end = System.DateTime.UtcNow.AddSeconds(seconds);
-		while (!done() && System.DateTime.UtcNow < end) { Engine.Step(); System.Threading.Thread.Sleep(1); }
+		while (!done() && System.DateTime.UtcNow < end) { Engine.Step(); System.Threading.Thread.Sleep(pause); }
 		return done();
 	}
 }

@@ -70,7 +70,8 @@ public class WebTests : IDisposable
 	{
 		Assert.True(Scene.RunUntil(() => Asked("NPlayUnitySupport.initAPI('NPlayWeb', 'OnNPlayAPILoaded')"), 1));
 		Answer("NPlayWeb", "OnNPlayAPILoaded", "1001|token-1001");
-		Assert.True(Scene.Wait(() => NPlayWeb.authed));
+		// At the page's pace: the splash must not reach the menu's profile before the services answer.
+		Assert.True(Scene.Wait(() => NPlayWeb.authed, 10, 16));
 	}
 
 	[Fact]
