@@ -281,15 +281,19 @@ public class HudTests
 		Assert.True(other.selectedTexture.enabled);
 		Assert.Equal(new Color(0.4f, 0, 0, 0.4f), other.selectedTexture.color);
 		Assert.Equal(0.3f * 31, other.progressCoverGuiTexture.pixelInset.width, 3);
+		Assert.Equal(Color.red, own.backgroundGuiTexture.color);
 		new LocalEventSpectateChanged(local.playerId, remote.Id);
 		Assert.True(other.spectateTexture.enabled);
 
 		// A teammate ranked first (fewer deaths): the own avatar slides a place left, and back when it leaves.
+		// The local player respawns in the frame the slide starts: it still slides, and its red background goes.
 		Arena.Remote mate = new Arena.Remote();
 		mate.SendPlayerInfo("Mate", 0, true);
 		Assert.True(Arena.RunUntil(() => Avatar(mate.Id) != null, 1));
+		new LocalEventPlayerSpawned(local.playerId, new Vector3(-40, 1, 0), 0);
 		Arena.Run(0.7f);
 		Assert.Equal(new[] { -136f / Screen.width, -103f / Screen.width }, new[] { own.transform.localPosition.x, Avatar(mate.Id).transform.localPosition.x });
+		Assert.Equal(ColorHelper.blue / 2.0f, own.backgroundGuiTexture.color);
 		mate.Leave();
 		Assert.True(Arena.RunUntil(() => Avatar(mate.Id) == null, 1));
 		Arena.Run(0.7f);

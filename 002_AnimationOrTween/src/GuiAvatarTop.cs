@@ -29,7 +29,7 @@ public class GuiAvatarTop : MonoBehaviour
 
     public GUIText damageGoodShadowText;
 
-    private bool showingWarning = false;
+    private bool? showingWarning = false;
     private int playerId = -1;
 
     private Health health = null;
@@ -45,6 +45,8 @@ public class GuiAvatarTop : MonoBehaviour
     private float oldProgress = -1.0f;
 
     private int oldScreenWidth = 0;
+
+    private Texture2D avatarCopy = null;
 
     public void Initialize( int playerId )
     {
@@ -111,6 +113,20 @@ public class GuiAvatarTop : MonoBehaviour
         // current icon untouched, and the next avatar-loaded event tries again.
         Texture2D copyMe = ScaleTexture(avatar, 33, 33 );
         iconGuiTexture.texture = copyMe;
+        // The copy made for the previous avatar is released; the last one goes with this object.
+        if (avatarCopy != null)
+        {
+            Destroy(avatarCopy);
+        }
+        avatarCopy = copyMe;
+    }
+
+    void OnDestroy()
+    {
+        if (avatarCopy != null)
+        {
+            Destroy(avatarCopy);
+        }
     }
 
     void OnEventDeath(EventDeath e)
@@ -179,7 +195,7 @@ public class GuiAvatarTop : MonoBehaviour
         deadTexture.enabled = true;
         iTween.StopByName(iconGuiTexture.gameObject, "DamageFade");
         Color color1 = (Color.red * 0.5f );
-        StartCoroutine(FadeDamage(color1));
+        StartCoroutine("FadeDamage", color1);
     }
 
     IEnumerator FadeDamage(Color newColor)
@@ -208,17 +224,17 @@ public class GuiAvatarTop : MonoBehaviour
 
     void SetAlive()
     {
-        // Respawn cancels pending fade coroutines so a late death fade cannot recolor a living
-        // player's icon.
-        StopAllCoroutines();
+        // Respawn cancels a pending death fade so it cannot recolor a living player's icon; other
+        // coroutines, such as a slide started this frame, go on.
+        StopCoroutine("FadeDamage");
         iTween.StopByName(iconGuiTexture.gameObject, "DamageFade");
         GetPlayerHealth();
         deadTexture.enabled = false;
         iconGuiTexture.color = new Color(0.5f, 0.5f, 0.5f, 0.4f);
         SetDamageValue(0, false );
         confirmedKillTexture.enabled = false;
-        // Resetting the cached flag forces the next SetShowWarning call to repaint the background.
-        showingWarning = false;
+        // Clearing the cached flag forces the next SetShowWarning call to repaint the background.
+        showingWarning = null;
     }
 
     void GetPlayerHealth()

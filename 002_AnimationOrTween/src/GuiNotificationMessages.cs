@@ -28,18 +28,18 @@ public class GuiNotificationMessages : MonoBehaviour
 		notificationMessage.guiSkin = guiSkin;
 		
 		NetworkPlayer attackerPlayer = PhotonHelper.GetPlayer(e.attackerId);
-		// If either player is missing the notice object still exists with empty names and
-		// timeToLive 0, so it fades in and destroys itself about half a second later.
-		if (attackerPlayer == null) return;
-		notificationMessage.attackerName = attackerPlayer.GetPlayerModel().GetNicknameWithClanTag();
-		int attackerTeamId = attackerPlayer.teamId;
+		// An attacker who has left leaves its name empty; the victim's notice still shows. If the
+		// victim is missing the notice keeps timeToLive 0, so it fades in and destroys itself
+		// about half a second later.
+		if (attackerPlayer != null) notificationMessage.attackerName = attackerPlayer.GetPlayerModel().GetNicknameWithClanTag();
+		int attackerTeamId = attackerPlayer != null ? attackerPlayer.teamId : 0;
 		
 		// Team ids other than 0 or 1 would index past teamColors; they fall back to the first
 		// colour.
 		if (attackerTeamId != 0 && attackerTeamId != 1)
 		{
-			attackerTeamId = 0;
 			Debug.Log("TeamId: " + attackerTeamId);
+			attackerTeamId = 0;
 		}
 		
 		notificationMessage.attackerTeamId = attackerTeamId;
@@ -51,8 +51,8 @@ public class GuiNotificationMessages : MonoBehaviour
 		
 		if (victimTeamId != 0 && victimTeamId != 1)
 		{
-			victimTeamId = 0;
 			Debug.Log("TeamId: " + victimTeamId);
+			victimTeamId = 0;
 		}
 		
 		notificationMessage.victimTeamId = victimTeamId;
