@@ -277,6 +277,28 @@ public class MainMenuTests : IDisposable
 		Assert.Contains("Ping shown: True", Engine.Drawn);
 		Assert.True(OptionManager.GetInstance().GetBool("ShowPing"));
 		Assert.Throws<KeyNotFoundException>(() => OptionManager.GetInstance().Set("NoSuchOption", true));
+
+		// A listener may detach itself while told the value; the ones after it are still told.
+		OneShotListener first = new GameObject("First").AddComponent<OneShotListener>();
+		OneShotListener second = new GameObject("Second").AddComponent<OneShotListener>();
+		OptionManager.GetInstance().AttachFunction("ShowPing", first.gameObject, "SetValue");
+		OptionManager.GetInstance().AttachFunction("ShowPing", second.gameObject, "SetValue");
+		OptionManager.GetInstance().Set("ShowPing", false);
+		OptionManager.GetInstance().Set("ShowPing", true);
+		Assert.Equal(1, first.calls);
+		Assert.Equal(1, second.calls);
+	}
+
+	// Detaches itself from the ShowPing option once told its value.
+	class OneShotListener : MonoBehaviour
+	{
+		public int calls;
+
+		void SetValue(object value)
+		{
+			calls++;
+			OptionManager.GetInstance().RemoveFunction("ShowPing", gameObject, "SetValue");
+		}
 	}
 
 	[Fact]

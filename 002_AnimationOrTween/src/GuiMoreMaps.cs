@@ -19,6 +19,9 @@ public class GuiMoreMaps : MonoBehaviour
 	
 	void OnPress(bool isPressed)
 	{
-		Application.ExternalEval("top.location.href = 'http://www.games.example/'");
+		if (isPressed)
+		{
+			Application.ExternalEval("top.location.href = 'http://www.games.example/'");
+		}
 	}
 }

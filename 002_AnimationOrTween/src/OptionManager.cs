@@ -426,8 +426,11 @@ public class OptionManager : MonoBehaviour
 
         public void Sync()
         {
-            foreach (var function in attachedFunctions)
+            // Indexed, not enumerated: a listener's RemoveFunction writes its entry back, which
+            // would break an enumeration.
+            for (int i = 0; i < attachedFunctions.Count; i++)
             {
+                var function = attachedFunctions[i];
                 // Entries with a destroyed target, empty name or marked invalid are skipped
                 // without being removed, except the invalid ones removed below.
                 if (function.target != null && function.functionName != string.Empty && function.isValid)

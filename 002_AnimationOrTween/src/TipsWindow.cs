@@ -17,7 +17,7 @@ public class TipsWindow : MonoBehaviour
 	private IEnumerator Start()
 	{
 		yield return StartCoroutine(LoadTipsCoroutine());
-		if(strs != null)
+		if(strs != null && strs.Length > 0)
 		{
 			Shuffle(strs);
 			
