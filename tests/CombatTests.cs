@@ -125,6 +125,20 @@ public class CombatTests
 		newcomer.SendPlayerInfo("Newcomer", -1);
 		Assert.True(Arena.RunUntil(() => newcomer.Got(117).Count >= 2, 3));
 		newcomer.Leave();
+		// A remote switches to its pistol and back to its rifle within the rifle's putaway time: the rifle stays drawn.
+		NetworkPlayer enemy;
+		Arena.Remote remote = Fight(local, out enemy);
+		foreach (EventPlayerAction.ActionTypes slot in new[] { EventPlayerAction.ActionTypes.Slot_2, EventPlayerAction.ActionTypes.Slot_3 })
+		{
+			EventPlayerAction press = Arena.Remote.Make<EventPlayerAction>();
+			press.actionId = slot;
+			press.isKeyDown = true;
+			remote.Send(102, press);
+			Arena.Run(0.1f);
+		}
+		Arena.Run(1f);
+		remote.Leave();
+		Assert.True(enemy.physicalPlayer.Find("Look/WeaponTarget/Weapons/MP5").gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -126,6 +126,12 @@ public class EffectsTests
 		Assert.True(Playing(mp5, "putaway"));
 		Engine.Run(model.GetDeactivateTime() + 0.1f);
 		Assert.False(mp5.gameObject.activeSelf);
+		// Drawn again before its putaway ends, it stays drawn.
+		new LocalEventWeaponSwitch(Local, model, true);
+		new LocalEventWeaponSwitch(Local, model, false);
+		new LocalEventWeaponSwitch(Local, model, true);
+		Engine.Run(model.GetDeactivateTime() + 0.1f);
+		Assert.True(mp5.gameObject.activeSelf);
 	}
 
 	// A gun's first-person effects (sound, muzzle flash, tracer) and the world's impact effects, as the scene holds them.

@@ -39,8 +39,7 @@ public class BaseWeapon : MonoBehaviour
     private int shotCheckFired = 0;
     /// <summary>
     /// Looks up the owning player's hit boxes, subscribes to that player's events, and shows this
-    /// weapon only if it is the one currently selected. Dereferences the player without a null
-    /// check, so a missing player throws here.
+    /// weapon only if it is the one currently selected. A missing player leaves it hidden.
     /// </summary>
     protected virtual void Start()
     {
@@ -56,8 +55,8 @@ public class BaseWeapon : MonoBehaviour
         em.AddListener<EventSyncAmmo>(OnEventSyncAmmo);
 
         // Is this weapon the weapon that the player's weapon manager has currently selected?
-        WeaponModel currentWeapon = player.GetWeaponManager().GetCurrentWeapon();
-        if (currentWeapon.weaponType == this.weaponType)
+        WeaponModel currentWeapon = player != null ? player.GetWeaponManager().GetCurrentWeapon() : null;
+        if (currentWeapon != null && currentWeapon.weaponType == this.weaponType)
         {
             gameObject.SetActive(true);
 
@@ -171,6 +170,9 @@ public class BaseWeapon : MonoBehaviour
 
         if (e.activate)
         {
+            // Stops a pending DeactivateWeapon, so switching back within the deactivate time
+            // does not hide the weapon just drawn.
+            StopAllCoroutines();
             this.gameObject.SetActive(true);
             // The rate check is started only on activation and is stopped with every other
             // coroutine on deactivation.

@@ -85,10 +85,10 @@ public class DetonatorSpray : DetonatorComponent {
 				
 				// Each particle lives for duration times durationRandom seconds.
 				Destroy (currentParticle, duration * durationRandom);
-				
-				_insideChainDetonation = false;
-				_chainDetonationIgnitionDelay = 0;
 			}
+			// Cleared after the loop, so a spray that spawns nothing still ends the countdown.
+			_insideChainDetonation = false;
+			_chainDetonationIgnitionDelay = 0;
 		} else {
 			_insideChainDetonation = true;
 		}

@@ -108,6 +108,9 @@ public class FirstPersonHud : MonoBehaviour
 
         // Animation control
 
+        // Stops a pending putaway coroutine so a quick switch back does not hide the newly drawn
+        // weapon.
+        StopAllCoroutines();
         if (ShouldHide())
         {
             return;
@@ -124,8 +127,7 @@ public class FirstPersonHud : MonoBehaviour
 
     void DeactivateWeapon()
     {
-        // Stops a pending putaway coroutine so a quick switch back does not hide the newly drawn
-        // weapon.
+        // A putaway already pending starts over.
         StopAllCoroutines();
         if (shouldHide())
         {

@@ -613,7 +613,8 @@ public class WeaponModel : INetworkSerializable {
 
 		if (weaponType == WeaponType.M9A1) {
 			allowedTypes.Remove(AttachmentModel.AttachmentType.ExtendedClip);
-			// OpticCMOR is already in the base list, so the M9A1 list holds it twice.
+			// OpticCMOR is already in the base list; it is removed first so the list holds it once.
+			allowedTypes.Remove (AttachmentModel.AttachmentType.OpticCMOR);
 			allowedTypes.Add (AttachmentModel.AttachmentType.OpticCMOR);
 			allowedTypes.Add (AttachmentModel.AttachmentType.StandardAmmo);
 			allowedTypes.Remove (AttachmentModel.AttachmentType.IncendiaryAmmo);
