@@ -137,6 +137,20 @@ public class AwardTests
 		Assert.DoesNotContain("RoundStat", log);
 		Engine.Step();
 		foreach (string line in new[] { "Bunny:", "Bunny Hopper:", "Unlucky:", "Damage Dealer:", "Kamikaze:" }) Assert.Contains(line, Engine.Drawn);
+
+		// The next round: Mate (SWAT) hits Alpha and Bravo before the local player kills them; his own fall before Charlie kills him is no assist.
+		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 20));
+		int mate = Arena.Remote.Player("Mate", 0).Id, alpha = militia[0].Id, bravo = militia[1].Id;
+		awards = Over(local, out log, delegate
+		{
+			new EventPlayerDamage(30, alpha, mate, Body, M4A1);
+			new EventPlayerDamage(30, bravo, mate, Body, M4A1);
+			new EventDeath(alpha, me, Body, M4A1);
+			new EventPlayerDamage(10, mate, mate, EventPlayerDamage.DamageTypes.Fall, WeaponModel.WeaponType.None);
+			new EventDeath(mate, charlie, Body, M4A1);
+			new EventDeath(bravo, me, Body, M4A1);
+		});
+		Assert.Contains(mate + " Assist 2", awards);
 		Arena.Remote.LeaveAll();
 	}
 

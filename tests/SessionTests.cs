@@ -115,7 +115,7 @@ public class SessionTests : System.IDisposable
 		Assert.Single(damage);
 		Assert.Single(nades);
 
-		// Over 100 events within a second: the sender is not heard again.
+		// Over 100 events within a second: the next is dropped, then the count starts over.
 		EventPlayerPing ping = Arena.Remote.Make<EventPlayerPing>();
 		ping.ping = 5;
 		for (int i = 0; i < 101; i++) remote.Send(116, ping);
@@ -125,6 +125,10 @@ public class SessionTests : System.IDisposable
 		remote.Send(116, ping);
 		Arena.Run(0.5f);
 		Assert.Equal(5, other.ping);
+		ping.ping = 9;
+		remote.Send(116, ping);
+		Arena.Run(0.5f);
+		Assert.Equal(9, other.ping);
 		remote.Leave();
 	}
 

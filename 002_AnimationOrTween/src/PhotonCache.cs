@@ -31,10 +31,10 @@ public class PhotonCache
         player.eventCount++;
         if (player.eventCountResetTime < Time.time)
         {
-            if (player.eventCount > 100)
-                return true;
+            bool spam = player.eventCount > 100;
             player.eventCountResetTime = Time.time + 1;
             player.eventCount = 0;
+            return spam;
         }
         return false;
     }

@@ -68,8 +68,8 @@ public class RoundStatAssist : BaseRoundStat
         {
             if (assistDamageList[e.victimId][attackerId] > (Time.time - AchievementManager.achievementProperties.assistTimeThreshold))
             {
-                // The killer does not get an assist for their own kill.
-                if (e.attackerId == attackerId)
+                // Neither the killer nor the victim gets an assist for this death.
+                if (e.attackerId == attackerId || e.victimId == attackerId)
                 {
                     continue;
                 }
