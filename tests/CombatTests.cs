@@ -62,6 +62,17 @@ public class CombatTests
 		Hashtable moved = Last(remote, 103);
 		remote.Leave();
 		Assert.Equal(local.physicalPlayer.position, new Vector3((float)moved[(byte)0], (float)moved[(byte)1], (float)moved[(byte)2]));
+		// With double jump on, a jump made while falling leaves the double jump for a second press.
+		Part<NormalCharacterMotor>(local).doubleJumpEnabled = true;
+		Engine.Run(0.2f);
+		local.physicalPlayer.position += Vector3.up * 3;
+		Engine.Run(0.1f);
+		Scene.Press(KeyCode.Space);
+		Engine.Run(0.3f);
+		float first = local.physicalPlayer.position.y;
+		Scene.Press(KeyCode.Space);
+		Engine.Run(0.2f);
+		Assert.True(local.physicalPlayer.position.y - first > 1f, "rose " + (local.physicalPlayer.position.y - first));
 	}
 
 	// Points the local player's weapon target at a point and fires one shot.
@@ -255,6 +266,14 @@ public class CombatTests
 		Arena.Run(0.2f);
 		Assert.NotNull(GameObject.Find("__RequiredGameElements"));
 		Assert.Contains("Hold 'E' to Restock Ammo", Engine.Drawn);
+		// A wall straight behind the pivot pulls the third-person lens in front of it.
+		Transform pivot = local.physicalPlayer.Find("CameraPivot"), lens = third.GetComponent<ThirdPersonCamera>().cameraGO.transform;
+		lens.gameObject.AddComponent<CameraBlockedAdjust>().blockFocusTarget = pivot;
+		BoxCollider wall = new GameObject("Wall").AddComponent<BoxCollider>();
+		wall.size = new Vector3(0.4f, 3, 0.2f);
+		wall.transform.position = pivot.position - lens.forward * 1.5f;
+		Engine.Run(0.1f);
+		Assert.InRange(Vector3.Distance(pivot.position, lens.position), 1f, 1.5f);
 	}
 
 	[Fact]

@@ -495,6 +495,12 @@ public class EffectsTests
 		new LocalEventWeaponFire(local.playerId, local.GetWeaponManager().GetCurrentWeapon(), Vector3.zero, Vector3.forward, new RaycastHit());
 		Assert.True(arms.animation.IsPlaying("zoom_fire") && bodyAnim.IsPlaying("recoil_3"));
 		Assert.Equal(0.1f, arms.animation["zoom_fire"].weight);
+		// Releasing the aim while still moving brings the arms' move clip back; a step right plays the body's right strafe.
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.Accuracy, false);
+		new EventPlayerAction(local.playerId, EventPlayerAction.ActionTypes.MoveRight, true);
+		Engine.Run(0.5f);
+		Assert.Equal(1f, arms.animation["move"].weight);
+		Assert.Equal(new[] { 0.25f, 0.75f, 0f }, new[] { bodyAnim["run_2"].weight, bodyAnim["strafe_right_2"].weight, bodyAnim["strafe_left_2"].weight });
 
 		// A teammate's switch to the knife shows on its body here: the MP5 model gone, the knife stance.
 		Arena.Remote remote = new Arena.Remote();

@@ -197,7 +197,7 @@ public abstract class BaseCamera : MonoBehaviour
 
         while (time < durationSeconds)
         {
-            time += Time.deltaTime;
+            time = Mathf.Min(time + Time.deltaTime, durationSeconds);
             addedPos = Easing.OutQuad(time, beginPos, endPos, durationSeconds);
 
             Vector3 deltaPos = addedPos - movedPos;

@@ -58,9 +58,8 @@ public class CameraBlockedAdjust : MonoBehaviour
 			}
 		}
 		
-		// The pull-in only triggers if the last ray cast (the -50° one) hit something. A hit from
-		// the other rays alone leaves the camera where it is.
-		if (tempDist < blockFocusDistance) //tempDist is the latest raycast distance, thus focused one (LOF)
+		// Any ray that hit something pulls the camera in, by the nearest hit.
+		if (backwardsDistance < blockFocusDistance)
 		{
 			// Moves the camera forward by the length of ray that was blocked. For example, with a
 			// focus distance of 4 and a hit at 1.5, it moves 2.5 toward the target.

@@ -394,8 +394,8 @@ public class CharacterAnimation : MonoBehaviour {
 		
 		if (right != 0)
 		{
-			// A positive right value maps to the strafe_left clip.
-			if (right > 0)
+			// A negative right value (moving left) maps to the strafe_left clip.
+			if (right < 0)
 				return _isAccuracy ? "strafe_left_3":"strafe_left_2";
 			
 			return _isAccuracy ? "strafe_right_3":"strafe_right_2";
@@ -437,7 +437,7 @@ public class CharacterAnimation : MonoBehaviour {
 		//speed control
 		
 		float speed_walk = horizontalSpeedMagnitude * runSpeedMod * forward;
-		float speed_sprint = speed_walk * sprintSpeedMod;
+		float speed_sprint = horizontalSpeedMagnitude * sprintSpeedMod * forward;
 		float speed_climb = verticalSpeed * climbSpeedMod;
 		
 		animation["walk_0"].normalizedSpeed =

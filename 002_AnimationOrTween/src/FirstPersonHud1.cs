@@ -159,8 +159,8 @@ public class FirstPersonHud1 : MonoBehaviour
                 if(nextAnimation != string.Empty)
                 {                
                     animation.Blend(nextAnimation, nextWeight, 0.25f);
-                    activeMoveAnimation = nextAnimation;
                 }                
+                activeMoveAnimation = nextAnimation;
             }
         }
         else

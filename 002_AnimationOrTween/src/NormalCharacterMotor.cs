@@ -190,6 +190,8 @@ public class NormalCharacterMotor : CharacterMotor
 				this.lastJump = Time.time;
 				
 				canJump = false;
+				// this press is spent, so the double jump waits for the next one in the air.
+				this.doJump = false;
 				
 				// Zeroing the vertical speed first gives the same jump height whatever the fall
 				// speed. sqrt(2·h·g) is the launch speed that reaches height h, for example h 2

@@ -38,7 +38,7 @@ public class SmoothFollower {
 		// Velocity blends toward the gap between that target and the smoothed position.
 		_velocity = _velocity * ( 1.0f - j ) + ( _lastSamplePosition + estimatedVelocity * _inputWeighting - _smoothedPosition ) * j;
 
-		_smoothedPosition += _velocity * Time.deltaTime;
+		_smoothedPosition += _velocity * deltaTime;
 
 		return _smoothedPosition;
 	}
