@@ -19,15 +19,21 @@ public class ServerBrowserTests : IDisposable
 
 	public ServerBrowserTests()
 	{
+		Fresh();
+		// Room names unique to this test, so the process-wide relay holds no room of another's.
+		Globals.roomNamePrefix = "browser" + (++run);
+		services = GameLevels.StartServices();
+	}
+
+	// The engine and the browser's state as at the player's start.
+	static void Fresh()
+	{
 		Scene.Fresh();
 		EventManagerFactory.Reset();
 		ArenaManager.initialized = ArenaManager.thumbnailsDownloaded = false;
 		ArenaFilter.currentArenaModel = null;
 		CreateRooms.isRefreshing = false;
 		GuiError.errorMessage = string.Empty;
-		// Room names unique to this test, so the process-wide relay holds no room of another's.
-		Globals.roomNamePrefix = "browser" + (++run);
-		services = GameLevels.StartServices();
 	}
 
 	public void Dispose()
@@ -201,6 +207,26 @@ public class ServerBrowserTests : IDisposable
 		Assert.Equal("Harbour Brawl", Globals.BestServer.serverInfo.name);
 		Assert.True(Scene.RunUntil(() => GameObject.Find("Dock level") != null, 3));
 		Assert.True(GuiFader.instance.fadeAlpha > 0.9f);
+
+		// A shared bundle that did not arrive keeps the room downloading: Join does nothing.
+		string data = Path.Combine(Path.GetTempPath(), "data" + Guid.NewGuid().ToString("N"));
+		foreach (string file in Directory.GetFiles(Scene.Data, "*", SearchOption.AllDirectories))
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(file.Replace(Scene.Data, data)));
+			File.Copy(file, file.Replace(Scene.Data, data));
+		}
+		File.Delete(Path.Combine(data, "Common", "Weapons.asset"));
+		Fresh();
+		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", new Uri(data).AbsoluteUri);
+		OpenBrowser();
+		Directory.Delete(data, true);
+		Click("Harbour Brawl");
+		Assert.True(Scene.RunUntil(() => ArenaManager.GetArenaByName("Dock").isLoaded, 10));
+		Engine.Step();
+		Assert.Equal("Downloading...", Details.joinButtonLabel.text);
+		Click("Downloading...");
+		Engine.Run(2);
+		Assert.Null(GameObject.Find("Dock level"));
 	}
 
 	[Fact]

@@ -94,6 +94,14 @@ public class SessionTests : System.IDisposable
 		Assert.Equal("hi", chat[1].message);
 		Assert.Equal(remote.Id, chat[1].playerId);
 		remote.Leave();
+
+		// A listener that resets the managers while its event is dispatched: the next event is heard.
+		EventManager.CallbackFunction<EventChatMessage> reset = delegate { EventManagerFactory.Reset(); };
+		Global.AddListener(reset);
+		new EventChatMessage(local.playerId, "reset", false);
+		List<EventChatMessage> after = Scene.Heard<EventChatMessage>(Global);
+		new EventChatMessage(local.playerId, "after", false);
+		Assert.Equal("after", Assert.Single(after).message);
 	}
 
 	[Fact]

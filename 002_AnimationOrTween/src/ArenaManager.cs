@@ -103,6 +103,7 @@ public class ArenaManager : MonoBehaviour
 			BrandManager.PlayerDomain playerDomain = BrandManager.GetPlayerDomain();
 			if (playerDomain == BrandManager.PlayerDomain.NPlay)
 			{
+				www.Dispose();
 				yield break;
 			}
 		}
@@ -122,6 +123,7 @@ public class ArenaManager : MonoBehaviour
 		{
 			arenasJson = new JSONObject(www.text);
 		}
+		www.Dispose();
 		// An arena is dropped when "domains" names neither "all" nor the current domain, when
 		// "brands" lacks the current brand id, or when in the editor "hideFromEditor" is true. A
 		// null field means no filter. The brand filter needs brand settings already loaded.
@@ -384,6 +386,7 @@ public class ArenaManager : MonoBehaviour
 		{
 			Debug.LogError("AssetCache Error: " + arena.ARENA.error);
 			arena.ARENA.Dispose();
+			arena.ARENA = null;
 		}
 	}
 

@@ -151,6 +151,7 @@ public class AssetCache : MonoBehaviour
         {
             Debug.LogError("AssetCache Error: " + assetBundleContainer.req.error);
             assetBundleContainer.req.Dispose();
+            assetBundleContainer.req = null;
         }
     }
 

@@ -186,6 +186,10 @@ public class EventManager
     {
         string eventName = eventToDispatch.GetType().Name;
 
+        // A listener may have called Reset earlier in this dispatch: no listener is left.
+        if (!listenerList.ContainsKey(eventName))
+            return;
+
         List<int> callbacksToRemove = new List<int>();
 
         // Iterates over a copy so callbacks may add or remove listeners without breaking the
@@ -235,8 +239,10 @@ public class EventManager
         }
 
         //go through all callbacks to remove and remove them from the collection
-        callbackCollection = listenerList[eventName];
-        // Removal uses the live collection, so listeners added during dispatch are kept.
+        // Removal uses the live collection, so listeners added during dispatch are kept; after a
+        // Reset during the callbacks there is none.
+        if (!listenerList.TryGetValue(eventName, out callbackCollection))
+            return;
         foreach (int callback in callbacksToRemove)
             callbackCollection.Remove(callback);
     }

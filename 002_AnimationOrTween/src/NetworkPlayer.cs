@@ -106,6 +106,8 @@ public class NetworkPlayer
         if(physicalPlayer)
             Object.Destroy(physicalPlayer.gameObject);
         Object.Destroy(containerTransform.gameObject);
+        EventManagerFactory.GetEventManager().RemoveListener<EventRoundStart>(OnEventRoundStart);
+        EventManagerFactory.GetEventManager().RemoveListener<EventMatchOver>(OnEventMatchOver);
     }
 
     private void OnEventRoundStart(EventRoundStart roundStart)

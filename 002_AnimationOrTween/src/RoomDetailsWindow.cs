@@ -21,6 +21,7 @@ public class RoomDetailsWindow : MonoBehaviour
 	private ServerRoomRow selectedServerRoomRow;
 	private bool connecting = false;
 	private bool loadingLevel;
+	private Material previewMaterial;
 	
 	private bool kicked = false;
 	private bool passwordEntered = false;
@@ -99,10 +100,13 @@ public class RoomDetailsWindow : MonoBehaviour
 		SetValue("Ping Limit:", pingLimitString);
 		SetValue("Location:", selectedServerRoomRow.serverRoom.GetServerLocation());
 		
-		// A fresh material per selection keeps the preview texture change off the shared material.
+		// A fresh material per selection keeps the preview texture change off the shared material;
+		// the previous selection's copy is destroyed.
 		Material newMaterial = new Material(arenaPreviewImage.material);
 		newMaterial.mainTexture = selectedServerRoomRow.serverRoom.GetArena().preview;
-		arenaPreviewImage.material = newMaterial;
+		if(previewMaterial != null)
+			Destroy(previewMaterial);
+		arenaPreviewImage.material = previewMaterial = newMaterial;
 		
 		kicked = false;
 		table.gameObject.SetActiveRecursively(true);
@@ -111,7 +115,7 @@ public class RoomDetailsWindow : MonoBehaviour
 	
 	public void OnClickJoin(GameObject uiButton)
 	{
-		if(selectedServerRoomRow == null)
+		if(selectedServerRoomRow == null || connecting)
 		{
 			return;
 		}
@@ -127,7 +131,9 @@ public class RoomDetailsWindow : MonoBehaviour
 			return;
 		}
 		
-		if (!ArenaManager.CanStreamedLevelBeLoaded(selectedServerRoomRow.serverRoom.GetArena()))
+		// The shared levels count too: the label reads "Downloading..." until the progress is one.
+		if (!ArenaManager.CanStreamedLevelBeLoaded(selectedServerRoomRow.serverRoom.GetArena())
+			|| ArenaManager.GetStreamProgressForArena(selectedServerRoomRow.serverRoom.GetArena()) < 1)
 		{
 			return;
 		}

@@ -13,17 +13,14 @@ public class SerializeHelper
         XmlSerializer serializer = new XmlSerializer(obj.GetType());
         serializer.Serialize(memoryStream, obj);
  
-        // ASCII decoding turns every byte above 127 into '?', including the UTF-8 byte-order mark
-        // XmlSerializer writes first. Trim removes those, along with any '?' at either end of the
-        // text.
-        string retVal = Encoding.ASCII.GetString(memoryStream.ToArray());
-        return retVal.Trim(new char[] { '?' });
+        // XmlSerializer writes UTF-8, with a byte-order mark first; Trim removes the mark.
+        string retVal = Encoding.UTF8.GetString(memoryStream.ToArray());
+        return retVal.Trim(new char[] { '\uFEFF' });
     }
  
     public static object Deserialize(string xml, Type type)
     {
-        // Characters outside ASCII are encoded as '?', so such text does not round-trip.
-        MemoryStream memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(xml));
+        MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(xml));
         XmlReaderSettings settings = new XmlReaderSettings();
         // With no resolver, external DTDs and entities are not fetched.
         settings.XmlResolver = null;
