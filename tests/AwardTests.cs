@@ -139,6 +139,9 @@ public class AwardTests
 		foreach (string line in new[] { "Bunny:", "Bunny Hopper:", "Unlucky:", "Damage Dealer:", "Kamikaze:" }) Assert.Contains(line, Engine.Drawn);
 
 		// The next round: Mate (SWAT) hits Alpha and Bravo before the local player kills them; his own fall before Charlie kills him is no assist.
+		// Delta and Echo leave, so no more awards are due than the seven the master sends.
+		militia[3].Leave();
+		militia[4].Leave();
 		Assert.True(Arena.RunUntil(() => BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress, 20));
 		int mate = Arena.Remote.Player("Mate", 0).Id, alpha = militia[0].Id, bravo = militia[1].Id;
 		awards = Over(local, out log, delegate
