@@ -86,7 +86,7 @@ public abstract class QuameLia_AbstractService : MonoBehaviour {
 		}catch(Exception e){
 			r.success = false;
 			Debug.LogError("Send Exception: "+ (e));
-		}finally{}
+		}
 		
 		
 	}
