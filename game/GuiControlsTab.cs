@@ -96,7 +96,7 @@ public class GuiControlsTab : BaseTabWindow
 				
 				// This row has no remap button. Its text is fixed, so it does not follow any
 				// binding held by CustomInput.
-				KeyInfo2( "Scoreboard"     , "TAB", keyboardColor );
+				ReadOnlyKeyInfo( "Scoreboard"     , "TAB", keyboardColor );
 			}
 			GUILayout.EndVertical();
 			
@@ -249,7 +249,7 @@ public class GuiControlsTab : BaseTabWindow
 	/// <summary>
 	/// Draws a read-only row made of two tinted boxes, 110 and 100 wide, with no button.
 	/// </summary>
-	void KeyInfo2( string key, string description, Color hilightColor )
+	void ReadOnlyKeyInfo( string description, string key, Color hilightColor )
 	{
 		GUILayout.BeginHorizontal();
 		{
@@ -258,7 +258,7 @@ public class GuiControlsTab : BaseTabWindow
 			GUI.color = Color.white;
 			
 			GUILayout.Space( 10 );
-			UnityGUIHelper.ShadowLabel( key );
+			UnityGUIHelper.ShadowLabel( description );
 			
 			GUILayout.EndHorizontal();
 
@@ -269,7 +269,7 @@ public class GuiControlsTab : BaseTabWindow
 			GUI.color = Color.white;
 			
 			GUILayout.Space( 10 );
-			UnityGUIHelper.ShadowLabel( description );
+			UnityGUIHelper.ShadowLabel( key );
 			
 			GUILayout.EndHorizontal();
 
