@@ -36,8 +36,8 @@ public class GuiStatusBox
 			textStyle.alignment = TextAnchor.UpperCenter;
 		}
 		
-		Rect rect2 = new Rect(rect.x + 45F, rect.y + 3F, 95F, 40F);
-		UnityGUIHelper.ShadowLabel(rect2, msg, textStyle);
+		Rect textRect = new Rect(rect.x + 45F, rect.y + 3F, 95F, 40F);
+		UnityGUIHelper.ShadowLabel(textRect, msg, textStyle);
 		
 		GUI.color = new Color(1F, 1F, 1F, 0.2F);
 		GUI.DrawTexture(new Rect(x + 41, y + 29, 95, 9), statusProgressBar);
