@@ -197,8 +197,8 @@ public class GuiFpsTest:MonoBehaviour
 	{
 		bloomEnabled = !bloomEnabled;
 
-		var component = Camera.main.GetComponent<BloomAndLensFlares>();
-		component.enabled = bloomEnabled;
+		var bloomComponent = Camera.main.GetComponent<BloomAndLensFlares>();
+		bloomComponent.enabled = bloomEnabled;
 
 		b.guiText.text = "Bloom: " + bloomEnabled;
 	}
