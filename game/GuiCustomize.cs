@@ -310,14 +310,14 @@ public class GuiCustomize : MonoBehaviour
 		GUILayout.Label(attachmentName);
 		GUI.color = Color.white;
 		
-		foreach (KeyValuePair<WeaponModel.AttributeType, float> f in attachmentModel.attributeChanges[weaponModel.weaponType])
+		foreach (KeyValuePair<WeaponModel.AttributeType, float> attributeChange in attachmentModel.attributeChanges[weaponModel.weaponType])
 		{
-			WeaponModel.AttributeType attributeType = f.Key;
-			float modValue = f.Value;
+			WeaponModel.AttributeType attributeType = attributeChange.Key;
+			float modValue = attributeChange.Value;
 			
 			// Mods of magnitude 0.05 or less are hidden, since they would print as 0.0 or ±0.1
 			// with one decimal.
-			if (Mathf.Abs(f.Value) <= 0.05f)
+			if (Mathf.Abs(attributeChange.Value) <= 0.05f)
 			{
 				continue;
 			}
