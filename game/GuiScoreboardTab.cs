@@ -369,13 +369,13 @@ public class GuiScoreboardTab : BaseTabWindow
         // Drives a triangle-wave fade for the clan photo: Repeat gives 0..6, values above 3 map to
         // 4-v (e.g. 5 -> -1, 3.5 -> 0.5), then Clamp01 holds 0..1. So the clan photo fades in over
         // 1s, stays opaque, fades out, and stays hidden about 2s of each 6s cycle.
-        float value = Mathf.Repeat(Time.time, 6f);
-        if (value > 3f)
+        float clanPhotoAlpha = Mathf.Repeat(Time.time, 6f);
+        if (clanPhotoAlpha > 3f)
         {
-            value = 4f - value;
+            clanPhotoAlpha = 4f - clanPhotoAlpha;
         }
 
-        value = Mathf.Clamp01(value);
+        clanPhotoAlpha = Mathf.Clamp01(clanPhotoAlpha);
 
         // PLAYER COLUMNS
         GUILayout.BeginHorizontal();
@@ -399,7 +399,7 @@ public class GuiScoreboardTab : BaseTabWindow
 
                 int playerId = -1;
                 string playerNickname = string.Empty;
-                string flags = string.Empty;
+                string clanName = string.Empty;
                 string ping = string.Empty;
                 string kills = string.Empty;
                 string deaths = string.Empty;
@@ -447,7 +447,7 @@ public class GuiScoreboardTab : BaseTabWindow
 
                     if (playerModel.GetClanId() != -1)
                     {
-                        flags = playerModel.GetClanWithoutTag();
+                        clanName = playerModel.GetClanWithoutTag();
                         clanAvatar = playerModel.GetClanPhotoTexture();
                     }
 
@@ -520,7 +520,7 @@ public class GuiScoreboardTab : BaseTabWindow
                     previousRect.width = avatar.width - 1;
                     previousRect.height = avatar.height;
 
-                    GUI.color *= new Color(1f, 1f, 1f, value);
+                    GUI.color *= new Color(1f, 1f, 1f, clanPhotoAlpha);
 
                     GUI.DrawTexture(previousRect, clanAvatar);
                 }
@@ -577,9 +577,9 @@ public class GuiScoreboardTab : BaseTabWindow
                 GUILayout.BeginVertical();
                 UnityGUIHelper.ShadowLabel("Ping: " + ping, detailLabelStyle);
 
-                if (flags != string.Empty)
+                if (clanName != string.Empty)
                 {
-                    UnityGUIHelper.ShadowLabel("Clan: " + flags, detailLabelStyle);
+                    UnityGUIHelper.ShadowLabel("Clan: " + clanName, detailLabelStyle);
                 }
 
                 GUILayout.EndVertical();
