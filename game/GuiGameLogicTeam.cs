@@ -144,19 +144,19 @@ public class GuiGameLogicTeam : MonoBehaviour {
         UnityGUIHelper.ShadowLabel(kickButtonScreenPosition, "Choose a Team" );
         kickButtonScreenPosition.y += 50;
 
-        int playerCount = guiScoreboard.GetTeamPlayerCount(0);
+        int playerCount = guiScoreboard.GetTeamPlayerCount((int)GameLogicTeam.Team.SWAT);
         
         if (UnityGUIHelper.ShadowButton(kickButtonScreenPosition, "SWAT - Blue [" + playerCount + "]"))
         {
-            ChooseTeam(0 );
+            ChooseTeam((int)GameLogicTeam.Team.SWAT );
         }
         kickButtonScreenPosition.y += 40;
 
-        playerCount = guiScoreboard.GetTeamPlayerCount(1);
+        playerCount = guiScoreboard.GetTeamPlayerCount((int)GameLogicTeam.Team.Militia);
 
         if (UnityGUIHelper.ShadowButton(kickButtonScreenPosition, "Militia - Green [" + playerCount + "]"))
         {
-            ChooseTeam(1 );
+            ChooseTeam((int)GameLogicTeam.Team.Militia );
         }
         kickButtonScreenPosition.y += 40;
 
@@ -190,9 +190,9 @@ public class GuiGameLogicTeam : MonoBehaviour {
 
             int playerCount = guiScoreboard.GetTeamPlayerCount(teamId);
 
-            int difference = guiScoreboard.GetTeamPlayerCount(teamId == 0 ? 1 : 0);
+            int otherTeamPlayerCount = guiScoreboard.GetTeamPlayerCount(teamId == 0 ? 1 : 0);
 
-            if (playerCount > difference || playerCount >= GuiScoreboardTab.MAX_PLAYERS_PER_TEAM)
+            if (playerCount > otherTeamPlayerCount || playerCount >= GuiScoreboardTab.MAX_PLAYERS_PER_TEAM)
             {
                 errorString = "Too many players on that team";
             }
@@ -204,9 +204,9 @@ public class GuiGameLogicTeam : MonoBehaviour {
             int playerCount = guiScoreboard.GetTeamPlayerCount(teamId);
             // A switching player will leave the other team, so that team is counted one smaller:
             // moving from a 4-player team to a 3-player team is refused, since 3 > 4 - 1.
-            int difference = guiScoreboard.GetTeamPlayerCount(teamId == 0 ? 1 : 0) - 1;
+            int otherTeamPlayerCount = guiScoreboard.GetTeamPlayerCount(teamId == 0 ? 1 : 0) - 1;
 
-            if (playerCount > difference || playerCount >= GuiScoreboardTab.MAX_PLAYERS_PER_TEAM )
+            if (playerCount > otherTeamPlayerCount || playerCount >= GuiScoreboardTab.MAX_PLAYERS_PER_TEAM )
             {
                 errorString = "Too many players on that team";
             }
