@@ -104,8 +104,8 @@ public class GuiPlayersAlive : MonoBehaviour
 
     void RefreshCounter()
     {
-        int swatAlive = GetTeamAliveCount(0 );
-        int militiaAlive = GetTeamAliveCount(1);
+        int swatAlive = GetTeamAliveCount((int)GameLogicTeam.Team.SWAT );
+        int militiaAlive = GetTeamAliveCount((int)GameLogicTeam.Team.Militia);
         
         swatCounter.numberText.text = swatAlive.ToString();
         swatCounter.numberTextShadow.text = swatAlive.ToString();
