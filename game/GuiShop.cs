@@ -48,11 +48,11 @@ public class GuiShop : MonoBehaviour
 	    GUILayout.BeginHorizontal();
 		
 		GUILayout.Box("PRIMARY", GUILayout.Width(120));
-		DrawWeapon(WeaponModel.WeaponType.MP5, weaponMP5, 3);
-		DrawWeapon(WeaponModel.WeaponType.M4A1, weaponM4A1, 3);
-		DrawWeapon(WeaponModel.WeaponType.Sniper, weaponM110, 3);
-		DrawWeapon(WeaponModel.WeaponType.Shotgun, weaponM1014, 3);
-		DrawWeapon(WeaponModel.WeaponType.Machinegun, weaponM249, 3);
+		DrawWeapon(WeaponModel.WeaponType.MP5, weaponMP5, (int)PlayerConstants.eWeaponSlot.RIFLE);
+		DrawWeapon(WeaponModel.WeaponType.M4A1, weaponM4A1, (int)PlayerConstants.eWeaponSlot.RIFLE);
+		DrawWeapon(WeaponModel.WeaponType.Sniper, weaponM110, (int)PlayerConstants.eWeaponSlot.RIFLE);
+		DrawWeapon(WeaponModel.WeaponType.Shotgun, weaponM1014, (int)PlayerConstants.eWeaponSlot.RIFLE);
+		DrawWeapon(WeaponModel.WeaponType.Machinegun, weaponM249, (int)PlayerConstants.eWeaponSlot.RIFLE);
 
 		GUILayout.EndHorizontal();
 		
@@ -61,8 +61,8 @@ public class GuiShop : MonoBehaviour
 		GUILayout.BeginHorizontal();
 		
 		GUILayout.Box("SECONDARY", GUILayout.Width(120));
-		DrawWeapon(WeaponModel.WeaponType.M9A1, weaponM9A1, 2);
-		DrawWeapon(WeaponModel.WeaponType.MP7, weaponMP7, 2);
+		DrawWeapon(WeaponModel.WeaponType.M9A1, weaponM9A1, (int)PlayerConstants.eWeaponSlot.PISTOL);
+		DrawWeapon(WeaponModel.WeaponType.MP7, weaponMP7, (int)PlayerConstants.eWeaponSlot.PISTOL);
 
 		GUILayout.EndHorizontal();
 		
@@ -71,7 +71,7 @@ public class GuiShop : MonoBehaviour
 		GUILayout.BeginHorizontal();
 		
 		GUILayout.Box("TACTICAL", GUILayout.Width(120));
-		DrawWeapon(WeaponModel.WeaponType.Nade, weaponNade, 4);
+		DrawWeapon(WeaponModel.WeaponType.Nade, weaponNade, (int)PlayerConstants.eWeaponSlot.PROJECTILE);
 
 		GUILayout.EndHorizontal();
 		
