@@ -70,23 +70,23 @@ public class ArenaManager : MonoBehaviour
 		{
 			return 0f;
 		}
-		float num = 0f;
-		float streamProgressForLevel = AssetCache.GetStreamProgressForLevel("Players");
-		float streamProgressForLevel2 = AssetCache.GetStreamProgressForLevel("Weapons");
-		float streamProgressForLevel3 = AssetCache.GetStreamProgressForLevel("InitializeArena");
-		float num2 = Mathf.Min(1f, streamProgressForLevel * 0.5f + streamProgressForLevel2 * 0.35f + streamProgressForLevel3 * 0.15f);
+		float arenaProgress = 0f;
+		float playersProgress = AssetCache.GetStreamProgressForLevel("Players");
+		float weaponsProgress = AssetCache.GetStreamProgressForLevel("Weapons");
+		float initializeArenaProgress = AssetCache.GetStreamProgressForLevel("InitializeArena");
+		float sharedProgress = Mathf.Min(1f, playersProgress * 0.5f + weaponsProgress * 0.35f + initializeArenaProgress * 0.15f);
 		if (a != null)
 		{
 			if (a.isLoaded)
 			{
-				num = 1f;
+				arenaProgress = 1f;
 			}
 			else if (a.ARENA != null)
 			{
-				num = a.ARENA.progress;
+				arenaProgress = a.ARENA.progress;
 			}
 		}
-		return num * 0.75f + num2 * 0.25f;
+		return arenaProgress * 0.75f + sharedProgress * 0.25f;
 	}
 
 	private IEnumerator CheckForArenas()
@@ -132,12 +132,12 @@ public class ArenaManager : MonoBehaviour
 			ArenaModel arena = new ArenaModel(arenaJson);
 			if (arenaJson.HasField("domains"))
 			{
-				JSONObject field = arenaJson.GetField("domains");
-				if (field.type != JSONObject.Type.NULL)
+				JSONObject domainsJson = arenaJson.GetField("domains");
+				if (domainsJson.type != JSONObject.Type.NULL)
 				{
-					if (!field.list.Contains(new JSONObject("all")))
+					if (!domainsJson.list.Contains(new JSONObject("all")))
 					{
-						if (!field.list.Contains(new JSONObject(domain)))
+						if (!domainsJson.list.Contains(new JSONObject(domain)))
 						{
 							continue;
 						}
@@ -146,10 +146,10 @@ public class ArenaManager : MonoBehaviour
 			}
 			if (arenaJson.HasField("brands"))
 			{
-				JSONObject field2 = arenaJson.GetField("brands");
-				if (field2.type != JSONObject.Type.NULL)
+				JSONObject brandsJson = arenaJson.GetField("brands");
+				if (brandsJson.type != JSONObject.Type.NULL)
 				{
-					if (!field2.list.Contains(new JSONObject(brandSettings.brandId)))
+					if (!brandsJson.list.Contains(new JSONObject(brandSettings.brandId)))
 					{
 						continue;
 					}
@@ -157,12 +157,12 @@ public class ArenaManager : MonoBehaviour
 			}
 			if (arenaJson.HasField("hideFromEditor"))
 			{
-				JSONObject field3 = arenaJson.GetField("hideFromEditor");
-				if (field3.type != JSONObject.Type.NULL)
+				JSONObject hideFromEditorJson = arenaJson.GetField("hideFromEditor");
+				if (hideFromEditorJson.type != JSONObject.Type.NULL)
 				{
 					if (Application.isEditor)
 					{
-						if (field3.b)
+						if (hideFromEditorJson.b)
 						{
 							continue;
 						}
@@ -175,15 +175,14 @@ public class ArenaManager : MonoBehaviour
 			arenaJson.GetField(out arena.changelist, "changelist", arena.changelist);
 			if (arenaJson.HasField("thumb"))
 			{
-				JSONObject field4 = arenaJson.GetField("thumb");
-				if (field4.type != JSONObject.Type.NULL)
+				JSONObject thumbJson = arenaJson.GetField("thumb");
+				if (thumbJson.type != JSONObject.Type.NULL)
 				{
 					// Always two slots, so a thumb list longer than two entries throws.
 					arena.thumb = new int[2];
-					for (int i = 0; i < field4.list.Count; i++)
+					for (int i = 0; i < thumbJson.list.Count; i++)
 					{
-						JSONObject jSONObject = field4.list[i];
-						arena.thumb[i] = (int)jSONObject.n;
+						arena.thumb[i] = (int)thumbJson.list[i].n;
 					}
 				}
 			}
@@ -191,30 +190,30 @@ public class ArenaManager : MonoBehaviour
 			arenaJson.GetField(out arena.supportsBots, "supports_bots", arena.supportsBots);
 			if (arenaJson.HasField("host_conditions"))
 			{
-				JSONObject field5 = arenaJson.GetField("host_conditions");
-				if (field5.type != JSONObject.Type.NULL)
+				JSONObject hostConditionsJson = arenaJson.GetField("host_conditions");
+				if (hostConditionsJson.type != JSONObject.Type.NULL)
 				{
-					if (field5.HasField("min_level"))
+					if (hostConditionsJson.HasField("min_level"))
 					{
-						field5.GetField(out arena.minLevel, "min_level", arena.minLevel);
+						hostConditionsJson.GetField(out arena.minLevel, "min_level", arena.minLevel);
 					}
-					if (field5.HasField("max_level"))
+					if (hostConditionsJson.HasField("max_level"))
 					{
-						field5.GetField(out arena.maxLevel, "max_level", arena.maxLevel);
+						hostConditionsJson.GetField(out arena.maxLevel, "max_level", arena.maxLevel);
 					}
-					if (field5.HasField("platforms"))
+					if (hostConditionsJson.HasField("platforms"))
 					{
-						JSONObject platformsJson = field5.GetField("platforms");
+						JSONObject platformsJson = hostConditionsJson.GetField("platforms");
 						// Listing platforms resets all flags first, so only the platforms named
 						// are true. Unknown names are ignored, and matching ignores case.
 						arena.platforms = default(ArenaModel.PlatformCondition);
 
 						foreach (JSONObject platformJson in platformsJson.list)
 						{
-							string text = platformJson.str;
-							if (text != null)
+							string platform = platformJson.str;
+							if (platform != null)
 							{
-								switch (text.ToLower())
+								switch (platform.ToLower())
 								{
 								case "osx":
 									arena.platforms.osx = true;
@@ -239,19 +238,19 @@ public class ArenaManager : MonoBehaviour
 			}
 			if (arenaJson.HasField("custom_cycles"))
 			{
-				JSONObject field6 = arenaJson.GetField("custom_cycles");
-				if (field6.type != JSONObject.Type.NULL)
+				JSONObject customCyclesJson = arenaJson.GetField("custom_cycles");
+				if (customCyclesJson.type != JSONObject.Type.NULL)
 				{
-					arena.customCycles = new List<ArenaModel.Cycle>(field6.list.Count);
+					arena.customCycles = new List<ArenaModel.Cycle>(customCyclesJson.list.Count);
 
-					foreach (JSONObject cycleJson in field6.list)
+					foreach (JSONObject cycleJson in customCyclesJson.list)
 					{
 						ArenaModel.Cycle cycle = new ArenaModel.Cycle();
 						cycleJson.GetField(out cycle.name, "name", cycle.name);
 						if (cycleJson.HasField("items"))
 						{
-							JSONObject field7 = cycleJson.GetField("items");
-							foreach (JSONObject itemJson in field7.list)
+							JSONObject itemsJson = cycleJson.GetField("items");
+							foreach (JSONObject itemJson in itemsJson.list)
 							{
 								ArenaModel.Cycle.Item item = default(ArenaModel.Cycle.Item);
 								itemJson.GetField(out item.id, "id");
@@ -259,27 +258,27 @@ public class ArenaManager : MonoBehaviour
 
 								if (itemJson.HasField("host_conditions"))
 								{
-									JSONObject field8 = itemJson.GetField("host_conditions");
-									if (field8.type != JSONObject.Type.NULL)
+									JSONObject hostConditionsJson = itemJson.GetField("host_conditions");
+									if (hostConditionsJson.type != JSONObject.Type.NULL)
 									{
-										if (field8.HasField("min_level"))
+										if (hostConditionsJson.HasField("min_level"))
 										{
-											field8.GetField(out item.minLevel, "min_level", item.minLevel);
+											hostConditionsJson.GetField(out item.minLevel, "min_level", item.minLevel);
 										}
-										if (field8.HasField("max_level"))
+										if (hostConditionsJson.HasField("max_level"))
 										{
-											field8.GetField(out item.maxLevel, "max_level", item.maxLevel);
+											hostConditionsJson.GetField(out item.maxLevel, "max_level", item.maxLevel);
 										}
-										if (field8.HasField("platforms"))
+										if (hostConditionsJson.HasField("platforms"))
 										{
-											JSONObject itemPlatformsJson = field8.GetField("platforms");
+											JSONObject itemPlatformsJson = hostConditionsJson.GetField("platforms");
 											item.platforms = default(ArenaModel.PlatformCondition);
 											foreach (JSONObject platformJson in itemPlatformsJson.list)
 											{
-												string text2 = platformJson.str;
-												if (text2 != null)
+												string platform = platformJson.str;
+												if (platform != null)
 												{
-													switch (text2.ToLower())
+													switch (platform.ToLower())
 													{
 													case "osx":
 														item.platforms.osx = true;
@@ -341,8 +340,8 @@ public class ArenaManager : MonoBehaviour
 
 	private IEnumerator DownloadThumbnail(ArenaModel arena)
 	{
-		string text = GetArenaDownloadLocation() + arena.assetName + ".jpg";
-		WWW www = new WWW(text);
+		string url = GetArenaDownloadLocation() + arena.assetName + ".jpg";
+		WWW www = new WWW(url);
 		yield return www;
 		if (www.error == null)
 		{
@@ -392,16 +391,16 @@ public class ArenaManager : MonoBehaviour
 
 	private string GetArenaConfigLocation()
 	{
-		string text = string.Empty;
+		string propertiesLocation = string.Empty;
 		if (Application.isEditor)
 		{
-			text = "file://" + Application.dataPath + "/../Dist/staging/Properties/";
+			propertiesLocation = "file://" + Application.dataPath + "/../Dist/staging/Properties/";
 		}
 		else
 		{
-			text = Application.dataPath + "/Properties/";
+			propertiesLocation = Application.dataPath + "/Properties/";
 		}
-		return text + "Arenas.json";
+		return propertiesLocation + "Arenas.json";
 	}
 
 	private string GetArenaDownloadLocation()
