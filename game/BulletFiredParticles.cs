@@ -48,7 +48,7 @@ public class BulletFiredParticles : MonoBehaviour
         if (muzzleflashLight != null)
         {
             // These attachment slots suppress this flash, but only when a flash light is assigned.
-            bool hasSmartMuzzleFlash = e.weaponModel.hasAttachment[9] || e.weaponModel.hasAttachment[10] || e.weaponModel.hasAttachment[11];
+            bool hasSmartMuzzleFlash = e.weaponModel.hasAttachment[(int)AttachmentModel.AttachmentType.Silencer] || e.weaponModel.hasAttachment[(int)AttachmentModel.AttachmentType.SilencerMP7] || e.weaponModel.hasAttachment[(int)AttachmentModel.AttachmentType.SilencerPistol];
 
             // If smart muzzle flash is attached, take no action here.
             if (hasSmartMuzzleFlash)

@@ -25,8 +25,8 @@ public class BulletImpactsAmmoEffects : MonoBehaviour
 	        return;
 	    // Attachment slots 16 and 15 are read as flags here; an index beyond the array length
 	    // throws.
-	    bool incendiaryFirepoint = eventData.weaponModel.hasAttachment[16];   
-	    bool explosiveFirepoint = eventData.weaponModel.hasAttachment[15];   
+	    bool incendiaryFirepoint = eventData.weaponModel.hasAttachment[(int)AttachmentModel.AttachmentType.IncendiaryAmmo];   
+	    bool explosiveFirepoint = eventData.weaponModel.hasAttachment[(int)AttachmentModel.AttachmentType.ExplosiveAmmo];   
 		
 		Vector3 norm = eventData.hit.normal;
 		// Turns the object's up axis onto the surface normal so particles leave the surface rather
