@@ -263,7 +263,7 @@ public class AchievementManager : MonoBehaviour
 			new LocalEventAchievement(playerId, Achievement.TeamWin, achievementProperties.teamWin, "Team Win", 1);
 			teamLosses = 0;
 		}
-		else if (eventRoundOver.winningTeam != 2)
+		else if (eventRoundOver.winningTeam != (int)GameLogicTeam.Team.Count)
 		{
 			teamLosses++;
 			// Once the run reaches lossBonusThreshold (3), every further loss pays a flat

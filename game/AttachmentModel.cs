@@ -82,7 +82,7 @@ public class AttachmentModel
 			am.attributeChanges = new Dictionary<WeaponModel.WeaponType, Dictionary<WeaponModel.AttributeType, float>> ();
 			// Every attachment gets an empty change table for weapon types 0 to 9, so lookups by
 			// those types never miss.
-			for(int i = 0; i < 10; ++i){
+			for(int i = 0; i < (int)WeaponModel.WeaponType.Count; ++i){
 				WeaponModel.WeaponType w = (WeaponModel.WeaponType)i;
 				am.attributeChanges.Add(w, new Dictionary<WeaponModel.AttributeType, float>());
 			}
@@ -93,7 +93,7 @@ public class AttachmentModel
 				// Unknown attribute names in the JSON are ignored rather than failing.
 				if(Enum.IsDefined(typeof(WeaponModel.AttributeType), at)){//make sure it's an attribute
 					WeaponModel.AttributeType attr = (WeaponModel.AttributeType)Enum.Parse(typeof(WeaponModel.AttributeType),at);
-					for(int i = 1; i < 10; ++i){//iterate through all weapon types but None, which has no default weapon
+					for(int i = 1; i < (int)WeaponModel.WeaponType.Count; ++i){//iterate through all weapon types but None, which has no default weapon
 						WeaponModel.WeaponType wt = (WeaponModel.WeaponType)i;
 						//only add this attribute if the weapon has this attribute!
 						if (WeaponManager.GetDefaultWeapon(wt).attributes.ContainsKey(attr))
