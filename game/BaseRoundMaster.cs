@@ -63,13 +63,13 @@ public abstract class BaseRoundMaster : BaseMaster
 			{
 				// Team 0 is checked first, so if both teams reach scoreToWin, team 0 wins the
 				// match.
-				if (scoreboard.GetTeamWins(0) >= scoreToWin)
+				if (scoreboard.GetTeamWins((int)GameLogicTeam.Team.SWAT) >= scoreToWin)
 				{
-					new EventMatchOver(PhotonHelper.MasterPlayer.playerId, 0);
+					new EventMatchOver(PhotonHelper.MasterPlayer.playerId, (int)GameLogicTeam.Team.SWAT);
 				}
-				else if (scoreboard.GetTeamWins(1) >= scoreToWin)
+				else if (scoreboard.GetTeamWins((int)GameLogicTeam.Team.Militia) >= scoreToWin)
 				{
-					new EventMatchOver(PhotonHelper.MasterPlayer.playerId, 1);
+					new EventMatchOver(PhotonHelper.MasterPlayer.playerId, (int)GameLogicTeam.Team.Militia);
 				}
 				else
 				{
@@ -83,7 +83,7 @@ public abstract class BaseRoundMaster : BaseMaster
 			else if (BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.RoundStart && BaseRoundMode.GetTimer() <= 0)
 			{
 				// The countdown is over, so the round goes live with the full round length.
-				new EventRoundStatus(PhotonHelper.MasterPlayer.playerId, BaseRoundMode.RoundState.InProgress, BaseRoundMode.GetRound_Time(), scoreboard.GetTeamWins(0), scoreboard.GetTeamWins(1));
+				new EventRoundStatus(PhotonHelper.MasterPlayer.playerId, BaseRoundMode.RoundState.InProgress, BaseRoundMode.GetRound_Time(), scoreboard.GetTeamWins((int)GameLogicTeam.Team.SWAT), scoreboard.GetTeamWins((int)GameLogicTeam.Team.Militia));
 			}
 		}
 	}
@@ -95,7 +95,7 @@ public abstract class BaseRoundMaster : BaseMaster
 		if (BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.Waiting)
 		{
 			// Needs at least one player on each team.
-			if (scoreboard.GetTeamPlayerCount(0) > 0 && scoreboard.GetTeamPlayerCount(1) > 0)
+			if (scoreboard.GetTeamPlayerCount((int)GameLogicTeam.Team.SWAT) > 0 && scoreboard.GetTeamPlayerCount((int)GameLogicTeam.Team.Militia) > 0)
 			{
 				// enough players to start a match
 				StartRound();
@@ -107,7 +107,7 @@ public abstract class BaseRoundMaster : BaseMaster
 	{
 		if (BaseRoundMode.GetRoundState() != BaseRoundMode.RoundState.Waiting)
 		{
-			if (scoreboard.GetTeamPlayerCount(0) <= 0 || scoreboard.GetTeamPlayerCount(1) <= 0)
+			if (scoreboard.GetTeamPlayerCount((int)GameLogicTeam.Team.SWAT) <= 0 || scoreboard.GetTeamPlayerCount((int)GameLogicTeam.Team.Militia) <= 0)
 			{
 				// not enough players in game to restart round after a time interval has elapsed
 				new EventRoundWaiting(PhotonHelper.MasterPlayer.playerId);
@@ -125,7 +125,7 @@ public abstract class BaseRoundMaster : BaseMaster
 	/// </summary>
 	private void SendRoundStatus()
 	{
-		new EventRoundStatus(PhotonHelper.MasterPlayer.playerId, BaseRoundMode.GetRoundState(), BaseRoundMode.GetTimer(), scoreboard.GetTeamWins(0), scoreboard.GetTeamWins(1));
+		new EventRoundStatus(PhotonHelper.MasterPlayer.playerId, BaseRoundMode.GetRoundState(), BaseRoundMode.GetTimer(), scoreboard.GetTeamWins((int)GameLogicTeam.Team.SWAT), scoreboard.GetTeamWins((int)GameLogicTeam.Team.Militia));
 		
 		SendAdditionalRoundInfo();
 	}
