@@ -18,7 +18,7 @@ public abstract class BaseRoundMode : BaseMode
 	
 	private readonly float roundTime;
 	private byte lastWinningTeam;
-	private int roundWinningTeam;
+	private int matchWinningTeam;
 	
 	public BaseRoundMode(float roundTime)
 	{
@@ -67,7 +67,7 @@ public abstract class BaseRoundMode : BaseMode
 	
 	public static int GetRoundWinningTeam()
 	{
-		return instance.roundWinningTeam;
+		return instance.matchWinningTeam;
 	}
 
     public static float GetTimer()
@@ -114,7 +114,6 @@ public abstract class BaseRoundMode : BaseMode
 		roundState = RoundState.MatchOver;
 		Timer = GameSettingsManager.mapCycle;
 		
-		// Despite its name, this field holds the winner of the whole match.
-		roundWinningTeam = eventMatchOver.winningTeam;
+		matchWinningTeam = eventMatchOver.winningTeam;
 	}
 }
