@@ -20,8 +20,8 @@ public abstract class BaseCamera : MonoBehaviour
 	protected bool _isCrouching = false;
 	
     // Player & Network Data
-    private float oldX;
-    private float oldY;
+    private float oldPitch;
+    private float oldYaw;
     private int lastFiredBulletFrame = 0;
 
     /// <summary>
@@ -253,15 +253,14 @@ public abstract class BaseCamera : MonoBehaviour
         transform.position = followTransform.position;
 		mouseLookX.ManualLateUpdate();
 		mouseLookY.ManualLateUpdate();
-        float directionY = mouseLookY.transform.localEulerAngles.x;
-        float directionX = mouseLookX.transform.rotation.eulerAngles.y;
-        // The names are swapped: oldX holds the pitch and oldY the yaw. An event is raised only
-        // when either one changes.
-        if (directionY != oldX || directionX != oldY)
+        float pitch = mouseLookY.transform.localEulerAngles.x;
+        float yaw = mouseLookX.transform.rotation.eulerAngles.y;
+        // An event is raised only when the pitch or the yaw changes.
+        if (pitch != oldPitch || yaw != oldYaw)
         {
-            new EventCameraMoved(PhotonHelper.LocalPlayer.playerId, directionY, directionX);
-            oldX = directionY;
-            oldY = directionX;
+            new EventCameraMoved(PhotonHelper.LocalPlayer.playerId, pitch, yaw);
+            oldPitch = pitch;
+            oldYaw = yaw;
         }
     }
 	
