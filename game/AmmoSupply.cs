@@ -12,7 +12,7 @@ public class AmmoSupply : MonoBehaviour
 	/// <summary>
 	/// Seconds between restock requests while the Use key is held.
 	/// </summary>
-	private const float cauldron2Pickup = 1.0f;
+	private const float ammoUpdateInterval = 1.0f;
 	private float nextAmmoUpdate;
 	private bool standingInPlace = true;
 
@@ -90,7 +90,7 @@ public class AmmoSupply : MonoBehaviour
 			{
 				// Holding Use sends one request immediately, then one per second, e.g. at 0s, 1s,
 				// 2s.
-				nextAmmoUpdate = Time.time + cauldron2Pickup;
+				nextAmmoUpdate = Time.time + ammoUpdateInterval;
 
 				new EventPlayerAction( PhotonHelper.LocalPlayer.playerId, EventPlayerAction.ActionTypes.RestockAmmo, true );
 			}
