@@ -107,7 +107,7 @@ public class BuyZone : MonoBehaviour
 			return;
 		}
 
-		if ( (int)PhotonHelper.LocalPlayer.teamId != (int)team )
+		if ( PhotonHelper.LocalPlayer.teamId != (int)team )
 		{
 			return;
 		}
@@ -134,7 +134,7 @@ public class BuyZone : MonoBehaviour
 			return;
 		}
 
-		if ( (int)PhotonHelper.LocalPlayer.teamId != (int)team )
+		if ( PhotonHelper.LocalPlayer.teamId != (int)team )
 		{
 			dCanUseBuyWindow = false;
 			return;
