@@ -189,13 +189,13 @@ void ClearAllRows()
 		// children are unparented first for that reason.
 		while(transform.childCount > 0)
 		{
-			Transform transform1 = transform.GetChild(0);
-			if(transform1.GetComponent<ServerRoomRow>() != null)
-				roomRowManager.RemoveRow(transform1.gameObject);
+			Transform child = transform.GetChild(0);
+			if(child.GetComponent<ServerRoomRow>() != null)
+				roomRowManager.RemoveRow(child.gameObject);
 			else
 			{
-				transform1.parent = null;
-				Destroy(transform1.gameObject);
+				child.parent = null;
+				Destroy(child.gameObject);
 			}
 		}
 		
