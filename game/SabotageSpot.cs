@@ -8,7 +8,7 @@ using System.Collections;
 public class SabotageSpot : MonoBehaviour
 {
 	public GUISkin guiSkin;
-	private GUIStyle iURLabelStyle;
+	private GUIStyle toolTipLabelStyle;
 
 	public Transform toolTipLocation;
 	public Transform sabotageSpotUsageLocation;
@@ -88,7 +88,7 @@ public class SabotageSpot : MonoBehaviour
 
 		this.uniqueSabotageSpotID = SabotageSpot.GetUniqueSabotageSpot();
 
-		this.iURLabelStyle = new GUIStyle( guiSkin.FindStyle( "label" ) );
+		this.toolTipLabelStyle = new GUIStyle( guiSkin.FindStyle( "label" ) );
 	}
 
 	private void OnGUI()
@@ -129,7 +129,7 @@ public class SabotageSpot : MonoBehaviour
 		{
 			GUI.color = new Color( 1f, 0f, 0f, 0.5f );
 
-			if ( PhotonHelper.LocalPlayer.teamId == 0 )
+			if ( PhotonHelper.LocalPlayer.teamId == (int)GameLogicTeam.Team.SWAT )
 			{
 				if ( this.CanUseBomb() )
 				{
@@ -151,7 +151,7 @@ public class SabotageSpot : MonoBehaviour
 		{
 			GUI.color = new Color( 1f, 1f, 1f, 0.5f );
 
-			if ( PhotonHelper.LocalPlayer.teamId == 0 )
+			if ( PhotonHelper.LocalPlayer.teamId == (int)GameLogicTeam.Team.SWAT )
 			{
 				text = FormatText( this.DEFEND_BOMB_UNACTIVATED );
 			}
@@ -170,8 +170,8 @@ public class SabotageSpot : MonoBehaviour
 			}
 		}
 
-		this.iURLabelStyle.alignment = TextAnchor.UpperCenter;
-		UnityGUIHelper.ShadowLabel( new Rect( toolTipPosition.x - 100, Screen.height - toolTipPosition.y - 15, 200, 30 ), text, iURLabelStyle );
+		this.toolTipLabelStyle.alignment = TextAnchor.UpperCenter;
+		UnityGUIHelper.ShadowLabel( new Rect( toolTipPosition.x - 100, Screen.height - toolTipPosition.y - 15, 200, 30 ), text, toolTipLabelStyle );
 		GUI.color = Color.white;
 	}
 
@@ -251,8 +251,8 @@ public class SabotageSpot : MonoBehaviour
 	{
 		// Team 1 may plant while no bomb is planted anywhere; team 0 may defuse only at the site
 		// holding the bomb; both only while the round is in progress.
-		bool state = PhotonHelper.LocalPlayer.teamId == 1 && this.dInRangeOfSabotageSpot && !SabotageMode.GetIsBombPlanted();
-		state = state || ( PhotonHelper.LocalPlayer.teamId == 0 && this.dInRangeOfSabotageSpot && this.isBombPlanted && SabotageMode.GetSabotageSpotID() == this.uniqueSabotageSpotID );
+		bool state = PhotonHelper.LocalPlayer.teamId == (int)GameLogicTeam.Team.Militia && this.dInRangeOfSabotageSpot && !SabotageMode.GetIsBombPlanted();
+		state = state || ( PhotonHelper.LocalPlayer.teamId == (int)GameLogicTeam.Team.SWAT && this.dInRangeOfSabotageSpot && this.isBombPlanted && SabotageMode.GetSabotageSpotID() == this.uniqueSabotageSpotID );
 		state = state && BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.InProgress;
 
 		return state;
@@ -270,9 +270,9 @@ public class SabotageSpot : MonoBehaviour
 			// Every client spawns the usage object for any player, so arm and disarm sounds are
 			// heard by all.
 			Transform newSabotageSpotUsage = Instantiate( this.sabotageSpotUsagePrefab, this.sabotageSpotUsageLocation.position, Quaternion.identity ) as Transform;
-			SabotageSpotUsage sabotageSpot = newSabotageSpotUsage.GetComponent<SabotageSpotUsage>();
-			sabotageSpot.playerId = e.playerId;
-			sabotageSpot.sabotageSpotID = this.uniqueSabotageSpotID;
+			SabotageSpotUsage sabotageSpotUsage = newSabotageSpotUsage.GetComponent<SabotageSpotUsage>();
+			sabotageSpotUsage.playerId = e.playerId;
+			sabotageSpotUsage.sabotageSpotID = this.uniqueSabotageSpotID;
 			return;
 		}
 
