@@ -47,7 +47,7 @@ public class SabotageModeMaster : BaseRoundMaster
             }
         }
 
-        if ((byte)eventBomb.eventType == (byte)SabotageMode.BombEventType.Deactivate)   //this is when the player starts trying to defuse
+        if (eventBomb.eventType == SabotageMode.BombEventType.Deactivate)   //this is when the player starts trying to defuse
         {
             if (SabotageMode.GetIsBombPlanted())
             {
