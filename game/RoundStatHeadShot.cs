@@ -20,13 +20,13 @@ public class RoundStatHeadShot : BaseRoundStat
 
     void OnEventRoundOver(EventRoundOver e)
     {
-        int maxKills;
-        int bestId = RoundStatUtil.GetBestPlayer(headShotList, out maxKills);
+        int maxHeadShots;
+        int bestId = RoundStatUtil.GetBestPlayer(headShotList, out maxHeadShots);
 
         //Default --> 6
-        if (bestId != -1 && maxKills >= 6)
+        if (bestId != -1 && maxHeadShots >= 6)
         {
-            roundStatManager.Add(bestId, RoundStatEnum.HeadShot, maxKills);
+            roundStatManager.Add(bestId, RoundStatEnum.HeadShot, maxHeadShots);
         }
     }
 

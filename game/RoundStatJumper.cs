@@ -26,13 +26,13 @@ public class RoundStatJumper : BaseRoundStat
 
     void OnEventRoundOver(EventRoundOver e)
     {
-        int maxKills;
-        int bestId = RoundStatUtil.GetBestPlayer(jumperList, out maxKills);
+        int maxJumps;
+        int bestId = RoundStatUtil.GetBestPlayer(jumperList, out maxJumps);
 
         //Default --> 15
-        if (bestId != -1 && maxKills >= 15)
+        if (bestId != -1 && maxJumps >= 15)
         {
-            roundStatManager.Add(bestId, RoundStatEnum.Jumper, maxKills);
+            roundStatManager.Add(bestId, RoundStatEnum.Jumper, maxJumps);
         }
     }
 

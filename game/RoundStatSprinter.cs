@@ -32,13 +32,13 @@ public class RoundStatSprinter : BaseRoundStat
             sprintDict.Add(playerId, distanceList[playerId].magnitude); 
         }
 
-        float val;
-        int bestId = RoundStatUtil.GetBestPlayer(sprintDict, out val);
+        float maxDistance;
+        int bestId = RoundStatUtil.GetBestPlayer(sprintDict, out maxDistance);
 
         // The float distance is truncated to int for the message; below 350 nobody is announced.
-        if (val >= 350)
+        if (maxDistance >= 350)
         {
-            roundStatManager.Add(bestId, RoundStatEnum.Sprinter, (int)val);
+            roundStatManager.Add(bestId, RoundStatEnum.Sprinter, (int)maxDistance);
         }
     }
 
