@@ -16,25 +16,25 @@ public class RoundStatDamageReceiver : BaseRoundStat
 
     protected void OnEventRoundOver(EventRoundOver e)
     {
-        Dictionary<int, int> numDamagedPlayerList = new Dictionary<int, int>();     // <playerId, players that hit them>
+        Dictionary<int, int> attackerCountList = new Dictionary<int, int>();     // <playerId, players that hit them>
         //target dictionary in 1st dictionary of PlayerDamage
         foreach(int attacker in damageManager.PlayerDamage.Keys){
             foreach (int victim in damageManager.PlayerDamage[attacker].Keys)
             {
-                if(!numDamagedPlayerList.ContainsKey(victim)){
-                    numDamagedPlayerList.Add(victim, 0);
+                if(!attackerCountList.ContainsKey(victim)){
+                    attackerCountList.Add(victim, 0);
                 }
                 // Counts distinct attackers, not hits or damage.
-                numDamagedPlayerList[victim]++; //num players that hit the key
+                attackerCountList[victim]++; //num players that hit the key
             }
         }
 
-        int numOfDamagedPlayers;
-        int playerIdWithMostDMGedPlayers = RoundStatUtil.GetBestPlayer(numDamagedPlayerList, out numOfDamagedPlayers);
+        int maxAttackerCount;
+        int playerIdWithMostAttackers = RoundStatUtil.GetBestPlayer(attackerCountList, out maxAttackerCount);
 
-        if (playerIdWithMostDMGedPlayers != -1 && numOfDamagedPlayers >= 4)
+        if (playerIdWithMostAttackers != -1 && maxAttackerCount >= 4)
         {
-            roundStatManager.Add(playerIdWithMostDMGedPlayers, RoundStatEnum.DamageReceiver, numOfDamagedPlayers);
+            roundStatManager.Add(playerIdWithMostAttackers, RoundStatEnum.DamageReceiver, maxAttackerCount);
         }
     }
 
