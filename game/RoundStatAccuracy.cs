@@ -99,12 +99,12 @@ public class RoundStatAccuracy : BaseRoundStat
             oldMagazineAmmoRemaining.Add(e.playerId, e.magazineAmmoRemaining);
             bulletsShot.Add(e.playerId, 0);
         }
-        int currentMagazineAmmoRemaining = oldMagazineAmmoRemaining[e.playerId] - e.magazineAmmoRemaining;
+        int newBulletsShot = oldMagazineAmmoRemaining[e.playerId] - e.magazineAmmoRemaining;
 
         // A rise in magazine ammo, as from a reload, is not counted as shots.
-        if (currentMagazineAmmoRemaining > 0)
+        if (newBulletsShot > 0)
         {
-            bulletsShot[e.playerId] += currentMagazineAmmoRemaining;
+            bulletsShot[e.playerId] += newBulletsShot;
         }
 
         oldMagazineAmmoRemaining[e.playerId] = e.magazineAmmoRemaining;
