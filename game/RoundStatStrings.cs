@@ -48,10 +48,10 @@ public static class RoundStatStrings
 		yield return www;
 		if( www.error == null )
 		{
-			var RoundStatString = new JSONObject(www.text);
-			foreach( string key in RoundStatString["RoundStats"].keys)
+			var roundStatsJson = new JSONObject(www.text);
+			foreach( string key in roundStatsJson["RoundStats"].keys)
 			{
-				dict.Add(key.ToString(), RoundStatString["RoundStats"][key].str);
+				dict.Add(key, roundStatsJson["RoundStats"][key].str);
 			}
 			
 		}else{
