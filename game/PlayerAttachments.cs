@@ -22,7 +22,7 @@ public class PlayerAttachments {
 	public void SetupWeaponModel ( WeaponModel weaponModel )
 	{
 		// Covers attachment types 0 to 18, and hasAttachment needs at least 19 entries.
-		for ( int i = 0 ; i < 19 ; ++i )
+		for ( int i = 0 ; i < (int)AttachmentModel.AttachmentType.Count ; ++i )
 		{
 			AttachmentModel.AttachmentType attachmentType = (AttachmentModel.AttachmentType)i;
 			string key = WeaponAttachmentKey ( weaponModel.weaponType , attachmentType );
