@@ -70,8 +70,8 @@ public class PhysicsNade : MonoBehaviour {
 		
 		// Time since the grenade started its fuse.
 		float time = (Time.time - startTime);
-		float r = fuseTime - time;
-		float interval = r * 1f;
+		float timeLeft = fuseTime - time;
+		float interval = timeLeft * 1f;
 		
 		// Beeps whenever the time since the last beep reaches the time left on the fuse, so beeps
 		// get faster as it runs down.
