@@ -224,23 +224,23 @@ public class RoomDetailsWindow : MonoBehaviour
 	{
 		// Rows are named with a three digit counter, e.g. "002_Key", so they sort in insertion
 		// order in the table.
-		GameObject gameObject = new GameObject(PrefixRowId("Key"));
-		gameObject.layer = LayerMask.NameToLayer("UI");
-		gameObject.transform.parent = table.transform;
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = new Vector3(16, 16, 1);
+		GameObject rowObject = new GameObject(PrefixRowId("Key"));
+		rowObject.layer = LayerMask.NameToLayer("UI");
+		rowObject.transform.parent = table.transform;
+		rowObject.transform.localPosition = Vector3.zero;
+		rowObject.transform.localScale = new Vector3(16, 16, 1);
 		
-		UILabel uiLabel = gameObject.AddComponent<UILabel>();
+		UILabel uiLabel = rowObject.AddComponent<UILabel>();
 		uiLabel.font = font;
 		uiLabel.pivot = UIWidget.Pivot.Left;
 		uiLabel.text = key;
 		
-		gameObject = new GameObject(PrefixRowId("Value"));
-		gameObject.layer = LayerMask.NameToLayer("UI");
-		gameObject.transform.parent = table.transform;
-		gameObject.transform.localScale = new Vector3(16, 16, 1);
+		rowObject = new GameObject(PrefixRowId("Value"));
+		rowObject.layer = LayerMask.NameToLayer("UI");
+		rowObject.transform.parent = table.transform;
+		rowObject.transform.localScale = new Vector3(16, 16, 1);
 		
-		uiLabel = gameObject.AddComponent<UILabel>();
+		uiLabel = rowObject.AddComponent<UILabel>();
 		uiLabel.font = font;
 		uiLabel.pivot = UIWidget.Pivot.Left;
 		uiLabel.text = string.Empty;
