@@ -15,7 +15,7 @@ public class DetonatorSound : DetonatorComponent {
 	/// <summary>
 	/// Audiosource to contain selected detonation sound
 	/// </summary>
-	private AudioSource _rogerWilco;
+	private AudioSource _audioSource;
 	
 	/// <summary>
 	/// True if particle system is in detonation delay countdown
@@ -30,7 +30,7 @@ public class DetonatorSound : DetonatorComponent {
 	/// <summary>
 	/// Index of the selected detonation sound
 	/// </summary>
-	private int _maxDistanceToUse;
+	private int _soundIndex;
 	
 	/// <summary>
 	/// The threshold for when an explosion is considered close i.e. dampen frequencies around the distance
@@ -62,10 +62,10 @@ public class DetonatorSound : DetonatorComponent {
 	/// itself.
 	/// </summary>
 	public override void Init () {
-		_rogerWilco = audio;
-		if (! _rogerWilco) {
-			_rogerWilco = gameObject.AddComponent("AudioSource") as AudioSource;
-			_rogerWilco.maxDistance = maxDistance;
+		_audioSource = audio;
+		if (! _audioSource) {
+			_audioSource = gameObject.AddComponent("AudioSource") as AudioSource;
+			_audioSource.maxDistance = maxDistance;
 		}
 	}
 
@@ -73,7 +73,7 @@ public class DetonatorSound : DetonatorComponent {
 	/// Pitch follows Time.timeScale, so a time scale of 0.5 plays clips at half pitch.
 	/// </summary>
 	void Update () {
-		_rogerWilco.pitch = Time.timeScale;
+		_audioSource.pitch = Time.timeScale;
 		
 		// The countdown uses scaled time; once it reaches zero, Explode runs again and plays the
 		// sound.
@@ -104,11 +104,11 @@ public class DetonatorSound : DetonatorComponent {
 			if (Vector3.Distance(Camera.main.transform.position, transform.position) < closeThreshold) {
 				// The random value is scaled by the set size to pick a clip: 0.6 with 5 clips
 				// gives index 3.
-				_maxDistanceToUse = (int)(Random.value * closeDetonationSet.Length);
-				_rogerWilco.PlayOneShot(closeDetonationSet[_maxDistanceToUse]);
+				_soundIndex = (int)(Random.value * closeDetonationSet.Length);
+				_audioSource.PlayOneShot(closeDetonationSet[_soundIndex]);
 			} else {
-				_maxDistanceToUse = (int)(Random.value * distanceDetonationSet.Length);
-				_rogerWilco.PlayOneShot(distanceDetonationSet[_maxDistanceToUse]);
+				_soundIndex = (int)(Random.value * distanceDetonationSet.Length);
+				_audioSource.PlayOneShot(distanceDetonationSet[_soundIndex]);
 			}
 			// Clearing the flag lets the next Explode call draw a fresh delay.
 			_insideChainDetonation = false;
