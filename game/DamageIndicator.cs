@@ -93,16 +93,16 @@ public class DamageIndicator : MonoBehaviour
 			return;
 		}
 
-		Vector3 dir1 = target.position - PhotonHelper.LocalPlayer.physicalPlayer.position;
+		Vector3 targetDir = target.position - PhotonHelper.LocalPlayer.physicalPlayer.position;
 		// Height is flattened so only the horizontal bearing matters.
-		dir1.y = 0;
-		dir1.Normalize();
+		targetDir.y = 0;
+		targetDir.Normalize();
 				
 		Vector3 fwd = Camera.main.transform.forward;
 		
-		float dot = Vector3.Dot(fwd, dir1);
+		float dot = Vector3.Dot(fwd, targetDir);
 				
-		Vector3 cross = Vector3.Cross(fwd, dir1);
+		Vector3 cross = Vector3.Cross(fwd, targetDir);
 		if(cross.y > 0)
  		{
 			// Maps the angle to degrees: dot 1 gives 0 ahead, 0 gives 90 to the side, -1 gives 180
