@@ -57,8 +57,7 @@ public class GameSettingsManager : MonoBehaviour
 			loadingProperties = false;
 			yield break;
 		}
-		string text = www.text;
-		JSONObject settings = new JSONObject(text);
+		JSONObject settings = new JSONObject(www.text);
 		foreach (JSONObject setting in settings)
 		{
 			string variableName;
@@ -76,12 +75,12 @@ public class GameSettingsManager : MonoBehaviour
 			}
 			if (setting.HasField("domainFilters"))
 			{
-				JSONObject field = setting.GetField("domainFilters");
-				if (field.type != JSONObject.Type.NULL)
+				JSONObject domainFilters = setting.GetField("domainFilters");
+				if (domainFilters.type != JSONObject.Type.NULL)
 				{
-					if (!field.list.Contains(new JSONObject("all")))
+					if (!domainFilters.list.Contains(new JSONObject("all")))
 					{
-						if (!field.list.Contains(new JSONObject(DomainHelper.GetDomain(Application.absoluteURL))))
+						if (!domainFilters.list.Contains(new JSONObject(DomainHelper.GetDomain(Application.absoluteURL))))
 						{
 							continue;
 						}
