@@ -30,7 +30,7 @@ public class EventBomb : NetworkEvent
 		Hashtable s = new Hashtable();
 		s.Add((byte)0, (byte)eventType);
 		s.Add((byte)1, (byte)(isBombPlanted ? 1 : 0));
-		s.Add((byte)2, (byte)sabotageSpotID);
+		s.Add((byte)2, sabotageSpotID);
 		s.Add((byte)3, timer);
 		return s;
 	}

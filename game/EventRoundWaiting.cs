@@ -17,8 +17,7 @@ public class EventRoundWaiting : NetworkEvent
 
 	public override Hashtable GetInfo()
 	{
-		Hashtable s = new Hashtable();
-		return s;
+		return new Hashtable();
 	}
 
 	public override void SetInfo(Hashtable newInfo)
