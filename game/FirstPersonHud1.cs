@@ -78,7 +78,7 @@ public class FirstPersonHud1 : MonoBehaviour
         if (animation["reload"] != null) {                      
             // Reload shares the move layer, so a reload and a move clip blend by weight instead of
             // one overriding the other.
-            animation["reload"].layer = 2;
+            animation["reload"].layer = AA_LAYER_MOVE;
             animation["reload"].speed = 2f * animationScale;
         }
 
@@ -439,8 +439,8 @@ public class FirstPersonHud1 : MonoBehaviour
             animation["zoom_fire"].weight = 0.0f;
             // Melee blends to full weight; other weapons reach only 0.1, keeping the aimed kick
             // small.
-            float speedMod = weaponType == WeaponModel.WeaponType.Melee ? 1.0f : 0.1f;
-            animation.Blend("zoom_fire", speedMod, 0.05f);                   
+            float zoomFireWeight = weaponType == WeaponModel.WeaponType.Melee ? 1.0f : 0.1f;
+            animation.Blend("zoom_fire", zoomFireWeight, 0.05f);                   
         }
         else
         {
