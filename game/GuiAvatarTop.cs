@@ -111,14 +111,14 @@ public class GuiAvatarTop : MonoBehaviour
 
         // The avatar is resampled to 33x33 before display; a missing model or texture leaves the
         // current icon untouched, and the next avatar-loaded event tries again.
-        Texture2D copyMe = ScaleTexture(avatar, 33, 33 );
-        iconGuiTexture.texture = copyMe;
+        Texture2D scaledAvatar = ScaleTexture(avatar, 33, 33 );
+        iconGuiTexture.texture = scaledAvatar;
         // The copy made for the previous avatar is released; the last one goes with this object.
         if (avatarCopy != null)
         {
             Destroy(avatarCopy);
         }
-        avatarCopy = copyMe;
+        avatarCopy = scaledAvatar;
     }
 
     void OnDestroy()
@@ -194,8 +194,8 @@ public class GuiAvatarTop : MonoBehaviour
         health = null;
         deadTexture.enabled = true;
         iTween.StopByName(iconGuiTexture.gameObject, "DamageFade");
-        Color color1 = (Color.red * 0.5f );
-        StartCoroutine("FadeDamage", color1);
+        Color damageColor = (Color.red * 0.5f );
+        StartCoroutine("FadeDamage", damageColor);
     }
 
     IEnumerator FadeDamage(Color newColor)
@@ -500,7 +500,7 @@ public class GuiAvatarTop : MonoBehaviour
         for (int px = 0; px < rpixels.Length; px++)
         {
             // Pixel index is split into column (px % width) and row (px / width) of the target.
-            rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * ((float)Mathf.Floor(px / targetWidth)));
+            rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * (Mathf.Floor(px / targetWidth)));
         }
         result.SetPixels(rpixels, 0);
         result.Apply();
