@@ -19,7 +19,7 @@ public class EquipItems : MonoBehaviour
       if (eq == null) eq = gameObject.AddComponent<InvEquipment>();
 
       // The int form of Random.Range excludes its upper bound, so quality is 0 to 11.
-      int qualityCount = 12;
+      int qualityCount = (int)InvGameItem.Quality._LastDoNotUse;
 
       for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
       {
@@ -60,7 +60,7 @@ public class EquipRandomItem : MonoBehaviour
     List<InvBaseItem> items = InvDatabase.list[0].items;
     if (items.Count == 0) return;
 
-    int qualityCount = 12;
+    int qualityCount = (int)InvGameItem.Quality._LastDoNotUse;
     // The upper bound is excluded, so every list position can be picked.
     int itemIndex = Random.Range(0, items.Count);
     InvBaseItem bi = items[itemIndex];

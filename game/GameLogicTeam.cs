@@ -17,7 +17,7 @@ public class GameLogicTeam : MonoBehaviour
 	/// <summary>
 	/// Indexed by (int)Team, so every Spawn.team must be 0 or 1.
 	/// </summary>
-	private List<Spawn>[] teamSpawns = new List<Spawn>[2];
+	private List<Spawn>[] teamSpawns = new List<Spawn>[(int)Team.Count];
 	private static GameLogicTeam instance;
 	
 	/// <summary>
