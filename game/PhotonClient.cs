@@ -249,17 +249,17 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener {
     private void JoinWithLobby(string room)
     {
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
-        parameters.Add((byte)255, room);
-        parameters.Add((byte)242, "BeGone_lobby");
-        peer.OpCustom(255, parameters, true);
+        parameters.Add(LiteOpKey.GameId, room);
+        parameters.Add(LiteOpKey.LobbyId, "BeGone_lobby");
+        peer.OpCustom(LiteOpCode.Join, parameters, true);
     }
  
     public virtual void OnEvent(EventData photonEvent)
     {
         byte code = photonEvent.Code;
-        int playerId = (int)photonEvent.Parameters[(byte)254];
+        int playerId = (int)photonEvent.Parameters[LiteOpKey.ActorNr];
 
-        if (playerId != 0 && playerId != -1 && !PhotonHelper.GetPlayers().ContainsKey(playerId) && code != 255)
+        if (playerId != 0 && playerId != -1 && !PhotonHelper.GetPlayers().ContainsKey(playerId) && code != LiteEventCode.Join)
         {
             if (Application.isEditor)
             {
@@ -271,9 +271,9 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener {
         
         Hashtable properties = new Hashtable();
 
-        if (photonEvent.Parameters.ContainsKey((byte)245))
+        if (photonEvent.Parameters.ContainsKey(LiteOpKey.Data))
         {
-            properties = photonEvent.Parameters[(byte)245] as Hashtable;
+            properties = photonEvent.Parameters[LiteOpKey.Data] as Hashtable;
         }
 
         NetworkEvent networkEvent = null;
@@ -282,8 +282,8 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener {
         {
             // 255 is for the join event that is set by the the library. It gives you all user connected.
 
-            case 255: // lobby join
-                int[] ids = (int[])photonEvent.Parameters[(byte)252];
+            case LiteEventCode.Join: // lobby join
+                int[] ids = (int[])photonEvent.Parameters[LiteOpKey.ActorList];
 
                 foreach (int id in ids)
                 {
@@ -307,7 +307,7 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener {
 
             // 254 is the lobby leave event
 
-            case 254:
+            case LiteEventCode.Leave:
                 NetworkPlayer thisPlayer = PhotonHelper.GetPlayer(playerId);
 
                 if (thisPlayer != null)
@@ -437,8 +437,8 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener {
         {
             default:
                 break;
-            case 255: // change this value to the same as in your server
-                PhotonHelper.LocalPlayerId = (int)operationResponse.Parameters[(byte)254];
+            case LiteOpCode.Join: // change this value to the same as in your server
+                PhotonHelper.LocalPlayerId = (int)operationResponse.Parameters[LiteOpKey.ActorNr];
                 SetupListeners();
             break;
         };
@@ -488,9 +488,9 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener {
     // Send Event
     private void OnEventChatMessage(EventChatMessage photonEvent)
     {
-        string s = CoreAssets.Profanity.Filter(photonEvent.message);
+        string filteredMessage = CoreAssets.Profanity.Filter(photonEvent.message);
   
-        if(s != photonEvent.message)
+        if(filteredMessage != photonEvent.message)
         {
             return;
         }
