@@ -137,8 +137,8 @@ public class LobbyHandler : MonoBehaviour, IPhotonPeerListener  //  IPhotonPeerL
 		{			
 		// Codes 251 and 252 are forwarded as server browser events. Every hashtable value must be
 		// a string or the cast throws.
-		case 251:
-		case 252:
+		case (byte)EventServerBrowser.Type.EventListChanges:
+		case (byte)EventServerBrowser.Type.EventListComplete:
 			System.Collections.Hashtable message = (System.Collections.Hashtable)eventData[(byte)LiteOpKey.Data];
 			this.DebugReturn("Ev: " + eventData.Code + " Data: " + eventData.ToStringFull());
 				
@@ -154,7 +154,7 @@ public class LobbyHandler : MonoBehaviour, IPhotonPeerListener  //  IPhotonPeerL
 		}
 		
 		// Event 252 ends the session after it has been forwarded.
-		if(eventData.Code == 252)
+		if(eventData.Code == (byte)EventServerBrowser.Type.EventListComplete)
 		{
 			Disconnect();
 		}
