@@ -73,8 +73,8 @@ public class GuiTopAvatarContainer : MonoBehaviour {
 	}
 
 	void OnLocalEventScoreboardChanged(LocalEventScoreboardChanged e) {
-		UpdateFromScoreboard(0);
-		UpdateFromScoreboard(1);
+		UpdateFromScoreboard((int)GameLogicTeam.Team.SWAT);
+		UpdateFromScoreboard((int)GameLogicTeam.Team.Militia);
 	}
 	
 	void OnLocalEventSpectateChanged(LocalEventSpectateChanged e) {
@@ -135,7 +135,7 @@ public class GuiTopAvatarContainer : MonoBehaviour {
 		
 		var playerTeamRank = guiScoreboardTab.GetPlayerTeamRank(playerId, teamId);
 		// E.g. SWAT rank 2 gives -103 - 2 * 33 = -169, and Militia rank 2 gives 70 + 66 = 136.
-		int position = (teamId == 0 ? SWAT_START : MILITIA_START) + playerTeamRank * (teamId == 0 ? -1 : 1) * TOP_AVATAR_WIDTH;
+		int position = (teamId == (int)GameLogicTeam.Team.SWAT ? SWAT_START : MILITIA_START) + playerTeamRank * (teamId == (int)GameLogicTeam.Team.SWAT ? -1 : 1) * TOP_AVATAR_WIDTH;
 		var avatar = avatarList[teamId][playerId];
 		avatar.SetOffset(position, 0);
 	}
@@ -149,7 +149,7 @@ public class GuiTopAvatarContainer : MonoBehaviour {
 		avatar.SetSelected(playerId == PhotonHelper.LocalPlayerId);
 		// Must be added before UpdateAvatar, which ignores players not already in the map.
 		avatarList[teamId].Add(playerId, avatar);
-		if (teamId == 1) {
+		if (teamId == (int)GameLogicTeam.Team.Militia) {
 			// Militia avatars are mirrored to face the SWAT row.
 			avatar.SetFlipped();
 		}
