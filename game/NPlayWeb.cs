@@ -32,16 +32,16 @@ public class NPlayWeb : MonoBehaviour
     {
         // The page is expected to answer with "userID|token"; any other shape leaves the guest
         // state untouched.
-        string[] temp = info.Split(new string[]{"|"}, StringSplitOptions.None);
-        if(temp.Length != 2)
+        string[] userInfoParams = info.Split(new string[]{"|"}, StringSplitOptions.None);
+        if(userInfoParams.Length != 2)
             return;
         // TryParse sets userID to 0 on failure, so it is put back to -1 to stay a guest.
-        if(!int.TryParse(temp[0], out userID))
+        if(!int.TryParse(userInfoParams[0], out userID))
         {
             userID = -1;
             return;
         }
-        token = temp[1];
+        token = userInfoParams[1];
         
         // Guests have nothing to authenticate, so they count as authed at once.
         if(!IsGuest())
@@ -187,7 +187,7 @@ public class NPlayWeb : MonoBehaviour
         if (localPlayer.teamId == -1)
             return;
 		// Team value 2 stands for a draw here, checked before comparing with the player's team.
-		if (eventData.winningTeam == 2)
+		if (eventData.winningTeam == (int)GameLogicTeam.Team.Count)
 		{
 			NPlay_Services.Stats.AddStat("rounds.draw");
 		}
