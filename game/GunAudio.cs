@@ -94,7 +94,7 @@ public class GunAudio : MonoBehaviour {
 		}
 		
 		// Attachment indices 9 to 11 pick the silenced clip for this shot.
-		m_silenced = eventObject.weaponModel.hasAttachment[9] || eventObject.weaponModel.hasAttachment[10] || eventObject.weaponModel.hasAttachment[11];
+		m_silenced = eventObject.weaponModel.hasAttachment[(byte)AttachmentModel.AttachmentType.Silencer] || eventObject.weaponModel.hasAttachment[(byte)AttachmentModel.AttachmentType.SilencerMP7] || eventObject.weaponModel.hasAttachment[(byte)AttachmentModel.AttachmentType.SilencerPistol];
 		m_lastFrameFired = Time.frameCount;
 		
 		StartCoroutine( FireCoroutine() );
