@@ -16,18 +16,18 @@ public class NetworkPlayerBuilder : MonoBehaviour
     {
         NetworkPlayer networkPlayer;
         networkPlayer = new NetworkPlayer();
-        GameObject gameObject = new GameObject("Player " + id);
-        gameObject.transform.parent = transform;
-        NetworkPlayerContainer networkPlayerContainer = gameObject.AddComponent<NetworkPlayerContainer>();
+        GameObject containerObject = new GameObject("Player " + id);
+        containerObject.transform.parent = transform;
+        NetworkPlayerContainer networkPlayerContainer = containerObject.AddComponent<NetworkPlayerContainer>();
         networkPlayerContainer.networkPlayer = networkPlayer;
-        networkPlayer.containerTransform = gameObject.transform;
+        networkPlayer.containerTransform = containerObject.transform;
         networkPlayer.Init(id);
         PhotonHelper.AddPlayer(networkPlayer);
-        networkPlayer.SetWeaponManager(gameObject.AddComponent<WeaponManager>());
+        networkPlayer.SetWeaponManager(containerObject.AddComponent<WeaponManager>());
         networkPlayer.GetWeaponManager().Init(id);
-        networkPlayer.SetAchievementManager(gameObject.AddComponent<AchievementManager>());
+        networkPlayer.SetAchievementManager(containerObject.AddComponent<AchievementManager>());
         networkPlayer.GetAchievementManager().Init(id);
-        networkPlayer.SetCashManager(gameObject.AddComponent<CashManager>());
+        networkPlayer.SetCashManager(containerObject.AddComponent<CashManager>());
         networkPlayer.GetCashManager().Init(id);
         return networkPlayer;
     }
