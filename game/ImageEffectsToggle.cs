@@ -43,13 +43,13 @@ public class ImageEffectsToggle : MonoBehaviour
 	
 	void RefreshImageEffects()
 	{
-		bool b = GuiGraphicsTab.GetImageEffects();
+		bool imageEffects = GuiGraphicsTab.GetImageEffects();
 
-        PostEffectsBase[] stuff = gameObject.GetComponents<PostEffectsBase>();
-        foreach (PostEffectsBase s in stuff)
+        PostEffectsBase[] postEffects = gameObject.GetComponents<PostEffectsBase>();
+        foreach (PostEffectsBase postEffect in postEffects)
         {
             // An effect is enabled only if the option is on and the hardware supports it.
-            s.enabled = s.CheckSupport() && b;
+            postEffect.enabled = postEffect.CheckSupport() && imageEffects;
         }
 	}
 	
