@@ -12,7 +12,7 @@ public class PhotonCache
         if(isSpam(player))
             return false;
         if (networkEvent is EventChatMessage)
-            return !isChatEventValid(player, networkEvent as EventChatMessage);
+            return !isChatSilenced(player, networkEvent as EventChatMessage);
         if (networkEvent is EventPlayerDamage)
             return playerDamageValid(player, networkEvent as EventPlayerDamage);
         if(networkEvent is EventDeath)
@@ -43,7 +43,7 @@ public class PhotonCache
     /*
      * chatEvent is Not Valid if silenced
      */
-    static private bool isChatEventValid(NetworkPlayer player, EventChatMessage message)
+    static private bool isChatSilenced(NetworkPlayer player, EventChatMessage message)
     {
         if (player.teamId == -1)
             return true;
