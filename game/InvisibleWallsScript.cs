@@ -159,7 +159,7 @@ public class InvisibleWallsScript : MonoBehaviour
     mesh.triangles = triangles;
     mesh.uv = uv;
 
-    MeshCollider meshCollider = (MeshCollider)GetComponent<MeshCollider>();
+    MeshCollider meshCollider = GetComponent<MeshCollider>();
     // Assigning the filled mesh makes the collider use the new walls.
     meshCollider.sharedMesh = mesh;
   }
