@@ -403,9 +403,9 @@ public class OptionManager : MonoBehaviour
             }
         }
 
-        public void AddFunction(GameObject obj, string function)
+        public void AddFunction(GameObject target, string functionName)
         {
-            attachedFunctions.Add(new AttachedFunction(obj, function));
+            attachedFunctions.Add(new AttachedFunction(target, functionName));
         }
 
         public void RemoveFunction(GameObject target, string functionName)
@@ -413,9 +413,9 @@ public class OptionManager : MonoBehaviour
             int index = attachedFunctions.FindIndex(a => a.target == target && a.functionName == functionName);
             if (index >= 0)
             {
-                var val = attachedFunctions[index];
-                val.isValid = false;
-                attachedFunctions[index] = val;
+                var function = attachedFunctions[index];
+                function.isValid = false;
+                attachedFunctions[index] = function;
             }
         }
 
