@@ -19,8 +19,8 @@ public class ImageEffectsLOD : MonoBehaviour {
 	
 	void RefreshImageEffects()
 	{
-		bool enabled = GuiGraphicsTab.GetImageEffects();
+		bool imageEffects = GuiGraphicsTab.GetImageEffects();
 		
-		gameObject.renderer.enabled = enabled;
+		gameObject.renderer.enabled = imageEffects;
 	}
 }
