@@ -20,7 +20,7 @@ public class ImageEffectsToggle : MonoBehaviour
 	
 	void OnEventGameplayOption(EventGameplayOption e)
 	{
-		if( e.key == "ImageEffects" )
+		if( e.key == GuiGameplayOptionsTab.Keys.ImageEffects )
 		{
 			RefreshImageEffects();
 		}
