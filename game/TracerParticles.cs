@@ -35,11 +35,11 @@ public class TracerParticles : MonoBehaviour {
 			return;
 		}
 		
-		// Index 16 marks the red dot; a silenced weapon gets no tracer unless it has one.
-		bool hasRedDot = eventObject.weaponModel.hasAttachment[16];
+		// A silenced weapon gets no tracer unless it has incendiary ammo.
+		bool hasIncendiaryAmmo = eventObject.weaponModel.hasAttachment[(byte)AttachmentModel.AttachmentType.IncendiaryAmmo];
 		bool hasSilencer = eventObject.weaponModel.HasSilencer();
 		
-		if ( !hasRedDot && hasSilencer )
+		if ( !hasIncendiaryAmmo && hasSilencer )
 		{
 			return;
 		}
@@ -53,8 +53,8 @@ public class TracerParticles : MonoBehaviour {
 		lr.SetPosition ( 2 , Vector3.Lerp( transform.position , eventObject.target , 0.9f ) );
 		lr.SetPosition ( 3 , eventObject.target );
 		
-		// A red dot without a silencer makes the tracer last 0.3 s.
-		if ( hasRedDot && !hasSilencer )
+		// Incendiary ammo without a silencer makes the tracer last 0.3 s.
+		if ( hasIncendiaryAmmo && !hasSilencer )
 		{
 			tracerGO.GetComponent<TracerParticle>().startDelay = 0.3f;
 		}
