@@ -103,10 +103,10 @@ public class WeaponModel : INetworkSerializable {
 	/// One flag per attachment slot; GetInfo packs these into a single int, so the count must stay
 	/// at 32 or fewer.
 	/// </summary>
-	public bool[] hasAttachment = new bool[19];
+	public bool[] hasAttachment = new bool[(int)AttachmentModel.AttachmentType.Count];
 
 	public bool HasSilencer() {
-		return hasAttachment[9] || hasAttachment[10] || hasAttachment[11];
+		return hasAttachment[(byte)AttachmentModel.AttachmentType.Silencer] || hasAttachment[(byte)AttachmentModel.AttachmentType.SilencerMP7] || hasAttachment[(byte)AttachmentModel.AttachmentType.SilencerPistol];
 	}
 	#endregion
 
