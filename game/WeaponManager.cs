@@ -71,8 +71,8 @@ public class WeaponManager : MonoBehaviour {
 		
 		this.PutWeaponInSlot((int)PlayerConstants.eWeaponSlot.PROJECTILE, 	WeaponModel.WeaponType.None);
 		
-		//CurrentSlot is the slot in which the player starts off with. Set it to 3 to have the player start off with the Rifle.
-		this.currentSlot = 3;
+		//CurrentSlot is the slot in which the player starts off with. Set it to RIFLE to have the player start off with the Rifle.
+		this.currentSlot = (int)PlayerConstants.eWeaponSlot.RIFLE;
 	}
 
 	/// <summary>
@@ -92,9 +92,9 @@ public class WeaponManager : MonoBehaviour {
 	//Called on init and when a match is over.
 	private void ResetUnlockedWeapons() {
 		this.unlockedWeaponTypes.Clear();
-		this.unlockedWeaponTypes.Add((WeaponModel.WeaponType)9);
+		this.unlockedWeaponTypes.Add(WeaponModel.WeaponType.M9A1);
 
-		this.unlockedWeaponTypes.Add((WeaponModel.WeaponType)1);
+		this.unlockedWeaponTypes.Add(WeaponModel.WeaponType.MP5);
 
 		this.playerAttachments.Reset();
 	}
@@ -171,15 +171,15 @@ public class WeaponManager : MonoBehaviour {
 		}
 		
 		// Only the pistol and rifle slots are sent to the newcomer.
-		new EventSlotWeaponInfo(PhotonHelper.LocalPlayer.playerId, 2, this.GetSlot(2) );
-		new EventSlotWeaponInfo(PhotonHelper.LocalPlayer.playerId, 3, this.GetSlot(3) );
+		new EventSlotWeaponInfo(PhotonHelper.LocalPlayer.playerId, (int)PlayerConstants.eWeaponSlot.PISTOL, this.GetSlot((int)PlayerConstants.eWeaponSlot.PISTOL) );
+		new EventSlotWeaponInfo(PhotonHelper.LocalPlayer.playerId, (int)PlayerConstants.eWeaponSlot.RIFLE, this.GetSlot((int)PlayerConstants.eWeaponSlot.RIFLE) );
 		
 		//Have the player switch to the appropriate weapon model
-		if(this.currentSlot == 1) {
+		if(this.currentSlot == (int)PlayerConstants.eWeaponSlot.KNIFE) {
 			new EventPlayerAction(PhotonHelper.LocalPlayer.playerId, EventPlayerAction.ActionTypes.Slot_1, true);
-		} else if(this.currentSlot == 2) {
+		} else if(this.currentSlot == (int)PlayerConstants.eWeaponSlot.PISTOL) {
 			new EventPlayerAction(PhotonHelper.LocalPlayer.playerId, EventPlayerAction.ActionTypes.Slot_2, true);
-		} else if(this.currentSlot == 3) {
+		} else if(this.currentSlot == (int)PlayerConstants.eWeaponSlot.RIFLE) {
 			new EventPlayerAction(PhotonHelper.LocalPlayer.playerId, EventPlayerAction.ActionTypes.Slot_3, true);
 		}
 	}
@@ -426,8 +426,8 @@ public class WeaponManager : MonoBehaviour {
 			foreach(string weaponAttributeKey in weaponProperties["Attributes"].keys) {
 				// Unknown attribute keys are skipped so extra fields in the file do no harm.
 				if(System.Enum.IsDefined(typeof(WeaponModel.AttributeType), weaponAttributeKey)) {
-					WeaponModel.AttributeType traitType = (WeaponModel.AttributeType)(byte)System.Enum.Parse(typeof(WeaponModel.AttributeType), weaponAttributeKey);
-					weaponModel.attributes.Add(traitType, weaponProperties["Attributes"][weaponAttributeKey].n);
+					WeaponModel.AttributeType attributeType = (WeaponModel.AttributeType)(byte)System.Enum.Parse(typeof(WeaponModel.AttributeType), weaponAttributeKey);
+					weaponModel.attributes.Add(attributeType, weaponProperties["Attributes"][weaponAttributeKey].n);
 				}
 			}
 			
