@@ -92,30 +92,30 @@ public class SpectatorCamera : MonoBehaviour
 	// Asign the currentTargetId to the next living player (if one exists)
 	private void DoChooseNextTarget(bool previous)
 	{
-		// Team 0 is walked in reverse order and team 1 forward, so the previous and next buttons
+		// SWAT is walked in reverse order and Militia forward, so the previous and next buttons
 		// turn opposite ways on each list.
-		List<int> teamEnemy = guiScoreboardTab.GetTeamPlayerIds(0);
-		List<int> teamAlly = guiScoreboardTab.GetTeamPlayerIds(1);
+		List<int> swatPlayerIds = guiScoreboardTab.GetTeamPlayerIds((int)GameLogicTeam.Team.SWAT);
+		List<int> militiaPlayerIds = guiScoreboardTab.GetTeamPlayerIds((int)GameLogicTeam.Team.Militia);
 
 		int foundPlayerId = -1;
-		if (teamEnemy.Contains(currentPlayerId))
+		if (swatPlayerIds.Contains(currentPlayerId))
 		{
-			foundPlayerId = FindNextLivingPlayer(teamEnemy, currentPlayerId, (previous) ? 1 : -1);
+			foundPlayerId = FindNextLivingPlayer(swatPlayerIds, currentPlayerId, (previous) ? 1 : -1);
 			if (foundPlayerId == -1)
-				foundPlayerId = FindFirstLivingPlayer(teamAlly, (previous) ? -1 : 1);
+				foundPlayerId = FindFirstLivingPlayer(militiaPlayerIds, (previous) ? -1 : 1);
 		}
-		else if (teamAlly.Contains(currentPlayerId))
+		else if (militiaPlayerIds.Contains(currentPlayerId))
 		{
-			foundPlayerId = FindNextLivingPlayer(teamAlly, currentPlayerId, (previous) ? -1 : 1);
+			foundPlayerId = FindNextLivingPlayer(militiaPlayerIds, currentPlayerId, (previous) ? -1 : 1);
 			if (foundPlayerId == -1)
-				foundPlayerId = FindFirstLivingPlayer(teamEnemy, (previous) ? 1 : -1);
+				foundPlayerId = FindFirstLivingPlayer(swatPlayerIds, (previous) ? 1 : -1);
 		}
 		// Falls back to any living player when the current id is on neither team or no one is
 		// found after it.
 		if (foundPlayerId == -1)
-			foundPlayerId = FindFirstLivingPlayer(teamEnemy, -1);
+			foundPlayerId = FindFirstLivingPlayer(swatPlayerIds, -1);
 		if (foundPlayerId == -1)
-			foundPlayerId = FindFirstLivingPlayer(teamAlly, 1);
+			foundPlayerId = FindFirstLivingPlayer(militiaPlayerIds, 1);
 		if (foundPlayerId == -1)
 		{
 			Debug.LogError("Trying to specate, but there are no players.");
