@@ -94,9 +94,9 @@ public class UnityHelper
 
     public static string FormatCountdown(float pCountdown)
     {
-        int i = (int) Mathf.Floor(pCountdown);
-        int minutes = i / 60;
-        int seconds = i - minutes * 60;
+        int wholeSeconds = (int) Mathf.Floor(pCountdown);
+        int minutes = wholeSeconds / 60;
+        int seconds = wholeSeconds - minutes * 60;
         int fraction = (int) ((pCountdown - Mathf.Floor(pCountdown)) * 100);
 
         string text = string.Empty;
@@ -125,7 +125,7 @@ public class UnityHelper
         {
             if (child.gameObject.name == pName)
             {
-                return (child as Transform);
+                return child;
             }
         }
 
