@@ -25,14 +25,14 @@ public class ThirdPersonCameraFOV : MonoBehaviour
 	
 	protected float fov = 70;
 
-	private float tempFOV;								// default FOV.
+	private float defaultFOV;								// default FOV.
 	#endregion	
 	
 	void Start()
 	{
 		// The camera's field of view at Start is the rest value. Zooming out, respawning and the
 		// speed-based widening all return to it.
-		this.tempFOV = camera.fov;
+		this.defaultFOV = camera.fov;
 		
 		EventManager eventManager = EventManagerFactory.GetLocalPlayerEventManager();
 		eventManager.AddListener<EventPlayerAction>(this.OnEventPlayerAction);
@@ -74,7 +74,7 @@ public class ThirdPersonCameraFOV : MonoBehaviour
 			if (isZoomingIn)
 				fov = PhotonHelper.LocalPlayer.GetWeaponManager().GetCurrentWeapon().GetZoomFov();
 			else
-				fov = this.tempFOV;
+				fov = this.defaultFOV;
 			
 		}
 		// for binoculars
@@ -101,7 +101,7 @@ public class ThirdPersonCameraFOV : MonoBehaviour
 			if (isZoomingInBinoculars)
 				fov = this.fovBinocular;
 			else
-				fov = this.tempFOV;
+				fov = this.defaultFOV;
 		}	
 	}
 
@@ -116,7 +116,7 @@ public class ThirdPersonCameraFOV : MonoBehaviour
 		this.isZoomingIn = false;
 		this.isZoomingInBinoculars = false;
 		
-		fov = tempFOV;
+		fov = defaultFOV;
 		
 		// Update does nothing until this spawn handler has set player and fetched both components.
 		player = PhotonHelper.LocalPlayer.physicalPlayer;
@@ -154,6 +154,6 @@ public class ThirdPersonCameraFOV : MonoBehaviour
 		// 1. From a ratio of 1.5 upwards Clamp01 caps the result at 2.
 		velocity = Mathf.Clamp01(velocity - 0.5f) / 0.5f;
 		
-		camera.fov = Mathf.Lerp(camera.fov, this.tempFOV + this.fovDelta * velocity, Time.deltaTime * fovAdjustSpeed);
+		camera.fov = Mathf.Lerp(camera.fov, this.defaultFOV + this.fovDelta * velocity, Time.deltaTime * fovAdjustSpeed);
 	}
 }
