@@ -463,12 +463,12 @@ public class EffectsTests
 		WeaponBobbing bobbing = new GameObject("Bobbing").AddComponent<WeaponBobbing>();
 		GameObject arms = Scene.Inactive("MP5_ARMS", bobbing.transform);
 		Clips(arms, "select", "putaway", "idle", "move", "sprint", "zoom_idle", "fire", "zoom_fire", "reload");
-		FirstPersonHud1 hud = arms.AddComponent<FirstPersonHud1>();
+		FirstPersonArmsHud hud = arms.AddComponent<FirstPersonArmsHud>();
 		hud.weaponType = WeaponModel.WeaponType.MP5;
 		hud.standardOffset = new Vector3(0.2f, -0.2f, 0.3f);
 		hud.accuracyOffsets = new[] {
-			new FirstPersonHud1.AccuracyOffset { attachmentType = AttachmentModel.AttachmentType.Irons, offset = new Vector3(0, -0.1f, 0.2f) },
-			new FirstPersonHud1.AccuracyOffset { attachmentType = AttachmentModel.AttachmentType.Silencer, offset = new Vector3(0, -0.15f, 0.2f) } };
+			new FirstPersonArmsHud.AccuracyOffset { attachmentType = AttachmentModel.AttachmentType.Irons, offset = new Vector3(0, -0.1f, 0.2f) },
+			new FirstPersonArmsHud.AccuracyOffset { attachmentType = AttachmentModel.AttachmentType.Silencer, offset = new Vector3(0, -0.15f, 0.2f) } };
 		arms.SetActive(true);
 		Engine.Step();
 

@@ -6,7 +6,7 @@ using System;
 /// Arms view that layers idle, move, fire and activate clips and syncs the move cycle to the third
 /// person walk.
 /// </summary>
-public class FirstPersonHud1 : MonoBehaviour
+public class FirstPersonArmsHud : MonoBehaviour
 {
     [Serializable]
     public class AccuracyOffset
