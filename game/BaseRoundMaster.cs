@@ -83,7 +83,7 @@ public abstract class BaseRoundMaster : BaseMaster
 			else if (BaseRoundMode.GetRoundState() == BaseRoundMode.RoundState.RoundStart && BaseRoundMode.GetTimer() <= 0)
 			{
 				// The countdown is over, so the round goes live with the full round length.
-				new EventRoundStatus(PhotonHelper.MasterPlayer.playerId, BaseRoundMode.RoundState.InProgress, BaseRoundMode.GetRound_Time(), scoreboard.GetTeamWins((int)GameLogicTeam.Team.SWAT), scoreboard.GetTeamWins((int)GameLogicTeam.Team.Militia));
+				new EventRoundStatus(PhotonHelper.MasterPlayer.playerId, BaseRoundMode.RoundState.InProgress, BaseRoundMode.GetRoundTime(), scoreboard.GetTeamWins((int)GameLogicTeam.Team.SWAT), scoreboard.GetTeamWins((int)GameLogicTeam.Team.Militia));
 			}
 		}
 	}

@@ -65,7 +65,7 @@ public abstract class BaseRoundMode : BaseMode
 		return instance.lastWinningTeam;
 	}
 	
-	public static int GetRoundWinningTeam()
+	public static int GetMatchWinningTeam()
 	{
 		return instance.matchWinningTeam;
 	}
@@ -75,7 +75,7 @@ public abstract class BaseRoundMode : BaseMode
         return instance.Timer;
     }
 	
-	public static float GetRound_Time()
+	public static float GetRoundTime()
 	{
 		return instance.roundTime;
 	}

@@ -64,10 +64,10 @@ public class GuiTimer : MonoBehaviour {
 			string[] teamNames = new string[] { "The SWAT team has won the match", "The Militia team has won the match", "The match is a draw" };
 			var labelStyle = new GUIStyle(GUI.skin.label);
 			labelStyle.alignment = TextAnchor.UpperCenter;
-			GUI.color = teamColors[BaseRoundMode.GetRoundWinningTeam()];
+			GUI.color = teamColors[BaseRoundMode.GetMatchWinningTeam()];
 			// The match result sits near the top, while the round result is centered above the
 			// middle.
-			UnityGUIHelper.ShadowLabel(new Rect((Screen.width / 2) - 150, 35, 300, 30), teamNames[BaseRoundMode.GetRoundWinningTeam()], labelStyle);
+			UnityGUIHelper.ShadowLabel(new Rect((Screen.width / 2) - 150, 35, 300, 30), teamNames[BaseRoundMode.GetMatchWinningTeam()], labelStyle);
 			GUI.color = Color.white;
 		}
 	}

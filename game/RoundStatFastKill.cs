@@ -44,7 +44,7 @@ public class RoundStatFastKill : BaseRoundStat
 
         // Elapsed time is round length minus timer. With a round time of 180, a timer of 175 (5 s
         // elapsed) counts, and 170 (10 s elapsed) is skipped.
-        if (BaseRoundMode.GetRound_Time() - BaseRoundMode.GetTimer() > 8)
+        if (BaseRoundMode.GetRoundTime() - BaseRoundMode.GetTimer() > 8)
             return;
 
         if (!killList.ContainsKey(e.attackerId))

@@ -30,7 +30,7 @@ public class RoundStatTieBreaker : BaseRoundStat
 	{
 		// Team 2 is not a winning team here. The last kill must fall in the final 10 seconds of
 		// the round time; with a round time of 300, a kill at 290 s or later counts.
-		if( e.winningTeam != (byte)GameLogicTeam.Team.Count && (timeLastKill - timeRoundStart) >= BaseRoundMode.GetRound_Time() - 10 ) 
+		if( e.winningTeam != (byte)GameLogicTeam.Team.Count && (timeLastKill - timeRoundStart) >= BaseRoundMode.GetRoundTime() - 10 ) 
 		{
 			this.roundStatManager.Add(this.playerIdLastKill, RoundStatEnum.TieBreaker, 0);
 		}

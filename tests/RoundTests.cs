@@ -102,7 +102,7 @@ public class RoundTests
 		Assert.False(RunUntil(BaseRoundMode.RoundState.MatchOver, 4.9f));
 		Assert.True(RunUntil(BaseRoundMode.RoundState.MatchOver, 0.2f));
 		Assert.Equal((byte)0, Last(remote, 115, 0));
-		Assert.Equal(0, BaseRoundMode.GetRoundWinningTeam());
+		Assert.Equal(0, BaseRoundMode.GetMatchWinningTeam());
 		Assert.False(RunUntil(BaseRoundMode.RoundState.RoundStart, 14.9f));
 		Assert.True(RunUntil(BaseRoundMode.RoundState.RoundStart, 0.2f));
 		Assert.Equal(0, Scoreboard.GetTeamWins(0));
