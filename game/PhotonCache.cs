@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PhotonCache
 {
-    public static bool IsCached(NetworkEvent networkEvent)
+    public static bool IsValid(NetworkEvent networkEvent)
     {
         if (networkEvent == null)
             return false;

@@ -416,7 +416,7 @@ public class PhotonClient : MonoBehaviour, IPhotonPeerListener {
 
         }
 
-      if(PhotonCache.IsCached(networkEvent))
+      if(PhotonCache.IsValid(networkEvent))
       {
         networkEvent.Dispatch();
       }
