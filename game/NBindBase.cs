@@ -2,7 +2,7 @@ using UnityEngine;
 
 public abstract class NBindBase : MonoBehaviour {
 	
-	protected OptionManager _dataManager;
+	protected OptionManager _optionManager;
 	
 	public string optionName;
 	
@@ -11,8 +11,8 @@ public abstract class NBindBase : MonoBehaviour {
 	/// then fetches the control.
 	/// </summary>
 	private void Start(){
-		_dataManager = OptionManager.GetInstance();
-		_dataManager.AttachFunction(optionName, gameObject, "SetValue");
+		_optionManager = OptionManager.GetInstance();
+		_optionManager.AttachFunction(optionName, gameObject, "SetValue");
 		Initialize();
 	}
 

@@ -24,7 +24,7 @@ public class NBindCheckbox : NBindBase {
 	}
 	
 	// When OnClick is called, we change the value within
-	// the DataManager (because we aren't using values other
+	// the OptionManager (because we aren't using values other
 	// then boolean values, we can just do it here).
 	public void OnClick() {
 		StartCoroutine(ChangeValue());
@@ -34,6 +34,6 @@ public class NBindCheckbox : NBindBase {
 		yield return 0;
 		// Waits one frame so the checkbox has applied the click before its state is read; the
 		// inversion matches SetValue.
-		_dataManager.Set(optionName, invertValue ? _checkbox.isChecked == false : _checkbox.isChecked);
+		_optionManager.Set(optionName, invertValue ? _checkbox.isChecked == false : _checkbox.isChecked);
 	}
 }

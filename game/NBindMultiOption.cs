@@ -18,7 +18,7 @@ public class NBindMultiOption : NBindBase {
 	}
 	
 	// When OnClick is called, we change the value within
-	// the DataManager.
+	// the OptionManager.
 	public void OnClick() {
 		StartCoroutine(ChangeValue());
 	}
@@ -26,6 +26,6 @@ public class NBindMultiOption : NBindBase {
 	IEnumerator ChangeValue(){
 		// Delays one frame so the button has moved to its new option before the index is stored.
 		yield return 0;
-		_dataManager.Set(optionName, _multioption.SelectedOption);
+		_optionManager.Set(optionName, _multioption.SelectedOption);
 	}
 }

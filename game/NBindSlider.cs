@@ -31,6 +31,6 @@ public class NBindSlider : NBindBase {
 	IEnumerator ChangeValue(){
 		// The slider value is read a frame later, after the input has moved it.
 		yield return 0;
-		_dataManager.Set(optionName, _slider.sliderValue);
+		_optionManager.Set(optionName, _slider.sliderValue);
 	}
 }
