@@ -15,18 +15,18 @@ public class RoundStatDamageManager
 
     private Dictionary<int, int> playerDamageList;
     // Damage received per victim, uncapped; reset at round start.
-    private Dictionary<int, int> playerDamageR;
+    private Dictionary<int, int> playerDamageReceived;
 
     public Dictionary<int, Dictionary<int, int>> PlayerDamage
     {
         get { return playerDamage; }
     }
 
-    public Dictionary<int, int> PlayerDamageR
+    public Dictionary<int, int> PlayerDamageReceived
     {
         get
         {
-            return playerDamageR;
+            return playerDamageReceived;
         }
     }
 
@@ -35,7 +35,7 @@ public class RoundStatDamageManager
         playerDamage = new Dictionary<int, Dictionary<int, int>>();
 
         playerDamageList = new Dictionary<int, int>();
-        playerDamageR = new Dictionary<int, int>();
+        playerDamageReceived = new Dictionary<int, int>();
 
         EventManagerFactory.GetEventManager().AddListener<EventPlayerDamage>(OnEventPlayerDamageLate, true);
         EventManagerFactory.GetEventManager().AddListener<EventPlayerDamage>(OnEventPlayerDamage);
@@ -73,7 +73,7 @@ public class RoundStatDamageManager
         {
             playerDamage[playerId].Clear();
         }
-        playerDamageR.Clear();
+        playerDamageReceived.Clear();
 
         isUpdated = false;
     }
@@ -112,13 +112,13 @@ public class RoundStatDamageManager
 
     void OnEventPlayerDamage(EventPlayerDamage e)
     {
-        if (!playerDamageR.ContainsKey(e.victimId))
+        if (!playerDamageReceived.ContainsKey(e.victimId))
         {
-            playerDamageR.Add(e.victimId, 0);
+            playerDamageReceived.Add(e.victimId, 0);
         }
 
         // Self-damage counts both as dealt and as received for the same player.
-        playerDamageR[e.victimId] += e.damage;
+        playerDamageReceived[e.victimId] += e.damage;
     }
 
     #region Getters
@@ -130,7 +130,7 @@ public class RoundStatDamageManager
 
     public int GetDamageReceived(int playerId)
     {
-        return playerDamageR[playerId];
+        return playerDamageReceived[playerId];
     }
 
     #endregion
