@@ -81,9 +81,9 @@ public class ArenaManager : MonoBehaviour
 			{
 				arenaProgress = 1f;
 			}
-			else if (a.ARENA != null)
+			else if (a.arenaDownload != null)
 			{
-				arenaProgress = a.ARENA.progress;
+				arenaProgress = a.arenaDownload.progress;
 			}
 		}
 		return arenaProgress * 0.75f + sharedProgress * 0.25f;
@@ -372,20 +372,20 @@ public class ArenaManager : MonoBehaviour
 		{
 			url = string.Concat(url, "?v=", arena.changelist);
 		}
-		arena.ARENA = WWW.LoadFromCacheOrDownload(url, arena.changelist);
-		yield return arena.ARENA;
-		if (arena.ARENA.error == null)
+		arena.arenaDownload = WWW.LoadFromCacheOrDownload(url, arena.changelist);
+		yield return arena.arenaDownload;
+		if (arena.arenaDownload.error == null)
 		{
-			arena.arenaAsset = arena.ARENA.assetBundle;
+			arena.arenaAsset = arena.arenaDownload.assetBundle;
 			arena.isLoaded = true;
-			arena.ARENA.Dispose();
-			arena.ARENA = null;
+			arena.arenaDownload.Dispose();
+			arena.arenaDownload = null;
 		}
 		else
 		{
-			Debug.LogError("AssetCache Error: " + arena.ARENA.error);
-			arena.ARENA.Dispose();
-			arena.ARENA = null;
+			Debug.LogError("AssetCache Error: " + arena.arenaDownload.error);
+			arena.arenaDownload.Dispose();
+			arena.arenaDownload = null;
 		}
 	}
 

@@ -38,7 +38,7 @@ public class ArenaModel
     public bool previewLoaded;
 
     public AssetBundle arenaAsset;
-    public WWW ARENA;
+    public WWW arenaDownload;
 
     public string internalName;
     public string levelName;
