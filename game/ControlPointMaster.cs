@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ControlPointMaster : BaseRoundMaster
 {
-    public ControlPointMaster() : base(GameSettingsManager.ControlPointSettings)
+    public ControlPointMaster() : base(GameSettingsManager.ControlPointRoundsToWin)
     {
         EventManager eventManager = EventManagerFactory.GetEventManager();
         eventManager.AddListener<EventControlPoint>(OnEventControlPoint);

@@ -7,7 +7,7 @@ using UnityEngine;
 public class EliminateMaster : BaseRoundMaster
 {
     public EliminateMaster()
-        : base(GameSettingsManager.EliminateSettings)
+        : base(GameSettingsManager.EliminateRoundsToWin)
     {
     }
 

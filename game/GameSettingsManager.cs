@@ -9,9 +9,9 @@ public class GameSettingsManager : MonoBehaviour
 {
 	private static bool loadingProperties;
 	// Rounds a team must win for the match (scoreToWin) and round lengths in seconds, per mode.
-	public static int EliminateSettings = 10;
-	public static int SabotageSettings = 10;
-	public static int ControlPointSettings = 10;
+	public static int EliminateRoundsToWin = 10;
+	public static int SabotageRoundsToWin = 10;
+	public static int ControlPointRoundsToWin = 10;
 	public static float eliminateRoundTime = 120f;
 	public static float sabotageRoundTime = 120f;
 	public static float controlPointRoundTime = 180f;
@@ -109,13 +109,13 @@ public class GameSettingsManager : MonoBehaviour
 				setting.GetField(out powerupShieldLifetime, "variableValue", powerupShieldLifetime);
 				break;
 			case "ELIMINATE_ROUNDS_TO_WIN":
-				setting.GetField(out EliminateSettings, "variableValue", EliminateSettings);
+				setting.GetField(out EliminateRoundsToWin, "variableValue", EliminateRoundsToWin);
 				break;
 			case "SABOTAGE_ROUNDS_TO_WIN":
-				setting.GetField(out SabotageSettings, "variableValue", SabotageSettings);
+				setting.GetField(out SabotageRoundsToWin, "variableValue", SabotageRoundsToWin);
 				break;
 			case "CONTROL_POINT_ROUNDS_TO_WIN":
-				setting.GetField(out ControlPointSettings, "variableValue", ControlPointSettings);
+				setting.GetField(out ControlPointRoundsToWin, "variableValue", ControlPointRoundsToWin);
 				break;
 			case "ELIMINATE_ROUND_TIME":
 				setting.GetField(out eliminateRoundTime, "variableValue", eliminateRoundTime);

@@ -13,7 +13,7 @@ public class SabotageModeMaster : BaseRoundMaster
     protected readonly byte attackersID = 1;
 
     public SabotageModeMaster()
-        : base(GameSettingsManager.SabotageSettings)
+        : base(GameSettingsManager.SabotageRoundsToWin)
     {
         EventManager eventManager = EventManagerFactory.GetEventManager();
         // Registered with the extra true flag, as RoundStatDamageManager does for its late damage

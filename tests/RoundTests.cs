@@ -17,7 +17,7 @@ public class RoundTests
 	// The master and mode take rounds to win and round time as the arena starts (before PhotonClient loads the settings file).
 	static NetworkPlayer Join(string room, GameModeManager.GameMode mode, int toWin, float roundTime)
 	{
-		GameSettingsManager.EliminateSettings = GameSettingsManager.SabotageSettings = toWin;
+		GameSettingsManager.EliminateRoundsToWin = GameSettingsManager.SabotageRoundsToWin = toWin;
 		GameSettingsManager.eliminateRoundTime = GameSettingsManager.sabotageRoundTime = roundTime;
 		Arena.Load(room, mode);
 		Hud();
