@@ -9,7 +9,7 @@ public class CameraBulletHit : MonoBehaviour
 	public Vignetting vignettingEffect;
 	public GrayscaleEffect grayscaleEffect;
 	
-	float deadTime;
+	float effectTimeLeft;
 	
 	// Use this for initialization
 	void Start () 
@@ -50,8 +50,8 @@ public class CameraBulletHit : MonoBehaviour
 		
 		// Damage from 0 to 50 and above maps the effect duration to 1 to 4 seconds. For example,
 		// 25 damage gives 2.5 s. A longer effect that is still running is never shortened.
-		float chromIntensity = Mathf.Lerp(1.0f, 4.0f, Mathf.Clamp01( e.damage / 50.0f ));
-		deadTime = Mathf.Max(deadTime, chromIntensity);
+		float effectDuration = Mathf.Lerp(1.0f, 4.0f, Mathf.Clamp01( e.damage / 50.0f ));
+		effectTimeLeft = Mathf.Max(effectTimeLeft, effectDuration);
 		
 		enabled = true;
 		vignettingEffect.enabled = true;
@@ -75,9 +75,9 @@ public class CameraBulletHit : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		deadTime -= Time.deltaTime;
+		effectTimeLeft -= Time.deltaTime;
 		
-		if (deadTime <= 0)
+		if (effectTimeLeft <= 0)
 		{
 			vignettingEffect.enabled = false;
 		}
@@ -85,8 +85,8 @@ public class CameraBulletHit : MonoBehaviour
 		{
 			// The fringing oscillates at 6 rad/s, and its size fades with the time left. Blur is
 			// capped at 1.5 once less than 1 s remains.
-			vignettingEffect.chromaticAberration = Mathf.Sin(Time.time * 6) * (deadTime * 20);
-			vignettingEffect.blur = Mathf.Min(deadTime,1.0f) * 1.5f;
+			vignettingEffect.chromaticAberration = Mathf.Sin(Time.time * 6) * (effectTimeLeft * 20);
+			vignettingEffect.blur = Mathf.Min(effectTimeLeft,1.0f) * 1.5f;
 		}
 	}
 }
