@@ -204,24 +204,24 @@ void ClearAllRows()
 	
 void CreateRoomRow(ServerInfo serverInfo)
 	{
-		GameObject tempGameObject1 = roomRowManager.GetRow();
-		ServerRoomRow tempServerRoomRow = tempGameObject1.GetComponent<ServerRoomRow>();
-		tempServerRoomRow.serverRoom.serverInfo = serverInfo;
+		GameObject rowObject = roomRowManager.GetRow();
+		ServerRoomRow serverRoomRow = rowObject.GetComponent<ServerRoomRow>();
+		serverRoomRow.serverRoom.serverInfo = serverInfo;
 		if(!_favoritedIPs.Contains(serverInfo.ip))
 			_favoritedIPs.Add(serverInfo.ip);
-		tempServerRoomRow.serverRoom.hasPlayerCount = false;
-		tempServerRoomRow.serverRoom.playerCount = 0;
-		tempServerRoomRow.Initialize();
+		serverRoomRow.serverRoom.hasPlayerCount = false;
+		serverRoomRow.serverRoom.playerCount = 0;
+		serverRoomRow.Initialize();
 		// Add throws on a duplicate key, so two rooms with the same address and network name
 		// cannot both be listed.
-		_rows.Add(GetKey(tempServerRoomRow.serverRoom), tempServerRoomRow);
-		tempServerRoomRow.NameLabels();
+		_rows.Add(GetKey(serverRoomRow.serverRoom), serverRoomRow);
+		serverRoomRow.NameLabels();
 		
 		UIDraggablePanel parentDraggablePanel = transform.parent.GetComponent<UIDraggablePanel>();
-		UIDragPanelContents dragPanelContents = tempGameObject1.GetComponent<UIDragPanelContents>();
+		UIDragPanelContents dragPanelContents = rowObject.GetComponent<UIDragPanelContents>();
 		dragPanelContents.draggablePanel = parentDraggablePanel;
 		
-		foreach(UIButtonMessage buttonMessage in tempGameObject1.GetComponents<UIButtonMessage>())
+		foreach(UIButtonMessage buttonMessage in rowObject.GetComponents<UIButtonMessage>())
 		{
 			buttonMessage.target = gameObject;
 		}
@@ -229,10 +229,10 @@ void CreateRoomRow(ServerInfo serverInfo)
 	
 void ConnectToLobby(string ip)
 	{
-		GameObject tempGameObject1 = new GameObject("Lobby Handler");
-		LobbyHandler tempLobbyHandler = tempGameObject1.AddComponent<LobbyHandler>();
-		tempLobbyHandler.Connect(ip);
-		_lobbyHandlers.Add(tempLobbyHandler);
+		GameObject lobbyHandlerObject = new GameObject("Lobby Handler");
+		LobbyHandler lobbyHandler = lobbyHandlerObject.AddComponent<LobbyHandler>();
+		lobbyHandler.Connect(ip);
+		_lobbyHandlers.Add(lobbyHandler);
 	}
 	
 //If refreshing player count set updated information and refilter
