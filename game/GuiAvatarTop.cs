@@ -500,7 +500,7 @@ public class GuiAvatarTop : MonoBehaviour
         for (int px = 0; px < rpixels.Length; px++)
         {
             // Pixel index is split into column (px % width) and row (px / width) of the target.
-            rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * (Mathf.Floor(px / targetWidth)));
+            rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * Mathf.Floor(px / targetWidth));
         }
         result.SetPixels(rpixels, 0);
         result.Apply();
